@@ -1,0 +1,66 @@
+using Unity.Entities;
+using System.Runtime.InteropServices;
+using Unity.Collections.LowLevel.Unsafe;
+using Unity.Collections;
+using Unity.Entities.Internal;
+using Midalio;
+using Unity.Jobs;
+using Unity.Mathematics;
+
+
+namespace Midalio
+{
+public partial struct AnimatorParametersAspect
+{
+	/// <summary>
+	/// Fixed offsets: the resolved chunk takes bytes 0 to 47, the query enumerator starts at 48 and
+	/// the type handle at 304.
+	/// </summary>
+	[StructLayout(LayoutKind.Explicit)]
+	public struct Enumerator
+	{
+		[FieldOffset(0)] public ResolvedChunk _Resolved;
+
+		[FieldOffset(48)] public InternalEntityQueryEnumerator _QueryEnumerator;
+
+		[FieldOffset(304)] public global::Midalio.AnimatorParametersAspect.TypeHandle _Handle;
+
+
+		internal Enumerator(EntityQuery query, global::Midalio.AnimatorParametersAspect.TypeHandle Handle)
+		{
+			_Handle = Handle;
+			_QueryEnumerator = new InternalEntityQueryEnumerator(query);
+			_Resolved = default;
+		}
+
+		public void Dispose() => _QueryEnumerator.Dispose();
+
+		
+		public bool MoveNext()
+		{
+			// The index inside the current chunk is advanced first; only when it runs past the
+			// chunk's length is the next chunk loaded.
+			if (++_QueryEnumerator.IndexInChunk < _Resolved.Length) return true;
+			return MoveNextCold();
+		}
+
+		bool MoveNextCold()
+		{
+			if (!_QueryEnumerator.MoveNextColdLoop(out ArchetypeChunk chunk)) return false;
+			// When a new chunk is found, its arrays are resolved once, and the index is reset to 0
+			// so its first entity comes next.
+			_Resolved = _Handle.Resolve(chunk);
+			_QueryEnumerator.IndexInChunk = 0;
+			return true;
+		}
+
+		public AnimatorParametersAspect Current => _Resolved[_QueryEnumerator.IndexInChunk];
+
+		/// <summary>
+		/// The enumerator returns itself, which lets it be used directly in a foreach loop.
+		/// </summary>
+		public Enumerator GetEnumerator() => this;
+	}
+
+}
+}

@@ -1,0 +1,46 @@
+using Unity.Entities;
+using System.Runtime.InteropServices;
+using Unity.Collections.LowLevel.Unsafe;
+using Unity.Collections;
+using Unity.Entities.Internal;
+using Midalio;
+using Unity.Jobs;
+using Unity.Mathematics;
+
+
+namespace Midalio
+{
+	public partial struct AnimatorParametersAspect
+	{
+		[StructLayout(LayoutKind.Explicit)]
+		public struct ResolvedChunk
+		{
+			[FieldOffset(0)] public global::Unity.Entities.BufferAccessor<global::Midalio.AnimatorControllerParameterComponent> AnimatorParametersAspect_parametersArrBa;
+
+			/// <summary>
+			/// The index table sits at offset 24, after the 24-byte buffer accessor, and Length
+			/// follows it at offset 40.
+			/// </summary>
+			[FieldOffset(24)] public Unity.Collections.NativeArray<global::Midalio.AnimatorControllerParameterIndexTableComponent> AnimatorParametersAspect_indexTableNaC;
+
+			[FieldOffset(40)] public int Length;
+
+
+			/// <summary>
+			/// The index is a position inside the chunk; element i of the buffer accessor and
+			/// element i of the table belong to the same entity.
+			/// </summary>
+			public global::Midalio.AnimatorParametersAspect this[int index]
+			{
+				get
+				{
+					var e = new global::Midalio.AnimatorParametersAspect(
+						AnimatorParametersAspect_parametersArrBa[index],
+						new RefRO<global::Midalio.AnimatorControllerParameterIndexTableComponent>(AnimatorParametersAspect_indexTableNaC, index));
+					return e;
+		}
+	}
+}
+
+	}
+}

@@ -1,0 +1,23 @@
+using Unity.Collections;
+using Unity.Entities;
+
+#region Internal namespace
+namespace Midalio
+{
+public class MidalioDeformationSystemGroup: ComponentSystemGroup
+{
+	public override void OnCreate()
+	{
+	}
+	
+	public MidalioDeformationSystemGroup()
+	{}
+	
+	/// <summary>
+	/// The IntPtr constructor lets Il2CppInterop wrap an existing native object.
+	/// </summary>
+	public MidalioDeformationSystemGroup(System.IntPtr pointer): base(pointer)
+	{}
+}
+}
+#endregion

@@ -1,0 +1,167 @@
+#nullable enable
+using System.Runtime.CompilerServices;
+using Unity.Burst;
+using Unity.Collections;
+using Unity.Collections.LowLevel.Unsafe;
+using Unity.Entities;
+using Unity.Burst.Intrinsics;
+using Unity.Mathematics;
+using Unity.Mathematics.Extensions;
+using System;
+using Midalio;
+using static Unity.Entities.SystemAPI;
+using System.Runtime.InteropServices;
+
+namespace Midalio
+{
+
+/// <summary>
+/// Managed proxy over the native ScriptedAnimator class. All native method handles are static and
+/// shared by every instance.
+/// </summary>
+public abstract class ScriptedAnimator: Il2CppSystem.Object
+{
+	/// <summary>
+	/// Wraps an already existing native object at this pointer; no new native object is created.
+	/// </summary>
+	public ScriptedAnimator(System.IntPtr pointer): base(pointer)
+	{
+	}
+
+	/// <summary>
+	/// The offsets pin motionIndex at byte 0 and weight at byte 4, eight bytes in all, so the
+	/// managed copy lines up field for field with the native value. Moving, retyping or adding a
+	/// field shifts every later offset and misreads entries handed across.
+	/// </summary>
+	[StructLayout(LayoutKind.Explicit)]
+	public struct MotionIndexAndWeight
+	{
+		[FieldOffset(0)]
+		public int motionIndex;
+		[FieldOffset(4)]
+		public float weight;
+		
+		/// <summary>
+		/// Native field handles, set only in the static constructor, as readonly allows.
+		/// </summary>
+		static private readonly System.IntPtr NativeFieldInfoPtr_motionIndex;
+		static private readonly System.IntPtr NativeFieldInfoPtr_weight;
+		
+		static private readonly System.IntPtr NativeMethodInfoPtr_CompareTo_Public_Virtual_Final_New_Int32_MotionIndexAndWeight_0;
+		/// <summary>
+		/// This runs independently of the outer class's static constructor, the first time the
+		/// struct type itself is used.
+		/// </summary>
+		static MotionIndexAndWeight()
+		{
+			// This reads the outer class pointer from the store, so ScriptedAnimator's own pointer
+			// must already be stored when this runs. The nested type is found by name inside that
+			// class, so "MotionIndexAndWeight" must match the native nested type exactly.
+			Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator.MotionIndexAndWeight>.NativeClassPtr = Il2CppInterop.Runtime.IL2CPP.GetIl2CppNestedType(Il2CppInterop.Runtime.Il2CppClassPointerStore<Midalio.ScriptedAnimator>.NativeClassPtr, "MotionIndexAndWeight");
+			// Native static initialization runs after the pointer is stored and before any field
+			// or method lookup, so those lookups see a fully set up class.
+			Il2CppInterop.Runtime.IL2CPP.il2cpp_runtime_class_init(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator.MotionIndexAndWeight>.NativeClassPtr);
+			NativeFieldInfoPtr_motionIndex = Il2CppInterop.Runtime.IL2CPP.GetIl2CppField(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator.MotionIndexAndWeight>.NativeClassPtr, "motionIndex");
+			NativeFieldInfoPtr_weight = Il2CppInterop.Runtime.IL2CPP.GetIl2CppField(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator.MotionIndexAndWeight>.NativeClassPtr, "weight");
+			// The CompareTo handle uses the struct's own class pointer, not the outer one. Its
+			// token is 100663324, the one after the outer class's last token.
+			NativeMethodInfoPtr_CompareTo_Public_Virtual_Final_New_Int32_MotionIndexAndWeight_0 = Il2CppInterop.Runtime.IL2CPP.GetIl2CppMethodByToken(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator.MotionIndexAndWeight>.NativeClassPtr, 100663324);
+		}
+	}
+
+	/// <summary>
+	/// Method handles are readonly statics, so they can only be set in the static constructor. The
+	/// long names spell out each native signature, so the handle field names must stay paired with
+	/// their token lines below.
+	/// </summary>
+	static private readonly System.IntPtr NativeMethodInfoPtr_PlayAnimationWithLayer_Public_Static_Void_byref_DynamicBuffer_1_AnimationToProcessComponent_BlobAssetReference_1_AnimationClipBlob_Single_Int32_Single_Single_AnimationBlendingMode_BlobAssetReference_1_AvatarMaskBlob_0;
+	
+	static private readonly System.IntPtr NativeMethodInfoPtr_PlayAnimatorStateWithLayer_Public_Static_Void_DynamicBuffer_1_AnimationToProcessComponent_byref_NativeArray_1_AnimatorControllerParameterComponent_byref_BlobAssetReference_1_ControllerBlob_byref_BlobAssetReference_1_ControllerAnimationsBlob_byref_BlobDatabaseSingleton_Int32_Int32_Single_Single_Single_BlobAssetReference_1_AvatarMaskBlob_0;
+	
+	static private readonly System.IntPtr NativeMethodInfoPtr_PlayMotionWithLayer_Private_Static_Void_byref_DynamicBuffer_1_AnimationToProcessComponent_byref_MotionBlob_byref_NativeArray_1_AnimatorControllerParameterComponent_byref_BlobAssetReference_1_ControllerAnimationsBlob_byref_BlobDatabaseSingleton_Single_Single_BlobAssetReference_1_AvatarMaskBlob_Int32_Single_0;
+	
+	static private readonly System.IntPtr NativeMethodInfoPtr_ResetAnimationState_Public_Static_Void_byref_DynamicBuffer_1_AnimationToProcessComponent_0;
+	
+	static private readonly System.IntPtr NativeMethodInfoPtr_PlayAnimation_Public_Static_Void_byref_DynamicBuffer_1_AnimationToProcessComponent_BlobAssetReference_1_AnimationClipBlob_Single_Single_BlobAssetReference_1_AvatarMaskBlob_0;
+	
+	static private readonly System.IntPtr NativeMethodInfoPtr_BlendTwoAnimations_Public_Static_Void_byref_DynamicBuffer_1_AnimationToProcessComponent_BlobAssetReference_1_AnimationClipBlob_BlobAssetReference_1_AnimationClipBlob_Single_Single_Single_BlobAssetReference_1_AvatarMaskBlob_0;
+	
+	static private readonly System.IntPtr NativeMethodInfoPtr_PlayBlendTree1D_Public_Static_Void_byref_DynamicBuffer_1_AnimationToProcessComponent_byref_NativeArray_1_BlobAssetReference_1_AnimationClipBlob_byref_NativeArray_1_Single_Single_Single_Single_BlobAssetReference_1_AvatarMaskBlob_0;
+
+	static private readonly System.IntPtr NativeMethodInfoPtr_PlayBlendTree2D_Public_Static_Void_byref_DynamicBuffer_1_AnimationToProcessComponent_byref_NativeArray_1_BlobAssetReference_1_AnimationClipBlob_byref_NativeArray_1_float2_float2_Single_Type_Single_BlobAssetReference_1_AvatarMaskBlob_0;
+
+	static private readonly System.IntPtr NativeMethodInfoPtr_GetStateIndexInControllerLayer_Public_Static_Int32_BlobAssetReference_1_ControllerBlob_Int32_UInt32_0;
+	
+	static private readonly System.IntPtr NativeMethodInfoPtr_PlayAnimatorState_Public_Static_Void_byref_DynamicBuffer_1_AnimationToProcessComponent_byref_NativeArray_1_AnimatorControllerParameterComponent_byref_BlobAssetReference_1_ControllerBlob_byref_BlobAssetReference_1_ControllerAnimationsBlob_byref_BlobDatabaseSingleton_Int32_Int32_Single_Single_BlobAssetReference_1_AvatarMaskBlob_0;
+	
+	static private readonly System.IntPtr NativeMethodInfoPtr_ComputeBlendTree1D_Internal_Static_NativeList_1_MotionIndexAndWeight_byref_ReadOnlySpan_1_Single_Single_0;
+	
+	static private readonly System.IntPtr NativeMethodInfoPtr_HandleCentroidCase_Private_Static_Void_byref_NativeList_1_MotionIndexAndWeight_float2_byref_ReadOnlySpan_1_float2_0;
+	
+	/// <summary>
+	/// The three floats come back as one unboxed value tuple, not as separate out parameters.
+	/// </summary>
+	static private readonly System.IntPtr NativeMethodInfoPtr_CalculateBarycentric_Private_Static_ValueTuple_Unboxed_3_Single_Single_Single_float2_float2_float2_0;
+	
+	static private readonly System.IntPtr NativeMethodInfoPtr_ComputeBlendTree2DSimpleDirectional_Internal_Static_NativeList_1_MotionIndexAndWeight_byref_ReadOnlySpan_1_float2_float2_0;
+	
+	static private readonly System.IntPtr NativeMethodInfoPtr_ComputeBlendTree2DFreeformCartesian_Private_Static_NativeList_1_MotionIndexAndWeight_byref_ReadOnlySpan_1_float2_float2_0;
+	
+	static private readonly System.IntPtr NativeMethodInfoPtr_CalcAngle_Private_Static_Single_float2_float2_0;
+	
+	static private readonly System.IntPtr NativeMethodInfoPtr_CalcAngleWeights_Private_Static_float2_float2_float2_float2_0;
+	
+	static private readonly System.IntPtr NativeMethodInfoPtr_ComputeBlendTree2DFreeformDirectional_Private_Static_NativeList_1_MotionIndexAndWeight_byref_ReadOnlySpan_1_float2_float2_0;
+	
+	static private readonly System.IntPtr NativeMethodInfoPtr_GetChildMotionsList_Internal_Static_NativeList_1_MotionIndexAndWeight_byref_MotionBlob_byref_NativeArray_1_AnimatorControllerParameterComponent_0;
+	
+	static private readonly System.IntPtr NativeMethodInfoPtr_GetBlendTree1DCurrentMotions_Private_Static_NativeList_1_MotionIndexAndWeight_byref_MotionBlob_byref_NativeArray_1_AnimatorControllerParameterComponent_0;
+	
+	static private readonly System.IntPtr NativeMethodInfoPtr_GetBlendTreeDirectCurrentMotions_Private_Static_NativeList_1_MotionIndexAndWeight_byref_MotionBlob_byref_NativeArray_1_AnimatorControllerParameterComponent_0;
+	
+	static private readonly System.IntPtr NativeMethodInfoPtr_GetBlendTree2DCurrentMotions_Private_Static_NativeList_1_MotionIndexAndWeight_byref_MotionBlob_byref_NativeArray_1_AnimatorControllerParameterComponent_Type_0;
+	
+	static private readonly System.IntPtr NativeMethodInfoPtr_PlayMotion_Private_Static_Void_byref_DynamicBuffer_1_AnimationToProcessComponent_byref_MotionBlob_byref_NativeArray_1_AnimatorControllerParameterComponent_byref_BlobAssetReference_1_ControllerAnimationsBlob_byref_BlobDatabaseSingleton_Single_Single_BlobAssetReference_1_AvatarMaskBlob_0;
+	/// <summary>
+	/// This runs once, before the first use of any static member of this class. Every handle is
+	/// resolved up front, so the first touch pays the whole lookup cost. If any step throws, the
+	/// type stays unusable and later accesses fail with TypeInitializationException.
+	/// </summary>
+	static ScriptedAnimator()
+	{
+		// Assembly file, namespace and class name must all match the native side exactly. Every
+		// later lookup in this constructor depends on the pointer stored here.
+		Il2CppInterop.Runtime.Il2CppClassPointerStore<Midalio.ScriptedAnimator>.NativeClassPtr = Il2CppInterop.Runtime.IL2CPP.GetIl2CppClass("Midalio.Runtime.dll", "Midalio", "ScriptedAnimator");
+		// The pointer is stored first and the class initialized second, so the class store never
+		// hands out an uninitialized class.
+		Il2CppInterop.Runtime.IL2CPP.il2cpp_runtime_class_init(Il2CppInterop.Runtime.Il2CppClassPointerStore<Midalio.ScriptedAnimator>.NativeClassPtr);
+		// Each handle is found by token rather than by name, so the number on each line must match
+		// the routine its field name describes in the loaded Midalio.Runtime.dll. The tokens here
+		// run 100663301 through 100663323, one per field in declaration order. Swapping two
+		// numbers silently binds a name to another routine's signature.
+		NativeMethodInfoPtr_PlayAnimationWithLayer_Public_Static_Void_byref_DynamicBuffer_1_AnimationToProcessComponent_BlobAssetReference_1_AnimationClipBlob_Single_Int32_Single_Single_AnimationBlendingMode_BlobAssetReference_1_AvatarMaskBlob_0 = Il2CppInterop.Runtime.IL2CPP.GetIl2CppMethodByToken(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator>.NativeClassPtr, 100663301);
+		NativeMethodInfoPtr_PlayAnimatorStateWithLayer_Public_Static_Void_DynamicBuffer_1_AnimationToProcessComponent_byref_NativeArray_1_AnimatorControllerParameterComponent_byref_BlobAssetReference_1_ControllerBlob_byref_BlobAssetReference_1_ControllerAnimationsBlob_byref_BlobDatabaseSingleton_Int32_Int32_Single_Single_Single_BlobAssetReference_1_AvatarMaskBlob_0 = Il2CppInterop.Runtime.IL2CPP.GetIl2CppMethodByToken(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator>.NativeClassPtr, 100663302);
+		NativeMethodInfoPtr_PlayMotionWithLayer_Private_Static_Void_byref_DynamicBuffer_1_AnimationToProcessComponent_byref_MotionBlob_byref_NativeArray_1_AnimatorControllerParameterComponent_byref_BlobAssetReference_1_ControllerAnimationsBlob_byref_BlobDatabaseSingleton_Single_Single_BlobAssetReference_1_AvatarMaskBlob_Int32_Single_0 = Il2CppInterop.Runtime.IL2CPP.GetIl2CppMethodByToken(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator>.NativeClassPtr, 100663303);
+		NativeMethodInfoPtr_ResetAnimationState_Public_Static_Void_byref_DynamicBuffer_1_AnimationToProcessComponent_0 = Il2CppInterop.Runtime.IL2CPP.GetIl2CppMethodByToken(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator>.NativeClassPtr, 100663304);
+		NativeMethodInfoPtr_PlayAnimation_Public_Static_Void_byref_DynamicBuffer_1_AnimationToProcessComponent_BlobAssetReference_1_AnimationClipBlob_Single_Single_BlobAssetReference_1_AvatarMaskBlob_0 = Il2CppInterop.Runtime.IL2CPP.GetIl2CppMethodByToken(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator>.NativeClassPtr, 100663305);
+		NativeMethodInfoPtr_BlendTwoAnimations_Public_Static_Void_byref_DynamicBuffer_1_AnimationToProcessComponent_BlobAssetReference_1_AnimationClipBlob_BlobAssetReference_1_AnimationClipBlob_Single_Single_Single_BlobAssetReference_1_AvatarMaskBlob_0 = Il2CppInterop.Runtime.IL2CPP.GetIl2CppMethodByToken(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator>.NativeClassPtr, 100663306);
+		NativeMethodInfoPtr_PlayBlendTree1D_Public_Static_Void_byref_DynamicBuffer_1_AnimationToProcessComponent_byref_NativeArray_1_BlobAssetReference_1_AnimationClipBlob_byref_NativeArray_1_Single_Single_Single_Single_BlobAssetReference_1_AvatarMaskBlob_0 = Il2CppInterop.Runtime.IL2CPP.GetIl2CppMethodByToken(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator>.NativeClassPtr, 100663307);
+		NativeMethodInfoPtr_PlayBlendTree2D_Public_Static_Void_byref_DynamicBuffer_1_AnimationToProcessComponent_byref_NativeArray_1_BlobAssetReference_1_AnimationClipBlob_byref_NativeArray_1_float2_float2_Single_Type_Single_BlobAssetReference_1_AvatarMaskBlob_0 = Il2CppInterop.Runtime.IL2CPP.GetIl2CppMethodByToken(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator>.NativeClassPtr, 100663308);
+		NativeMethodInfoPtr_GetStateIndexInControllerLayer_Public_Static_Int32_BlobAssetReference_1_ControllerBlob_Int32_UInt32_0 = Il2CppInterop.Runtime.IL2CPP.GetIl2CppMethodByToken(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator>.NativeClassPtr, 100663309);
+		NativeMethodInfoPtr_PlayAnimatorState_Public_Static_Void_byref_DynamicBuffer_1_AnimationToProcessComponent_byref_NativeArray_1_AnimatorControllerParameterComponent_byref_BlobAssetReference_1_ControllerBlob_byref_BlobAssetReference_1_ControllerAnimationsBlob_byref_BlobDatabaseSingleton_Int32_Int32_Single_Single_BlobAssetReference_1_AvatarMaskBlob_0 = Il2CppInterop.Runtime.IL2CPP.GetIl2CppMethodByToken(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator>.NativeClassPtr, 100663310);
+		NativeMethodInfoPtr_ComputeBlendTree1D_Internal_Static_NativeList_1_MotionIndexAndWeight_byref_ReadOnlySpan_1_Single_Single_0 = Il2CppInterop.Runtime.IL2CPP.GetIl2CppMethodByToken(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator>.NativeClassPtr, 100663311);
+		NativeMethodInfoPtr_HandleCentroidCase_Private_Static_Void_byref_NativeList_1_MotionIndexAndWeight_float2_byref_ReadOnlySpan_1_float2_0 = Il2CppInterop.Runtime.IL2CPP.GetIl2CppMethodByToken(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator>.NativeClassPtr, 100663312);
+		NativeMethodInfoPtr_CalculateBarycentric_Private_Static_ValueTuple_Unboxed_3_Single_Single_Single_float2_float2_float2_0 = Il2CppInterop.Runtime.IL2CPP.GetIl2CppMethodByToken(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator>.NativeClassPtr, 100663313);
+		NativeMethodInfoPtr_ComputeBlendTree2DSimpleDirectional_Internal_Static_NativeList_1_MotionIndexAndWeight_byref_ReadOnlySpan_1_float2_float2_0 = Il2CppInterop.Runtime.IL2CPP.GetIl2CppMethodByToken(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator>.NativeClassPtr, 100663314);
+		NativeMethodInfoPtr_ComputeBlendTree2DFreeformCartesian_Private_Static_NativeList_1_MotionIndexAndWeight_byref_ReadOnlySpan_1_float2_float2_0 = Il2CppInterop.Runtime.IL2CPP.GetIl2CppMethodByToken(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator>.NativeClassPtr, 100663315);
+		NativeMethodInfoPtr_CalcAngle_Private_Static_Single_float2_float2_0 = Il2CppInterop.Runtime.IL2CPP.GetIl2CppMethodByToken(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator>.NativeClassPtr, 100663316);
+		NativeMethodInfoPtr_CalcAngleWeights_Private_Static_float2_float2_float2_float2_0 = Il2CppInterop.Runtime.IL2CPP.GetIl2CppMethodByToken(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator>.NativeClassPtr, 100663317);
+		NativeMethodInfoPtr_ComputeBlendTree2DFreeformDirectional_Private_Static_NativeList_1_MotionIndexAndWeight_byref_ReadOnlySpan_1_float2_float2_0 = Il2CppInterop.Runtime.IL2CPP.GetIl2CppMethodByToken(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator>.NativeClassPtr, 100663318);
+		NativeMethodInfoPtr_GetChildMotionsList_Internal_Static_NativeList_1_MotionIndexAndWeight_byref_MotionBlob_byref_NativeArray_1_AnimatorControllerParameterComponent_0 = Il2CppInterop.Runtime.IL2CPP.GetIl2CppMethodByToken(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator>.NativeClassPtr, 100663319);
+		NativeMethodInfoPtr_GetBlendTree1DCurrentMotions_Private_Static_NativeList_1_MotionIndexAndWeight_byref_MotionBlob_byref_NativeArray_1_AnimatorControllerParameterComponent_0 = Il2CppInterop.Runtime.IL2CPP.GetIl2CppMethodByToken(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator>.NativeClassPtr, 100663320);
+		NativeMethodInfoPtr_GetBlendTreeDirectCurrentMotions_Private_Static_NativeList_1_MotionIndexAndWeight_byref_MotionBlob_byref_NativeArray_1_AnimatorControllerParameterComponent_0 = Il2CppInterop.Runtime.IL2CPP.GetIl2CppMethodByToken(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator>.NativeClassPtr, 100663321);
+		NativeMethodInfoPtr_GetBlendTree2DCurrentMotions_Private_Static_NativeList_1_MotionIndexAndWeight_byref_MotionBlob_byref_NativeArray_1_AnimatorControllerParameterComponent_Type_0 = Il2CppInterop.Runtime.IL2CPP.GetIl2CppMethodByToken(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator>.NativeClassPtr, 100663322);
+		NativeMethodInfoPtr_PlayMotion_Private_Static_Void_byref_DynamicBuffer_1_AnimationToProcessComponent_byref_MotionBlob_byref_NativeArray_1_AnimatorControllerParameterComponent_byref_BlobAssetReference_1_ControllerAnimationsBlob_byref_BlobDatabaseSingleton_Single_Single_BlobAssetReference_1_AvatarMaskBlob_0 = Il2CppInterop.Runtime.IL2CPP.GetIl2CppMethodByToken(Il2CppInterop.Runtime.Il2CppClassPointerStore<ScriptedAnimator>.NativeClassPtr, 100663323);
+	}
+}
+}

@@ -1,0 +1,13 @@
+namespace TALNENIX.Manager
+{
+    public enum DungeonClearEventTypes
+    {
+        /// <summary>
+        /// None is the default, meaning no clear event.
+        /// </summary>
+        None,
+        Clear,
+        Fail,
+        Enter,
+    }
+}

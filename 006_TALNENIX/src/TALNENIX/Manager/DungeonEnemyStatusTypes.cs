@@ -1,0 +1,11 @@
+namespace TALNENIX.Manager
+{
+    public enum DungeonEnemyStatusTypes
+    {
+        /// <summary>
+        /// Dungeon-side events for enemy lifecycle counts.
+        /// </summary>
+        EnemySpawned,
+        EnemyKilled,
+    }
+}

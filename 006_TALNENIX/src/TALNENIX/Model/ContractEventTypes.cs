@@ -1,0 +1,10 @@
+namespace TALNENIX.Model
+{
+    public enum ContractEventTypes
+    {
+        /// <summary>
+        /// Raised when a contract is made.
+        /// </summary>
+        OnContract,
+    }
+}

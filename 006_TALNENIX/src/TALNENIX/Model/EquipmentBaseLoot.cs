@@ -1,0 +1,11 @@
+using TALNENIX.Loot;
+using UnityEngine;
+
+namespace TALNENIX.Model
+{
+    [System.Serializable]
+    public class EquipmentBaseLoot : LootDataObject<EquipmentData>
+    {
+       
+    }
+}

@@ -1,0 +1,14 @@
+namespace TALNENIX
+{
+    public static class TALNENIXMaths
+    {
+        /// <summary>
+        ///     (source: https://forum.unity.com/threads/re-map-a-number-from-one-range-to-another.119437/#post-2728351)
+        /// </summary>
+        public static float Remap(float x, float A, float B, float C, float D)
+        {
+            var remappedValue = C + (x - A) / (B - A) * (D - C);
+            return remappedValue;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TALNENIX.UI
+{
+  /// <summary>
+  /// The Top/Bottom match comes from the type field, not from this subclass.
+  /// </summary>
+  public class BottomHotBar : HotBar
+  {
+  }
+}

@@ -1,0 +1,44 @@
+using TALNENIX.Manager;
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace TALNENIX.UI
+{
+  public enum HotBarActivateType
+  {
+    Top,
+    Bottom,
+    Both,
+  }
+  /// <summary>
+  /// Forwards UnityEvent calls as hotbar toggles. The int is cast directly to HotBarType, so 0
+  /// means Top and 1 means Bottom.
+  /// </summary>
+  public class HotBarActivater :MonoBehaviour
+  {
+    public UnityEvent OnEnabled;
+    public UnityEvent OnDisabled;
+
+    void OnEnable()
+    {
+      OnEnabled?.Invoke();
+    }
+
+    void OnDisable()
+    {
+      OnDisabled?.Invoke();
+    }
+    
+
+    public void Activate(int activateType)
+    {
+      // HotBarActivateType.Both (2) has no matching HotBarType, so passing 2 changes no bar.
+      HotBar.ActiveEvent?.Invoke((HotBarType)activateType);
+    }
+
+    public void Deactivate(int activateType)
+    {
+      HotBar.DeactiveEvent?.Invoke((HotBarType)activateType);
+    }
+  }
+}

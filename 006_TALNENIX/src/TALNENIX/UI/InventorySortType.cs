@@ -1,0 +1,11 @@
+namespace TALNENIX.UI
+{
+    /// <summary>
+    /// None keeps the existing item order.
+    /// </summary>
+    public enum InventorySortType
+    {
+        None,
+        SortByRarity
+    }
+}
