@@ -1,0 +1,179 @@
+// Stand-in for UnityEngine.Color, Color32 and ColorUtility (HTML colour strings).
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public partial struct Color : IEquatable<Color>
+    {
+        public float r;
+        public float g;
+        public float b;
+        public float a;
+
+        public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+        public Color(float r, float g, float b) : this(r, g, b, 1f) { }
+
+        public static Color red => new Color(1f, 0f, 0f, 1f);
+        public static Color green => new Color(0f, 1f, 0f, 1f);
+        public static Color blue => new Color(0f, 0f, 1f, 1f);
+        public static Color white => new Color(1f, 1f, 1f, 1f);
+        public static Color black => new Color(0f, 0f, 0f, 1f);
+        public static Color yellow => new Color(1f, 0.921568632f, 0.0156862754f, 1f);
+        public static Color cyan => new Color(0f, 1f, 1f, 1f);
+        public static Color magenta => new Color(1f, 0f, 1f, 1f);
+        public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1f);
+        public static Color grey => new Color(0.5f, 0.5f, 0.5f, 1f);
+        public static Color clear => new Color(0f, 0f, 0f, 0f);
+
+        public float this[int index]
+        {
+            get => index switch { 0 => r, 1 => g, 2 => b, 3 => a, _ => throw new IndexOutOfRangeException("Invalid Color index!") };
+            set
+            {
+                switch (index)
+                {
+                    case 0: r = value; break;
+                    case 1: g = value; break;
+                    case 2: b = value; break;
+                    case 3: a = value; break;
+                    default: throw new IndexOutOfRangeException("Invalid Color index!");
+                }
+            }
+        }
+
+        public float grayscale => 0.299f * r + 0.587f * g + 0.114f * b;
+        public float maxColorComponent => Math.Max(Math.Max(r, g), b);
+        public Color linear => new Color(Mathf.GammaToLinearSpace(r), Mathf.GammaToLinearSpace(g), Mathf.GammaToLinearSpace(b), a);
+        public Color gamma => new Color(Mathf.LinearToGammaSpace(r), Mathf.LinearToGammaSpace(g), Mathf.LinearToGammaSpace(b), a);
+
+        public static Color Lerp(Color a, Color b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
+        public static Color LerpUnclamped(Color a, Color b, float t) => new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+
+        public static void RGBToHSV(Color rgbColor, out float H, out float S, out float V)
+        {
+            float max = Math.Max(rgbColor.r, Math.Max(rgbColor.g, rgbColor.b));
+            float min = Math.Min(rgbColor.r, Math.Min(rgbColor.g, rgbColor.b));
+            float delta = max - min;
+            V = max;
+            S = max > 0f ? delta / max : 0f;
+            if (delta <= 0f) { H = 0f; return; }
+            float h;
+            if (max == rgbColor.r) h = (rgbColor.g - rgbColor.b) / delta;
+            else if (max == rgbColor.g) h = 2f + (rgbColor.b - rgbColor.r) / delta;
+            else h = 4f + (rgbColor.r - rgbColor.g) / delta;
+            h /= 6f;
+            if (h < 0f) h += 1f;
+            H = h;
+        }
+
+        public static Color HSVToRGB(float H, float S, float V) => HSVToRGB(H, S, V, true);
+
+        public static Color HSVToRGB(float H, float S, float V, bool hdr)
+        {
+            if (S == 0f) return new Color(V, V, V, 1f);
+            float h = (H - (float)Math.Floor(H)) * 6f;
+            int sector = (int)Math.Floor(h);
+            float f = h - sector;
+            float p = V * (1f - S), q = V * (1f - S * f), t = V * (1f - S * (1f - f));
+            switch (sector)
+            {
+                case 0: return new Color(V, t, p, 1f);
+                case 1: return new Color(q, V, p, 1f);
+                case 2: return new Color(p, V, t, 1f);
+                case 3: return new Color(p, q, V, 1f);
+                case 4: return new Color(t, p, V, 1f);
+                default: return new Color(V, p, q, 1f);
+            }
+        }
+
+        public static Color operator +(Color a, Color b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
+        public static Color operator -(Color a, Color b) => new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a);
+        public static Color operator *(Color a, Color b) => new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
+        public static Color operator *(Color a, float b) => new Color(a.r * b, a.g * b, a.b * b, a.a * b);
+        public static Color operator *(float b, Color a) => a * b;
+        public static Color operator /(Color a, float b) => new Color(a.r / b, a.g / b, a.b / b, a.a / b);
+        public static bool operator ==(Color lhs, Color rhs) => (Vector4)lhs == (Vector4)rhs;
+        public static bool operator !=(Color lhs, Color rhs) => !(lhs == rhs);
+        public static implicit operator Vector4(Color c) => new Vector4(c.r, c.g, c.b, c.a);
+        public static implicit operator Color(Vector4 v) => new Color(v.x, v.y, v.z, v.w);
+
+        public bool Equals(Color other) => r == other.r && g == other.g && b == other.b && a == other.a;
+        public override bool Equals(object other) => other is Color c && Equals(c);
+        public override int GetHashCode() => ((Vector4)this).GetHashCode();
+        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
+    }
+
+    [Serializable]
+    public partial struct Color32 : IEquatable<Color32>
+    {
+        public byte r;
+        public byte g;
+        public byte b;
+        public byte a;
+
+        public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+
+        static byte ToByte(float f) => (byte)Math.Round(Mathf.Clamp01(f) * 255f);
+
+        public static implicit operator Color32(Color c) => new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
+        public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
+        public static Color32 Lerp(Color32 a, Color32 b, float t) => Color.Lerp(a, b, t);
+
+        public bool Equals(Color32 other) => r == other.r && g == other.g && b == other.b && a == other.a;
+        public override bool Equals(object other) => other is Color32 c && Equals(c);
+        public override int GetHashCode() => (r << 24) | (g << 16) | (b << 8) | a;
+        public override string ToString() => $"RGBA({r}, {g}, {b}, {a})";
+    }
+
+    public static partial class ColorUtility
+    {
+        public static bool TryParseHtmlString(string htmlString, out Color color)
+        {
+            color = new Color(0f, 0f, 0f, 1f);
+            if (string.IsNullOrEmpty(htmlString)) return false;
+            string s = htmlString.Trim();
+            if (!s.StartsWith("#"))
+            {
+                switch (s.ToLowerInvariant())
+                {
+                    case "red": color = Color.red; return true;
+                    case "green": color = Color.green; return true;
+                    case "blue": color = Color.blue; return true;
+                    case "white": color = Color.white; return true;
+                    case "black": color = Color.black; return true;
+                    case "yellow": color = new Color(1f, 1f, 0f, 1f); return true;
+                    case "cyan": color = Color.cyan; return true;
+                    case "magenta": color = Color.magenta; return true;
+                    case "gray": case "grey": color = new Color(0.5f, 0.5f, 0.5f, 1f); return true;
+                    default: return false;
+                }
+            }
+            s = s.Substring(1);
+            if (s.Length == 3 || s.Length == 4)
+            {
+                var expanded = new System.Text.StringBuilder();
+                foreach (char ch in s) expanded.Append(ch).Append(ch);
+                s = expanded.ToString();
+            }
+            if (s.Length != 6 && s.Length != 8) return false;
+            if (!uint.TryParse(s, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out uint value)) return false;
+            if (s.Length == 6) value = (value << 8) | 0xFF;
+            color = new Color32((byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value);
+            return true;
+        }
+
+        public static string ToHtmlStringRGB(Color color)
+        {
+            Color32 c = color;
+            return $"{c.r:X2}{c.g:X2}{c.b:X2}";
+        }
+
+        public static string ToHtmlStringRGBA(Color color)
+        {
+            Color32 c = color;
+            return $"{c.r:X2}{c.g:X2}{c.b:X2}{c.a:X2}";
+        }
+    }
+}
