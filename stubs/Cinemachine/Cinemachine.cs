@@ -1,5 +1,5 @@
-// Stand-in for Cinemachine 3 (Unity.Cinemachine): a CinemachineCamera holds its lens, follow and
-// look-at targets as data and can be placed by ForceCameraPosition; nothing drives a Unity camera.
+// Stand-in for Cinemachine 3 (Unity.Cinemachine): a CinemachineCamera holds its lens and follow
+// target as data and can be placed by ForceCameraPosition; nothing drives a Unity camera.
 using UnityEngine;
 
 namespace Unity.Cinemachine
@@ -8,12 +8,11 @@ namespace Unity.Cinemachine
     public partial struct LensSettings
     {
         public float FieldOfView;
-        public float OrthographicSize;
     }
 
     public partial class CinemachineCamera : MonoBehaviour
     {
-        public LensSettings Lens = new LensSettings { FieldOfView = 60f, OrthographicSize = 5f };
+        public LensSettings Lens = new LensSettings { FieldOfView = 60f };
 
         public Transform Follow { get; set; }
 

@@ -63,7 +63,6 @@ namespace MoreMountains.Feedbacks
     public partial class MMF_Feedback
     {
         public bool Active = true;
-        public string Label;
 
         public MMF_Player Owner { get; protected set; }
         public virtual bool IsPlaying { get; set; }
@@ -99,7 +98,6 @@ namespace MoreMountains.Feedbacks
         public GameObject GameObjectToInstantiate;
         public PositionModes PositionMode = PositionModes.At_Position;
         public Transform TargetTransform;
-        public Vector3 PositionOffset;
         public bool CreateObjectPool;
         public int ObjectPoolSize = 5;
         public bool MutualizePools;
@@ -140,7 +138,7 @@ namespace MoreMountains.Feedbacks
                     if (Owner != null) position = Owner.transform.position;
                     break;
             }
-            _newGameObject.transform.position = position + PositionOffset;
+            _newGameObject.transform.position = position;
             _newGameObject.transform.localScale = GetScale();
         }
 

@@ -25,7 +25,7 @@ namespace MoreMountains.Tools
 
         [NonSerialized] AIBrain _brain;
 
-        public void SetBrain(AIBrain brain) => _brain = brain;
+        internal void SetBrain(AIBrain brain) => _brain = brain;
 
         public virtual void EnterState()
         {
@@ -69,7 +69,6 @@ namespace MoreMountains.Tools
         public GameObject Owner;
 
         public AIState CurrentState { get; protected set; }
-        public float TimeInThisState { get; protected set; }
 
         protected virtual void Awake()
         {
@@ -87,7 +86,6 @@ namespace MoreMountains.Tools
             if (!BrainActive || CurrentState == null || Time.timeScale == 0f) return;
             CurrentState.PerformActions();
             CurrentState.EvaluateTransitions();
-            TimeInThisState += Time.deltaTime;
         }
 
         public virtual void TransitionToState(string newStateName)
@@ -97,7 +95,6 @@ namespace MoreMountains.Tools
             if (next == null) return;
             CurrentState.ExitState();
             CurrentState = next;
-            TimeInThisState = 0f;
             CurrentState.EnterState();
         }
 
@@ -112,17 +109,13 @@ namespace MoreMountains.Tools
             }
             CurrentState?.ExitState();
             CurrentState = States.Count > 0 ? States[0] : null;
-            TimeInThisState = 0f;
             CurrentState?.EnterState();
         }
     }
 
     public partial class AIAction : MonoBehaviour
     {
-        public string Label;
-
         public virtual bool ShouldInitialize => true;
-        public bool ActionInProgress { get; set; }
 
         [NonSerialized] protected AIBrain _brain;
 
@@ -135,15 +128,13 @@ namespace MoreMountains.Tools
 
         public virtual void PerformAction() { }
 
-        public virtual void OnEnterState() => ActionInProgress = true;
+        public virtual void OnEnterState() { }
 
-        public virtual void OnExitState() => ActionInProgress = false;
+        public virtual void OnExitState() { }
     }
 
     public partial class AIDecision : MonoBehaviour
     {
-        public string Label;
-
         [NonSerialized] protected AIBrain _brain;
 
         protected virtual void Awake() => _brain = GetComponentInParent<AIBrain>();

@@ -49,10 +49,9 @@ namespace MoreMountains.Tools
     {
         public float Duration;
         public MMTweenType Curve;
-        public int ID;
 
-        public static void Trigger(float duration, MMTweenType tween, int id = 0) =>
-            MMEventManager.TriggerEvent(new MMFadeInEvent { Duration = duration, Curve = tween, ID = id });
+        public static void Trigger(float duration, MMTweenType tween) =>
+            MMEventManager.TriggerEvent(new MMFadeInEvent { Duration = duration, Curve = tween });
     }
 
     public partial struct MMFadeOutEvent

@@ -157,7 +157,7 @@ namespace MoreMountains.Tools
         /// was already set with another type.</summary>
         public static bool MMHasParameterOfType(this Animator self, string name, AnimatorControllerParameterType type)
         {
-            if (string.IsNullOrEmpty(name)) return false;
+            if (self == null || string.IsNullOrEmpty(name)) return false;
             foreach (var p in self.parameters)
                 if (p.name == name) return p.type == type;
             return true;
@@ -171,16 +171,19 @@ namespace MoreMountains.Tools
 
         public static bool UpdateAnimatorBool(this Animator animator, int parameter, bool value, HashSet<int> parameterList, bool performSanityCheck = true)
         {
-            if (performSanityCheck && !parameterList.Contains(parameter)) return false;
+            if (animator == null || performSanityCheck && !parameterList.Contains(parameter)) return false;
             animator.SetBool(parameter, value);
             return true;
         }
 
-        public static void UpdateAnimatorBool(this Animator animator, string parameterName, bool value) => animator.SetBool(parameterName, value);
+        public static void UpdateAnimatorBool(this Animator animator, string parameterName, bool value)
+        {
+            if (animator != null) animator.SetBool(parameterName, value);
+        }
 
         public static bool UpdateAnimatorFloat(this Animator animator, int parameter, float value, HashSet<int> parameterList, bool performSanityCheck = true)
         {
-            if (performSanityCheck && !parameterList.Contains(parameter)) return false;
+            if (animator == null || performSanityCheck && !parameterList.Contains(parameter)) return false;
             animator.SetFloat(parameter, value);
             return true;
         }

@@ -43,7 +43,6 @@ namespace MoreMountains.Tools
     public partial class MMPersistentSingleton<T> : MonoBehaviour where T : Component
     {
         protected static T _instance;
-        protected bool _enabled;
 
         public static bool HasInstance => _instance != null;
 
@@ -74,7 +73,6 @@ namespace MoreMountains.Tools
             {
                 _instance = this as T;
                 DontDestroyOnLoad(gameObject);
-                _enabled = true;
             }
             else
             {

@@ -1,5 +1,5 @@
-// Stand-in for MoreMountains.Tools.MMStateMachine<T>: holds the current and previous state and
-// raises OnStateChange when the state changes.
+// Stand-in for MoreMountains.Tools.MMStateMachine<T>: holds the current state and raises
+// OnStateChange when it changes.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -11,7 +11,6 @@ namespace MoreMountains.Tools
         public GameObject Target;
         public bool TriggerEvents;
         public T CurrentState { get; protected set; }
-        public T PreviousState { get; protected set; }
         public Action OnStateChange;
 
         public MMStateMachine(GameObject target, bool triggerEvents)
@@ -23,7 +22,6 @@ namespace MoreMountains.Tools
         public virtual void ChangeState(T newState)
         {
             if (EqualityComparer<T>.Default.Equals(newState, CurrentState)) return;
-            PreviousState = CurrentState;
             CurrentState = newState;
             OnStateChange?.Invoke();
         }

@@ -35,7 +35,6 @@ namespace MoreMountains.TopDownEngine
         public AIBrain CharacterBrain;
         public bool SendStateChangeEvents = true;
         public bool RunAnimatorSanityChecks;
-        public Animator CharacterAnimator;
 
         [System.NonSerialized] public MMStateMachine<CharacterStates.MovementStates> MovementState;
         [System.NonSerialized] public MMStateMachine<CharacterStates.CharacterConditions> ConditionState;
@@ -100,7 +99,7 @@ namespace MoreMountains.TopDownEngine
         public virtual void AssignAnimator(bool forceAssignation = false)
         {
             if (_animator != null && !forceAssignation) return;
-            _animator = CharacterAnimator != null ? CharacterAnimator : GetComponentInChildren<Animator>();
+            _animator = GetComponentInChildren<Animator>();
             _animatorParameters = new HashSet<int>();
         }
 
@@ -288,7 +287,6 @@ namespace MoreMountains.TopDownEngine
     public partial class CharacterMovement : CharacterAbility
     {
         public float WalkSpeed = 6f;
-        public float MovementSpeed;
         public float IdleThreshold = 0.05f;
         public bool ScriptDrivenInput;
         public bool ShouldSetMovement = true;
@@ -296,6 +294,7 @@ namespace MoreMountains.TopDownEngine
         public float MovementSpeedMultiplier { get; set; } = 1f;
         public bool MovementForbidden { get; set; }
 
+        protected float _movementSpeed;
         protected float _horizontalMovement;
         protected float _verticalMovement;
         protected int _speedAnimationParameter;
@@ -311,7 +310,7 @@ namespace MoreMountains.TopDownEngine
 
         public override void ResetAbility()
         {
-            MovementSpeed = WalkSpeed;
+            _movementSpeed = WalkSpeed;
             _horizontalMovement = 0f;
             _verticalMovement = 0f;
         }
@@ -374,7 +373,7 @@ namespace MoreMountains.TopDownEngine
         {
             if (_controller == null) return;
             var input = Vector2.ClampMagnitude(new Vector2(_horizontalMovement, _verticalMovement), 1f);
-            _controller.SetMovement(input * (MovementSpeed * MovementSpeedMultiplier));
+            _controller.SetMovement(input * (_movementSpeed * MovementSpeedMultiplier));
         }
 
         protected virtual void Feedbacks() { }
@@ -404,16 +403,14 @@ namespace MoreMountains.TopDownEngine
 
     public partial class CharacterOrientation2D : CharacterAbility
     {
-        public bool IsFacingRight { get; protected set; } = true;
-
         /// <summary>Turns the model (or this object) to face east or west by the sign of its x scale.</summary>
         public virtual void Face(Character.FacingDirections direction)
         {
-            IsFacingRight = direction == Character.FacingDirections.East;
+            bool right = direction == Character.FacingDirections.East;
             var character = _character != null ? _character : GetComponentInParent<Character>();
             var model = character != null && character.CharacterModel != null ? character.CharacterModel.transform : transform;
             var scale = model.localScale;
-            scale.x = Mathf.Abs(scale.x) * (IsFacingRight ? 1f : -1f);
+            scale.x = Mathf.Abs(scale.x) * (right ? 1f : -1f);
             model.localScale = scale;
         }
     }

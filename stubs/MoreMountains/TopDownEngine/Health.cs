@@ -61,12 +61,11 @@ namespace MoreMountains.TopDownEngine
     {
         /// <summary>The damage type this resistance applies to; null for untyped damage.</summary>
         public DamageType TypeResistance;
-        public float DamageMultiplier = 1f;
         public float FlatDamageReduction;
 
-        /// <summary>Damage times the multiplier, less the flat reduction, never below zero.</summary>
+        /// <summary>The damage less the flat reduction, never below zero.</summary>
         public virtual float ProcessDamage(float damage, DamageType type, bool damageApplied) =>
-            Mathf.Max(0f, damage * DamageMultiplier - FlatDamageReduction);
+            Mathf.Max(0f, damage - FlatDamageReduction);
     }
 
     public partial class DamageResistanceProcessor : TopDownMonoBehaviour

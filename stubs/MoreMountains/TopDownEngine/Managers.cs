@@ -61,7 +61,7 @@ namespace MoreMountains.TopDownEngine
         public MMTweenType FadeCurve = new MMTweenType(MMTween.MMTweenCurve.EaseInCubic);
         public int FaderID;
 
-        [System.NonSerialized] public List<Character> Players;
+        [System.NonSerialized] public List<Character> Players = new List<Character>();
 
         [System.NonSerialized] protected Collider _collider;
         [System.NonSerialized] protected Collider2D _collider2D;
@@ -103,6 +103,7 @@ namespace MoreMountains.TopDownEngine
         public virtual void ToggleCharacterPause()
         {
             bool paused = GameManager.HasInstance && GameManager.Instance.Paused;
+            if (Players == null) return;
             foreach (var player in Players)
             {
                 if (player == null || player.ConditionState == null) continue;

@@ -1,6 +1,6 @@
-// Stand-in for Unity's 2D physics: colliders (box, circle, polygon), Rigidbody2D, contact filters,
-// raycast hits and collisions as data, and Physics2D queries answered by simple shape tests over the
-// enabled colliders in the loaded scenes. Nothing is simulated: no contacts, no trigger callbacks.
+// Stand-in for Unity's 2D physics: colliders (box, circle, polygon), contact filters and raycast
+// hits as data, and Physics2D queries answered by simple shape tests over the enabled colliders in
+// the loaded scenes. Nothing is simulated: no bodies, no contacts, no trigger callbacks.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
-        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
 
         internal Vector2 WorldCenter => (Vector2)transform.position + Vector2.Scale(offset, (Vector2)transform.lossyScale);
 
@@ -25,8 +24,6 @@ namespace UnityEngine
             var dy = Mathf.Max(b.min.y - point.y, 0f, point.y - b.max.y);
             return Mathf.Sqrt(dx * dx + dy * dy);
         }
-
-        public bool OverlapPoint(Vector2 point) => Distance(point) <= 0f;
     }
 
     public partial class BoxCollider2D : Collider2D
@@ -70,16 +67,6 @@ namespace UnityEngine
         }
     }
 
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-
-    public partial class Rigidbody2D : Component
-    {
-        public Vector2 velocity { get; set; }
-        public RigidbodyType2D bodyType { get; set; }
-        public Vector2 position { get => transform.position; set => transform.position = value; }
-        public void MovePosition(Vector2 position) => transform.position = position;
-    }
-
     public partial struct ContactFilter2D
     {
         public bool useLayerMask;
@@ -97,18 +84,9 @@ namespace UnityEngine
     {
         public Collider2D collider { get; set; }
         public Vector2 point { get; set; }
-        public Vector2 normal { get; set; }
         public float distance { get; set; }
         public Transform transform => collider != null ? collider.transform : null;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
-    }
-
-    public partial class Collision2D
-    {
-        public Collider2D collider { get; set; }
-        public Collider2D otherCollider { get; set; }
-        public GameObject gameObject => collider != null ? collider.gameObject : null;
-        public Transform transform => collider != null ? collider.transform : null;
     }
 
     public static partial class Physics2D
@@ -116,19 +94,11 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = -5;
         public const int AllLayers = -1;
 
-        public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
-
         static IEnumerable<Collider2D> Candidates(int layerMask) =>
             Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled && ((1 << c.gameObject.layer) & layerMask) != 0);
 
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) =>
-            Candidates(layerMask).FirstOrDefault(c => c.Distance(point) <= 0f);
-
         public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers) =>
             Candidates(layerMask).Where(c => c.Distance(point) <= 0f).ToArray();
-
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
-            Candidates(layerMask).FirstOrDefault(c => c.Distance(point) <= radius);
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
             Candidates(layerMask).Where(c => c.Distance(point) <= radius).ToArray();
@@ -141,9 +111,6 @@ namespace UnityEngine
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
             CircleCastAll(origin, 0f, direction, distance, layerMask).FirstOrDefault();
-
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-            CircleCastAll(origin, 0f, direction, distance, layerMask);
 
         /// <summary>Hits of a circle swept along the ray, nearest first; shapes are tested through their
         /// bounds (circles through their radius).</summary>
@@ -158,7 +125,7 @@ namespace UnityEngine
                     : RayBox(origin, dir, c.bounds, radius);
                 if (t == null || t.Value > distance) continue;
                 var point = origin + dir * t.Value;
-                hits.Add(new RaycastHit2D { collider = c, point = point, distance = t.Value, normal = (point - (Vector2)c.bounds.center).normalized });
+                hits.Add(new RaycastHit2D { collider = c, point = point, distance = t.Value });
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }

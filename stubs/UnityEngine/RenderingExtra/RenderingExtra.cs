@@ -36,8 +36,6 @@ namespace UnityEngine
         /// <summary>True for a property that was set on this material (the stand-in has no shader to declare them).</summary>
         public bool HasProperty(string name) => Properties.ContainsKey(name);
         public void SetFloat(string name, float value) => Properties[name] = value;
-        public float GetFloat(string name) => Properties.TryGetValue(name, out var v) && v is float f ? f : 0f;
-        public void SetColor(string name, Color value) => Properties[name] = value;
         public Color GetColor(string name) => Properties.TryGetValue(name, out var v) && v is Color c ? c : default;
     }
 
