@@ -51,26 +51,27 @@ namespace MoreMountains.Tools
     {
         public static IEnumerator FadeCanvasGroup(CanvasGroup target, float duration, float targetAlpha, bool unscaled = true)
         {
-            if (target == null) yield break;
+            if (target == null) return Fade(0f, true, null);
             float start = target.alpha;
-            for (float t = 0f; t < duration; t += unscaled ? Time.unscaledDeltaTime : Time.deltaTime)
-            {
-                target.alpha = Mathf.Lerp(start, targetAlpha, t / duration);
-                yield return null;
-            }
-            target.alpha = targetAlpha;
+            return Fade(duration, unscaled, t => target.alpha = Mathf.Lerp(start, targetAlpha, t));
         }
 
         public static IEnumerator FadeText(Text target, float duration, Color color, bool unscaled = true)
         {
-            if (target == null) yield break;
+            if (target == null) return Fade(0f, true, null);
             Color start = target.color;
+            return Fade(duration, unscaled, t => target.color = Color.Lerp(start, color, t));
+        }
+
+        /// <summary>Applies the progress (0 to 1) each frame over the duration, ending at 1.</summary>
+        static IEnumerator Fade(float duration, bool unscaled, Action<float> apply)
+        {
             for (float t = 0f; t < duration; t += unscaled ? Time.unscaledDeltaTime : Time.deltaTime)
             {
-                target.color = Color.Lerp(start, color, t / duration);
+                apply(t / duration);
                 yield return null;
             }
-            target.color = color;
+            apply?.Invoke(1f);
         }
     }
 

@@ -7,29 +7,23 @@ namespace MoreMountains.Tools
 {
     public partial class MMMonoBehaviour : MonoBehaviour { }
 
+    static class SingletonLookup
+    {
+        /// <summary>The scene's instance, or one added to a new GameObject.</summary>
+        internal static T FindOrCreate<T>() where T : Component
+        {
+            var found = Object.FindFirstObjectByType<T>();
+            return found != null ? found : new GameObject(typeof(T).Name + "_AutoCreated").AddComponent<T>();
+        }
+    }
+
     public partial class MMSingleton<T> : MonoBehaviour where T : Component
     {
         protected static T _instance;
 
         public static bool HasInstance => _instance != null;
 
-        public static T Instance
-        {
-            get
-            {
-                if (_instance == null)
-                {
-                    _instance = FindFirstObjectByType<T>();
-                    if (_instance == null)
-                    {
-                        var go = new GameObject(typeof(T).Name + "_AutoCreated");
-                        var created = go.AddComponent<T>();
-                        if (_instance == null) _instance = created;
-                    }
-                }
-                return _instance;
-            }
-        }
+        public static T Instance => _instance != null ? _instance : _instance = SingletonLookup.FindOrCreate<T>();
 
         protected virtual void Awake() => InitializeSingleton();
 
@@ -46,23 +40,7 @@ namespace MoreMountains.Tools
 
         public static bool HasInstance => _instance != null;
 
-        public static T Instance
-        {
-            get
-            {
-                if (_instance == null)
-                {
-                    _instance = FindFirstObjectByType<T>();
-                    if (_instance == null)
-                    {
-                        var go = new GameObject(typeof(T).Name + "_AutoCreated");
-                        var created = go.AddComponent<T>();
-                        if (_instance == null) _instance = created;
-                    }
-                }
-                return _instance;
-            }
-        }
+        public static T Instance => _instance != null ? _instance : _instance = SingletonLookup.FindOrCreate<T>();
 
         protected virtual void Awake() => InitializeSingleton();
 

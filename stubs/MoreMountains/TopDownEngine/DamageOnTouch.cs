@@ -69,16 +69,12 @@ namespace MoreMountains.TopDownEngine
         protected virtual void InitializeColliders()
         {
             _twoD = _boxCollider2D != null || _circleCollider2D != null;
-            if (_boxCollider2D != null)
-            {
-                SetGizmoOffset(_boxCollider2D.offset);
-                _boxCollider2D.isTrigger = true;
-            }
-            if (_circleCollider2D != null)
-            {
-                SetGizmoOffset(_circleCollider2D.offset);
-                _circleCollider2D.isTrigger = true;
-            }
+            foreach (Collider2D collider in new Collider2D[] { _boxCollider2D, _circleCollider2D })
+                if (collider != null)
+                {
+                    SetGizmoOffset(collider.offset);
+                    collider.isTrigger = true;
+                }
         }
 
         public virtual void SetGizmoOffset(Vector3 offset) => _gizmoOffset = offset;
