@@ -1,0 +1,114 @@
+// Stand-in for UniTask's extension methods that the game calls: Forget (a failure is logged, a
+// cancellation is not), ContinueWith, ToCoroutine (an IEnumerator that waits for the task and
+// rethrows its failure), IEnumerator.ToUniTask (runs the routine on the player loop's Update
+// stage, as a coroutine would) and GetCancellationTokenOnDestroy.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+namespace Cysharp.Threading.Tasks
+{
+    public static partial class UniTaskExtensions
+    {
+        public static void Forget(this UniTask task)
+        {
+            var promise = task.promise;
+            promise?.OnCompleted(() =>
+            {
+                if (promise.Status == UniTaskStatus.Faulted) UniTaskPromise.PublishUnobserved(promise.Exception);
+            });
+        }
+
+        public static async UniTask ContinueWith(this UniTask task, Action continuationFunction)
+        {
+            await task;
+            continuationFunction();
+        }
+
+        public static IEnumerator ToCoroutine(this UniTask task)
+        {
+            while (task.Status == UniTaskStatus.Pending) yield return null;
+            task.GetAwaiter().GetResult();
+        }
+
+        public static UniTask ToUniTask(this IEnumerator enumerator)
+        {
+            var runner = new EnumeratorRunner(enumerator);
+            if (runner.Step()) UniTaskLoop.Add(LoopStage.Update, runner.Step);
+            return new UniTask(runner.promise);
+        }
+
+        public static CancellationToken GetCancellationTokenOnDestroy(this MonoBehaviour monoBehaviour) => monoBehaviour.destroyCancellationToken;
+
+        sealed class EnumeratorRunner
+        {
+            internal readonly UniTaskPromise promise = new UniTaskPromise();
+            readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+            object waitingOn;
+            float waitUntil;
+            int resumeFrame;
+
+            internal EnumeratorRunner(IEnumerator routine) { stack.Push(routine); }
+
+            bool Ready()
+            {
+                switch (waitingOn)
+                {
+                    case null: return true;
+                    case WaitForSeconds wait: return Time.time >= waitUntil - 1e-5f;
+                    case CustomYieldInstruction custom: return !custom.keepWaiting;
+                    case Coroutine co: return co.finished;
+                    case AsyncOperation op: return op.isDone;
+                    default: return Time.frameCount >= resumeFrame;
+                }
+            }
+
+            /// <summary>Runs the routine up to its next wait; false once it has ended.</summary>
+            internal bool Step()
+            {
+                if (!Ready()) return true;
+                waitingOn = null;
+                while (stack.Count > 0)
+                {
+                    var top = stack.Peek();
+                    try
+                    {
+                        if (!top.MoveNext())
+                        {
+                            stack.Pop();
+                            continue;
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        promise.TrySetException(e);
+                        return false;
+                    }
+                    switch (top.Current)
+                    {
+                        case CustomYieldInstruction custom:
+                            if (!custom.keepWaiting) continue;
+                            waitingOn = custom;
+                            return true;
+                        case IEnumerator nested:
+                            stack.Push(nested);
+                            continue;
+                        case WaitForSeconds wait:
+                            waitUntil = Time.time + wait.seconds;
+                            break;
+                        default:
+                            resumeFrame = Time.frameCount + 1;
+                            break;
+                    }
+                    waitingOn = top.Current ?? this;
+                    return true;
+                }
+                promise.TrySetResult();
+                return false;
+            }
+        }
+    }
+}
