@@ -1,7 +1,7 @@
 // Stand-in for DOTween's manager (DOTween.Init, SetTweensCapacity, KillAll, Sequence, To) and
 // DOVirtual.EasedValue. The running tweens advance in the Update stage of the stand-in player loop
 // (UnityEngine.StandIn.Engine) by Time.deltaTime, or by unscaled time after SetUpdate(true), from
-// the frame after they were made. A tween whose target object was destroyed is killed (safe mode).
+// the frame after they were made.
 // Engine.Reset drops every tween without callbacks.
 using System;
 using System.Collections.Generic;
@@ -66,11 +66,6 @@ namespace DG.Tweening
             foreach (var t in tweens.ToArray())
             {
                 if (!t.active || !t.playing || t.createdFrame == Time.frameCount) continue;
-                if (t.target is UnityEngine.Object o && o == null)
-                {
-                    Kill(t, false);
-                    continue;
-                }
                 t.Goto(t.elapsed + (t.unscaled ? Time.unscaledDeltaTime : Time.deltaTime));
             }
         }

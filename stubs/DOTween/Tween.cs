@@ -2,6 +2,7 @@
 // LoopType). A tween reads its start value when it first updates, moves along its ease each frame,
 // raises OnUpdate, then OnComplete at its end and OnKill when it goes; loops may restart or yoyo.
 // A Sequence places tweens, intervals and callbacks one after another and drives them itself.
+// A tween whose target object was destroyed is killed when it would next move (safe mode).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -53,6 +54,11 @@ namespace DG.Tweening
         internal void Goto(float time)
         {
             if (!active || completed) return;
+            if (target is UnityEngine.Object o && o == null)
+            {
+                DOTween.Kill(this, false);
+                return;
+            }
             if (!started)
             {
                 started = true;
