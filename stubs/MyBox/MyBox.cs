@@ -16,12 +16,6 @@ namespace MyBox
         public int Min;
         public int Max;
 
-        public MinMaxInt(int min, int max)
-        {
-            Min = min;
-            Max = max;
-        }
-
         /// <summary>A random value from Min to Max, both included.</summary>
         public int RandomInRange() => Random.Range(Min, Max + 1);
     }
@@ -31,12 +25,6 @@ namespace MyBox
     {
         public float Min;
         public float Max;
-
-        public MinMaxFloat(float min, float max)
-        {
-            Min = min;
-            Max = max;
-        }
 
         public float RandomInRange() => Random.Range(Min, Max);
     }
