@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 namespace EnhancedUI.EnhancedScroller
 {
-    public interface IEnhancedScrollerDelegate
+    public partial interface IEnhancedScrollerDelegate
     {
         int GetNumberOfCells(EnhancedScroller scroller);
         float GetCellViewSize(EnhancedScroller scroller, int dataIndex);

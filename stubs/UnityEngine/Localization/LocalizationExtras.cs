@@ -151,7 +151,7 @@ namespace UnityEngine.Localization.Settings
 
 namespace UnityEngine.Localization.SmartFormat.PersistentVariables
 {
-    public interface IVariable { }
+    public partial interface IVariable { }
 
     [Serializable]
     public partial class Variable<T> : IVariable

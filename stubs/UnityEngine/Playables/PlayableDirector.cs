@@ -102,7 +102,7 @@ namespace UnityEngine.Playables
         }
 
         /// <summary>The graph's root: the director's own clock.</summary>
-        sealed class DirectorRoot : PlayableNode
+        sealed partial class DirectorRoot : PlayableNode
         {
             readonly PlayableDirector director;
 

@@ -18,7 +18,7 @@ namespace UnityEngine.Playables
     }
 
     /// <summary>The data behind a playable handle.</summary>
-    internal class PlayableNode
+    internal partial class PlayableNode
     {
         internal PlayableGraphData graph;
         internal PlayableBehaviour behaviour;
@@ -36,7 +36,7 @@ namespace UnityEngine.Playables
         internal virtual bool IsDone => done;
     }
 
-    public interface IPlayable
+    public partial interface IPlayable
     {
         internal PlayableNode Node { get; }
     }
@@ -135,7 +135,7 @@ namespace UnityEngine.Playables
         public static bool IsDone<U>(this U playable) where U : struct, IPlayable => N(playable)?.IsDone ?? false;
     }
 
-    internal sealed class PlayableGraphData
+    internal sealed partial class PlayableGraphData
     {
         internal readonly List<PlayableNode> nodes = new List<PlayableNode>();
         internal readonly List<PlayableNode> roots = new List<PlayableNode>();

@@ -10,13 +10,13 @@ namespace UnityEngine.Timeline
     [Flags]
     public enum ClipCaps { None = 0, Blending = 1 << 4 }
 
-    public interface ITimelineClipAsset
+    public partial interface ITimelineClipAsset
     {
         ClipCaps clipCaps { get; }
     }
 
     /// <summary>Collects the properties a track animates so the editor can restore them.</summary>
-    public interface IPropertyCollector { }
+    public partial interface IPropertyCollector { }
 
     [Serializable]
     public partial class TimelineClip
