@@ -89,7 +89,7 @@ namespace ProjectDawn.Navigation
                 {
                     transform.Position += DeltaTime * body.Velocity;
 
-                    if (shape.Type == ShapeType.Capsule)
+                    if (shape.Type == ShapeType.Circle)
                     {
                         var angle = math.atan2(body.Velocity.x, body.Velocity.y);
                         transform.Rotation = math.slerp(transform.Rotation, quaternion.RotateZ(-angle), DeltaTime * steering.AngularSpeed);

@@ -53,7 +53,7 @@ namespace ProjectDawn.Navigation
                     
                 var pathEnd = NavMesh.MoveLocation(pathStart, transform.Position, path.AreaMask);
 
-                if (path.Grounded != Grounded.No)
+                if (path.Grounded != Grounded.None)
                 {
                     // XZ keeps the agent's own height and only snaps it horizontally.
                     if (path.Grounded == Grounded.XZ)
