@@ -2,13 +2,12 @@
 // containers, FixedString64Bytes, Allocator, CollectionHelper and the [ReadOnly] attribute. Copies of
 // a container share its storage, as the native ones share their pointer.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using Unity.Jobs;
 
 namespace Unity.Collections
 {
-    public enum Allocator { Invalid = 0, None = 1, Temp = 2, TempJob = 3, Persistent = 4 }
+    public enum Allocator { Temp = 2, TempJob = 3, Persistent = 4 }
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Parameter | AttributeTargets.Property)]
     public partial class ReadOnlyAttribute : Attribute
@@ -20,7 +19,7 @@ namespace Unity.Collections
         public static NativeArray<T> CreateNativeArray<T>(int length, Allocator allocator) where T : struct => new NativeArray<T>(length, allocator);
     }
 
-    public partial struct NativeArray<T> : IDisposable, IEnumerable<T> where T : struct
+    public partial struct NativeArray<T> where T : struct
     {
         internal T[] array;
         readonly int length;
@@ -38,22 +37,15 @@ namespace Unity.Collections
         }
 
         public int Length => length;
-        public bool IsCreated => array != null;
 
         public T this[int index]
         {
             get { if ((uint)index >= (uint)length) throw new IndexOutOfRangeException(); return array[index]; }
             set { if ((uint)index >= (uint)length) throw new IndexOutOfRangeException(); array[index] = value; }
         }
-
-        public void Dispose() => array = null;
-        public JobHandle Dispose(JobHandle dependsOn) { array = null; return default; }
-
-        public IEnumerator<T> GetEnumerator() { for (int i = 0; i < length; i++) yield return array[i]; }
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public partial struct NativeList<T> : IDisposable, IEnumerable<T> where T : struct
+    public partial struct NativeList<T> : IDisposable where T : struct
     {
         sealed class Data
         {
@@ -74,7 +66,6 @@ namespace Unity.Collections
         public T this[int index]
         {
             get { if ((uint)index >= (uint)data.Count) throw new IndexOutOfRangeException(); return data.Items[index]; }
-            set { if ((uint)index >= (uint)data.Count) throw new IndexOutOfRangeException(); data.Items[index] = value; }
         }
 
         public void Add(in T value)
@@ -94,9 +85,6 @@ namespace Unity.Collections
 
         public void Dispose() { if (data != null) { data.Items = null; data.Count = 0; } }
         public JobHandle Dispose(JobHandle dependsOn) { Dispose(); return default; }
-
-        public IEnumerator<T> GetEnumerator() { for (int i = 0; i < data.Count; i++) yield return data.Items[i]; }
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public partial struct NativeParallelMultiHashMapIterator<TKey> where TKey : struct
@@ -105,7 +93,7 @@ namespace Unity.Collections
         internal int next;
     }
 
-    public partial struct NativeParallelMultiHashMap<TKey, TValue> : IDisposable where TKey : struct, IEquatable<TKey> where TValue : struct
+    public partial struct NativeParallelMultiHashMap<TKey, TValue> where TKey : struct, IEquatable<TKey> where TValue : struct
     {
         Dictionary<TKey, List<TValue>> map;
 
@@ -113,8 +101,6 @@ namespace Unity.Collections
         {
             map = new Dictionary<TKey, List<TValue>>(capacity);
         }
-
-        public bool IsCreated => map != null;
 
         public void Add(TKey key, TValue value)
         {
@@ -138,7 +124,6 @@ namespace Unity.Collections
 
         public ParallelWriter AsParallelWriter() => new ParallelWriter { owner = this };
 
-        public void Dispose() => map = null;
         public JobHandle Dispose(JobHandle dependsOn) { map = null; return default; }
 
         public partial struct ParallelWriter
@@ -149,7 +134,7 @@ namespace Unity.Collections
         }
     }
 
-    public partial struct NativeParallelHashSet<T> : IDisposable where T : struct, IEquatable<T>
+    public partial struct NativeParallelHashSet<T> where T : struct, IEquatable<T>
     {
         HashSet<T> set;
 
@@ -158,16 +143,14 @@ namespace Unity.Collections
             set = new HashSet<T>(capacity);
         }
 
-        public bool IsCreated => set != null;
         public bool Add(T item) => set.Add(item);
         public bool Contains(T item) => set.Contains(item);
 
-        public void Dispose() => set = null;
         public JobHandle Dispose(JobHandle dependsOn) { set = null; return default; }
     }
 
     [Serializable]
-    public partial struct FixedString64Bytes : IEquatable<FixedString64Bytes>
+    public partial struct FixedString64Bytes
     {
         readonly string value;
 
@@ -177,10 +160,6 @@ namespace Unity.Collections
         }
 
         public static implicit operator FixedString64Bytes(string s) => new FixedString64Bytes(s);
-
-        public bool Equals(FixedString64Bytes other) => ToString() == other.ToString();
-        public override bool Equals(object obj) => obj is FixedString64Bytes f && Equals(f);
-        public override int GetHashCode() => ToString().GetHashCode();
         public override string ToString() => value ?? string.Empty;
     }
 }

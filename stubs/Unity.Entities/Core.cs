@@ -4,7 +4,7 @@ using System;
 
 namespace Unity.Entities
 {
-    public partial struct Entity : IEquatable<Entity>, IComparable<Entity>
+    public partial struct Entity : IEquatable<Entity>
     {
         public int Index;
         public int Version;
@@ -16,7 +16,6 @@ namespace Unity.Entities
         public bool Equals(Entity other) => this == other;
         public override bool Equals(object obj) => obj is Entity e && this == e;
         public override int GetHashCode() => Index * 397 ^ Version;
-        public int CompareTo(Entity other) => Index != other.Index ? Index.CompareTo(other.Index) : Version.CompareTo(other.Version);
         public override string ToString() => this == Null ? "Entity.Null" : $"Entity({Index}:{Version})";
     }
 
@@ -45,9 +44,9 @@ namespace Unity.Entities
     [AttributeUsage(AttributeTargets.Struct)]
     public partial class InternalBufferCapacityAttribute : Attribute
     {
-        public InternalBufferCapacityAttribute(int capacity) { Capacity = capacity; }
-
-        public int Capacity { get; }
+        public InternalBufferCapacityAttribute(int capacity)
+        {
+        }
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct)]
@@ -57,7 +56,6 @@ namespace Unity.Entities
 
         public Type GroupType { get; }
         public bool OrderFirst { get; set; }
-        public bool OrderLast { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct, AllowMultiple = true)]

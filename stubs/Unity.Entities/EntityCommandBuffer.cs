@@ -6,7 +6,7 @@ using Unity.Collections;
 
 namespace Unity.Entities
 {
-    public partial struct EntityCommandBuffer : IDisposable
+    public partial struct EntityCommandBuffer
     {
         List<Action<EntityManager>> commands;
 
@@ -14,8 +14,6 @@ namespace Unity.Entities
         {
             commands = new List<Action<EntityManager>>();
         }
-
-        public bool IsCreated => commands != null;
 
         public void AddComponent<T>(Entity entity, T component) where T : IComponentData =>
             commands.Add(m => m.AddComponentData(entity, component));
@@ -36,8 +34,6 @@ namespace Unity.Entities
             commands.Clear();
             foreach (var command in recorded) command(manager);
         }
-
-        public void Dispose() => commands?.Clear();
 
         public ParallelWriter AsParallelWriter() => new ParallelWriter { buffer = this };
 

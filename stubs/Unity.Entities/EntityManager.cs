@@ -245,9 +245,6 @@ namespace Unity.Entities
             GetStore<T>().Add(entity.Index, componentData);
         }
 
-        public T GetSharedComponentManaged<T>(Entity entity) where T : struct, ISharedComponentData =>
-            ((Store<T>)Existing(entity, typeof(T))).values[entity.Index];
-
         public DynamicBuffer<T> AddBuffer<T>(Entity entity) where T : struct, IBufferElementData
         {
             Check(entity);
@@ -257,8 +254,6 @@ namespace Unity.Entities
 
         public DynamicBuffer<T> GetBuffer<T>(Entity entity) where T : struct, IBufferElementData =>
             (DynamicBuffer<T>)Existing(entity, typeof(T)).Get(entity.Index);
-
-        public bool IsComponentEnabled<T>(Entity entity) => !Existing(entity, typeof(T)).disabled[entity.Index];
 
         public void SetComponentEnabled<T>(Entity entity, bool value)
         {

@@ -57,14 +57,9 @@ namespace Unity.Entities
 
         internal DynamicBuffer(List<T> items) { this.items = items; }
 
-        public bool IsCreated => items != null;
         public int Length => items.Count;
 
-        public T this[int index]
-        {
-            get => items[index];
-            set => items[index] = value;
-        }
+        public T this[int index] => items[index];
 
         public int Add(T element)
         {
@@ -73,6 +68,5 @@ namespace Unity.Entities
         }
 
         public void RemoveRange(int index, int count) => items.RemoveRange(index, count);
-        public void Clear() => items.Clear();
     }
 }

@@ -23,8 +23,7 @@ namespace Unity.Entities
 
         internal EntityManager Manager => manager;
 
-        public bool IsEmpty => !Any();
-        public bool IsEmptyIgnoreFilter => IsEmpty;
+        internal bool IsEmpty => !Any();
 
         public int CalculateEntityCount()
         {
@@ -78,11 +77,8 @@ namespace Unity.Entities
             return this;
         }
 
-        public EntityQueryBuilder WithAll<T1>() => With(ref all, typeof(T1));
-        public EntityQueryBuilder WithAll<T1, T2>() => With(ref all, typeof(T1), typeof(T2));
         public EntityQueryBuilder WithAll<T1, T2, T3>() => With(ref all, typeof(T1), typeof(T2), typeof(T3));
         public EntityQueryBuilder WithAllRW<T1>() => With(ref all, typeof(T1));
-        public EntityQueryBuilder WithNone<T1>() => With(ref none, typeof(T1));
 
         public EntityQuery Build()
         {
@@ -156,9 +152,6 @@ namespace Unity.Entities
     {
         internal QueryDescription description;
 
-        public QueryEnumerableWithEntity<T1> WithAll<T>() { description.With<T>(true); return this; }
-        public QueryEnumerableWithEntity<T1> WithNone<T>() { description.With<T>(false); return this; }
-
         public IEnumerator<(T1, Entity)> GetEnumerator()
         {
             var (m, indices) = description.Run();
@@ -168,29 +161,17 @@ namespace Unity.Entities
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public partial struct QueryEnumerable<T1, T2> : IEnumerable<(T1, T2)>
+    public partial struct QueryEnumerable<T1, T2>
     {
         internal QueryDescription description;
 
-        public QueryEnumerable<T1, T2> WithAll<T>() { description.With<T>(true); return this; }
         public QueryEnumerable<T1, T2> WithNone<T>() { description.With<T>(false); return this; }
         public QueryEnumerableWithEntity<T1, T2> WithEntityAccess() => new QueryEnumerableWithEntity<T1, T2> { description = description };
-
-        public IEnumerator<(T1, T2)> GetEnumerator()
-        {
-            var (m, indices) = description.Run();
-            foreach (var i in indices) yield return (QueryDescription.Fetch<T1>(m, i), QueryDescription.Fetch<T2>(m, i));
-        }
-
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public partial struct QueryEnumerableWithEntity<T1, T2> : IEnumerable<(T1, T2, Entity)>
     {
         internal QueryDescription description;
-
-        public QueryEnumerableWithEntity<T1, T2> WithAll<T>() { description.With<T>(true); return this; }
-        public QueryEnumerableWithEntity<T1, T2> WithNone<T>() { description.With<T>(false); return this; }
 
         public IEnumerator<(T1, T2, Entity)> GetEnumerator()
         {

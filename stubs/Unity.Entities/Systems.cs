@@ -1,5 +1,5 @@
 // Stand-in for Unity.Entities systems: ISystem (unmanaged systems, kept boxed) and SystemBase,
-// SystemState, ComponentSystemGroup with its members sorted by UpdateInGroup (OrderFirst/OrderLast),
+// SystemState, ComponentSystemGroup with its members sorted by UpdateInGroup (OrderFirst),
 // UpdateBefore and UpdateAfter, the built-in groups, the fixed-rate group and the entity command buffer
 // systems. A system updates only while its RequireForUpdate queries match, and with
 // [RequireMatchingQueriesForUpdate] only while one of the queries it uses matches.
@@ -20,7 +20,6 @@ namespace Unity.Entities
         internal WorldUnmanaged(World world) { this.world = world; }
 
         public TimeData Time => world.Time;
-        public bool IsCreated => world != null && world.IsCreated;
     }
 
     public sealed partial class SystemState
@@ -96,7 +95,6 @@ namespace Unity.Entities
 
         public World World => state.World;
         public EntityManager EntityManager => state.EntityManager;
-        public bool Enabled { get; set; } = true;
 
         /// <summary>The system's own type (the struct's, for an ISystem).</summary>
         internal virtual Type SystemType => GetType();
@@ -105,13 +103,12 @@ namespace Unity.Entities
         internal abstract void Destroy();
         internal abstract void Step();
         internal virtual void StartRunning() { }
-        internal virtual void StopRunning() { }
 
         public void Update()
         {
-            if (!Enabled || !state.ShouldRun())
+            if (!state.ShouldRun())
             {
-                if (running) { running = false; state.Run(StopRunning); }
+                running = false;
                 return;
             }
             if (!running) { running = true; state.Run(StartRunning); }
@@ -127,16 +124,13 @@ namespace Unity.Entities
         protected abstract void OnUpdate();
         protected virtual void OnDestroy() { }
         protected virtual void OnStartRunning() { }
-        protected virtual void OnStopRunning() { }
 
         protected void RequireForUpdate<T>() => state.RequireForUpdate<T>();
-        protected void RequireForUpdate(EntityQuery query) => state.RequireForUpdate(query);
 
         internal override void Create() => OnCreate();
         internal override void Destroy() => OnDestroy();
         internal override void Step() => OnUpdate();
         internal override void StartRunning() => OnStartRunning();
-        internal override void StopRunning() => OnStopRunning();
     }
 
     /// <summary>Holds a boxed ISystem struct so that its fields persist between calls.</summary>
@@ -172,13 +166,13 @@ namespace Unity.Entities
             foreach (var system in members.ToArray()) system.Update();
         }
 
-        /// <summary>Orders the members: OrderFirst ones, the rest, then OrderLast ones, each by UpdateBefore/UpdateAfter.</summary>
+        /// <summary>Orders the members: OrderFirst ones, then the rest, each by UpdateBefore/UpdateAfter.</summary>
         internal void SortSystems()
         {
             int Bucket(ComponentSystemBase s)
             {
                 var a = s.SystemType.GetCustomAttribute<UpdateInGroupAttribute>();
-                return a == null || a.GroupType != SystemType ? 1 : a.OrderFirst ? 0 : a.OrderLast ? 2 : 1;
+                return a != null && a.GroupType == SystemType && a.OrderFirst ? 0 : 1;
             }
             var result = new List<ComponentSystemBase>();
             foreach (var bucket in members.GroupBy(Bucket).OrderBy(g => g.Key))
@@ -232,9 +226,8 @@ namespace Unity.Entities
     public partial class FixedStepSimulationSystemGroup : ComponentSystemGroup
     {
         const int MaxStepsPerUpdate = 20;
+        const float Timestep = 1f / 60f;
         double last = double.NaN;
-
-        public float Timestep { get; set; } = 1f / 60f;
 
         protected override void OnUpdate()
         {

@@ -26,7 +26,6 @@ namespace Unity.Entities
 
         public World(string name)
         {
-            Name = name;
             EntityManager = new EntityManager(this);
             IsCreated = true;
             live.Add(this);
@@ -34,15 +33,11 @@ namespace Unity.Entities
 
         public static World DefaultGameObjectInjectionWorld { get; set; }
 
-        public string Name { get; }
         public EntityManager EntityManager { get; }
         public bool IsCreated { get; private set; }
         public TimeData Time { get; internal set; }
-        public WorldUnmanaged Unmanaged => new WorldUnmanaged(this);
 
-        public T GetOrCreateSystemManaged<T>() where T : ComponentSystemBase => (T)GetOrCreate(typeof(T));
-
-        public T GetExistingSystemManaged<T>() where T : ComponentSystemBase => systems.TryGetValue(typeof(T), out var s) ? (T)s : null;
+        internal T GetExistingSystemManaged<T>() where T : ComponentSystemBase => systems.TryGetValue(typeof(T), out var s) ? (T)s : null;
 
         /// <summary>Creates the system (a SystemBase class or an ISystem struct) and calls its OnCreate, unless it exists.</summary>
         internal ComponentSystemBase GetOrCreate(Type type)
@@ -55,14 +50,6 @@ namespace Unity.Entities
             created.Add(s);
             s.state.Run(s.Create);
             return s;
-        }
-
-        /// <summary>Updates the root groups, as one player-loop frame would.</summary>
-        public void Update()
-        {
-            GetExistingSystemManaged<InitializationSystemGroup>()?.Update();
-            GetExistingSystemManaged<SimulationSystemGroup>()?.Update();
-            GetExistingSystemManaged<PresentationSystemGroup>()?.Update();
         }
 
         /// <summary>Adds a frame's delta time to the world's clock, as Unity's world time system does.</summary>
@@ -97,7 +84,7 @@ namespace Unity.Entities
             foreach (var (stage, action) in world.hooks) Engine.Register(stage, action);
         }
 
-        public static void RemoveWorldFromPlayerLoop(World world)
+        internal static void RemoveWorldFromPlayerLoop(World world)
         {
             if (world.hooks == null) return;
             foreach (var (stage, action) in world.hooks) Engine.Unregister(stage, action);
@@ -123,7 +110,7 @@ namespace Unity.Entities
         }
 
         /// <summary>The concrete system types of the assemblies, with the built-in systems of Unity.Entities first.</summary>
-        public static IReadOnlyList<Type> GetAllSystems(params Assembly[] assemblies)
+        static IReadOnlyList<Type> GetAllSystems(params Assembly[] assemblies)
         {
             return new[] { typeof(World).Assembly }.Concat(assemblies).Distinct()
                 .SelectMany(a => a.GetTypes().Where(t => a != typeof(World).Assembly || t.Namespace?.StartsWith("Unity.") == true))

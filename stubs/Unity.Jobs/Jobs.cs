@@ -4,13 +4,9 @@ namespace Unity.Jobs
 {
     public partial struct JobHandle
     {
-        public bool IsCompleted => true;
-
         public void Complete()
         {
         }
-
-        public static JobHandle CombineDependencies(JobHandle a, JobHandle b) => default;
     }
 
     public partial interface IJob
@@ -25,7 +21,5 @@ namespace Unity.Jobs
             job.Execute();
             return default;
         }
-
-        public static void Run<T>(this T job) where T : struct, IJob => job.Execute();
     }
 }

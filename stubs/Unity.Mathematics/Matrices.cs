@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Unity.Mathematics
 {
     [Serializable]
-    public partial struct quaternion : IEquatable<quaternion>
+    public partial struct quaternion
     {
         public float4 value;
 
@@ -24,15 +24,10 @@ namespace Unity.Mathematics
 
         public static implicit operator quaternion(Quaternion q) => new quaternion(q.x, q.y, q.z, q.w);
         public static implicit operator Quaternion(quaternion q) => new Quaternion(q.value.x, q.value.y, q.value.z, q.value.w);
-
-        public bool Equals(quaternion o) => value.Equals(o.value);
-        public override bool Equals(object o) => o is quaternion q && Equals(q);
-        public override int GetHashCode() => value.GetHashCode();
-        public override string ToString() => "quaternion" + value.ToString().Substring(6);
     }
 
     [Serializable]
-    public partial struct float4x4 : IEquatable<float4x4>
+    public partial struct float4x4
     {
         public float4 c0;
         public float4 c1;
@@ -51,9 +46,5 @@ namespace Unity.Mathematics
         public static implicit operator float4x4(Matrix4x4 m) => new float4x4(
             new float4(m.m00, m.m10, m.m20, m.m30), new float4(m.m01, m.m11, m.m21, m.m31),
             new float4(m.m02, m.m12, m.m22, m.m32), new float4(m.m03, m.m13, m.m23, m.m33));
-
-        public bool Equals(float4x4 o) => c0.Equals(o.c0) && c1.Equals(o.c1) && c2.Equals(o.c2) && c3.Equals(o.c3);
-        public override bool Equals(object o) => o is float4x4 m && Equals(m);
-        public override int GetHashCode() => HashCode.Combine(c0, c1, c2, c3);
     }
 }

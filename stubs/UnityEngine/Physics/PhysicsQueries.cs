@@ -8,7 +8,7 @@ using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
-    public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
+    public enum QueryTriggerInteraction { Ignore = 1 }
 
     public static partial class Physics
     {
@@ -27,7 +27,6 @@ namespace UnityEngine
     {
         public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
-        public float distance { get; set; }
 
         /// <summary>0 when the ray hit nothing.</summary>
         public int colliderInstanceID { get; set; }
