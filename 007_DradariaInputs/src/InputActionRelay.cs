@@ -43,8 +43,8 @@ namespace Dradaria.Inputs
         private bool _usesStateEvent;
         private float _lastEventTime;
         /// <summary>
-        /// Values arriving less than 1 ms after the previous one are dropped, including a cancel's
-        /// zero value, so a release right after a press can leave the last value on the control.
+        /// Values arriving less than 1 ms after the previous one are dropped; a cancel's zero value
+        /// always goes through, so a release right after a press does not leave the last value.
         /// </summary>
         private const float MIN_EVENT_INTERVAL = 0.001f; // 1ms 최소 간격
         private int _consecutiveErrors = 0;
@@ -256,6 +256,7 @@ namespace Dradaria.Inputs
         private void SendDefaultValueToControl()
         {
             if (_targetControl == null) return;
+            _lastEventTime = float.MinValue; // 해제 값은 간격 제한 없이 전달
 
             // Continuous 타입만 지원
             if (_targetControl.valueType == typeof(Vector2))

@@ -321,16 +321,14 @@ namespace Dradaria.Inputs {
         /// </summary>
         private void NotifyDeviceChangeToAll(InputDeviceType deviceType, GamepadType gamepadType)
         {
-            // 정적 이벤트 먼저 발생
-            InputDeviceChanged?.Invoke(deviceType, gamepadType);
-            
-            if (operators == null || operators.Length == 0) return;
-            
             // 모든 Operator에 이벤트 전달
-            foreach (var op in operators)
+            foreach (var op in operators ?? Array.Empty<IInputDeviceOperator>())
             {
                 op.OnDeviceChanged(deviceType, gamepadType);
             }
+            
+            // 정적 이벤트는 Operator 다음에 발생 (리스너가 바뀐 버튼 매핑과 터치 상태를 보도록)
+            InputDeviceChanged?.Invoke(deviceType, gamepadType);
         }
         
         /// <summary>
