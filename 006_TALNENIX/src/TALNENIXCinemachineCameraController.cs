@@ -141,7 +141,7 @@ public class TALNENIXCinemachineCameraController : CinemachineCameraController
 
     protected virtual void OnBossSpawn(DungeonEnemyStatusTypes enemyStatusType, EventOriginType originType)
     {
-        if (enemyStatusType is DungeonEnemyStatusTypes.EnemySpawn && originType is EventOriginType.Boss)
+        if (enemyStatusType is DungeonEnemyStatusTypes.EnemySpawned && originType is EventOriginType.Boss)
         {
             // Depth equals the camera's distance to z = 0, so the anchor lands at screen centre on
             // that plane and the view holds still.

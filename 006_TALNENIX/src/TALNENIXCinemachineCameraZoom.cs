@@ -174,7 +174,7 @@ public class TALNENIXCinemachineCameraZoom : MMCinemachineZoom
 
     protected virtual void OnEnemyEvent(DungeonEnemyStatusTypes enemyStatusType, EventOriginType originType)
     {
-        if (enemyStatusType is DungeonEnemyStatusTypes.EnemySpawn && originType is EventOriginType.Boss)
+        if (enemyStatusType is DungeonEnemyStatusTypes.EnemySpawned && originType is EventOriginType.Boss)
         {
             OnBossSpawn();
         }

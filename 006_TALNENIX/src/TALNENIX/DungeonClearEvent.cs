@@ -1,16 +1,5 @@
 using UnityEngine;
 
-namespace TALNENIX
-{
-    public enum DungeonClearEventTypes
-	{
-		Idle,
-		Start,
-		Clear,
-		Fail
-	}
-}
-
 namespace TALNENIX.Manager
 {
 	/// <summary>

@@ -1,22 +1,5 @@
 using UnityEngine;
 
-namespace TALNENIX
-{
-
-    public enum DungeonEnemyStatusTypes
-    {
-        Idle = 0, // Nothing
-        Spawn = 1, // Use - SpawnMonsterManager
-        Respawn = 2, // Use - SpawnMonsterManager. Monster Type Check. => BossMonsterRespawn
-        Death = 3, // Use - HealthEvent
-        SpawnFromUnit = 4, // Use - SpawnMonsterManager. Monster Type Check. => BossMonsterShowStatus
-        TrackReset = 5,
-        BossMonsterRespawn = 6, // Use - SpawnMonsterManager. Monster Type Check. => UI Setting
-        BossMonsterShowStatus = 7, // Use - SpawnMonsterManager. Monster Type Check. => UI Setting
-        TrackProgress = 8 // Use - SpawnMonsterManager and ProjectileTriggerZone
-    }
-}
-
 namespace TALNENIX.Manager
 {
     /// <summary>

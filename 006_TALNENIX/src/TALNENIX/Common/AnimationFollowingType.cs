@@ -12,5 +12,6 @@ namespace TALNENIX.Common
         VERTICAL,
         BOTH,
         CUSTOM_OFFSET,
+        CENTER,
     }
 }

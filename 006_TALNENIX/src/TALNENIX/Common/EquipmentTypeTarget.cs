@@ -14,6 +14,7 @@ namespace TALNENIX.Common
         Boots, // 신발
         Ring,
         Ring2,
-        Amulet
+        Amulet,
+        Undefined
     }
 }

@@ -17,5 +17,6 @@ namespace TALNENIX.Common
         Amulet = 9,
 
         Artifact,
+        FoodMixedMaterial,
     }
 }

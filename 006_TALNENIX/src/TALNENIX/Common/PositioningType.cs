@@ -12,5 +12,6 @@ namespace TALNENIX.Common
         LEFT_HERO,
         RIGHT_HERO,
         CUSTOM_POSITION,
+        CENTER,
     }
 }

@@ -9,5 +9,6 @@ namespace TALNENIX.Manager
         NormalEnemy,
         Boss,
         MiniBoss,
+        Dungeon,
     }
 }

@@ -5,6 +5,6 @@ namespace TALNENIX.Manager
         /// <summary>
         /// HeroSwap is separate from HeroDeath, so a swap is reported as its own event.
         /// </summary>
-        HeroReady, HeroDeath, HeroSwap
+        HeroReady, HeroDeath, HeroSwap, Reborn
     }
 }

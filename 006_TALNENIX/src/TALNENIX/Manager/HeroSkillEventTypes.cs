@@ -5,6 +5,6 @@ namespace TALNENIX.Manager
         /// <summary>
         /// Raised when a skill is added to or taken from a hero.
         /// </summary>
-        Equip, Remove,
+        Equip, Remove, OnSkillAdded,
     }
 }

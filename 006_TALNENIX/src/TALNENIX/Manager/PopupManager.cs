@@ -39,7 +39,7 @@ namespace TALNENIX.Manager
         /// </summary>
         public static Queue<OpenPopupRequest> openPopupRequestQueue = new ();
 
-        private static SerializedDictionary<PopupType, BasePopup> Popups;
+        private static SerializableDictionary<PopupType, BasePopup> Popups;
         private static Dictionary<PopupType, GameObject> popupPrefabs = new();
         
         public static bool IsPopupOpening => VisiblePopups.Count > 0;
@@ -80,7 +80,7 @@ namespace TALNENIX.Manager
         {
             if (Canvas == null) return;
             
-            Popups = new SerializedDictionary<PopupType, BasePopup>();
+            Popups = new SerializableDictionary<PopupType, BasePopup>();
             popupPrefabs.Clear();
             
             if (Database != null)

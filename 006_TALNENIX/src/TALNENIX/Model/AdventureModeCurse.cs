@@ -84,9 +84,9 @@ namespace TALNENIX.Model
 
           switch (mapType)
           {
-            case AdventureModeMapType.None:
-            case AdventureModeMapType.Elit:
-            case AdventureModeMapType.Basic:
+            case AdventureModeMapType.Normal:
+            case AdventureModeMapType.Elite:
+            case AdventureModeMapType.Boss:
               battleCount++;
               break;
           }

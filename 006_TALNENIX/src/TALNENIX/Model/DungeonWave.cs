@@ -13,7 +13,7 @@ namespace TALNENIX.Model
         /// </summary>
         public float startDelay = 0f;
         // 0 = all enemies defeated, 1 = kill amount , 4 = wait for amount
-        public WaveClearConditionType clearCondition = WaveClearConditionType.EnemiesDefeated;
+        public WaveClearConditionType clearCondition = WaveClearConditionType.KILL_THEM_ALL;
         /// <summary>
         /// Used when clearCondition is the kill-amount mode.
         /// </summary>

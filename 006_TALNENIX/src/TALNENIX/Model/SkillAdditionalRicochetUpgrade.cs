@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using TALNENIX.Common;
-using TALNENIX.Common.Constant;
+using static TALNENIX.Common.Constant;
 using TALNENIX.World;
 
 namespace TALNENIX.Model {

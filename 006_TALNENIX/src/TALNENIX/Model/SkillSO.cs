@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using TALNENIX.Common;
-using TALNENIX.Common.Constant;
+using static TALNENIX.Common.Constant;
 using TALNENIX.World;
 using UnityEngine;
 using Dradaria;

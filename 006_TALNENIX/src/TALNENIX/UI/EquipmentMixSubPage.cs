@@ -70,7 +70,7 @@ namespace TALNENIX.UI
         {
             // Subscribed on every enable and disposed on disable, so selection events are only
             // handled while the page is active.
-            _onSelectSubscription = PersistentMMManager<EventSystemSelecterManager>.Instance.Selected
+            _onSelectSubscription = MMPersistentSingleton<EventSystemSelecterManager>.Instance.Selected
              .Subscribe(x => OnEventSystemSelect(x))
              .AddTo(this);
 
@@ -152,7 +152,7 @@ namespace TALNENIX.UI
         private void DoRefreshInventoryView(bool isScrollToTop)
         {
             var targetType = selectedType.ToEquipmentTypeTarget();
-            equipmentInventoryHolder.TitleText.text = PersistentMMManager<TALNENIXLocalizationManager>.Instance.GetLocalizedText(System.Enum.GetName(typeof(InventoryTabType), selectedType));
+            equipmentInventoryHolder.TitleText.text = MMPersistentSingleton<TALNENIXLocalizationManager>.Instance.GetLocalizedText(System.Enum.GetName(typeof(InventoryTabType), selectedType));
 
             // Only equipment that has a mixable partner is listed; null means there is nothing to
             // mix and the grid shows only empty slots.

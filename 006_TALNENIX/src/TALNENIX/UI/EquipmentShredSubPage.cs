@@ -88,7 +88,7 @@ namespace TALNENIX.UI
         /// </summary>
         private void OnEnable()
         {
-            _onSelectSubscription = PersistentMMManager<EventSystemSelecterManager>.Instance.Selected
+            _onSelectSubscription = MMPersistentSingleton<EventSystemSelecterManager>.Instance.Selected
              .Subscribe(x => OnEventSystemSelectEvent(x))
              .AddTo(this);
         }
@@ -157,7 +157,7 @@ namespace TALNENIX.UI
 
         private void DoRefreshInventoryView(bool isScrollToTop)
         {
-            inventoryHolder.TitleText.text = PersistentMMManager<TALNENIXLocalizationManager>.Instance.GetLocalizedText(System.Enum.GetName(typeof(InventoryTabType), selectedType));
+            inventoryHolder.TitleText.text = MMPersistentSingleton<TALNENIXLocalizationManager>.Instance.GetLocalizedText(System.Enum.GetName(typeof(InventoryTabType), selectedType));
 
             displayList.Clear();
             displayList.AddRange(GetTargetItems());

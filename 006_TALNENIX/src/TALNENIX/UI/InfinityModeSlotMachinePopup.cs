@@ -284,7 +284,7 @@ namespace TALNENIX.UI
         {
             foreach (InfinityModeSlotMachineController c in slotMachineControllers)
             {
-                if (c.CurrentState != SlotMachineState.Idle)
+                if (c.CurrentState != InfinityModeSlotMachineController.SlotState.Idle)
                 {
                     return true;
                 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TALNENIX.Common;
-using TALNENIX.Common.Constant;
+using static TALNENIX.Common.Constant;
 using TALNENIX.Manager;
 using TALNENIX.Model;
 using TALNENIX.Scenes;

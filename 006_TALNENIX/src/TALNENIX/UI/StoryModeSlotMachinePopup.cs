@@ -195,7 +195,7 @@ namespace TALNENIX.UI
         {
             foreach (StoryModeSlotMachineController controller in slotMachineControllers)
             {
-                if (controller.CurrentState != StoryModeSlotMachineController.SpinState.Idle)
+                if (controller.CurrentState != StoryModeSlotMachineController.SlotState.Idle)
                     return true;
             }
             return false;

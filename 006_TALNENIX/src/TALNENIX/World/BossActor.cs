@@ -432,7 +432,7 @@ namespace TALNENIX.World
         public bool CheckValidToPositioning(PositioningType type)
         {
             // NONE and CUSTOM_POSITION are always accepted without a camera check.
-            if (type == PositioningType.NONE || type == PositioningType.CUSTOM_POSITION) return true;
+            if (type == PositioningType.DONT_MOVE || type == PositioningType.CUSTOM_POSITION) return true;
 
             var pos = Vector3.zero;
             switch (type)
@@ -546,7 +546,7 @@ namespace TALNENIX.World
         public bool Positioning(float speedFactor, PositioningType type, Vector2 customPosition, float threshhold, bool faceToHero)
         {
             if (speedFactor == 0) return false;
-            if (type == PositioningType.NONE) return false;
+            if (type == PositioningType.DONT_MOVE) return false;
 
             var moveSpeed = movementSpeed * speedFactor;
             // Used only when type matches no case.

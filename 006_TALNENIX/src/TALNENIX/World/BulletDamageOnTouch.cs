@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using TALNENIX.Common.Constant;
+using static TALNENIX.Common.Constant;
 using TALNENIX.Manager;
 using TALNENIX.Model;
 using MoreMountains.Feedbacks;

@@ -7,7 +7,8 @@ namespace TALNENIX.World
     {
         Idle,
         Walking,
-        Attacking
+        Attacking,
+        Running
     }
     
 }

@@ -159,7 +159,7 @@ namespace TALNENIX.World
                 // scaled by its level boost, and each artifact fitted to it applies its own
                 // modifier.
                 var equipment = x.Value;
-                if (equipment == null || equipment.currentEquipped == EquipState.Owned) return;
+                if (equipment == null || equipment.currentEquipped == EquipmentTypeTarget.None) return;
                 // equipment base stat add
                 var baseStat = equipment.GetBaseStat();
                 if (baseStat?.Modifiers != null)
@@ -225,7 +225,7 @@ namespace TALNENIX.World
                 // later, not inside this add callback. Removing it then fires the remove handler,
                 // which clears modifiers this path never set.
                 var equipment = artifactData.CombinedEquipment;
-                if (equipment != null && equipment.currentEquipped == EquipState.Owned)
+                if (equipment != null && equipment.currentEquipped == EquipmentTypeTarget.None)
                 {
                     // Avoid modifying the collection while it is being enumerated.
                     _ = Observable.NextFrame().Subscribe(_ =>
@@ -562,7 +562,7 @@ namespace TALNENIX.World
             for (int i = 0, count = dataObjects.Count; i < count; i++)
             {
                 var equip = dataObjects[i] as EquipmentData;
-                if (equip == null || equip.currentEquipped == EquipState.Owned) continue;
+                if (equip == null || equip.currentEquipped == EquipmentTypeTarget.None) continue;
                 if (runtimeEquipmentCollection.Any(e => e != null && e.guid == equip.guid)) continue;
                 runtimeEquipmentCollection.Add(equip);
             }
@@ -581,7 +581,7 @@ namespace TALNENIX.World
             {
                 var artifact = dataObjects[i] as ArtifactData;
                 var equipment = artifact?.CombinedEquipment;
-                if (equipment == null || equipment.currentEquipped == EquipState.Owned) continue;
+                if (equipment == null || equipment.currentEquipped == EquipmentTypeTarget.None) continue;
 
                 if (runtimeArtifactCollection.Any(a => a != null && a.guid == artifact.guid)) continue;
                 runtimeArtifactCollection.Add(artifact);
@@ -1137,7 +1137,7 @@ namespace TALNENIX.World
                 // overwriting the old value.
                 case EquipmentEventTypes.Enhance:
                 {
-                    if (newEquip != null && newEquip.currentEquipped != EquipState.Owned)
+                    if (newEquip != null && newEquip.currentEquipped != EquipmentTypeTarget.None)
                     {
                         // equipment base stat add
                         var newBaseStat = newEquip.GetBaseStat();
@@ -1169,7 +1169,7 @@ namespace TALNENIX.World
                         runtimeEquipmentCollection.Remove(oldEquip);
                     }
 
-                    if (newEquip != null && newEquip.currentEquipped != EquipState.Owned &&
+                    if (newEquip != null && newEquip.currentEquipped != EquipmentTypeTarget.None &&
                         !runtimeEquipmentCollection.Any(e => e != null && e.guid == newEquip.guid))
                     {
                         runtimeEquipmentCollection.Add(newEquip);
@@ -1184,7 +1184,7 @@ namespace TALNENIX.World
         {
             switch (eventType)
             {
-                case ArtifactEventTypes.AddModifier:
+                case ArtifactEventTypes.ApplyModifier:
                     runtimeArtifactCollection.Add(newArtifact);
                     break;
                 case ArtifactEventTypes.RemoveModifier:

@@ -1,6 +1,6 @@
 using Dradaria;
 using TALNENIX.Common;
-using TALNENIX.Common.Constant;
+using static TALNENIX.Common.Constant;
 using TALNENIX.Model;
 using R3;
 using UnityEngine;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Cysharp.Threading.Tasks;
 using Dradaria.Extensions.Wrappers;
 using TALNENIX.Common;
-using TALNENIX.Common.Constant;
+using static TALNENIX.Common.Constant;
 using TALNENIX.Manager;
 using MoreMountains.Feedbacks;
 using MoreMountains.Tools;

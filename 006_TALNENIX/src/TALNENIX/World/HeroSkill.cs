@@ -7,7 +7,7 @@ using R3;
 using UnityEngine;
 using UnityEngine.Pool;
 using TALNENIX.Common;
-using TALNENIX.Common.Constant;
+using static TALNENIX.Common.Constant;
 using TALNENIX.Manager;
 using TALNENIX.Model;
 using TALNENIX.UI;

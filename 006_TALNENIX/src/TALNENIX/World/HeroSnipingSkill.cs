@@ -12,7 +12,7 @@ using TALNENIX.Model;
 using TALNENIX.Manager;
 using TALNENIX.World;
 using TALNENIX.Common;
-using TALNENIX.Common.Constant;
+using static TALNENIX.Common.Constant;
 
 namespace TALNENIX.World
 {

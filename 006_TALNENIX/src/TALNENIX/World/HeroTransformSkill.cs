@@ -7,7 +7,7 @@ using UnityEngine;
 using R3;
 
 using TALNENIX.Common;
-using TALNENIX.Common.Constant;
+using static TALNENIX.Common.Constant;
 using TALNENIX.Manager;
 using TALNENIX.Model;
 

@@ -1,5 +1,5 @@
 using TALNENIX.Common;
-using TALNENIX.Common.Constant;
+using static TALNENIX.Common.Constant;
 using TALNENIX.Manager;
 using Dradaria;
 

@@ -109,7 +109,7 @@ namespace TALNENIX.World
             if(MMSingleton<HeroManager>.Instance.Hero.CharacterHealth.CurrentHealth <= 0)
                 return;
             
-            if (enemyStatusType == DungeonEnemyStatusTypes.EnemyKilled && originType != EventOriginType.Unknown)
+            if (enemyStatusType == DungeonEnemyStatusTypes.EnemyKilled && originType != EventOriginType.None)
             {
                 _killCount++;
                 CheckCondition();

@@ -10,6 +10,7 @@ namespace TALNENIX.World
         Shoot,
         DelayBeforeShoot,
         Stop,
-        Reload
+        Reload,
+        NotReady
     }
 }

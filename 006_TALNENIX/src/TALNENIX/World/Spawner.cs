@@ -66,7 +66,7 @@ namespace TALNENIX.World
         [SerializeField] private float _timer;
 
         [SerializeField]
-        SerializedDictionary<int, int> _spawnLootTableLifespanByDifficulty = new SerializedDictionary<int, int>();
+        SerializableDictionary<int, int> _spawnLootTableLifespanByDifficulty = new SerializableDictionary<int, int>();
 
         public Spawner()
         {
@@ -82,7 +82,7 @@ namespace TALNENIX.World
             Dictionary<int, DifficultyBaseSpawnLootTableSetting> spawnLootTableByDifficulty)
         {
             _self = self;
-            _spawnLootTableLifespanByDifficulty = new SerializedDictionary<int, int>();
+            _spawnLootTableLifespanByDifficulty = new SerializableDictionary<int, int>();
             foreach (var key in spawnLootTableByDifficulty)
             {
                 _spawnLootTableLifespanByDifficulty.Add(key.Key, key.Value.Lifespan);

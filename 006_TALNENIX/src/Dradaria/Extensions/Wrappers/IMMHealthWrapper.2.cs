@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Dradaria.Extensions.Wrappers
 {
-    public interface IMMHealthWrapper
+    public partial interface IMMHealthWrapper
     {
         /// <summary>
         /// Gives health code access to the owner's movement, for example to apply slows.

@@ -10,7 +10,7 @@ namespace Dradaria.Extensions.Wrappers
     /// invulnerability and which damage-over-time streams are running. The shown extension methods
     /// recognise only the MMHealthWrapper class.
     /// </summary>
-    public interface IMMHealthWrapper
+    public partial interface IMMHealthWrapper
     {
         // Track of the DamageType that triggered the current invulnerability phase
         DamageType CurrentInvulnerabilityDamageType { get; }
