@@ -90,6 +90,7 @@ namespace Welnoria.Stats
             if (isRuntimeInstance == false)
             {
                 (runtimeClone as StatsValue).AddModifier(mod);
+                return;
             }
             else
             {
@@ -102,7 +103,6 @@ namespace Welnoria.Stats
                 statModifiers.Add(mod);
             }
 
-            // The event is raised even when a duplicate modifier was rejected.
             OnValueModified?.Raise(new StatsEventData(this, null, null));
         }
 
@@ -112,6 +112,7 @@ namespace Welnoria.Stats
             if (isRuntimeInstance == false)
             {
                 (runtimeClone as StatsValue).RemoveModifier(mod);
+                return;
             }
             else if (statModifiers.Remove(mod))
             {

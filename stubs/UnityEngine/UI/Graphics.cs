@@ -5,6 +5,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(RectTransform))]
     public abstract partial class Graphic : UIBehaviour
     {
         [SerializeField] Color m_Color = Color.white;
