@@ -38,7 +38,7 @@ namespace Welnoria
                 return list;
             }
 
-            public void AddDataObject(DataObject _dataObject)
+            internal void AddDataObject(DataObject _dataObject)
             {
                 GetList(_dataObject.GetType(), true).dataObjects.Add(_dataObject);
             }
@@ -58,8 +58,8 @@ namespace Welnoria
 
         async void OnEnable()
         {
-            // Initialization waits a frame, so scene objects loaded with the library can subscribe
-            // to OnDataInitialized in Start first.
+            // Initialization waits for the player loop, so scene objects loaded with the library
+            // can subscribe to OnDataInitialized in Start first.
             await Task.Yield();
             if (this != null)
                 Initialize();
@@ -82,7 +82,7 @@ namespace Welnoria
         }
 
         /// <summary>Gives every initial object of a runtime-serialized type its runtime clone, then raises OnDataInitialized once.</summary>
-        public void Initialize()
+        void Initialize()
         {
             if (IsInitialized)
                 return;

@@ -42,20 +42,11 @@ namespace Welnoria
             return initialDataObject;
         }
 
-        /// <summary>
-        /// Links this runtime object to its initial asset and takes the asset's identity and
-        /// display data; runtime state is left as it is.
-        /// </summary>
+        /// <summary>Links this runtime object to its initial asset; runtime state is left as it is.</summary>
         public void SetInitData(DataObject _initData)
         {
             initialDataObject = _initData;
             initialGuid = _initData.initialGuid;
-            title = _initData.title;
-            description = _initData.description;
-            icon = _initData.icon;
-
-            if (relatedLibraryObject == null)
-                relatedLibraryObject = _initData.relatedLibraryObject;
         }
 
         /// <summary>Makes this asset's runtime clone in its library.</summary>
