@@ -16,7 +16,7 @@ namespace UnityEngine.Playables
         [NonSerialized] double timeValue;
         [NonSerialized] double speed = 1;
         [NonSerialized] PlayState stateValue = PlayState.Paused;
-        [NonSerialized] Dictionary<Object, Object> bindings;
+        [SerializeField] Dictionary<Object, Object> m_SceneBindings = new Dictionary<Object, Object>();
 
         static readonly List<PlayableDirector> playing = new List<PlayableDirector>();
         static bool hooked;
@@ -77,13 +77,11 @@ namespace UnityEngine.Playables
             if (wasPlaying) stopped?.Invoke(this);
         }
 
-        public Object GetGenericBinding(Object key) =>
-            key != null && bindings != null && bindings.TryGetValue(key, out var value) ? value : null;
+        public Object GetGenericBinding(Object key) => key != null && m_SceneBindings.TryGetValue(key, out var value) ? value : null;
 
         public void SetGenericBinding(Object key, Object value)
         {
-            if (key == null) return;
-            (bindings ??= new Dictionary<Object, Object>())[key] = value;
+            if (key != null) m_SceneBindings[key] = value;
         }
 
         static void Advance()
