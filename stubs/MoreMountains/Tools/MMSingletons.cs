@@ -7,7 +7,7 @@ namespace MoreMountains.Tools
 {
     public partial class MMMonoBehaviour : MonoBehaviour { }
 
-    static class SingletonLookup
+    static partial class SingletonLookup
     {
         /// <summary>The scene's instance, or one added to a new GameObject.</summary>
         internal static T FindOrCreate<T>() where T : Component

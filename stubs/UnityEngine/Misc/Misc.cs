@@ -4,7 +4,7 @@
 // UnityEngine.TextCore, UnityEngine.TextCore.Text).
 namespace UnityEngine
 {
-    public interface ISerializationCallbackReceiver
+    public partial interface ISerializationCallbackReceiver
     {
         void OnBeforeSerialize();
         void OnAfterDeserialize();
