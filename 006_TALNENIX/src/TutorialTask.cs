@@ -4,7 +4,6 @@ using TALNENIX.Common;
 using TALNENIX.Manager;
 using TALNENIX.Model;
 using TALNENIX.UI;
-using DanielLochner.Assets;
 using Dradaria;
 using Dradaria.Network;
 using MoreMountains.Feedbacks;

@@ -1,5 +1,4 @@
 using Welnoria;
-using TALNENIX.Core;
 using TALNENIX.Model;
 using System.Collections.Generic;
 using UnityEngine;

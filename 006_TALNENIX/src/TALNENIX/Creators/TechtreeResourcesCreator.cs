@@ -1,5 +1,4 @@
 using Welnoria;
-using TALNENIX.Core;
 using TALNENIX.Model;
 using UnityEngine;
 using TALNENIX.Common;

@@ -2,9 +2,7 @@ using TALNENIX.Common;
 using TALNENIX.Model;
 using TALNENIX.Scenes;
 using TALNENIX.UI;
-using TALNENIX.UI.Gatcha;
 using Cysharp.Threading.Tasks;
-using MapGeneration;
 using MoreMountains.Tools;
 using Newtonsoft.Json;
 using System;
@@ -15,7 +13,6 @@ using MyBox;
 using DG.Tweening;
 using Unity.Mathematics;
 using UnityEngine;
-using Utilities;
 
 namespace TALNENIX.Manager
 {

@@ -2,7 +2,6 @@ using TALNENIX.Common;
 using static TALNENIX.Common.Constant;
 using TALNENIX.Model;
 using TALNENIX.Scenes;
-using TALNENIX.Utilities;
 using TALNENIX.UI;
 using TALNENIX.World;
 using Dradaria;

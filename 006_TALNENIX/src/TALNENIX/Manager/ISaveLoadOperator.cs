@@ -1,5 +1,4 @@
 using TALNENIX.Model;
-using CSV;
 using Cysharp.Threading.Tasks;
 
 namespace TALNENIX.Manager

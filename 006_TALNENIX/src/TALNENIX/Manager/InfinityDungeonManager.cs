@@ -3,7 +3,6 @@ using TALNENIX.Model;
 using TALNENIX.Scenes;
 using TALNENIX.UI;
 using TALNENIX.World;
-using TALNENIX.World.SpawnPoint;
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
 using Dradaria;

@@ -4,7 +4,6 @@ using System.Linq;
 using Cysharp.Threading.Tasks;
 using TALNENIX.Common;
 using TALNENIX.Model;
-using TALNENIX.Utilities;
 using Dradaria;
 using MoreMountains.Tools;
 using UnityEngine;

@@ -5,7 +5,6 @@ using TALNENIX.Common;
 using TALNENIX.Model;
 using Cysharp.Threading.Tasks;
 using Dradaria;
-using Dradaria.Localize;
 using MoreMountains.Tools;
 
 namespace TALNENIX.Manager

@@ -1,4 +1,3 @@
-using TALNENIX.Anim;
 using TALNENIX.Creators;
 using TALNENIX.Manager;
 using TALNENIX.Model;

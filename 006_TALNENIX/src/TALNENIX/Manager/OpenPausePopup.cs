@@ -7,7 +7,7 @@ using Dradaria;
 using Dradaria.Extensions;
 using TALNENIX.Model;
 using Welnoria;
-using PopupManager = TALNENIX.UI.PopupManager;
+using PopupManager = TALNENIX.Manager.PopupManager;
 
 namespace TALNENIX.Manager
 {

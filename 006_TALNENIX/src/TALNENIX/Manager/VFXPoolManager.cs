@@ -1,5 +1,4 @@
 using TALNENIX.Common;
-using TALNENIX.Data;
 using TALNENIX.World;
 using Dradaria;
 using MoreMountains.Tools;

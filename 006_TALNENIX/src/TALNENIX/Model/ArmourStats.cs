@@ -1,6 +1,5 @@
 using Welnoria;
 using Welnoria.Stats;
-using Welnoria.Stats.Events;
 using UnityEngine;
 
 namespace TALNENIX.Model

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using TALNENIX.Common;
 using TALNENIX.Loot;
 using Welnoria;
-using DeExtensions;
 using Dradaria;
 using UnityEngine;
 

@@ -5,11 +5,7 @@ using TALNENIX.Common;
 using TALNENIX.Manager;
 using Welnoria;
 using Welnoria.Attributes;
-using Welnoria.Extensions;
-using Welnoria.Helpers;
-using Welnoria.Systems.Stats;
 using Welnoria.Techtree;
-using Dradaria.Enums;
 using MoreMountains.InventoryEngine;
 using MoreMountains.Tools;
 using MoreMountains.TopDownEngine;
@@ -19,7 +15,6 @@ using UnityEngine.Localization;
 using UnityEngine.Timeline;
 using Cysharp.Threading.Tasks;
 using TALNENIX.Model;
-using Dradaria.Scripts.NPCs;
 using MyBox;
 
 

@@ -1,7 +1,6 @@
 using System;
 using Welnoria;
 using Welnoria.Stats;
-using Welnoria.Stats.Events;
 using UnityEngine;
 
 namespace TALNENIX.Model

@@ -1,7 +1,6 @@
 using TALNENIX.Common;
 using TALNENIX.Loot;
 using Welnoria.Stats;
-using DataExtensions;
 using Newtonsoft.Json;
 using R3;
 using UnityEngine;

@@ -5,7 +5,6 @@ using Welnoria.Attributes;
 
 using UnityEngine;
 using MyBox;
-using Dradaria.Localization;
 using Dradaria.Extensions;
 using UnityEngine.Serialization;
 using UnityEngine.TextCore;

@@ -1,7 +1,6 @@
 using MyBox;
 using TALNENIX.Common;
 using Welnoria;
-using Welnoria.Extensions;
 using Welnoria.Stats;
 using Welnoria.Techtree;
 using UnityEngine;
@@ -9,7 +8,6 @@ using UnityEngine.Localization;
 using System.Collections.Generic;
 using System.Linq;
 using Welnoria.Attributes;
-using DataExtensions;
 using Dradaria;
 
 namespace TALNENIX.Model

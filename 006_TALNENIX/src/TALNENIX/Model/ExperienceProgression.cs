@@ -1,5 +1,4 @@
 using Welnoria.Attributes;
-using Welnoria.Progression;
 using Welnoria.Stats;
 using UnityEngine;
 using R3;

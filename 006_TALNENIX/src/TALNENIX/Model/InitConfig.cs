@@ -1,5 +1,4 @@
 using Welnoria.Techtree;
-using Welnoria.DataTypes;
 using System;
 using UnityEngine.Localization;
 

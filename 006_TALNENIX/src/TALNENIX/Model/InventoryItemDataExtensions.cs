@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using Welnoria;
 using Welnoria.Attributes;
-using Welnoria.Systems.Stats;
 using MoreMountains.InventoryEngine;
 using R3;
 using Object = UnityEngine.Object;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Welnoria;
 using Welnoria.Attributes;
-using Welnoria.Modules.Analytics;
 
 namespace TALNENIX.Model
 {

@@ -2,7 +2,6 @@ using TALNENIX;
 using TALNENIX.Common;
 using TALNENIX.Manager;
 using TALNENIX.Model;
-using TALNENIX.Util.Helper;
 using Welnoria;
 using Welnoria.Techtree;
 using MoreMountains.Tools;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TALNENIX.Common;
-using TALNENIX.DuxUI;
 using Welnoria;
 using Welnoria.Attributes;
 using Welnoria.Techtree;

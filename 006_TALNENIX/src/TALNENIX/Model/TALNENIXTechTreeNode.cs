@@ -8,7 +8,6 @@ using TALNENIX.Common;
 using TALNENIX.Manager;
 using Welnoria;
 using Welnoria.Attributes;
-using Welnoria.Systems.Stats;
 using Welnoria.Techtree;
 using R3;
 using Object = UnityEngine.Object;

@@ -1,6 +1,5 @@
 using TALNENIX.Manager;
 using TALNENIX.Model;
-using TALNENIX.Util;
 using Welnoria;
 using MoreMountains.TopDownEngine;
 using MoreMountains.Tools;

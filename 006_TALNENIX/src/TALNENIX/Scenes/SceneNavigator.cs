@@ -1,5 +1,4 @@
 using TALNENIX.Common;
-using TALNENIX.Data;
 using TALNENIX.Manager;
 using TALNENIX.World;
 using TALNENIX.Model;

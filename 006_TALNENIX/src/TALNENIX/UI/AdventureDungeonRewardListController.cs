@@ -2,16 +2,12 @@ using TALNENIX.Common;
 using TALNENIX.Model;
 using UnityEngine;
 using TMPro;
-using TALNENIX.Manager.Data;
 using Welnoria;
 using Welnoria.Attributes;
 using UnityEngine.ResourceManagement.AsyncOperations;
-using Welnoria.UI;
 using MoreMountains.Tools;
 using TALNENIX.Manager;
-using TALNENIX.Data;
 using TALNENIX.UI;
-using Welnoria.Modules.DefaultModule;
 using Cysharp.Threading.Tasks;
 
 namespace TALNENIX.UI {

@@ -7,7 +7,6 @@ using MoreMountains.Feedbacks;
 using R3;
 using MyBox;
 using MoreMountains.Tools;
-using TALNENIX.DB;
 using TALNENIX.Model;
 using TALNENIX.Scenes;
 

@@ -1,4 +1,3 @@
-using TALNENIX.Sound;
 using UnityEngine.UI;
 
 namespace TALNENIX.UI

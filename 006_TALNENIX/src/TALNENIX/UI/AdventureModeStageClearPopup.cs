@@ -4,7 +4,6 @@ using TALNENIX.Common;
 using TALNENIX.Manager;
 using TALNENIX.Model;
 using TALNENIX.Scenes;
-using TALNENIX.User;
 using MoreMountains.Tools;
 using MyBox;
 using UnityEngine;

@@ -5,7 +5,6 @@ using TALNENIX.Common;
 using TALNENIX.Manager;
 using TALNENIX.Model;
 using Welnoria;
-using Dradaria.Quests;
 using MoreMountains.Tools;
 using R3;
 using UnityEngine;

@@ -7,7 +7,6 @@ using UnityEngine.Localization.Components;
 using UnityEngine.UI;
 using DG.Tweening;
 using UnityEngine.EventSystems;
-using UnityEngine.InputSystem.UI;
 
 namespace TALNENIX.UI
 {

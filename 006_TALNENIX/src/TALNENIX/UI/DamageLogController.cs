@@ -1,6 +1,5 @@
 using System.Linq;
 using TALNENIX.Manager;
-using TALNENIX.Utility;
 using Dradaria.Extensions;
 using UnityEngine;
 

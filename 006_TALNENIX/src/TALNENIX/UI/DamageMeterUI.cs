@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using TALNENIX.Manager;
-using Welnoria.Helpers;
 using MoreMountains.Tools;
 using UnityEngine;
 

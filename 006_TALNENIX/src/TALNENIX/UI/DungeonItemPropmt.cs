@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using TALNENIX.Common;
-using TALNENIX.Data;
 using TALNENIX.World;
 using Cysharp.Threading.Tasks;
 using Welnoria;

@@ -5,11 +5,8 @@ using TMPro;
 using TALNENIX.Manager;
 using Welnoria;
 using Welnoria.Attributes;
-using Welnoria.Modules.DefaultModule;
 using Dradaria;
 using MoreMountains.Tools;
-using TALNENIX.Data;
-using Welnoria.Helpers;
 using TALNENIX.UI;
 
 namespace TALNENIX.UI

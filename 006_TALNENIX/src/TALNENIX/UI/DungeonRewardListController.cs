@@ -4,16 +4,12 @@ using UnityEngine;
 using TMPro;
 using System.Collections.Generic;
 using System.Linq;
-using TALNENIX.Manager.Data;
 using Welnoria;
 using Welnoria.Attributes;
 using UnityEngine.ResourceManagement.AsyncOperations;
-using Welnoria.UI;
 using MoreMountains.Tools;
 using TALNENIX.Manager;
-using TALNENIX.Data;
 using TALNENIX.UI;
-using Welnoria.Modules.DefaultModule;
 using Cysharp.Threading.Tasks;
 
 namespace TALNENIX.UI {

@@ -5,10 +5,8 @@ using TMPro;
 using TALNENIX.Manager;
 using Welnoria;
 using Welnoria.Attributes;
-using Welnoria.Modules.DefaultModule;
 using Dradaria;
 using MoreMountains.Tools;
-using TALNENIX.Data;
 using UnityEngine.UI;
 
 namespace TALNENIX.UI

@@ -1,5 +1,4 @@
 using TALNENIX.Model;
-using TALNENIX.Sound;
 using DG.Tweening;
 using MoreMountains.Tools;
 using UnityEngine;

@@ -5,7 +5,6 @@ using MoreMountains.Tools;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.Localization.Components;
-using AudioType = TALNENIX.Common.AudioType;
 
 namespace TALNENIX.UI
 {

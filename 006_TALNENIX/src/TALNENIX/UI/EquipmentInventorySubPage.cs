@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using TALNENIX.Common;
-using TALNENIX.Localization;
 using TALNENIX.Manager;
 using TALNENIX.Model;
 using Welnoria;

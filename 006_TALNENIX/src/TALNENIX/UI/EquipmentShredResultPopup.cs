@@ -5,7 +5,6 @@ using Welnoria.Techtree;
 using MoreMountains.Tools;
 using TMPro;
 using UnityEngine;
-using AudioType = TALNENIX.Common.AudioType;
 
 namespace TALNENIX.UI
 {

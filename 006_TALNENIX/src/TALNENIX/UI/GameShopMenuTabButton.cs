@@ -1,5 +1,4 @@
 using TALNENIX.Common;
-using TALNENIX.Inputs;
 using UnityEngine;
 using UnityEngine.UI;
 using MoreMountains.Tools;

@@ -1,9 +1,6 @@
 using TALNENIX.Common;
-using TALNENIX.Core;
 using TALNENIX.Manager;
 using TALNENIX.Model;
-using TALNENIX.Sound;
-using TALNENIX.Utils;
 using Dradaria;
 using Dradaria.SpriteAnimators;
 using MoreMountains.InventoryEngine;

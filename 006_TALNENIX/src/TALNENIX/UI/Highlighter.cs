@@ -1,7 +1,6 @@
 namespace TALNENIX.UI
 {
     using TALNENIX.Manager;
-    using DanielLochner.Assets;
     using MoreMountains.Tools;
     using UnityEngine;
     using UnityEngine.UI;

@@ -1,7 +1,5 @@
 using TALNENIX.Model;
-using Welnoria.Currency;
 using Welnoria.Techtree;
-using Welnoria.UI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

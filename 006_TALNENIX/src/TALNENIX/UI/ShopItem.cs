@@ -1,9 +1,7 @@
 using System;
-using TALNENIX.Conversation;
 using TALNENIX.Manager;
 using TALNENIX.Model;
 using Welnoria.Attributes;
-using Welnoria.Nodes;
 using MoreMountains.Tools;
 using UnityEngine;
 using UnityEngine.UI;

@@ -5,7 +5,6 @@ using TALNENIX.Model;
 using Welnoria.Attributes;
 using MyBox;
 using TMPro;
-using Unity.Serialization.Json;
 using UnityEngine;
 using UnityEngine.UI;
 

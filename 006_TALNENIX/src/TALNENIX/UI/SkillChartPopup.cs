@@ -1,5 +1,4 @@
 using TALNENIX.Common;
-using TALNENIX.Common.Extensions;
 using TALNENIX.Manager;
 using TALNENIX.Model;
 using MoreMountains.Tools;

@@ -9,7 +9,6 @@ using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using TALNENIX.Inputs;
 using R3;
 using TweenPlayables;
 namespace TALNENIX.UI

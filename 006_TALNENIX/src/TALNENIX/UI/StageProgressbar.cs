@@ -6,7 +6,6 @@ using Dradaria;
 using R3;
 using UnityEngine;
 using UnityEngine.UI;
-using Timer = Dradaria.Timer;
 
 namespace TALNENIX.UI
 {

@@ -2,7 +2,6 @@ using System;
 using TALNENIX.Common;
 using Dradaria;
 using Dradaria.Common;
-using Dradaria.UI;
 using R3;
 using UnityEngine;
 using UnityEngine.EventSystems;

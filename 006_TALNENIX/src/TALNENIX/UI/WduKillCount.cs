@@ -1,4 +1,3 @@
-using TALNENIX.Data;
 using TALNENIX.Manager;
 using MoreMountains.TopDownEngine;
 using MoreMountains.Tools;

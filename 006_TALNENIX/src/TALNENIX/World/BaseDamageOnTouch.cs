@@ -1,6 +1,5 @@
 using TALNENIX.Common;
 using TALNENIX.Manager;
-using TALNENIX.Skill;
 using Dradaria.Extensions;
 using Dradaria.Extensions.Wrappers;
 using MoreMountains.TopDownEngine;

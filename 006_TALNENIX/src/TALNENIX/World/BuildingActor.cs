@@ -1,6 +1,5 @@
 using TALNENIX.Common;
 using TALNENIX.Model;
-using TALNENIX.Signal;
 using Dradaria;
 using MoreMountains.Feedbacks;
 using MoreMountains.Tools;

@@ -1,5 +1,4 @@
 using TALNENIX.Model;
-using TALNENIX.Weapon;
 using MoreMountains.TopDownEngine;
 using UnityEngine;
 using TALNENIX.Manager;

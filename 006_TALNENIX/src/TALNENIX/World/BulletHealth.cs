@@ -1,5 +1,4 @@
 using System.Collections;
-using TALNENIX.Skill;
 using Dradaria.Extensions.Wrappers;
 using MoreMountains.Feedbacks;
 using MoreMountains.TopDownEngine;

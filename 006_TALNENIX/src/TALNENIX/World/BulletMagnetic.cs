@@ -1,5 +1,4 @@
 using Dradaria;
-using Dradaria.UI;
 using MoreMountains.TopDownEngine;
 using MoreMountains.Tools;
 using UnityEngine;

@@ -1,10 +1,9 @@
 using TALNENIX.Model;
-using TALNENIX.Structs;
 using MoreMountains.Tools;
 using MoreMountains.TopDownEngine;
 using TALNENIX.Manager;
 using UnityEngine;
-using EnemyActor = TALNENIX.DataStructure.EnemyActor;
+using EnemyActor = TALNENIX.World.EnemyActor;
 
 namespace TALNENIX.World
 {

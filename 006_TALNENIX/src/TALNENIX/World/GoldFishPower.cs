@@ -11,7 +11,6 @@ using MoreMountains.TopDownEngine;
 using TALNENIX.Common;
 using TALNENIX.Manager;
 using TALNENIX.Model;
-using TALNENIX.Main.Character.Hero;
 using TALNENIX.Scenes;
 using UnityEngine;
 using Event = Spine.Event;

@@ -1,4 +1,3 @@
-using TALNENIX.Core;
 using TALNENIX.Manager;
 using UnityEngine;
 

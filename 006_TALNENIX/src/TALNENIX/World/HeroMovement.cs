@@ -1,7 +1,5 @@
 using TALNENIX.Common;
 using TALNENIX.Events;
-using TALNENIX.Interface;
-using TALNENIX.Main.Character.Hero;
 using MoreMountains.InventoryEngine;
 using MoreMountains.Tools;
 using MoreMountains.TopDownEngine;

@@ -1,5 +1,4 @@
 using TALNENIX.Common;
-using TALNENIX.Core;
 using TALNENIX.Manager;
 using TALNENIX.Model;
 using TALNENIX.UI;

@@ -1,5 +1,3 @@
-using TALNENIX.Global;
-using TALNENIX.Units.Hero;
 using Unity.Burst;
 using Unity.Collections;
 using Unity.Entities;

@@ -6,7 +6,6 @@ using TALNENIX.Model;
 using Welnoria;
 using MoreMountains.TopDownEngine;
 using MoreMountains.Tools;
-using Sirenix.OdinInspector;
 using UnityEngine;
 
 namespace TALNENIX.World

@@ -2,8 +2,6 @@ using MoreMountains.TopDownEngine;
 using R3;
 using R3.Triggers;
 using UnityEngine;
-using VContainer;
-using VContainer.Unity;
 
 namespace TALNENIX.World
 {

@@ -5,7 +5,6 @@ using MoreMountains.TopDownEngine;
 using MoreMountains.Tools;
 using Dradaria;
 using System.Threading;
-using Sirenix.OdinInspector;
 using UnityEngine;
 
 namespace TALNENIX.World

@@ -1,6 +1,5 @@
 using MoreMountains.TopDownEngine;
 using MoreMountains.Tools;
-using Sirenix.OdinInspector;
 using UnityEngine;
 
 namespace TALNENIX.World

@@ -7,7 +7,6 @@ using Welnoria;
 using Welnoria.Techtree;
 using MoreMountains.TopDownEngine;
 using MoreMountains.Tools;
-using Sirenix.OdinInspector;
 using UnityEngine;
 
 namespace TALNENIX.World

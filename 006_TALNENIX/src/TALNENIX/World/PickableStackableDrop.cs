@@ -3,7 +3,6 @@ using TALNENIX.Common;
 using TALNENIX.Manager;
 using MoreMountains.TopDownEngine;
 using MoreMountains.Tools;
-using Sirenix.OdinInspector;
 using UnityEngine;
 
 namespace TALNENIX.World

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using TALNENIX.Manager;
 using TALNENIX.Model;
 using TALNENIX.UI;
-using TALNENIX.UI.Popup;
 using Welnoria;
 using UnityEngine;
 

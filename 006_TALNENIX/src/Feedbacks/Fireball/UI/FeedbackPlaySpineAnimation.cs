@@ -1,5 +1,4 @@
 using TALNENIX.Common;
-using TALNENIX.Entity;
 using MoreMountains.Feedbacks;
 using UnityEngine;
 
