@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using MoreMountains.Tools;
+using TALNENIX.Model;
 using Unity.Serialization;
 using UnityEngine;
 

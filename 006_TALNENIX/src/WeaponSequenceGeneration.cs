@@ -1,4 +1,5 @@
 using System;
+using TALNENIX.Model;
 using Unity.Serialization;
 
 /// <summary>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using TALNENIX.Common;
 using TALNENIX.Manager;
 using TALNENIX.Model;
 using MoreMountains.Tools;
