@@ -64,7 +64,7 @@ namespace TALNENIX
         private void ApplyDamage(EnemyState target, float damage)
         {
             var ev = new RequestDamageEnemy(target.Id, damage, Hero.gameObject);
-            EnemyManager.Instance.DamageEnemy(ev);
+            EnemyManager.Instance.DamageEnemy(ev, true);
         }
     }
 }

@@ -26,7 +26,7 @@ namespace DataStructure.Graph
 
         public Edge(Vertex a, Vertex b)
         {
-            _vertices = new Pair<Vertex>(f: a, s: b);
+            _vertices = new Pair<Vertex>(a, b);
         }
 
         public override string ToString()

@@ -15,7 +15,7 @@ namespace Dradaria.Extensions
             switch (curveType)
             {
                 case AnimationCurveType.Linear:
-                    return Mathf.Lerp(start: 1, end: maxValue, t: progress);
+                    return Mathf.Lerp(1, maxValue, progress);
 
                 case AnimationCurveType.Exponential:
                     return 1 + ((maxValue - 1) * Mathf.Pow(progress, 2));
@@ -32,7 +32,7 @@ namespace Dradaria.Extensions
                     return 1 + ((maxValue - 1) * sigmoidValue);
 
                 default:
-                    return Mathf.Lerp(start: 1, end: maxValue, t: progress);
+                    return Mathf.Lerp(1, maxValue, progress);
             }
         }
 

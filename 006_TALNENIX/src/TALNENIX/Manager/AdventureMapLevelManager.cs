@@ -69,7 +69,7 @@ namespace TALNENIX.Manager
                 }
             }
             // The hero is created before the level start events so listeners find it in the scene.
-            MMSingleton<CharacterManager>.Instance.CreateHero(heroType: heroType, position: _initialSpawnPointPosition);
+            MMSingleton<CharacterManager>.Instance.CreateHero(heroType, _initialSpawnPointPosition);
 
             if (UseLevelBounds)
             {

@@ -264,7 +264,7 @@ namespace TALNENIX.Manager
 		#region EventHandler
 		protected virtual void OnContractEvent(ContractEventTypes type, Model.ContractTree tree, string contractNodeID)
 		{
-			if (type == ContractEventTypes.Contract)
+			if (type == ContractEventTypes.OnContract)
 			{
 				OnContract(contractNodeID);
 			}

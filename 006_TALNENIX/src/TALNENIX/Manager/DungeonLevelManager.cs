@@ -104,7 +104,7 @@ namespace TALNENIX.Manager
                 }
             }
             
-            MMSingleton<CharacterManager>.Instance.CreateHero(heroType: heroType, position: _initialSpawnPointPosition);
+            MMSingleton<CharacterManager>.Instance.CreateHero(heroType, _initialSpawnPointPosition);
 
             MMFadeOutEvent.Trigger(IntroFadeDuration, FadeCurve, FaderID, true, Vector3.zero);
 

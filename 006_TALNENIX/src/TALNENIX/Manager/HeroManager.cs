@@ -14,6 +14,8 @@ using UnityEngine.UI;
 
 namespace TALNENIX.Manager
 {
+    using Config = TALNENIX.Common.Constant.Config;
+
     /// <summary>
     /// Drives the hero experience bar and queues the skill-choice popup on level-up; every hero
     /// lookup goes through the first player in LevelManager.

@@ -100,7 +100,7 @@ namespace TALNENIX.Manager
 
         protected virtual void OnContractEvent(ContractEventTypes type, ContractTree tree, string contractNodeID)
         {
-            if (type == ContractEventTypes.Completed)
+            if (type == ContractEventTypes.OnContract)
             {
                 OnContract(contractNodeID);
             }

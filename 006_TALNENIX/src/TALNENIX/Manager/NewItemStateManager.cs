@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using EquipmentEquippedType = TALNENIX.Common.EquipmentTypeTarget;
 
 namespace TALNENIX.Manager
 {
@@ -47,10 +48,10 @@ namespace TALNENIX.Manager
         {
             // Only these four events rescan; any other equipment event leaves the stored counts as
             // they are.
-            if (eventType == EquipmentEventTypes.Enhanced || 
-                eventType == EquipmentEventTypes.Combined || 
+            if (eventType == EquipmentEventTypes.Enhance || 
+                eventType == EquipmentEventTypes.Mix || 
                 eventType == EquipmentEventTypes.Shred ||
-                eventType == EquipmentEventTypes.Acquired)
+                eventType == EquipmentEventTypes.NewStatusChanged)
             {
                 // A full rescan is used instead of adjusting by one, so the stored counts follow
                 // the current isNew flags even if an event is missed.
@@ -60,11 +61,9 @@ namespace TALNENIX.Manager
 
         private void OnArtifactNewStatusChanged(ArtifactEventTypes eventType, ArtifactData newArtifact, ArtifactData oldArtifact)
         {
-            if (eventType == ArtifactEventTypes.NewAcquired || 
-                eventType == ArtifactEventTypes.Upgraded || 
-                eventType == ArtifactEventTypes.Enhanced || 
-                eventType == ArtifactEventTypes.Refined || 
-                eventType == ArtifactEventTypes.Combined)
+            if (eventType == ArtifactEventTypes.NewStatusChanged || 
+                eventType == ArtifactEventTypes.Enhance || 
+                eventType == ArtifactEventTypes.Shred)
             {
                 UpdateAllArtifactCounts();
             }

@@ -270,6 +270,14 @@ namespace TALNENIX.Manager
             return popup;
         }
 
+        public static BasePopup OpenCommonConfirmPopup(string title, string desc, string confirmText, string cancelText,
+            bool isShowCancelButton, Action onOKClick, Action onCancelClick) =>
+            OpenCommonConfirmPopup(title, desc, confirmText, cancelText, onOKClick, onCancelClick, true, !isShowCancelButton);
+
+        public static BasePopup OpenCommonConfirmPopup(string title, string desc, string confirmText, string cancelText,
+            bool showYesButton, bool showNoButton, Action onClickYes, Action onClickNo) =>
+            OpenCommonConfirmPopup(title, desc, confirmText, cancelText, onClickYes, onClickNo, showYesButton, !showNoButton);
+
         public static void CloseCommonConfirmPopup()
         {
             var popup = GetPopup(PopupType.CommonConfirmPopup);

@@ -1,3 +1,4 @@
+using TALNENIX.Common;
 using TALNENIX.Model;
 using Dradaria;
 using Dradaria.SteamWork;

@@ -167,9 +167,9 @@ namespace TALNENIX.Manager
             D.Log("TALNENIXSaveLoadManager MountAsync Finished");
         }
 
-        public async UniTask LoadData(bool isNewGame, Action onLoadFinished = null)
+        public async UniTask LoadData(bool isNewGame = false, Action onSuccess = null)
         {
-            await LoadDataInternal(isNewGame, onLoadFinished);
+            await LoadDataInternal(isNewGame, onSuccess);
         }
 
         /// <summary>

@@ -49,7 +49,7 @@ namespace TALNENIX.World
 
         public void TryTriangulator()
         {
-            triangles.Clear();
+            this.triangles.Clear();
             pathList.Clear();
 
             var triangles = Utils.Triangulator.TriangulatePolygon(vertexList.ToArray());

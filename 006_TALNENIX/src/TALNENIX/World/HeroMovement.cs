@@ -1,5 +1,6 @@
 using TALNENIX.Common;
 using TALNENIX.Events;
+using Dradaria;
 using MoreMountains.InventoryEngine;
 using MoreMountains.Tools;
 using MoreMountains.TopDownEngine;
