@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using TALNENIX.Manager;
+using TALNENIX.UI;
 using Dradaria;
 using MoreMountains.Tools;
 using MoreMountains.TopDownEngine;

@@ -1,6 +1,7 @@
 using TALNENIX.Common;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Localization;
 
 namespace TALNENIX.Model
 {

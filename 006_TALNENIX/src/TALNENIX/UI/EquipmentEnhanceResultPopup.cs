@@ -25,6 +25,11 @@ namespace TALNENIX.UI
         /// </summary>
         public InventoryBaseItemInfo Info => _info;
 
+        public void SetData(IInventoryItemData data)
+        {
+            _info.SetUp(data, data.GetLevel());
+        }
+
         public override void Open()
         {
             base.Open();

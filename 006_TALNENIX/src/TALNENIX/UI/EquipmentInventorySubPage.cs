@@ -90,7 +90,7 @@ namespace TALNENIX.UI {
       selectedType = type;
     }
 
-    public void SetSelected(EquipmentData data, int selectedSlotIndex) {
+    public void SetSelected(EquipmentData data, int selectedSlotIndex = 0) {
       selectedData = data;
       selectedEquipmentInfoDrawer.Draw(selectedData, RarityType.None);
       selectedEquipmentInfoDrawer.SetSelectedSlotIndex(selectedSlotIndex);

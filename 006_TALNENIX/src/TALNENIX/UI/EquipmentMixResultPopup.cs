@@ -36,6 +36,11 @@ namespace TALNENIX.UI
         /// </summary>
         public EquipmentInfo Info => _info;
 
+        public void SetData(EquipmentData data)
+        {
+            _info.SetUp(data, data.level);
+        }
+
         public override void Open()
         {
             base.Open();

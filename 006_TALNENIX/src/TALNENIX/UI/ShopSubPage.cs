@@ -1,0 +1,68 @@
+using System.Collections.Generic;
+using System.Linq;
+using TALNENIX.Common;
+using TALNENIX.Manager;
+using TALNENIX.Model;
+using MoreMountains.Tools;
+using UnityEngine;
+
+namespace TALNENIX.UI
+{
+    /// <summary>
+    /// Item list of the shop page for the selected menu type. Cards are pooled clones of the
+    /// template; clicking one buys the item when the player can pay, then redraws the list.
+    /// </summary>
+    public class ShopSubPage : BaseSubPage
+    {
+        [SerializeField] private ShopItemInfo itemTemplate;
+        [SerializeField] private Transform itemRoot;
+        [SerializeField] private GameShopMenuType selectedType;
+
+        private readonly List<ShopItemInfo> items = new List<ShopItemInfo>();
+
+        public override SubPageType Type => SubPageType.Shop;
+
+        public void SelectType(GameShopMenuType type)
+        {
+            selectedType = type;
+        }
+
+        public override void OnShow()
+        {
+            base.OnShow();
+            Draw();
+        }
+
+        private void Draw()
+        {
+            itemTemplate.gameObject.SetActive(false);
+            var shopItems = MMPersistentSingleton<TALNENIXSaveLoadManager>.Instance.GetDataLibrary(TALNENIXDataType.TALNENIX)
+                .GetAllInitialDataObjectsByType(typeof(ShopItemData)).OfType<ShopItemData>()
+                .Where(x => x.MenuType == selectedType).ToList();
+
+            for (int i = 0; i < Mathf.Max(items.Count, shopItems.Count); i++)
+            {
+                if (i >= items.Count)
+                {
+                    var created = Instantiate(itemTemplate, itemRoot);
+                    created.Button.onClick.AddListener(() => OnItemClicked(created.Data));
+                    items.Add(created);
+                }
+
+                items[i].gameObject.SetActive(i < shopItems.Count);
+                if (i < shopItems.Count)
+                {
+                    items[i].SetUp(shopItems[i]);
+                }
+            }
+        }
+
+        private void OnItemClicked(ShopItemData data)
+        {
+            if (data != null && data.IsPurchaseAble() && data.Purchase())
+            {
+                Draw();
+            }
+        }
+    }
+}
