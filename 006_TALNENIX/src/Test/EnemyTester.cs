@@ -46,7 +46,7 @@ namespace Test
             // plane, where the 2D colliders are hit-tested.
             var pos = new Vector3(Input.mousePosition.x, Input.mousePosition.y, -Camera.main.transform.position.z);
 
-            var request = new RequestSpawnEnemy(enemy.initialGuid, Camera.main.ScreenToWorldPoint(pos));
+            var request = new RequestSpawnEnemy(enemy.initialGuid, Camera.main.ScreenToWorldPoint(pos), 0f, false);
             EnemyManager.Instance.SpawnEnemy(request);
         }
 

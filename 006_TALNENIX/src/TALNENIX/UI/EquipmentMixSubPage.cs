@@ -9,6 +9,7 @@ using TALNENIX.Creators;
 using Dradaria.Extensions;
 using System.Collections.Generic;
 using R3;
+using MoreMountains.Tools;
 using System;
 
 namespace TALNENIX.UI

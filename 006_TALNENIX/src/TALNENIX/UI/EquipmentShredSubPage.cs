@@ -9,6 +9,7 @@ using TALNENIX.Creators;
 using Dradaria.Extensions;
 using System.Collections.Generic;
 using R3;
+using MoreMountains.Tools;
 using System.Linq;
 using System;
 using Welnoria.Techtree;
@@ -183,14 +184,14 @@ namespace TALNENIX.UI
                 var equipment = data as EquipmentData;
                 if (equipment != null)
                 {
-                    sum += equipment.GetShredReward(equipment.rarity).quantity;
+                    sum += equipment.GetShredReward(equipment.rarity).Item2;
                 }
                 else
                 {
                     var artifact = data as ArtifactData;
                     if (artifact != null)
                     {
-                        sum += artifact.GetShredReward(artifact.rarity).quantity;
+                        sum += artifact.GetShredReward(artifact.rarity).Item2;
                     }                    
                 }
             }
@@ -353,14 +354,14 @@ namespace TALNENIX.UI
                 var equipment = data as EquipmentData;
                 if (equipment != null)
                 {
-                    sum += equipment.GetShredReward(equipment.rarity).quantity;
+                    sum += equipment.GetShredReward(equipment.rarity).Item2;
                 }
                 else
                 {
                     var artifact = data as ArtifactData;
                     if (artifact != null)
                     {
-                        sum += artifact.GetShredReward(artifact.rarity).quantity;
+                        sum += artifact.GetShredReward(artifact.rarity).Item2;
                     }                    
                 }
             }

@@ -1,4 +1,5 @@
 using TALNENIX.Manager;
+using TALNENIX.Model;
 using System.Collections.Generic;
 using UnityEngine;
 

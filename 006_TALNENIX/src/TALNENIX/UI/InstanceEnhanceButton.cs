@@ -139,15 +139,15 @@ namespace TALNENIX.UI
             // Only the close path unpauses here. The apply path hands control to
             // PlayInstanceEnhance.
             popup.GetComponent<CommonConfirmPopup>().SetUp(TALNENIXLocalizationManager.Instance.GetLocalizedText(instanceEnhanceTitle.initialGuid), 
-                TALNENIXLocalizationManager.Instance.GetLocalizedText(instanceEnhanceDesc.initialGuid), "", "", onClickApply: () =>
+                TALNENIXLocalizationManager.Instance.GetLocalizedText(instanceEnhanceDesc.initialGuid), "", "", onConfirm: () =>
                 {
                     popup.Close();
                     InstanceEnhanceManager.Instance.PlayInstanceEnhance();
-                }, onClickClose: () =>
+                }, onCancel: () =>
                 {
                     popup.Close();
                     GameManager.Instance.UnPause();
-                }, showClose:true);
+                }, isOnlyConfirm:false);
 
             popup.Open();
         }

@@ -26,7 +26,7 @@ namespace TALNENIX.UI
     /// </summary>
     public class NewSkillPopup : BasePopup
     {
-        public int numOfCandidates = Config.SKILL_DEFAULT_NUM_OF_CANDIDATES;
+        public int numOfCandidates = Constant.Config.SKILL_DEFAULT_NUM_OF_CANDIDATES;
         public int remainingRerollCount;
         [SerializeField]
         LocalizeStringEvent rerollCountStringEvent;
@@ -211,7 +211,7 @@ namespace TALNENIX.UI
             
             // Every redraw draws a new set of candidates, so opening the popup, rerolling and
             // banning all replace the current choices.
-            candidates = MMPersistentSingleton<HeroSkillLootManager>.Instance.GetSkills(hero, numOfCandidates, Config.SKILL_MAX_EQUIP_COUNT);
+            candidates = MMPersistentSingleton<HeroSkillLootManager>.Instance.GetSkills(hero, numOfCandidates, Constant.Config.SKILL_MAX_EQUIP_COUNT);
             
             // Clearing this flag lets a new all-empty draw auto-click its first slot once more.
             _hasAutoSelectedResourceGamble = false;

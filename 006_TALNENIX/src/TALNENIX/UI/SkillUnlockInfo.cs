@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using TALNENIX.Common;
+using TALNENIX.Manager;
 using TALNENIX.Model;
 using TALNENIX.World;
 using Welnoria.Attributes;
