@@ -54,11 +54,12 @@ namespace TALNENIX.UI
         private void OnContractClicked(ContractInfoData data)
         {
             string id = data?.Node?.techID;
-            if (id == null || data.ContractTree.IsResearched(id) || !data.ContractTree.ConsumeCost(id))
+            if (id == null || data.ContractTree.IsResearched(id) || !data.ContractTree.CheckCost(id))
             {
                 return;
             }
 
+            data.ContractTree.ConsumeCost(id);
             data.ContractTree.ContractNode(id);
             var popup = PopupManager.GetPopup(PopupType.ContractResultPopup) as ContractResultPopup;
             if (popup != null)

@@ -8,11 +8,13 @@ namespace TALNENIX.UI
 {
     /// <summary>
     /// A cell view of an EnhancedScrollController. SetData hands the payload to the card on the
-    /// same object (an item card or a leaderboard row); an empty cell keeps its card without an
-    /// item and cannot be pressed.
+    /// same object (an item card or a leaderboard row) and shows the highlight for highlighted
+    /// data; an empty cell stays selectable but shows no item icon.
     /// </summary>
     public class EnhancedScrollerSlot : EnhancedScrollerCellView
     {
+        [SerializeField] private GameObject highlight;
+
         private RectTransform _rectTransform;
         protected EnhancedScrollController scrollController;
 
@@ -33,15 +35,19 @@ namespace TALNENIX.UI
         public virtual void SetData(EnhancedScrollerSlotData data)
         {
             Data = data;
+            if (highlight != null)
+            {
+                highlight.SetActive(data.IsHighlighted);
+            }
 
             var itemInfo = GetComponent<InventoryBaseItemInfo>();
             if (itemInfo != null)
             {
                 var item = data.Payload as IInventoryItemData;
                 itemInfo.SetUp(item, item != null ? item.GetLevel() : 0);
-                if (itemInfo.Button != null)
+                if (itemInfo.ItemIcon != null)
                 {
-                    itemInfo.Button.interactable = item != null;
+                    itemInfo.ItemIcon.enabled = item != null;
                 }
             }
 

@@ -102,7 +102,7 @@ namespace TALNENIX.UI
             // Storage must be mounted before loading, and loading must finish before localization
             // and the managers that read saved data.
             await TALNENIXSaveLoadManager.Instance.MountAsync();
-            await TALNENIXSaveLoadManager.Instance.LoadData(false);
+            await TALNENIXSaveLoadManager.Instance.LoadData();
             TALNENIXLocalizationManager.Instance.Init(); // Localize向けの設定が走る
 
             MMSoundManager.Instance.LoadSettings();
@@ -250,7 +250,7 @@ namespace TALNENIX.UI
 
                 // Scene change happens only on a successful load; on failure the locked buttons
                 // stay as they are.
-                TALNENIXSaveLoadManager.Instance.LoadData(isNewGame: isNewGame, onLoadFinished: () =>
+                TALNENIXSaveLoadManager.Instance.LoadData(isNewGame: isNewGame, onSuccess: () =>
                 {
                     LoadNextScene();
                 }).Forget();
