@@ -33,17 +33,10 @@ namespace TALNENIX.Loot
     /// Save row of a LootDataObject entry: the loot's initial guid and its weight.
     /// </summary>
     [Serializable]
-    public class RuntimeLootDataObject
+    public class RuntimeLootDataObject : RuntimeLootDataGeneric<string>
     {
-        public string loot;
-        public float weight;
-
         public RuntimeLootDataObject() { }
 
-        public RuntimeLootDataObject(string loot, float weight)
-        {
-            this.loot = loot;
-            this.weight = weight;
-        }
+        public RuntimeLootDataObject(string loot, float weight) : base(loot, weight) { }
     }
 }
