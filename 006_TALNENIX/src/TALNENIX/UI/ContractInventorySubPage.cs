@@ -34,21 +34,8 @@ namespace TALNENIX.UI
                 .GetAllRuntimeDataObjectsByType(typeof(ContractTree)).OfType<ContractTree>()
                 .SelectMany(tree => tree.techtreeNodes.Select(node => new ContractInfoData(tree, node))).ToList();
 
-            for (int i = 0; i < Mathf.Max(infos.Count, contracts.Count); i++)
-            {
-                if (i >= infos.Count)
-                {
-                    var created = Instantiate(infoTemplate, infoRoot);
-                    created.Button.onClick.AddListener(() => OnContractClicked(created.Data));
-                    infos.Add(created);
-                }
-
-                infos[i].gameObject.SetActive(i < contracts.Count);
-                if (i < contracts.Count)
-                {
-                    infos[i].SetUp(contracts[i]);
-                }
-            }
+            PooledCards.Draw(infos, infoTemplate, infoRoot, contracts, (card, contract) => card.SetUp(contract),
+                card => card.Button.onClick.AddListener(() => OnContractClicked(card.Data)));
         }
 
         private void OnContractClicked(ContractInfoData data)

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace TALNENIX.UI
 {
     /// <summary>
-    /// The earned rewards, one row each; rows are rebuilt on every draw and rows without a resource
-    /// are skipped.
+    /// The earned rewards, one row each; rows without a resource are skipped.
     /// </summary>
     public class DungeonRewardListView : MonoBehaviour
     {
@@ -16,19 +16,8 @@ namespace TALNENIX.UI
 
         public virtual void Draw(List<RewardItemDataWrapper> rewards)
         {
-            foreach (var reward in _rewards)
-            {
-                Destroy(reward.gameObject);
-            }
-            _rewards.Clear();
-
-            foreach (var reward in rewards)
-            {
-                if (reward.reward == null) continue;
-                var item = Instantiate(rewardPrefab, container);
-                item.Initialization(reward);
-                _rewards.Add(item);
-            }
+            PooledCards.Draw(_rewards, rewardPrefab, container, rewards.Where(x => x.reward != null).ToList(),
+                (row, reward) => row.Initialization(reward));
         }
     }
 }

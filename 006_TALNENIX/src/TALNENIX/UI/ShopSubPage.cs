@@ -9,8 +9,8 @@ using UnityEngine;
 namespace TALNENIX.UI
 {
     /// <summary>
-    /// Item list of the shop page for the selected menu type. Cards are pooled clones of the
-    /// template; clicking one buys the item when the player can pay, then redraws the list.
+    /// Item list of the shop page for the selected menu type. Clicking a card buys the item when
+    /// the player can pay, then redraws the list.
     /// </summary>
     public class ShopSubPage : BaseSubPage
     {
@@ -40,21 +40,8 @@ namespace TALNENIX.UI
                 .GetAllInitialDataObjectsByType(typeof(ShopItemData)).OfType<ShopItemData>()
                 .Where(x => x.MenuType == selectedType).ToList();
 
-            for (int i = 0; i < Mathf.Max(items.Count, shopItems.Count); i++)
-            {
-                if (i >= items.Count)
-                {
-                    var created = Instantiate(itemTemplate, itemRoot);
-                    created.Button.onClick.AddListener(() => OnItemClicked(created.Data));
-                    items.Add(created);
-                }
-
-                items[i].gameObject.SetActive(i < shopItems.Count);
-                if (i < shopItems.Count)
-                {
-                    items[i].SetUp(shopItems[i]);
-                }
-            }
+            PooledCards.Draw(items, itemTemplate, itemRoot, shopItems, (card, item) => card.SetUp(item),
+                card => card.Button.onClick.AddListener(() => OnItemClicked(card.Data)));
         }
 
         private void OnItemClicked(ShopItemData data)
