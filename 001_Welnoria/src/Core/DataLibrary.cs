@@ -129,7 +129,7 @@ namespace Welnoria
 
         public void RemoveAllRuntimeDataObjectsByType(Type _type, bool _includeSubtypes = false)
         {
-            foreach (var dataObject in GetAllRuntimeDataObjectsByType(_type, _includeSubtypes))
+            foreach (var dataObject in AllObjects().Where(x => x.isRuntimeInstance && IsOfType(x, _type, _includeSubtypes)).ToList())
                 RemoveDataObjectFromRuntime(dataObject);
         }
 
@@ -179,15 +179,20 @@ namespace Welnoria
             return Find(true, _type, x => x.title == _title);
         }
 
-        /// <summary>The runtime objects of exactly this type, or also of its subtypes.</summary>
-        public List<DataObject> GetAllRuntimeDataObjectsByType(Type _type, bool _includeSubtypes = false)
+        /// <summary>The runtime objects of exactly this type, ordered by their guid (the library's key) unless sortByKey is false.</summary>
+        public List<DataObject> GetAllRuntimeDataObjectsByType(Type _type, bool sortByKey = true)
         {
-            return AllObjects().Where(x => x.isRuntimeInstance && IsOfType(x, _type, _includeSubtypes)).ToList();
+            return Sorted(AllObjects().Where(x => x.isRuntimeInstance && IsOfType(x, _type, false)), sortByKey);
         }
 
-        public List<DataObject> GetAllInitialDataObjectsByType(Type _type, bool _includeSubtypes = false)
+        public List<DataObject> GetAllInitialDataObjectsByType(Type _type, bool sortByKey = true)
         {
-            return AllObjects().Where(x => !x.isRuntimeInstance && IsOfType(x, _type, _includeSubtypes)).ToList();
+            return Sorted(AllObjects().Where(x => !x.isRuntimeInstance && IsOfType(x, _type, false)), sortByKey);
+        }
+
+        static List<DataObject> Sorted(IEnumerable<DataObject> _objects, bool _sortByKey)
+        {
+            return _sortByKey ? _objects.OrderBy(x => x.guid, StringComparer.Ordinal).ToList() : _objects.ToList();
         }
 
         static bool IsOfType(DataObject _dataObject, Type _type, bool _includeSubtypes)

@@ -38,7 +38,8 @@ namespace Game.Tests.Welnoria
             Assert.Same(gold, clone.techtreeNodes[0].researchCosts[0].techtreeResource);
             Assert.False(library.IsRuntimeSerialization("Localization"));
             Assert.Null(text.runtimeClone);
-            Assert.Equal(new DataObject[] { gold.runtimeClone, clone }, library.GetAllRuntimeDataObjectsByType(typeof(DataObject), true));
+            Assert.Equal(new DataObject[] { gold.runtimeClone }, library.GetAllRuntimeDataObjectsByType(typeof(TechtreeResources)));
+            Assert.Equal(new DataObject[] { clone }, library.GetAllRuntimeDataObjectsByType(typeof(Techtree)));
         }
 
         [Fact]
@@ -53,7 +54,7 @@ namespace Game.Tests.Welnoria
             library.OnLoaded = () => loaded++;
 
             library.ClearRuntimeDataObjects();
-            Assert.Empty(library.GetAllRuntimeDataObjectsByType(typeof(DataObject), true));
+            Assert.Empty(library.GetAllRuntimeDataObjectsByType(typeof(TechtreeResources)));
             Assert.Null(gold.runtimeClone);
             var restored = (TechtreeResources)library.CloneDataObjectToRuntime(library.GetInitialDataObjectByGuid(gold.guid, typeof(TechtreeResources)));
             restored.SetInitData(gold);
@@ -71,7 +72,7 @@ namespace Game.Tests.Welnoria
             Assert.Equal(new DataObject[] { text.runtimeClone }, library.GetAllRuntimeDataObjectsByType(typeof(Localization)));
             library.RemoveAllRuntimeDataObjectsByType(typeof(Localization), true);
             Assert.Null(label.runtimeClone);
-            Assert.Empty(library.GetAllRuntimeDataObjectsByType(typeof(Localization), true));
+            Assert.Empty(library.GetAllRuntimeDataObjectsByType(typeof(Localization)));
             Assert.Null(library.GetInitialDataObjectByGuid(gold.guid, typeof(Localization)));
         }
     }

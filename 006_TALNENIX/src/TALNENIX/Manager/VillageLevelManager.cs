@@ -315,13 +315,13 @@ namespace TALNENIX.Manager
         private static (List<EquipmentData> equipments, List<ArtifactData> artifacts) CollectUnequippedItems(DataLibrary targetLibrary)
         {
             List<EquipmentData> equipments = targetLibrary
-                .GetAllRuntimeDataObjectsByType(typeof(EquipmentData))
+                .GetAllRuntimeDataObjectsByType(typeof(EquipmentData), sortByKey: false)
                 .OfType<EquipmentData>()
                 .Where(equipment => equipment != null && !equipment.IsEquipped())
                 .ToList();
 
             List<ArtifactData> artifacts = targetLibrary
-                .GetAllRuntimeDataObjectsByType(typeof(ArtifactData))
+                .GetAllRuntimeDataObjectsByType(typeof(ArtifactData), sortByKey: false)
                 .OfType<ArtifactData>()
                 .Where(artifact => artifact != null && !artifact.IsEquipped())
                 .ToList();
