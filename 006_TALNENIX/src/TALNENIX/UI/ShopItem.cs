@@ -116,8 +116,8 @@ namespace TALNENIX.UI
         }
 
         /// <summary>
-        /// Runs only when the confirm popup accepts. The cost is spent before the item is granted,
-        /// and a failed check spends nothing.
+        /// Runs only when the confirm popup accepts. Purchase spends the cost before it grants the
+        /// item, and a failed check spends nothing.
         /// </summary>
         void PurchaseReq()
         {
@@ -127,7 +127,6 @@ namespace TALNENIX.UI
                 return;
             }
 
-            shopItem.ConsumeCost();
             shopItem.Purchase();
             OnPurchaseSucceed();
         }

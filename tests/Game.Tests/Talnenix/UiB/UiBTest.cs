@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using MoreMountains.TopDownEngine;
+using TALNENIX.Common;
+using TALNENIX.Manager;
+using TALNENIX.Model;
+using TALNENIX.UI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Welnoria;
+using Welnoria.Techtree;
+using Xunit;
+
+namespace Game.Tests.Talnenix.UiB
+{
+    /// <summary>
+    /// Tests of the skill, shop, story, dungeon-HUD, infinity, adventure and dialogue screens: a fresh engine with what
+    /// the scenes would hold, built on demand. An exception caught by the player loop fails the test.
+    /// </summary>
+    public abstract class UiBTest : EngineTest
+    {
+        readonly List<string> exceptions = new List<string>();
+
+        protected UiBTest() => Application.logMessageReceived += OnLog;
+
+        void OnLog(string message, string stackTrace, LogType type)
+        {
+            if (type == LogType.Exception) exceptions.Add(message + "\n" + stackTrace);
+        }
+
+        public override void Dispose()
+        {
+            base.Dispose();
+            Application.logMessageReceived -= OnLog;
+            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
+        }
+
+        /// <summary>A prefab asset with the component T; parts are built by the caller.</summary>
+        protected static T Prefab<T>(string name = null) where T : Component =>
+            Engine.NewPrefab(name ?? typeof(T).Name, typeof(T)).GetComponent<T>();
+
+        /// <summary>A child object with a component, as a prefab's or a scene's hierarchy holds it.</summary>
+        protected static T Child<T>(Component parent, string name = null) where T : Component
+        {
+            var go = new GameObject(name ?? typeof(T).Name);
+            go.transform.SetParent(parent.transform, false);
+            return go.GetComponent<T>() ?? go.AddComponent<T>();
+        }
+
+        /// <summary>A scene object with the component T, its serialized fields set before it wakes.</summary>
+        protected static T Scene<T>(Action<T> setup = null) where T : Component
+        {
+            var go = new GameObject(typeof(T).Name);
+            go.SetActive(false);
+            var component = go.AddComponent<T>();
+            setup?.Invoke(component);
+            go.SetActive(true);
+            return component;
+        }
+
+        /// <summary>A popup prefab of the given type.</summary>
+        protected static T PopupPrefab<T>(PopupType type, bool overlay = false) where T : BasePopup
+        {
+            var popup = Prefab<T>(type.ToString());
+            popup.Type = type;
+            popup.isOverlay = overlay;
+            return popup;
+        }
+
+        /// <summary>The common yes/no dialog prefab.</summary>
+        protected static CommonConfirmPopup ConfirmPrefab(PopupType type = PopupType.CommonConfirmPopup)
+        {
+            var popup = PopupPrefab<CommonConfirmPopup>(type);
+            popup.TitleText = Child<Text>(popup, "Title");
+            popup.DescText = Child<Text>(popup, "Desc");
+            popup.ConfirmButton = Child<Button>(popup, "Confirm");
+            popup.CancelButton = Child<Button>(popup, "Cancel");
+            return popup;
+        }
+
+        /// <summary>The scene's EventSystem, GameManager and PopupManager with a database of the given prefabs.</summary>
+        protected static PopupManager Popups(params BasePopup[] prefabs)
+        {
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            new GameObject("Game").AddComponent<GameManager>();
+            return Scene<PopupManager>(manager =>
+            {
+                manager.Canvas = manager.gameObject.AddComponent<Canvas>();
+                manager.normalPopupParent = manager.overlayPopupParent = manager.transform;
+                manager.Database = ScriptableObject.CreateInstance<PopupDatabase>();
+                manager.Database.popup = Array.ConvertAll(prefabs, p => new PopupDataEntity { type = p.Type, popupPrefab = p.gameObject, overlay = p.isOverlay });
+            });
+        }
+
+        /// <summary>The scene's PageContainer with a database of the given page prefabs.</summary>
+        protected static PageContainer Pages(params BasePage[] prefabs)
+        {
+            var container = new GameObject("Pages").AddComponent<PageContainer>();
+            container.Database = ScriptableObject.CreateInstance<PageDatabase>();
+            Set(container.Database, "pages", new List<BasePage>(prefabs));
+            return container;
+        }
+
+        /// <summary>An initial data asset.</summary>
+        protected static T Asset<T>(string title = null, Action<T> setup = null) where T : DataObject
+        {
+            var asset = ScriptableObject.CreateInstance<T>();
+            asset.title = title ?? typeof(T).Name;
+            setup?.Invoke(asset);
+            return asset;
+        }
+
+        /// <summary>A currency asset holding the given amount.</summary>
+        protected static TechtreeResources Currency(string title, int amount) => Asset<TechtreeResources>(title, r => r._value = amount);
+
+        /// <summary>
+        /// The boot scene's save manager with the game's data library (and the hero's, if given) holding these assets,
+        /// initialised with their runtime copies.
+        /// </summary>
+        protected static TALNENIXSaveLoadManager Save(DataObject[] assets, DataObject[] heroAssets = null)
+        {
+            var libraries = new List<TALNENIXDataLibraryWrapper> { new TALNENIXDataLibraryWrapper { Type = TALNENIXDataType.TALNENIX, DataLibrary = Library(assets) } };
+            if (heroAssets != null) libraries.Add(new TALNENIXDataLibraryWrapper { Type = TALNENIXDataType.Hero, DataLibrary = Library(heroAssets) });
+            var save = Scene<TALNENIXSaveLoadManager>(s => Set(s, "dataLibraries", libraries));
+            save.Init();
+            Engine.Step();
+            return save;
+        }
+
+        protected static DataLibrary Library(params DataObject[] assets)
+        {
+            var library = ScriptableObject.CreateInstance<DataLibrary>();
+            foreach (var asset in assets) library.AddInitialDataObject(asset);
+            return library;
+        }
+
+        /// <summary>The runtime copy of an asset.</summary>
+        protected static T Live<T>(T asset) where T : DataObject => (T)asset.runtimeClone;
+    }
+}
