@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using MoreMountains.TopDownEngine;
 using TALNENIX.Common;
 using TALNENIX.Manager;
@@ -19,11 +21,21 @@ namespace Game.Tests.Talnenix.UiB
     /// Tests of the skill, shop, story, dungeon-HUD, infinity, adventure and dialogue screens: a fresh engine with what
     /// the scenes would hold, built on demand. An exception caught by the player loop fails the test.
     /// </summary>
-    public abstract class UiBTest : EngineTest
+    public abstract partial class UiBTest : EngineTest
     {
         readonly List<string> exceptions = new List<string>();
 
-        protected UiBTest() => Application.logMessageReceived += OnLog;
+        /// <summary>The game's [RuntimeInitializeOnLoadMethod(SubsystemRegistration)] methods, which Unity runs as play starts.</summary>
+        static readonly MethodInfo[] subsystemRegistration = typeof(PopupManager).Assembly.GetTypes()
+            .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            .Where(m => m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>()?.loadType == RuntimeInitializeLoadType.SubsystemRegistration)
+            .ToArray();
+
+        protected UiBTest()
+        {
+            Application.logMessageReceived += OnLog;
+            foreach (var method in subsystemRegistration) method.Invoke(null, null);
+        }
 
         void OnLog(string message, string stackTrace, LogType type)
         {

@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+using MoreMountains.TopDownEngine;
+using TALNENIX.Common;
+using TALNENIX.Manager;
+using TALNENIX.Model;
+using TALNENIX.World;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Welnoria;
+
+namespace Game.Tests.Talnenix.UiB
+{
+    /// <summary>The hero of a level, as the boot and dungeon scenes and the hero prefab would hold it.</summary>
+    public abstract partial class UiBTest
+    {
+        static T Stat<T>(string id, float value) where T : ScriptableObject
+        {
+            var stat = ScriptableObject.CreateInstance<T>();
+            var selector = new StatValueSelector { type = StatValueType.Float };
+            selector.SetValue(value);
+            Set(stat, "id", id);
+            Set(stat, "value", selector);
+            return stat;
+        }
+
+        /// <summary>Experience needed for a level: 100 per level up to level 10.</summary>
+        protected static EXPConfigSO ExpConfig()
+        {
+            var config = ScriptableObject.CreateInstance<EXPConfigSO>();
+            Set(config, "maxXP", 1000L);
+            Set(config, "maxLevel", 10);
+            Set(config, "progressionCurve", new AnimationCurve(new Keyframe(0, 0, 1, 1), new Keyframe(1, 1, 1, 1)));
+            return config;
+        }
+
+        /// <summary>A skill of a type and level, with its prefab and stats.</summary>
+        protected static SkillBaseSO Skill(HeroSkillType type, int level = 1)
+        {
+            var skill = ScriptableObject.CreateInstance<SkillBaseSO>();
+            skill.name = skill.titleKey = $"{type}_{level}";
+            skill.type = type;
+            skill.level = level;
+            skill.icon = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+            skill.skillPrefab = Engine.NewPrefab(skill.name, typeof(HeroSkill)).GetComponent<HeroSkill>();
+            skill.statsContainer = new SkillStatContainer();
+            foreach (var id in SkillStatDefinition.StatKeys) skill.statsContainer.definitions.Add(Stat<SkillStatDefinition>(id, 1));
+            return skill;
+        }
+
+        protected static SkillLootSO Loot(params SkillBaseSO[] skills)
+        {
+            var loot = ScriptableObject.CreateInstance<SkillLootSO>();
+            foreach (var skill in skills) loot.WeightedSkillLoots.Add(new WeightedSkillLootItem(skill, 10, true));
+            return loot;
+        }
+
+        protected static HeroSO HeroAsset(HeroType type = HeroType.Yuri)
+        {
+            var hero = ScriptableObject.CreateInstance<HeroSO>();
+            hero.name = type.ToString();
+            hero.type = type;
+            hero.stats = new StatsContainer();
+            foreach (var id in Constant.HeroStat.STAT_KEYS) hero.stats.definitions.Add(Stat<StatDefinition>(id, id == Constant.HeroStat.HEALTH_DEF_ID ? 100 : 1));
+            hero.levelUpImage = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+            return hero;
+        }
+
+        /// <summary>
+        /// The managers a hero needs (configs, skill loot of the given chart, the level) and the hero itself, spawned as the
+        /// first player and ready after its first frame.
+        /// </summary>
+        protected static HeroActor Hero(SkillLootSO loot = null, HeroSO data = null, DataLibrary inventory = null)
+        {
+            var global = ScriptableObject.CreateInstance<DungeonGlobalConfigSO>();
+            Set(global, "dungeonLevelExpConfig", ExpConfig());
+            Set(global, "heroXpRequirementByDifficultyCurve", new AnimationCurve(new Keyframe(0, 0.01f), new Keyframe(1, 0.01f)));
+            Scene<TALNENIXConfigManager>(c => Set(c, "_dungeonGlobalConfig", global));
+            Scene<HeroSkillLootManager>(m => m.NormalLootSO = loot ?? Loot());
+            var hero = Scene<HeroActor>(h =>
+            {
+                h.gameObject.AddComponent<Health>();
+                Set(h, "_heroData", data ?? HeroAsset());
+                h.inventory = inventory ?? Library();
+                h.CharacterType = Character.CharacterTypes.Player;
+                h.skillHandler = Child<HeroSkillHandler>(h, "Skills");
+            });
+            Scene<LevelManager>(l => l.SceneCharacters.Add(hero));
+            Engine.Step();
+            return hero;
+        }
+    }
+}
