@@ -66,27 +66,33 @@ namespace Game.Tests.Talnenix.UiB
         }
 
         /// <summary>
-        /// The managers a hero needs (configs, skill loot of the given chart, the level) and the hero itself, spawned as the
-        /// first player and ready after its first frame.
+        /// The managers a hero needs (save, configs, skill loot of the given chart, the level, the character manager with
+        /// these heroes) and the first hero selected as the level's player, as a level manager spawns it, ready after its
+        /// first frame.
         /// </summary>
-        protected static HeroActor Hero(SkillLootSO loot = null, HeroSO data = null, DataLibrary inventory = null)
+        protected static HeroActor Hero(SkillLootSO loot = null, DataLibrary inventory = null, params HeroSO[] heroes)
         {
+            if (!TALNENIXSaveLoadManager.HasInstance) Save(new DataObject[0]);
             var global = ScriptableObject.CreateInstance<DungeonGlobalConfigSO>();
             Set(global, "dungeonLevelExpConfig", ExpConfig());
             Set(global, "heroXpRequirementByDifficultyCurve", new AnimationCurve(new Keyframe(0, 0.01f), new Keyframe(1, 0.01f)));
             Scene<TALNENIXConfigManager>(c => Set(c, "_dungeonGlobalConfig", global));
             Scene<HeroSkillLootManager>(m => m.NormalLootSO = loot ?? Loot());
-            var hero = Scene<HeroActor>(h =>
-            {
-                h.gameObject.AddComponent<Health>();
-                Set(h, "_heroData", data ?? HeroAsset());
-                h.inventory = inventory ?? Library();
-                h.CharacterType = Character.CharacterTypes.Player;
-                h.skillHandler = Child<HeroSkillHandler>(h, "Skills");
-            });
-            Scene<LevelManager>(l => l.SceneCharacters.Add(hero));
+            Scene<LevelManager>();
             Engine.Step();
-            return hero;
+            if (heroes.Length == 0) heroes = new[] { HeroAsset() };
+            foreach (var data in heroes)
+            {
+                data.prefab = Engine.NewPrefab(data.name, typeof(Health), typeof(HeroActor)).GetComponent<HeroActor>();
+                Set(data.prefab, "_heroData", data);
+                data.prefab.inventory = inventory ?? Library();
+                data.prefab.skillHandler = Child<HeroSkillHandler>(data.prefab, "Skills");
+            }
+            var collection = ScriptableObject.CreateInstance<HeroCollection>();
+            collection.heroes = heroes;
+            Scene<CharacterManager>(c => c.heroSet = collection).SelectHero(heroes[0].type);
+            Engine.Step();
+            return CharacterManager.Instance.CurrentHero.Actor;
         }
     }
 }
