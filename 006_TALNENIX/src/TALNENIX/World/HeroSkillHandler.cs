@@ -321,6 +321,7 @@ namespace TALNENIX.World
             
             // Fires for both a replaced and a newly added skill.
             SkillHandlerUpdateEvent.Trigger(loadSkill, equippedSkills);
+            HeroSkillEvent.Trigger(HeroSkillEventTypes.OnSkillAdded, skillSo);
         }
 
         /// <summary>

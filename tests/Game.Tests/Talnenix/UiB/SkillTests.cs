@@ -8,7 +8,9 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
+using MoreMountains.Tools;
 using Welnoria;
+using Welnoria.Localization;
 using Welnoria.Techtree;
 using Xunit;
 
@@ -111,6 +113,77 @@ namespace Game.Tests.Talnenix.UiB
 
             popup.Close();
             Assert.Equal(105, Health());
+        }
+    
+        [Fact]
+        public void TheChartKeyOpensTheSkillChartWithOneCellPerRecipeLockedUntilItsSkillsAreUnlocked()
+        {
+            var save = Save(new DataObject[0]);
+            save.LocalStorage.Set(LocalSaveKey.SKILL_CHART_POPUP_UNLOCKED_SKILL_LIST, new List<HeroSkillType> { HeroSkillType.Archer });
+            var (archer, cleric, sage) = (Skill(HeroSkillType.Archer), Skill(HeroSkillType.Cleric), Skill(HeroSkillType.Sage));
+            var chart = Loot(archer, cleric);
+            chart.CompositeRecipes.Add(new SkillCompositeRecipe(new List<HeroSkillType> { HeroSkillType.Archer, HeroSkillType.Cleric }, 3, sage));
+            var popup = PopupPrefab<SkillChartPopup>(PopupType.SkillChartPopup);
+            var root = Child<Transform>(popup, "Root");
+            foreach (var name in new[] { "Cell 1", "Cell 2" })
+            {
+                var cell = Child<SkillChartSlot>(root, name);
+                foreach (var part in new[] { "skill1", "skill2", "resultSkill" })
+                {
+                    Set(cell, part + "Icon", Child<Image>(cell, part));
+                    Set(cell, part + "LockOverlay", Child<Transform>(cell, part + " lock").gameObject);
+                }
+            }
+            Set(popup, "root", root.gameObject);
+            Set(popup, "compositeSkill", chart);
+            Popups(popup);
+            var input = Scene<TALNENIXInputManager>();
+
+            Press(Key("tab", input.OnOpenSkillChart));
+
+            var shown = PopupManager.GetPopup(PopupType.SkillChartPopup);
+            Assert.True(shown.IsOpen);
+            var cells = shown.GetComponentsInChildren<SkillChartSlot>(true);
+            Assert.True(cells[0].gameObject.activeSelf);
+            Assert.False(cells[1].gameObject.activeSelf);
+            Assert.Equal(new[] { archer.icon, cleric.icon, sage.icon }, cells[0].GetComponentsInChildren<Image>().Select(i => i.sprite));
+            Assert.Equal(new[] { false, true, true }, new[] { "skill1 lock", "skill2 lock", "resultSkill lock" }.Select(n => cells[0].transform.Find(n).gameObject.activeSelf));
+        }
+    
+        [Fact]
+        public void EquippingSkillsRebuildsTheSkillBarShowsTheLevelUpBannerAndCentresTheCastIcons()
+        {
+            var (levelUp, legend) = (Asset<UILocalization>("Level up"), Asset<UILocalization>("Legend"));
+            Save(new DataObject[] { levelUp, legend });
+            var hero = Hero();
+            var slot = Prefab<EquippedSkillSlot>("Slot");
+            slot.icon = Child<Image>(slot);
+            slot.progress = Child<MMProgressBar>(slot);
+            slot.levelText = Child<Text>(slot);
+            var display = Scene<WduEquippedSkillDisplay>(d => { d.slotPrefab = slot; d.skillParent = d.transform; });
+            var banner = Scene<SkillLevelUpEvent>(b =>
+            {
+                b.CanvasGroup = b.gameObject.AddComponent<CanvasGroup>();
+                b.LevelUpText = Child<Text>(b);
+                b.TextPanelImage = Child<Image>(b);
+                b.RainbowMaterial = new Material((Shader)null);
+                (b.LevelUpLocalization, b.LegendLocalization) = (levelUp, legend);
+            });
+            Scene<SkillIconHUDGridLayout>(g => g.SkillHandler = hero.skillHandler);
+            Scene<TALNENIXInputManager>();
+            CharacterManager.Instance.StartHero();
+
+            HeroSkillLootManager.Instance.EquipSkill(hero, Skill(HeroSkillType.Archer, 2, cast: true));
+            HeroSkillLootManager.Instance.EquipSkill(hero, Skill(HeroSkillType.Cleric, 4, cast: true));
+            Engine.Step();
+
+            Assert.Equal(new[] { "Lv.2", "Lv.4" }, display.slotContainer.Select(s => s.levelText.text));
+            Assert.Equal(hero.skillHandler.equippedSkills[1].skillSo.icon, display.slotContainer[1].icon.sprite);
+            Assert.Equal($"Cleric_4 {levelUp.initialGuid} {legend.initialGuid}  ", banner.LevelUpText.text);
+            Assert.Equal(banner.LegendSkill_Color, banner.LevelUpText.color);
+            var bars = hero.skillHandler.equippedSkills.Select(s => s.SkillIconHUD).ToList();
+            Assert.True(bars.All(b => b.IsVisible && b.foreground.sprite != null), string.Join(",", bars.Select(b => $"{b.IsVisible} {b.foreground.sprite} {b.foreground.enabled}")));
+            Assert.Equal(new[] { -6.2f, 6.2f }, bars.Select(b => (float)System.Math.Round(b.transform.localPosition.x, 3)));
         }
     }
 }

@@ -3,6 +3,7 @@ using MoreMountains.TopDownEngine;
 using TALNENIX.Common;
 using TALNENIX.Manager;
 using TALNENIX.Model;
+using TALNENIX.UI;
 using TALNENIX.World;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -33,15 +34,21 @@ namespace Game.Tests.Talnenix.UiB
             return config;
         }
 
-        /// <summary>A skill of a type and level, with its prefab and stats.</summary>
-        protected static SkillBaseSO Skill(HeroSkillType type, int level = 1)
+        /// <summary>A skill of a type and level, with its prefab (a cast skill with its HUD bar, if asked) and stats.</summary>
+        protected static SkillBaseSO Skill(HeroSkillType type, int level = 1, bool cast = false)
         {
             var skill = ScriptableObject.CreateInstance<SkillBaseSO>();
             skill.name = skill.titleKey = $"{type}_{level}";
             skill.type = type;
             skill.level = level;
             skill.icon = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
-            skill.skillPrefab = Engine.NewPrefab(skill.name, typeof(HeroSkill)).GetComponent<HeroSkill>();
+            skill.skillPrefab = (HeroSkill)Engine.NewPrefab(skill.name, cast ? typeof(HeroCastSkill) : typeof(HeroSkill)).GetComponent(typeof(HeroSkill));
+            if (cast)
+            {
+                var bar = skill.skillPrefab.SkillIconHUD = Child<CastSkillProgressBar>(skill.skillPrefab, "Bar");
+                bar.foreground = Child<SpriteRenderer>(bar, "Foreground");
+                bar.background = Child<SpriteRenderer>(bar, "Background");
+            }
             skill.statsContainer = new SkillStatContainer();
             foreach (var id in SkillStatDefinition.StatKeys) skill.statsContainer.definitions.Add(Stat<SkillStatDefinition>(id, 1));
             return skill;
@@ -86,6 +93,7 @@ namespace Game.Tests.Talnenix.UiB
                 data.prefab = Engine.NewPrefab(data.name, typeof(Health), typeof(HeroActor)).GetComponent<HeroActor>();
                 Set(data.prefab, "_heroData", data);
                 data.prefab.inventory = inventory ?? Library();
+                data.prefab.PlayerID = "Player1";
                 data.prefab.skillHandler = Child<HeroSkillHandler>(data.prefab, "Skills");
             }
             var collection = ScriptableObject.CreateInstance<HeroCollection>();

@@ -9,6 +9,8 @@ using TALNENIX.Model;
 using TALNENIX.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.InputSystem;
+using UnityEngine.InputSystem.LowLevel;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Welnoria;
@@ -146,6 +148,24 @@ namespace Game.Tests.Talnenix.UiB
             var library = ScriptableObject.CreateInstance<DataLibrary>();
             foreach (var asset in assets) library.AddInitialDataObject(asset);
             return library;
+        }
+
+        /// <summary>
+        /// A keyboard key bound to an input action whose performed event reaches the handler, as a PlayerInput's event
+        /// list wires it; returns the key.
+        /// </summary>
+        protected static InputControl Key(string key, Action<InputAction.CallbackContext> handler)
+        {
+            var action = new InputAction(key, "<Keyboard>/" + key);
+            action.performed += handler;
+            action.Enable();
+            return InputSystem.AddDevice<Keyboard>()[key];
+        }
+
+        protected static void Press(InputControl key)
+        {
+            InputState.Change(key, 1f);
+            InputState.Change(key, 0f);
         }
 
         /// <summary>The runtime copy of an asset.</summary>
