@@ -185,5 +185,71 @@ namespace Game.Tests.Talnenix.UiB
             Assert.True(bars.All(b => b.IsVisible && b.foreground.sprite != null), string.Join(",", bars.Select(b => $"{b.IsVisible} {b.foreground.sprite} {b.foreground.enabled}")));
             Assert.Equal(new[] { -6.2f, 6.2f }, bars.Select(b => (float)System.Math.Round(b.transform.localPosition.x, 3)));
         }
+    
+        static SkillUnlockData Unlockable(TechtreeResources gold, int unlock, int levelUp) => Asset<SkillUnlockData>(null, d =>
+        {
+            d.UnlockAction.cost = new SkillUnlockData.ActionCost { resource = gold, amount = unlock };
+            d.LevelUpActions.Add(new SkillUnlockData.LevelUpAction { cost = new SkillUnlockData.ActionCost { resource = gold, amount = levelUp } });
+        });
+
+        static SkillUnlockInfo Card(Component parent, string name)
+        {
+            var info = Child<SkillUnlockInfo>(parent, name);
+            Set(info, "lockObject", Child<Transform>(info, "Lock").gameObject);
+            Set(info, "levelText", Child<TextMeshProUGUI>(info));
+            return info;
+        }
+
+        [Fact]
+        public void TheSkillListPaysToUnlockAndLevelTheFocusedSkillAndShowsTheResultCards()
+        {
+            var gold = Currency("Gold", 100);
+            var (first, second) = (Unlockable(gold, 40, 30), Unlockable(gold, 500, 30));
+            var library = Save(new DataObject[] { gold, first, second }).GetDataLibrary(TALNENIXDataType.TALNENIX);
+            var unlocked = PopupPrefab<SkillUnlockResultPopup>(PopupType.SkillUnlockResultPopup);
+            Set(unlocked, "_info", Card(unlocked, "Info"));
+            var enhanced = PopupPrefab<SkillEnhanceResultPopup>(PopupType.SkillEnhanceResultPopup);
+            Set(enhanced, "_info", Card(enhanced, "Info"));
+            Popups(unlocked, enhanced);
+            var row = Engine.NewPrefab("Row", typeof(RectTransform), typeof(SkillUnlockInfoHolderSlot)).GetComponent<SkillUnlockInfoHolderSlot>();
+            ((RectTransform)row.transform).sizeDelta = new Vector2(200, 100);
+            for (int i = 0; i < 2; i++)
+            {
+                var slot = Child<SkillUnlockInfoSlot>(row, "Slot " + i);
+                Set(slot, "root", slot.gameObject);
+                Set(slot, "info", Card(slot, "Card"));
+                row.SlotList.Add(slot);
+            }
+            var scrollerObject = new GameObject("Scroller", typeof(RectTransform));
+            ((RectTransform)scrollerObject.transform).sizeDelta = new Vector2(200, 400);
+            scrollerObject.SetActive(false);
+            Set(scrollerObject.AddComponent<SkillUnlockInfoHolderScrollController>(), "slotPrefab", row);
+            var page = Scene<SkillInventorySubPage>(p =>
+            {
+                Set(p, "dataLibrary", library);
+                Set(p, "scrollController", scrollerObject.GetComponent<SkillUnlockInfoHolderScrollController>());
+                Set(p, "unlockButton", Child<Transform>(p, "Unlock").gameObject);
+                Set(p, "levelUpButton", Child<Transform>(p, "Level up").gameObject);
+                scrollerObject.SetActive(true);
+            });
+
+            page.Show();
+            Engine.Run(2);
+            var cards = scrollerObject.GetComponentInChildren<SkillUnlockInfoHolderSlot>().SlotList.Select(s => s.Info).ToList();
+            Assert.Equal(new[] { Live(first), Live(second) }, cards.Select(c => c.Data));
+            Assert.True(cards.All(c => c.LockObject.activeSelf));
+            Assert.True(page.transform.Find("Unlock").gameObject.activeSelf);
+
+            page.OnUnlockButtonClicked();
+            Assert.Equal(60, Live(gold).value);
+            var result = (SkillUnlockResultPopup)PopupManager.GetPopup(PopupType.SkillUnlockResultPopup);
+            Assert.True(result.IsOpen);
+            Assert.Equal(("Lv. 1", false), (result.Info.LevelText.text, result.Info.LockObject.activeSelf));
+            Assert.True(page.transform.Find("Level up").gameObject.activeSelf);
+
+            page.OnLevelUpButtonClicked();
+            Assert.Equal((30, 1), (Live(gold).value, Live(first).Level));
+            Assert.Equal("Lv. 2", ((SkillEnhanceResultPopup)PopupManager.GetPopup(PopupType.SkillEnhanceResultPopup)).Info.LevelText.text);
+        }
     }
 }
