@@ -130,13 +130,14 @@ namespace Game.Tests.Talnenix.UiB
         protected static TechtreeResources Currency(string title, int amount) => Asset<TechtreeResources>(title, r => r._value = amount);
 
         /// <summary>
-        /// The boot scene's save manager with the game's data library (and the hero's, if given) holding these assets,
+        /// The boot scene's save manager with the game's data library (and the hero's and the dungeon's, if given) holding these assets,
         /// initialised with their runtime copies.
         /// </summary>
-        protected static TALNENIXSaveLoadManager Save(DataObject[] assets, DataObject[] heroAssets = null)
+        protected static TALNENIXSaveLoadManager Save(DataObject[] assets, DataObject[] heroAssets = null, DataObject[] dungeonAssets = null)
         {
             var libraries = new List<TALNENIXDataLibraryWrapper> { new TALNENIXDataLibraryWrapper { Type = TALNENIXDataType.TALNENIX, DataLibrary = Library(assets) } };
             if (heroAssets != null) libraries.Add(new TALNENIXDataLibraryWrapper { Type = TALNENIXDataType.Hero, DataLibrary = Library(heroAssets) });
+            if (dungeonAssets != null) libraries.Add(new TALNENIXDataLibraryWrapper { Type = TALNENIXDataType.Dungeon, DataLibrary = Library(dungeonAssets) });
             var save = Scene<TALNENIXSaveLoadManager>(s => Set(s, "dataLibraries", libraries));
             save.Init();
             Engine.Step();
