@@ -185,5 +185,90 @@ namespace Game.Tests.Talnenix.UiB
             Assert.EndsWith("+6", toast.GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
             Assert.Equal(6, Live(diamonds).value);
         }
+    
+        /// <summary>The damage meter's bar prefab component; no class of the repository implements IDamageBarUI.</summary>
+        public class DamageBar : MonoBehaviour, IDamageBarUI
+        {
+            public (HeroSkillType type, int level, double total, int rank, float share) Shown;
+            public GameObject GameObject => gameObject;
+            public void SetUp(DamageLogWrapper wrapper) { }
+            public void UpdateBar(DamageLogWrapper wrapper, int index, float percentage) =>
+                Shown = (wrapper.SkillType, wrapper.SkillLevel, wrapper.Values.TotalDamage, index, percentage);
+        }
+
+        [Fact]
+        public void TheDamageMeterRanksSkillTypesByTheirShareOfTheDamageDealt()
+        {
+            Scene<DamageLogManager>();
+            TALNENIX.World.HeroSkill Cast(HeroSkillType type, int level) => Scene<TALNENIX.World.HeroSkill>(s => s.skillSo = Skill(type, level));
+            var (archer, archer2, cleric) = (Cast(HeroSkillType.Archer, 1), Cast(HeroSkillType.Archer, 2), Cast(HeroSkillType.Cleric, 1));
+            DamageMeterEvent.Trigger(archer, 100, null);
+            DamageMeterEvent.Trigger(archer2, 300, "Pierce");
+            DamageMeterEvent.Trigger(cleric, 100, null);
+            Engine.Step();
+            var meter = Scene<DamageMeterUI>(m => { m.barPrefab = Prefab<DamageBar>().gameObject; m.content = m.gameObject; });
+
+            var bars = meter.GetComponentsInChildren<DamageBar>().Select(b => b.Shown).ToList();
+            Assert.Equal(new[] { (HeroSkillType.Archer, 2, 400d, 0, 0.8f), (HeroSkillType.Cleric, 1, 100d, 1, 0.2f) }, bars);
+            meter.gameObject.SetActive(false);
+            Engine.Step();
+            Assert.Empty(meter.GetComponentsInChildren<DamageBar>(true));
+        }
+
+        [Fact]
+        public void TheTimedEnhanceOfferCountsDownAndItsChosenCandidateRaisesTheHerosStat()
+        {
+            var hero = Hero();
+            var (title, desc) = (Asset<UILocalization>("Enhance"), Asset<UILocalization>("Watch"));
+            Library(title, desc);
+            var attack = ScriptableObject.CreateInstance<InstanceEnhanceData>();
+            (attack.Id, attack.Type, attack.TargetStatId, attack.Operation, attack.Value) = ("Attack+", InstanceEnhanceType.StatUpgrade, Constant.HeroStat.ATTACK_POWER_DEF_ID, OperatorType.Add, 5);
+            var table = ScriptableObject.CreateInstance<InstanceEnhanceLootTable>();
+            table.Loots.Add(new InstanceEnhanceLoot { Loot = attack, Weight = 1 });
+            var choice = Prefab<InstanceEnhanceController>("Choice");
+            choice.View = choice.gameObject.AddComponent<InstanceEnhanceView>();
+            choice.View.valueText = Child<TMPro.TextMeshProUGUI>(choice);
+            var offer = PopupPrefab<InstanceEnhancePopup>(PopupType.InstanceEnhancePopup);
+            offer.Controller = Child<InstanceEnhanceListController>(offer);
+            offer.Controller.View = offer.Controller.GetComponent<InstanceEnhanceListView>();
+            (offer.Controller.View.Container, offer.Controller.View.Prefab) = (offer.Controller.transform, choice);
+            Popups(ConfirmPrefab(PopupType.WatchingAdsPopup), offer);
+            var manager = Scene<InstanceEnhanceManager>(m =>
+            {
+                m.Setting = ScriptableObject.CreateInstance<InstanceEnhanceSetting>();
+                m.Setting.TimeLimit = 10;
+                m.EnhanceLootTable = table;
+            });
+            var button = Scene<InstanceEnhanceButton>(b =>
+            {
+                b.EnhanceButton = Child<Button>(b);
+                b.RemainCounter = Child<Text>(b);
+                b.CounterColors = new Gradient();
+                (b.instanceEnhanceTitle, b.instanceEnhanceDesc) = (title, desc);
+            });
+            var buffs = Scene<InstanceEnhanceBuffView>(v => (v.Container, v.Prefab) = (v.transform, choice));
+            float Attack() => hero.runtimeStats.Records[Constant.HeroStat.ATTACK_POWER_DEF_ID].GetValue();
+
+            manager.ShowInstanceEnhanceIcon();
+            System.Console.WriteLine($"DBG {button.EnhanceButton.interactable} {button.Progress} {button.RemainCounter.text}");
+            Engine.RunSeconds(4);
+            System.Console.WriteLine($"DBG {button.EnhanceButton.interactable} {button.Progress} {button.RemainCounter.text}");
+            Assert.True(button.EnhanceButton.interactable);
+            Assert.Equal("6", button.RemainCounter.text);
+            button.OnClickEnhanceButton();
+            Assert.True(MoreMountains.TopDownEngine.GameManager.Instance.Paused);
+            ((CommonConfirmPopup)PopupManager.GetPopup(PopupType.WatchingAdsPopup)).ConfirmButton.onClick.Invoke();
+
+            var popup = (InstanceEnhancePopup)PopupManager.GetPopup(PopupType.InstanceEnhancePopup);
+            Assert.True(popup.IsOpen);
+            var candidate = popup.GetComponentInChildren<InstanceEnhanceController>();
+            Assert.Equal((attack, "500%"), (candidate.EnhanceData, candidate.View.valueText.text));
+            candidate.OnClick();
+            Assert.False(popup.IsOpen);
+            Assert.Equal(6, Attack());
+            Assert.Equal(attack, buffs.GetComponentInChildren<InstanceEnhanceController>().EnhanceData);
+            Engine.RunSeconds(7);
+            Assert.False(button.EnhanceButton.interactable);
+        }
     }
 }
