@@ -5,13 +5,16 @@ using TALNENIX.Model;
 using TALNENIX.Scenes;
 using TALNENIX.UI;
 using TALNENIX.World;
+using Welnoria.Techtree;
 using Cysharp.Threading.Tasks;
 using Dradaria;
 using MoreMountains.Feedbacks;
 using MoreMountains.Tools;
 using R3;
 using UnityEngine;
+using UnityEngine.Playables;
 using Welnoria;
+using Random = UnityEngine.Random;
 
 namespace TALNENIX.Manager
 {
@@ -19,6 +22,11 @@ namespace TALNENIX.Manager
     /// Runs a dungeon: a state machine stepped every frame, the play clock, kill count, BGM and the
     /// stage's loot tables. The story dungeon takes its stage from the scene parameters; the
     /// infinity and adventure managers override the hooks.
+    /// A wave runs its sequences one after another: each waits its StartDelay, then spawns its
+    /// enemies one by one with DelayBetweenSpawn between them, RepeatCount times, and then goes to
+    /// NextWaveSequenceIdx (or the next one in the list when it is -1). The wave ends when its
+    /// clear condition holds, even if spawning is not finished; then the next wave starts, or the
+    /// dungeon stops after the last one.
     /// </summary>
     public class DungeonManager : MMSingleton<DungeonManager>
     {
@@ -69,6 +77,25 @@ namespace TALNENIX.Manager
         protected List<int> currentWaveIdxList = new List<int>();
         protected DungeonWave currentWave;
 
+        protected int currentSequenceIdx;
+        protected DungeonWaveSequence currentSequence;
+        protected int _sequenceRepeatLeft;
+        protected float _sequenceDelayCounter;
+        protected float _spawnDelayCounter;
+        protected List<EnemyData> _enemiesToSpawn = new List<EnemyData>();
+        protected int _spawnIdx;
+
+        // The running wave: when it started, what was requested, spawned and killed since then.
+        protected float _waveStartTime;
+        protected int _waveSpawnRequested;
+        protected int _waveSpawned;
+        protected int _waveKillCount;
+        protected bool _waveMiniBossKilled;
+        protected bool _waveBossKilled;
+        protected bool _waveCustomCleared;
+        protected GameObject _cutSceneObject;
+        protected DungeonState _stateBeforeRevive;
+
         protected long dungeonStarted;
         protected long dungeonEnded;
 
@@ -96,7 +123,10 @@ namespace TALNENIX.Manager
         public string Chapter => SceneNavigator.HasInstance ? SceneNavigator.Instance.param.stageId : string.Empty;
 
         public virtual DungeonCacheType DungeonType => DungeonCacheType.DungeonNode;
-        public virtual float DifficultyRate => dungeonDifficultyRate;
+        /// <summary>
+        /// The stage's rate times the running wave's own difficulty.
+        /// </summary>
+        public virtual float DifficultyRate => dungeonDifficultyRate * (currentWave != null ? currentWave.difficulty : 1f);
         public float GetExpRewardRate => dungeonExpRewardRate;
         public virtual AudioClip BGMClip => bgmClip;
         public virtual AudioClip BossBGMClip => _stageSetting != null && _stageSetting.bossBGM != null ? _stageSetting.bossBGM : bgmClip;
@@ -154,18 +184,47 @@ namespace TALNENIX.Manager
         {
             HeroEvent.Register(OnHeroEvent);
             DungeonEnemyStatusEvent.Register(OnEnemyStatus);
+            DungeonClearEvent.Register(OnDungeonClearEvent);
+            PickableResource.OnPicked += OnResourcePicked;
         }
 
         protected virtual void DungeonDestoryProcess()
         {
             HeroEvent.Unregister(OnHeroEvent);
             DungeonEnemyStatusEvent.Unregister(OnEnemyStatus);
+            DungeonClearEvent.Unregister(OnDungeonClearEvent);
+            PickableResource.OnPicked -= OnResourcePicked;
         }
 
         private void OnEnemyStatus(DungeonEnemyStatusTypes type, EventOriginType origin)
         {
-            if (type == DungeonEnemyStatusTypes.EnemyKilled && origin != EventOriginType.Dungeon)
-                KillCount++;
+            if (type == DungeonEnemyStatusTypes.EnemySpawned)
+            {
+                _waveSpawned++;
+                return;
+            }
+            if (type != DungeonEnemyStatusTypes.EnemyKilled || origin == EventOriginType.Dungeon)
+                return;
+            KillCount++;
+            _waveKillCount++;
+            _waveMiniBossKilled |= origin == EventOriginType.MiniBoss;
+            _waveBossKilled |= origin == EventOriginType.Boss;
+        }
+
+        /// <summary>
+        /// A Clear raised by a scene feedback ends a CUSTOM wave.
+        /// </summary>
+        private void OnDungeonClearEvent(DungeonClearEventTypes type)
+        {
+            if (type == DungeonClearEventTypes.Clear && currentWave != null && currentWave.clearCondition == WaveClearConditionType.CUSTOM)
+                _waveCustomCleared = true;
+        }
+
+        private void OnResourcePicked(TechtreeResources resource, int amount)
+        {
+            if (resource == null) return;
+            _earnedDict.TryGetValue(resource.initialGuid, out var earned);
+            _earnedDict[resource.initialGuid] = earned + amount;
         }
 
         protected virtual void CalculateDungeonDifficulty()
@@ -179,8 +238,13 @@ namespace TALNENIX.Manager
         }
 
         #region Control
+        /// <summary>
+        /// Does nothing while the dungeon already plays, so a hero made ready again (a swap) does
+        /// not restart it.
+        /// </summary>
         public virtual void PlayDungeon()
         {
+            if (_isPlaying) return;
             _isPlaying = true;
             _isPaused = false;
             _stateMachine.ChangeState(DungeonState.DungeonStart);
@@ -189,6 +253,18 @@ namespace TALNENIX.Manager
         public virtual void StopDungeon()
         {
             _stateMachine.ChangeState(DungeonState.DungeonStop);
+        }
+
+        /// <summary>
+        /// Leaves DungeonWaitRevive: the run resumes where the hero died, and there is no second
+        /// revive.
+        /// </summary>
+        protected virtual void ReviveDungeon()
+        {
+            if (CurrentDungeonState != DungeonState.DungeonWaitRevive) return;
+            _canRevive = false;
+            Resume();
+            _stateMachine.ChangeState(_stateBeforeRevive);
         }
 
         public virtual void Pause()
@@ -257,17 +333,9 @@ namespace TALNENIX.Manager
             if (!TryGetCurrentStageInfo(out dungeonTreeId, out var currentStageId, out _))
                 return false;
 
-            var library = MMPersistentSingleton<TALNENIXSaveLoadManager>.Instance.GetDataLibrary(TALNENIXDataType.TALNENIX);
-            if (library == null)
-                return false;
-
-            foreach (var dataObject in library.GetAllRuntimeDataObjectsByType(typeof(DungeonTree)))
+            var tree = FindDungeonTree(dungeonTreeId);
             {
-                var tree = dataObject as DungeonTree;
-                if (tree == null || (tree.guid != dungeonTreeId && tree.initialGuid != dungeonTreeId))
-                    continue;
-
-                var current = tree.GetStageNode(currentStageId);
+                var current = tree?.GetStageNode(currentStageId);
                 if (current == null)
                     return false;
 
@@ -286,7 +354,23 @@ namespace TALNENIX.Manager
                 stageSetting = next.stageSetting;
                 return stageSetting != null;
             }
-            return false;
+        }
+
+        /// <summary>
+        /// The runtime chapter whose guid or initial guid is the given id.
+        /// </summary>
+        protected DungeonTree FindDungeonTree(string dungeonTreeId)
+        {
+            var library = MMPersistentSingleton<TALNENIXSaveLoadManager>.Instance.GetDataLibrary(TALNENIXDataType.TALNENIX);
+            if (library == null || string.IsNullOrEmpty(dungeonTreeId))
+                return null;
+
+            foreach (var dataObject in library.GetAllRuntimeDataObjectsByType(typeof(DungeonTree)))
+            {
+                if (dataObject is DungeonTree tree && (tree.guid == dungeonTreeId || tree.initialGuid == dungeonTreeId))
+                    return tree;
+            }
+            return null;
         }
         #endregion
 
@@ -368,16 +452,7 @@ namespace TALNENIX.Manager
             OnDungeonStartFeedback?.PlayFeedbacks();
             OnDungeonStart.OnNext(Unit.Default);
             SetBGM(BGMType.Normal);
-
-            if (currentWave != null && currentWave.startDelay > 0)
-            {
-                _delayBeforeWaveCounter = currentWave.startDelay;
-                _stateMachine.ChangeState(DungeonState.DungeonWaveDelayBeforeStart);
-            }
-            else
-            {
-                _stateMachine.ChangeState(DungeonState.DungeonWaveStart);
-            }
+            BeginWave();
         }
 
         protected virtual void CaseDungeonWaveDelayBeforeStart()
@@ -397,20 +472,86 @@ namespace TALNENIX.Manager
             }
 
             currentWaveIdxList.Add(currentWaveIdx);
+            _waveStartTime = DungeonTimeLapse.Value;
+            _waveSpawnRequested = _waveSpawned = _waveKillCount = 0;
+            _waveMiniBossKilled = _waveBossKilled = _waveCustomCleared = false;
+            SelectSequence(0);
+
             CheckWaveAnnounce();
+            if (currentWave.clearCondition == WaveClearConditionType.CUTSCENE)
+                StartCutScene();
             OnDungeonWaveStart.OnNext(Unit.Default);
             _stateMachine.ChangeState(DungeonState.DungeonSequenceDelayBeforeStart);
         }
 
-        protected virtual void CaseDungeonSequenceDelayBeforeStart() { }
-        protected virtual void CaseDungeonSequenceStart() { }
-        protected virtual void CaseDungeonSpawn() { }
-        protected virtual void CaseDungeonSpawnDelayBetweenSpawn() { }
+        /// <summary>
+        /// Counts down the sequence's StartDelay. With no sequence left the wave stays here until
+        /// its clear condition holds.
+        /// </summary>
+        protected virtual void CaseDungeonSequenceDelayBeforeStart()
+        {
+            if (_isPaused || CheckWaveClear() || currentSequence == null) return;
+            _sequenceDelayCounter -= Time.deltaTime;
+            if (_sequenceDelayCounter <= 0f)
+                _stateMachine.ChangeState(DungeonState.DungeonSequenceStart);
+        }
+
+        /// <summary>
+        /// Draws the sequence's enemies from its spawn table.
+        /// </summary>
+        protected virtual void CaseDungeonSequenceStart()
+        {
+            _enemiesToSpawn = currentSequence.dungeonSpawnTable != null
+                ? currentSequence.dungeonSpawnTable.GetGuaranteedAndOptionalSpawns(currentSequence.EnemiesCount)
+                : new List<EnemyData>();
+            _spawnIdx = 0;
+            _stateMachine.ChangeState(DungeonState.DungeonSpawn);
+        }
+
+        protected virtual void CaseDungeonSpawn()
+        {
+            if (_isPaused || CheckWaveClear()) return;
+
+            if (_spawnIdx < _enemiesToSpawn.Count)
+            {
+                var enemy = _enemiesToSpawn[_spawnIdx];
+                if (enemy != null && SpawnEnemy(enemy.initialGuid, GetSpawnPosition(currentSequence, _spawnIdx, _enemiesToSpawn.Count), 0f, false) != null)
+                    _waveSpawnRequested++;
+                _spawnIdx++;
+            }
+
+            if (_spawnIdx < _enemiesToSpawn.Count)
+            {
+                _spawnDelayCounter = currentSequence.DelayBetweenSpawn;
+                _stateMachine.ChangeState(DungeonState.DungeonSpawnDelayBetweenSpawn);
+                return;
+            }
+
+            // The sequence is done: repeat it, or go on to the next one.
+            if (--_sequenceRepeatLeft > 0)
+                _sequenceDelayCounter = currentSequence.StartDelay;
+            else
+                SelectSequence(currentSequence.NextWaveSequenceIdx < 0 ? currentSequenceIdx + 1 : currentSequence.NextWaveSequenceIdx);
+            _stateMachine.ChangeState(DungeonState.DungeonSequenceDelayBeforeStart);
+        }
+
+        protected virtual void CaseDungeonSpawnDelayBetweenSpawn()
+        {
+            if (_isPaused || CheckWaveClear()) return;
+            _spawnDelayCounter -= Time.deltaTime;
+            if (_spawnDelayCounter <= 0f)
+                _stateMachine.ChangeState(DungeonState.DungeonSpawn);
+        }
+
+        /// <summary>
+        /// The run is paused until ReviveDungeon; a revive is used up once.
+        /// </summary>
         protected virtual void CaseDungeonWaitRevive() { }
 
         protected virtual void CaseDungeonStop()
         {
             dungeonEnded = Singleton<Dradaria.Network.NetworkService>.Instance.NowUnixSecond;
+            StopAllSpawn();
             OnDungeonEndFeedback?.PlayFeedbacks();
 
             var hero = HeroManager.HasInstance ? HeroManager.Instance.Hero : null;
@@ -423,6 +564,7 @@ namespace TALNENIX.Manager
         protected virtual void CaseDungeonClear()
         {
             DungeonClearTimeLapse.Value = DungeonTimeLapse.Value;
+            OnDungeonClearFeedback?.PlayFeedbacks();
             OnDungeonClear.OnNext(Unit.Default);
             _stateMachine.ChangeState(DungeonState.DungeonIdle);
             StartCoroutine(DungeonEndRoutine(true));
@@ -453,6 +595,130 @@ namespace TALNENIX.Manager
             currentWave = currentWaveIdx < _stageSetting.waves.Count ? _stageSetting.waves[currentWaveIdx] : null;
         }
 
+        /// <summary>
+        /// Starts currentWave, after its startDelay when it has one.
+        /// </summary>
+        protected void BeginWave()
+        {
+            if (currentWave != null && currentWave.startDelay > 0)
+            {
+                _delayBeforeWaveCounter = currentWave.startDelay;
+                _stateMachine.ChangeState(DungeonState.DungeonWaveDelayBeforeStart);
+            }
+            else
+            {
+                _stateMachine.ChangeState(DungeonState.DungeonWaveStart);
+            }
+        }
+
+        /// <summary>
+        /// An index outside the wave's list leaves no sequence: spawning is over.
+        /// </summary>
+        protected void SelectSequence(int idx)
+        {
+            currentSequenceIdx = idx;
+            currentSequence = idx >= 0 && idx < currentWave.sequences.Count ? currentWave.sequences[idx] : null;
+            if (currentSequence == null) return;
+            _sequenceRepeatLeft = Mathf.Max(1, currentSequence.RepeatCount);
+            _sequenceDelayCounter = currentSequence.StartDelay;
+        }
+
+        protected virtual bool IsWaveCleared()
+        {
+            switch (currentWave.clearCondition)
+            {
+                case WaveClearConditionType.KILL_THEM_ALL:
+                    return currentSequence == null && _waveSpawned >= _waveSpawnRequested
+                        && (!EnemyManager.HasInstance || EnemyManager.Instance.RemainEnemyInDungeon == 0);
+                case WaveClearConditionType.KILL_ENEMY: return _waveKillCount >= currentWave.killAmount;
+                case WaveClearConditionType.KILL_MINI_BOSS: return _waveMiniBossKilled;
+                case WaveClearConditionType.KILL_BOSS: return _waveBossKilled;
+                case WaveClearConditionType.WAIT: return DungeonTimeLapse.Value - _waveStartTime >= currentWave.waitAmount;
+                case WaveClearConditionType.CUTSCENE:
+                    var director = _cutSceneObject != null ? _cutSceneObject.GetComponentInChildren<PlayableDirector>() : null;
+                    return director == null || director.state != PlayState.Playing;
+                default: return _waveCustomCleared;
+            }
+        }
+
+        /// <summary>
+        /// When the running wave is cleared, goes on to the next wave, or stops the dungeon after
+        /// the last one.
+        /// </summary>
+        protected bool CheckWaveClear()
+        {
+            if (currentWave == null || !IsWaveCleared())
+                return false;
+
+            if (currentWave.clearCondition == WaveClearConditionType.CUTSCENE)
+            {
+                DungeonCutsceneCompletedEvent.Trigger();
+                if (_cutSceneObject != null && !currentWave.notDestroyCutSceneObject)
+                    Destroy(_cutSceneObject);
+                _cutSceneObject = null;
+            }
+
+            SelectNextWave();
+            if (currentWave == null)
+                StopDungeon();
+            else
+                BeginWave();
+            return true;
+        }
+
+        /// <summary>
+        /// Shows the wave's cutscene object next to the hero.
+        /// </summary>
+        protected virtual void StartCutScene()
+        {
+            DungeonWaveAnnounceEvent.Trigger(DungeonAnnounceType.CutScene);
+            DungeonCutsceneStartEvent.Trigger();
+            if (currentWave.cutSceneObjectPrefab == null) return;
+            var hero = HeroManager.HasInstance ? HeroManager.Instance.Hero : null;
+            Vector2 origin = hero != null ? (Vector2)hero.transform.position : Vector2.zero;
+            _cutSceneObject = Instantiate(currentWave.cutSceneObjectPrefab, origin + currentWave.cutScenePosition, Quaternion.Euler(currentWave.cutSceneRotation));
+        }
+
+        /// <summary>
+        /// Where the index-th of count enemies of a sequence appears: around the spawn centre plus
+        /// one of the sequence's origins (taken in turn), laid out by the sequence's type.
+        /// </summary>
+        protected virtual Vector2 GetSpawnPosition(DungeonWaveSequence sequence, int index, int count)
+        {
+            var origins = sequence.SpawnOrigins;
+            var origin = origins != null && origins.Count > 0 ? origins[index % origins.Count] : null;
+            Vector2 center = GetSpawnCenter() + (origin != null ? origin.position : Vector2.zero);
+            float rotation = origin != null ? origin.rotation : 0f;
+            float distance = sequence.DistanceFromCenter;
+
+            switch (sequence.Type)
+            {
+                case DungeonSpawnOriginType.Circle:
+                    // GlobalShift is the angle between two enemies (30 makes 12 places); without it
+                    // the enemies share the circle evenly.
+                    float step = sequence.GlobalShift > 0f ? sequence.GlobalShift : 360f / Mathf.Max(1, count);
+                    return center + Direction(rotation + step * index) * distance;
+                case DungeonSpawnOriginType.Line:
+                    return center + Direction(rotation) * (distance + sequence.StepDistance * index);
+                case DungeonSpawnOriginType.Square:
+                    float t = 4f * index / Mathf.Max(1, count);
+                    int side = Mathf.FloorToInt(t);
+                    Vector2 from = Direction(225f + 90f * side) * (distance * Mathf.Sqrt(2f));
+                    Vector2 to = Direction(315f + 90f * side) * (distance * Mathf.Sqrt(2f));
+                    return center + Vector2.Lerp(from, to, t - side);
+                case DungeonSpawnOriginType.Scatter:
+                    return center + Random.insideUnitCircle * distance;
+                default:
+                    return center + Direction(rotation) * distance + Random.insideUnitCircle * sequence.StepDistance;
+            }
+        }
+
+        static Vector2 Direction(float degrees)
+        {
+            float radians = degrees * Mathf.Deg2Rad;
+            return new Vector2(Mathf.Cos(radians), Mathf.Sin(radians));
+        }
+
         protected virtual void CheckWaveAnnounce()
         {
             if (_stageSetting == null) return;
@@ -472,11 +738,49 @@ namespace TALNENIX.Manager
             yield return DungeonEndProcessAsync(isDungeonCleared).ToCoroutine();
         }
 
+        /// <summary>
+        /// The story stage: a clear marks the stage cleared and gives its reward, then the result
+        /// popup opens.
+        /// </summary>
         protected virtual UniTask DungeonEndProcessAsync(bool isClear)
         {
+            if (isClear)
+                RecordStageClear();
+            PopupManager.OpenPopup(PopupType.StageResultPopup, popup => (popup as StageResultPopup)?.UpdateResult(isClear));
             return UniTask.CompletedTask;
         }
 
+        /// <summary>
+        /// Marks the current stage cleared, unlocks its reward achievement and the stages its
+        /// reward names.
+        /// </summary>
+        protected virtual void RecordStageClear()
+        {
+            if (!TryGetCurrentStageInfo(out var dungeonTreeId, out var stageId, out _))
+                return;
+            var node = FindDungeonTree(dungeonTreeId)?.GetStageNode(stageId);
+            if (node == null)
+                return;
+
+            node.cleared = true;
+            var reward = node.rewardSetting;
+            if (reward == null)
+                return;
+
+            var achievement = reward.Achievement;
+            if (achievement != null && achievement.CurrentScore < achievement.MaxScore)
+                achievement.SetUnlocked();
+            foreach (var target in reward.UnlockStageTargets)
+            {
+                if (target.dungeonTree != null)
+                    target.RuntimeDungeonTree?.UnlockStageNode(target.stageNodeId);
+            }
+        }
+
+        /// <summary>
+        /// Ready plays the dungeon. Death waits for a revive where the dungeon allows one, and
+        /// otherwise stops the dungeon, which then fails since the hero has no health.
+        /// </summary>
         protected virtual void OnHeroEvent(HeroEventTypes type, HeroActor hero)
         {
             switch (type)
@@ -485,7 +789,19 @@ namespace TALNENIX.Manager
                     PlayDungeon();
                     break;
                 case HeroEventTypes.HeroDeath:
-                    StopDungeon();
+                    if (CanRevive && _isPlaying)
+                    {
+                        _stateBeforeRevive = CurrentDungeonState;
+                        Pause();
+                        _stateMachine.ChangeState(DungeonState.DungeonWaitRevive);
+                    }
+                    else
+                    {
+                        StopDungeon();
+                    }
+                    break;
+                case HeroEventTypes.Reborn:
+                    ReviveDungeon();
                     break;
             }
         }
