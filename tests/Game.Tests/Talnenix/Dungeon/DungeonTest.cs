@@ -8,6 +8,7 @@ using TALNENIX.Model;
 using TALNENIX.Scenes;
 using TALNENIX.UI;
 using TALNENIX.World;
+using MoreMountains.Tools;
 using MoreMountains.TopDownEngine;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -128,6 +129,9 @@ namespace Game.Tests.Talnenix.Dungeon
             scene.AddComponent<CharacterManager>().heroSet = Heroes();
             scene.AddComponent<DungeonLevelManager>();
             scene.AddComponent<EnemyManager>();
+            var floor = scene.AddComponent<DungeonFloorLoader>();
+            floor.target = scene.AddComponent<SpriteRenderer>();
+            floor.floorSprites = new[] { Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero) };
             var manager = new GameObject("Dungeon").AddComponent<T>();
             setup?.Invoke(manager);
             scene.SetActive(true);
@@ -176,6 +180,23 @@ namespace Game.Tests.Talnenix.Dungeon
             popup.ClearButtonLayout = Child("ClearButtons").AddComponent<UnityEngine.UI.GridLayoutGroup>();
             popup.FailedButtonLayout = Child("FailedButtons").AddComponent<UnityEngine.UI.GridLayoutGroup>();
             return popup;
+        }
+
+        /// <summary>The story "Dungeon" scene, entered on stage "1-1" of the chapter as the chapter select does.</summary>
+        protected DungeonManager StoryDungeon(DungeonTree tree)
+        {
+            Boot();
+            var stage = tree.GetStageNode("1-1").stageSetting;
+            MMPersistentSingleton<SceneNavigator>.Instance.param = new SceneLoadParams(tree.initialGuid, "1-1", stage);
+            Popups(ResultPrefab());
+            return Scene<DungeonManager>();
+        }
+
+        /// <summary>Runs until the stage result shows.</summary>
+        protected static StageResultPopup Result()
+        {
+            Assert.True(Engine.RunUntil(() => PopupManager.VisiblePopups.Count > 0, 600));
+            return (StageResultPopup)PopupManager.VisiblePopups.Single();
         }
 
         protected static HeroActor Hero => HeroManager.Instance.Hero;

@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using TALNENIX.Common;
-using TALNENIX.Manager;
 using TALNENIX.Model;
-using TALNENIX.Scenes;
-using TALNENIX.UI;
-using MoreMountains.Tools;
 using R3;
+using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -19,12 +16,8 @@ namespace Game.Tests.Talnenix.Dungeon
         {
             var slime = Enemy("Slime");
             var bat = Enemy("Bat");
-            var stage = Stage(Wave(slime, 2), Wave(bat, 1));
-            var tree = Chapter(stage);
-            Boot();
-            MMPersistentSingleton<SceneNavigator>.Instance.param = new SceneLoadParams(tree.initialGuid, "1-1", stage);
-            Popups(ResultPrefab());
-            var dungeon = Scene<DungeonManager>();
+            var tree = Chapter(Stage(Wave(slime, 2), Wave(bat, 1)));
+            var dungeon = StoryDungeon(tree);
             var events = new List<string>();
             dungeon.OnDungeonStart.Subscribe(_ => events.Add("start"));
             dungeon.OnDungeonWaveStart.Subscribe(_ => events.Add("wave"));
@@ -37,9 +30,8 @@ namespace Game.Tests.Talnenix.Dungeon
             Engine.RunSeconds(1);
             Assert.Equal(new[] { bat.initialGuid }, Enemies().Select(e => e.InitialId));
             KillAll();
-            Assert.True(Engine.RunUntil(() => PopupManager.VisiblePopups.Count > 0, 300));
+            var result = Result();
 
-            var result = (StageResultPopup)PopupManager.VisiblePopups.Single();
             Assert.Equal(new[] { "start", "wave", "wave", "clear" }, events);
             Assert.Equal(3, dungeon.KillCount);
             Assert.False(dungeon.IsPlaying);
@@ -47,6 +39,26 @@ namespace Game.Tests.Talnenix.Dungeon
             Assert.False(result.FailedTitle.activeSelf);
             Assert.True(result.NextStageButton.activeSelf);
             Assert.True(((DungeonTree)tree.runtimeClone).GetStageNode("1-1").cleared);
+        }
+
+        [Fact]
+        public void The_heros_death_fails_the_stage()
+        {
+            var tree = Chapter(Stage(Wave(Enemy("Slime"), 3)));
+            var dungeon = StoryDungeon(tree);
+            var failed = 0;
+            dungeon.OnDungeonFail.Subscribe(_ => failed++);
+            Engine.RunSeconds(0.7f);
+
+            Hero.CharacterHealth.Damage(1000, null, 0, 0, Vector3.zero);
+            var result = Result();
+
+            Assert.Equal(1, failed);
+            Assert.Equal(DungeonState.DungeonIdle, dungeon.CurrentDungeonState);
+            Assert.False(dungeon.IsPlaying);
+            Assert.True(result.FailedTitle.activeSelf);
+            Assert.False(result.ClearTitle.activeSelf);
+            Assert.False(((DungeonTree)tree.runtimeClone).GetStageNode("1-1").cleared);
         }
     }
 }
