@@ -63,6 +63,7 @@ namespace Game.Tests.Talnenix.Dungeon
             {
                 new TALNENIXDataLibraryWrapper { Type = TALNENIXDataType.TALNENIX, DataLibrary = library },
                 new TALNENIXDataLibraryWrapper { Type = TALNENIXDataType.Dungeon, DataLibrary = dungeonLibrary },
+                new TALNENIXDataLibraryWrapper { Type = TALNENIXDataType.Hero, DataLibrary = ScriptableObject.CreateInstance<DataLibrary>() },
             });
             save.Init();
             Engine.Step();

@@ -2,6 +2,11 @@ using System.Collections.Generic;
 using System.Linq;
 using TALNENIX.Common;
 using TALNENIX.Model;
+using TALNENIX.World;
+using Welnoria.Techtree;
+using Feedbacks.TALNENIX.Audio;
+using MoreMountains.Feedbacks;
+using MoreMountains.Tools;
 using R3;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -59,6 +64,90 @@ namespace Game.Tests.Talnenix.Dungeon
             Assert.True(result.FailedTitle.activeSelf);
             Assert.False(result.ClearTitle.activeSelf);
             Assert.False(((DungeonTree)tree.runtimeClone).GetStageNode("1-1").cleared);
+        }
+
+        [Fact]
+        public void Each_wave_ends_by_its_own_clear_condition()
+        {
+            var slime = Enemy("Slime");
+            var bat = Enemy("Bat");
+            var wait = Wave(slime, 10, WaveClearConditionType.WAIT);
+            wait.waitAmount = 1.2f;
+            var kill = Wave(bat, 2, WaveClearConditionType.KILL_ENEMY);
+            kill.killAmount = 1;
+            var dungeon = StoryDungeon(Chapter(Stage(wait, kill)));
+
+            Engine.RunSeconds(2.5f);
+            // The wait wave stops spawning when its time is up; the next wave spawns all of its enemies.
+            Assert.Equal(3, Enemies().Count(e => e.InitialId == slime.initialGuid));
+            Assert.Equal(2, Enemies().Count(e => e.InitialId == bat.initialGuid));
+            Assert.True(dungeon.IsPlaying);
+
+            var first = Enemies().First(e => e.InitialId == bat.initialGuid);
+            first.Death(new RequestDeathEnemy(first.Id));
+            Assert.True(Result().ClearTitle.activeSelf);
+            Assert.Equal(4, Enemies().Count);
+        }
+
+        [Fact]
+        public void A_paused_dungeon_holds_its_clock_and_its_spawns()
+        {
+            var dungeon = StoryDungeon(Chapter(Stage(Wave(Enemy("Slime"), 5))));
+            Engine.RunSeconds(0.3f);
+            dungeon.Pause();
+            var time = dungeon.DungeonTimeLapse.Value;
+
+            Engine.RunSeconds(2);
+            Assert.Equal(time, dungeon.DungeonTimeLapse.Value);
+            Assert.Single(Enemies());
+
+            dungeon.Resume();
+            Engine.RunSeconds(0.6f);
+            Assert.True(dungeon.DungeonTimeLapse.Value > time + 0.5f);
+            Assert.Equal(2, Enemies().Count);
+        }
+
+        [Fact]
+        public void The_stage_music_gives_way_to_the_boss_music_and_comes_back()
+        {
+            var stage = Stage(Wave(Enemy("Slime"), 1));
+            stage.stageBGM = new AudioClip { name = "Stage", length = 60 };
+            stage.bossBGM = new AudioClip { name = "Boss", length = 60 };
+            StoryDungeon(Chapter(stage));
+            Engine.RunSeconds(0.2f);
+            Assert.Equal(new[] { "Stage" }, Music());
+
+            Feedback(new TALNENIX_SetDungeonBGM { BGMType = BGMType.Boss, IsPlayFromStart = true }).PlayFeedbacks();
+            Assert.Equal(new[] { "Boss" }, Music());
+            Feedback(new TALNENIX_SetDungeonBGM { BGMType = BGMType.Boss, IsOn = false }).PlayFeedbacks();
+            Assert.Equal(new[] { "Stage" }, Music());
+        }
+
+        [Fact]
+        public void Resources_picked_up_in_the_dungeon_add_up_as_earned()
+        {
+            var gold = ScriptableObject.CreateInstance<TechtreeResources>();
+            library.AddInitialDataObject(gold);
+            var dungeon = StoryDungeon(Chapter(Stage(Wave(Enemy("Slime"), 1))));
+            var drop = new GameObject("Gold").AddComponent<PickableResource>();
+            drop.itemToPick = gold;
+            Set(drop, "_amount", 5f);
+            Engine.RunSeconds(0.2f);
+
+            // As a magnet hands the drop to the hero, twice.
+            drop.Pick(Hero);
+            drop.Pick(Hero);
+            Assert.Equal(10, dungeon.EarnedDict[gold.initialGuid]);
+        }
+
+        static IEnumerable<string> Music() =>
+            MMSoundManager.Instance.GetSoundsPlaying(MMSoundManager.MMSoundManagerTracks.Music).Select(s => s.Source.clip.name);
+
+        static MMF_Player Feedback(MMF_Feedback feedback)
+        {
+            var player = new GameObject("Feedback").AddComponent<MMF_Player>();
+            player.FeedbacksList.Add(feedback);
+            return player;
         }
     }
 }
