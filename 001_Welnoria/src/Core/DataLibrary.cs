@@ -179,7 +179,10 @@ namespace Welnoria
             return Find(true, _type, x => x.title == _title);
         }
 
-        /// <summary>The runtime objects of exactly this type, ordered by their guid (the library's key) unless sortByKey is false.</summary>
+        /// <summary>
+        /// The runtime objects of exactly this type, ordered by the guid of the asset each comes from, then by
+        /// their own guid (the library's key), unless sortByKey is false; so the order holds across sessions.
+        /// </summary>
         public List<DataObject> GetAllRuntimeDataObjectsByType(Type _type, bool sortByKey = true)
         {
             return Sorted(AllObjects().Where(x => x.isRuntimeInstance && IsOfType(x, _type, false)), sortByKey);
@@ -192,7 +195,7 @@ namespace Welnoria
 
         static List<DataObject> Sorted(IEnumerable<DataObject> _objects, bool _sortByKey)
         {
-            return _sortByKey ? _objects.OrderBy(x => x.guid, StringComparer.Ordinal).ToList() : _objects.ToList();
+            return _sortByKey ? _objects.OrderBy(x => x.initialGuid, StringComparer.Ordinal).ThenBy(x => x.guid, StringComparer.Ordinal).ToList() : _objects.ToList();
         }
 
         static bool IsOfType(DataObject _dataObject, Type _type, bool _includeSubtypes)

@@ -38,10 +38,10 @@ namespace TALNENIX.UI
                 DescText.text = desc;
             
             if(!string.IsNullOrEmpty(confirmText))
-                ConfirmButton.GetComponentInChildren<Text>().text = confirmText;
+                ConfirmButton.GetComponentInChildren<Text>(true).text = confirmText;
             
             if(!string.IsNullOrEmpty(cancelText))
-                CancelButton.GetComponentInChildren<Text>().text = cancelText;
+                CancelButton.GetComponentInChildren<Text>(true).text = cancelText;
             
             if(onConfirm != null)
             {
