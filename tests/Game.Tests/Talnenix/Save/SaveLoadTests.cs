@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using MoreMountains.Tools;
+using Newtonsoft.Json;
 using TALNENIX.Common;
 using TALNENIX.Creators;
 using TALNENIX.Manager;
@@ -28,12 +29,16 @@ namespace Game.Tests.Talnenix.Save
             var ring = ArtifactCreator.Create(Ring, Library);
             ring.Equip(sword, 2);
             Runtime<UnlockTree>(Tree).GetTechNode("forge").researched = true;
+            Runtime<UnlockTree>(Tree).ReleaseValidToUnlockNodes("forge");
             Runtime<TutorialData>(Tutorial).isComplete = true;
             Runtime<UIOnOffVariable>(Flag).IsEnable = true;
+            var saved = Snapshot();
             Wait(Manager.SaveAsync());
 
             Restart();
             Load();
+
+            Assert.Equal(saved, Snapshot());
 
             var hero = PlayerManager.Instance.GetHeroStatsData(HeroType.Yuri);
             Assert.Equal((1, 350), (hero.CurrentLevel, hero.CurrentXP));
@@ -49,7 +54,24 @@ namespace Game.Tests.Talnenix.Save
             Assert.True(Runtime<TutorialData>(Tutorial).isComplete);
             Assert.True(Runtime<UIOnOffVariable>(Flag).IsEnable);
         }
-    
+
+        [Fact]
+        public void Resetting_the_save_data_deletes_the_file_and_stops_saving()
+        {
+            Load(newGame: true);
+            MMSoundManager.Instance.SetVolumeMusic(0.25f);
+            Wait(Manager.SaveAsync());
+
+            Manager.Clear();
+            Until(() => !File.Exists(SaveFile));
+            PlayerManager.Instance.AddExp(HeroType.Yuri, 5);
+            Wait(Manager.SaveAsync());
+
+            Assert.False(File.Exists(SaveFile));
+            Assert.Equal(1f, MMSoundManager.Instance.GetTrackVolume(MMSoundManager.MMSoundManagerTracks.Music));
+            Assert.Empty(Manager.LocalStorage.Storage);
+        }
+
         [Fact]
         public void A_save_is_skipped_when_nothing_changed()
         {
@@ -97,7 +119,7 @@ namespace Game.Tests.Talnenix.Save
             Assert.False(Manager.LocalStorage.Has(LocalSaveKey.LAST_SELECTED_HERO_TYPE));
             Assert.Equal(0, PlayerManager.Instance.GetHeroStatsData(HeroType.Yuri).CurrentXP);
         }
-    
+
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
@@ -155,6 +177,9 @@ namespace Game.Tests.Talnenix.Save
 
             Assert.Equal(new[] { (1, 9000L), (2, 7000L) }, top.Select(e => (e.Rank, e.Score)));
         }
+
+        /// <summary>The save record the library gives now.</summary>
+        string Snapshot() => JsonConvert.SerializeObject(PlayerDTOManager.Instance.LoadDataLibrary(Library));
 
         /// <summary>The intro scene's popup layer with the common confirm popup, as its prefab is built.</summary>
         static void ConfirmPopupScene()

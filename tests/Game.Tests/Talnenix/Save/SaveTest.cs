@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Cysharp.Threading.Tasks;
-using MoreMountains.Tools;
 using TALNENIX.Common;
 using TALNENIX.Manager;
 using TALNENIX.Model;
@@ -17,14 +16,12 @@ namespace Game.Tests.Talnenix.Save
     /// <summary>
     /// What the boot scene holds for saving: the game's data library (a player, one hero, resources,
     /// an equipment and an artifact kind, an unlock tree, a tutorial, a UI flag) and the persistent
-    /// managers that save it. The assets keep fixed guids, so a restarted game finds the same ones.
+    /// managers that save it. The assets keep fixed guids, so a restarted game finds the same ones;
+    /// some types hold several objects, so the order of a save's lists is put to the test.
     /// </summary>
     public abstract class SaveTest : EngineTest
     {
         protected DataLibrary Library;
-        protected PlayerData Player;
-        protected HeroStatsData Hero;
-        protected TechtreeResources Diamond;
         protected MaterialResources Ore;
         protected EquipmentData Sword;
         protected ArtifactData Ring;
@@ -50,16 +47,14 @@ namespace Game.Tests.Talnenix.Save
             Library = ScriptableObject.CreateInstance<DataLibrary>();
             var config = ScriptableObject.CreateInstance<EXPConfigSO>();
             Set(Set(Set(config, "maxXP", 1000L), "maxLevel", 10), "progressionCurve", new AnimationCurve(new Keyframe(0, 0, 1, 1), new Keyframe(1, 1, 1, 1)));
-            Hero = Asset<HeroStatsData>("hero", h => Set(Set(Set(h, "heroType", HeroType.Yuri), "configSO", config), "levelUpgradeStats", new List<LevelUpgradeStats>()));
-            Diamond = Asset<TechtreeResources>("diamond");
-            Player = Asset<PlayerData>("player", p => { p.heroStatsDatas = new List<HeroStatsData> { Hero }; p.diamond = Diamond; p.unlockPoints = Asset<TechtreeResources>("points"); });
+            var hero = Asset<HeroStatsData>("hero", h => Set(Set(Set(h, "heroType", HeroType.Yuri), "configSO", config), "levelUpgradeStats", new List<LevelUpgradeStats>()));
+            var player = Asset<PlayerData>("player", p => { p.heroStatsDatas = new List<HeroStatsData> { hero }; p.diamond = Asset<TechtreeResources>("diamond"); p.unlockPoints = Asset<TechtreeResources>("points"); });
             Ore = Asset<MaterialResources>("ore");
             Asset<MaterialResources>("wood");
             Asset<MaterialResources>("stone");
             Sword = Asset<EquipmentData>("sword", e => e.levelDatas.Add(new EquipmentLevelData { rarity = RarityType.Rare, maxLevel = 10 }));
             Ring = Asset<ArtifactData>("ring");
-            Tree = Asset<UnlockTree>("tree", t => t.techtreeNodes.Add(new TALNENIXTechTreeNode { techID = "forge", unlocksTechID = { "mine" } }));
-            Tree.techtreeNodes.Add(new TALNENIXTechTreeNode { techID = "mine" });
+            Tree = Asset<UnlockTree>("tree", t => t.techtreeNodes.AddRange(new[] { new TALNENIXTechTreeNode { techID = "forge", unlocksTechID = { "mine" } }, new TALNENIXTechTreeNode { techID = "mine" } }));
             Tutorial = Asset<TutorialData>("tutorial");
             Flag = Asset<UIOnOffVariable>("flag");
             // Items are made by the creators, not given at the start.
@@ -68,7 +63,7 @@ namespace Game.Tests.Talnenix.Save
 
             var settings = ScriptableObject.CreateInstance<TALNENIXSoundManagerSettingsSO>();
             Scene<TALNENIXSoundManager>(s => s.settingsSo = settings);
-            Scene<PlayerManager>(p => Set(Set(Set(p, "data", Library), "playerData", Player), "_heroMaxLevelAchievements", new List<HeroMaxLevelAchievement>()));
+            Scene<PlayerManager>(p => Set(Set(Set(p, "data", Library), "playerData", player), "_heroMaxLevelAchievements", new List<HeroMaxLevelAchievement>()));
             Manager = Scene<TALNENIXSaveLoadManager>(m =>
             {
                 Set(m, "dataLibraries", new List<TALNENIXDataLibraryWrapper> { new TALNENIXDataLibraryWrapper { Type = TALNENIXDataType.TALNENIX, DataLibrary = Library } });
