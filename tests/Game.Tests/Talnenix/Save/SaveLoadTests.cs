@@ -22,6 +22,9 @@ namespace Game.Tests.Talnenix.Save
         {
             Load(newGame: true);
             PlayerManager.Instance.AddExp(HeroType.Yuri, 350);
+            var bonus = new LevelUpgradeStats(1);
+            bonus.AddStat(new HeroCustomStat { targetStatId = "atk", value = 5 });
+            PlayerManager.Instance.GetHeroStatsData(HeroType.Yuri).LevelUpgradeStats.Add(bonus);
             PlayerManager.Instance.AddDiamond(40);
             Runtime<MaterialResources>(Ore).value = 7;
             var sword = EquipmentCreator.Create(Sword, RarityType.Rare, Library);
@@ -41,7 +44,7 @@ namespace Game.Tests.Talnenix.Save
             Assert.Equal(saved, Snapshot());
 
             var hero = PlayerManager.Instance.GetHeroStatsData(HeroType.Yuri);
-            Assert.Equal((1, 350), (hero.CurrentLevel, hero.CurrentXP));
+            Assert.Equal((1, 350, 5f), (hero.CurrentLevel, hero.CurrentXP, hero.LevelUpgradeStats.Single().GetStatValue("atk")));
             Assert.Equal(40, PlayerManager.Instance.PlayerData.Diamond.value);
             Assert.Equal(7, Runtime<MaterialResources>(Ore).value);
             var swords = Library.GetAllRuntimeDataObjectsByType(typeof(EquipmentData)).Cast<EquipmentData>().ToList();
@@ -53,6 +56,23 @@ namespace Game.Tests.Talnenix.Save
             Assert.True(tree.GetTechNode("mine").unlocked);
             Assert.True(Runtime<TutorialData>(Tutorial).isComplete);
             Assert.True(Runtime<UIOnOffVariable>(Flag).IsEnable);
+        }
+
+        [Fact]
+        public void A_saved_item_whose_asset_is_gone_is_dropped_and_the_rest_loads()
+        {
+            Load(newGame: true);
+            EquipmentCreator.Create(Sword, RarityType.Rare, Library);
+            PlayerManager.Instance.AddDiamond(40);
+            Wait(Manager.SaveAsync());
+
+            Restart();
+            Library.data.RemoveDataObject(typeof(EquipmentData), Sword);
+            Load();
+
+            Assert.True(Manager.IsLoadSucceeded);
+            Assert.Empty(Library.GetAllRuntimeDataObjectsByType(typeof(EquipmentData)));
+            Assert.Equal(40, PlayerManager.Instance.PlayerData.Diamond.value);
         }
 
         [Fact]
@@ -108,16 +128,19 @@ namespace Game.Tests.Talnenix.Save
         {
             Load(newGame: true);
             PlayerManager.Instance.AddExp(HeroType.Yuri, 350);
+            EquipmentCreator.Create(Sword, RarityType.Rare, Library);
             Manager.LocalStorage.Set(LocalSaveKey.LAST_SELECTED_HERO_TYPE, HeroType.Mio);
             Wait(Manager.SaveAsync());
             Restart();
+            Load();
 
-            Load(newGame: true);
+            Wait(Manager.LoadData(isNewGame: true));
 
             Assert.False(File.Exists(SaveFile));
             Assert.False(Manager.LocalStorage.Has(LocalSaveKey.PLAYER_CACHE));
             Assert.False(Manager.LocalStorage.Has(LocalSaveKey.LAST_SELECTED_HERO_TYPE));
             Assert.Equal(0, PlayerManager.Instance.GetHeroStatsData(HeroType.Yuri).CurrentXP);
+            Assert.Empty(Library.GetAllRuntimeDataObjectsByType(typeof(EquipmentData)));
         }
 
         [Theory]
