@@ -28,6 +28,7 @@ namespace TALNENIX.Manager
         protected int _stageClearReward;
         protected AdventureModeStage _adventureModeStage;
         public override DungeonCacheType DungeonType => DungeonCacheType.Adventure;
+        public override int MaxWaves => _adventureModeStage != null ? _adventureModeStage.waves.Count : 0;
 
         protected override void Initialization()
         {

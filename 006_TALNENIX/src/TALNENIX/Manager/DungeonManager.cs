@@ -10,6 +10,7 @@ using Cysharp.Threading.Tasks;
 using Dradaria;
 using MoreMountains.Feedbacks;
 using MoreMountains.Tools;
+using MoreMountains.TopDownEngine;
 using R3;
 using UnityEngine;
 using UnityEngine.Playables;
@@ -116,7 +117,7 @@ namespace TALNENIX.Manager
         public Dictionary<string, int> EarnedDict => _earnedDict;
         public EquipmentBaseLootTableData EquipmentLootTable => equipmentLootTable;
         public ArtifactBaseLootTableData ArtifactLootTable => artifactLootTable;
-        public int MaxWaves => _stageSetting != null ? _stageSetting.waves.Count : 0;
+        public virtual int MaxWaves => _stageSetting != null ? _stageSetting.waves.Count : 0;
         /// <summary>
         /// The stage id ("chapter-stage") of the story stage being played.
         /// </summary>
@@ -138,9 +139,16 @@ namespace TALNENIX.Manager
             OnDungeonFail.Subscribe(_ => _isPlaying = false);
         }
 
+        /// <summary>
+        /// Scene objects start in any order: a hero already made ready before this Start is taken
+        /// as if its HeroReady came now.
+        /// </summary>
         protected virtual void Start()
         {
             Initialization();
+            var hero = LevelManager.HasInstance ? HeroManager.Instance.Hero : null;
+            if (hero != null && hero.isActiveAndEnabled)
+                OnHeroEvent(HeroEventTypes.HeroReady, hero);
         }
 
         protected virtual void Update()

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 using TALNENIX.Common;
 using TALNENIX.Manager;
 using TALNENIX.Model;
+using TALNENIX.UI;
 using UnityEngine;
+using UnityEngine.UI;
 using UnityEngine.StandIn;
 using Welnoria;
 using Plugins.Analytics;
@@ -36,6 +38,8 @@ namespace Game.Tests.Talnenix.Dungeon
             clears.SetProgress(12);
             new GameObject("Enhance").AddComponent<InstanceEnhanceManager>().Setting = ScriptableObject.CreateInstance<InstanceEnhanceSetting>();
             new GameObject("Analytics").AddComponent<AnalyticsPlugin>().achivement = clears;
+            var hud = new GameObject("WaveHUD").AddComponent<WduInGameDungeonWaveHUD>();
+            hud.waveText = hud.gameObject.AddComponent<Text>();
 
             var dungeon = Scene<AdventureModeDungeonManager>(m =>
             {
@@ -49,6 +53,7 @@ namespace Game.Tests.Talnenix.Dungeon
             // Two steps of 245 % on the normal node's base reward of 1.
             Assert.Equal(6, Get(dungeon, "_stageClearReward"));
             Assert.Equal(10 * dungeon.DifficultyRate, Enemies()[0].MaxHealth.Value, 3);
+            Assert.EndsWith("Wave</color> 1/1", hud.waveText.text);
         }
     }
 }

@@ -123,7 +123,7 @@ namespace Game.Tests.Talnenix.Dungeon
         }
 
         /// <summary>A dungeon scene: level and character managers, enemy manager, popups and the dungeon manager T.</summary>
-        protected T Scene<T>(Action<T> setup = null) where T : DungeonManager
+        protected T Scene<T>(Action<T> setup = null, bool heroFirst = false) where T : DungeonManager
         {
             var scene = new GameObject("Scene");
             scene.SetActive(false);
@@ -133,7 +133,8 @@ namespace Game.Tests.Talnenix.Dungeon
             var floor = scene.AddComponent<DungeonFloorLoader>();
             floor.target = scene.AddComponent<SpriteRenderer>();
             floor.floorSprites = new[] { Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero) };
-            var manager = new GameObject("Dungeon").AddComponent<T>();
+            // Scene objects start in any order: with heroFirst the level manager readies the hero before the dungeon manager starts.
+            var manager = (heroFirst ? scene : new GameObject("Dungeon")).AddComponent<T>();
             setup?.Invoke(manager);
             scene.SetActive(true);
             return manager;
@@ -184,13 +185,13 @@ namespace Game.Tests.Talnenix.Dungeon
         }
 
         /// <summary>The story "Dungeon" scene, entered on stage "1-1" of the chapter as the chapter select does.</summary>
-        protected DungeonManager StoryDungeon(DungeonTree tree)
+        protected DungeonManager StoryDungeon(DungeonTree tree, bool heroFirst = false)
         {
             Boot();
             var stage = tree.GetStageNode("1-1").stageSetting;
             MMPersistentSingleton<SceneNavigator>.Instance.param = new SceneLoadParams(tree.initialGuid, "1-1", stage);
             Popups(ResultPrefab());
-            return Scene<DungeonManager>();
+            return Scene<DungeonManager>(heroFirst: heroFirst);
         }
 
         /// <summary>Runs until the stage result shows.</summary>

@@ -67,6 +67,16 @@ namespace Game.Tests.Talnenix.Dungeon
         }
 
         [Fact]
+        public void A_hero_ready_before_the_dungeon_manager_starts_still_plays_the_stage()
+        {
+            var dungeon = StoryDungeon(Chapter(Stage(Wave(Enemy("Slime"), 1))), heroFirst: true);
+            Engine.RunSeconds(0.5f);
+
+            Assert.True(dungeon.IsPlaying);
+            Assert.Single(Enemies());
+        }
+
+        [Fact]
         public void Each_wave_ends_by_its_own_clear_condition()
         {
             var slime = Enemy("Slime");
