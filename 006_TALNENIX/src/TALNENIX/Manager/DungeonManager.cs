@@ -786,18 +786,22 @@ namespace TALNENIX.Manager
         }
 
         /// <summary>
-        /// Ready plays the dungeon. Death waits for a revive where the dungeon allows one, and
-        /// otherwise stops the dungeon, which then fails since the hero has no health.
+        /// Ready plays the stage. Death waits for a revive where the dungeon allows one, and
+        /// otherwise stops the dungeon, which then fails since the hero has no health. Without a
+        /// stage (a manager made by a caller outside the dungeon scenes) nothing is played.
         /// </summary>
         protected virtual void OnHeroEvent(HeroEventTypes type, HeroActor hero)
         {
             switch (type)
             {
                 case HeroEventTypes.HeroReady:
-                    PlayDungeon();
+                    if (_stageSetting != null)
+                        PlayDungeon();
                     break;
                 case HeroEventTypes.HeroDeath:
-                    if (CanRevive && _isPlaying)
+                    if (!_isPlaying)
+                        break;
+                    if (CanRevive)
                     {
                         _stateBeforeRevive = CurrentDungeonState;
                         Pause();

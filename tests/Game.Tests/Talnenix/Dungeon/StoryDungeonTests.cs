@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using TALNENIX.Common;
+using TALNENIX.Manager;
 using TALNENIX.Model;
 using TALNENIX.World;
 using Welnoria.Techtree;
@@ -74,6 +75,20 @@ namespace Game.Tests.Talnenix.Dungeon
 
             Assert.True(dungeon.IsPlaying);
             Assert.Single(Enemies());
+        }
+
+        [Fact]
+        public void A_dungeon_manager_made_outside_a_stage_plays_nothing()
+        {
+            Boot();
+            Popups(ResultPrefab());
+            var dungeon = Scene<DungeonManager>();
+            Engine.RunSeconds(1);
+            Hero.CharacterHealth.Damage(1000, null, 0, 0, Vector3.zero);
+            Engine.RunSeconds(1);
+
+            Assert.False(dungeon.IsPlaying);
+            Assert.Empty(PopupManager.VisiblePopups);
         }
 
         [Fact]
