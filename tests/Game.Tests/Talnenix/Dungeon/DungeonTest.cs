@@ -201,6 +201,14 @@ namespace Game.Tests.Talnenix.Dungeon
             return (StageResultPopup)PopupManager.VisiblePopups.Single();
         }
 
+        /// <summary>A feedback player holding the feedback.</summary>
+        protected static MoreMountains.Feedbacks.MMF_Player Feedback(MoreMountains.Feedbacks.MMF_Feedback feedback)
+        {
+            var player = new GameObject("Feedback").AddComponent<MoreMountains.Feedbacks.MMF_Player>();
+            player.FeedbacksList.Add(feedback);
+            return player;
+        }
+
         protected static HeroActor Hero => HeroManager.Instance.Hero;
 
         protected static List<BaseEnemyPresenter> Enemies() =>

@@ -6,6 +6,8 @@ using TALNENIX.Model;
 using TALNENIX.World;
 using Welnoria.Techtree;
 using Feedbacks.TALNENIX.Audio;
+using Feedbacks.TALNENIX.Events;
+using TALNENIX.Scenes;
 using MoreMountains.Feedbacks;
 using MoreMountains.Tools;
 using R3;
@@ -22,9 +24,15 @@ namespace Game.Tests.Talnenix.Dungeon
         {
             var slime = Enemy("Slime");
             var bat = Enemy("Bat");
-            var tree = Chapter(Stage(Wave(slime, 2), Wave(bat, 1)));
+            var stage = Stage(Wave(slime, 2), Wave(bat, 1));
+            stage.Difficulty = 2;
+            stage.ExpRewardRate = 1.5f;
+            var tree = Chapter(stage);
             var dungeon = StoryDungeon(tree);
             var events = new List<string>();
+            dungeon.OnDungeonStartFeedback = Feedback(new CGSF_DungeonClearEvent { eventType = DungeonClearEventTypes.Enter });
+            dungeon.OnDungeonClearFeedback = Feedback(new CGSF_DungeonClearEvent { eventType = DungeonClearEventTypes.Clear });
+            DungeonClearEvent.Register(type => events.Add(type.ToString()));
             dungeon.OnDungeonStart.Subscribe(_ => events.Add("start"));
             dungeon.OnDungeonWaveStart.Subscribe(_ => events.Add("wave"));
             dungeon.OnDungeonClear.Subscribe(_ => events.Add("clear"));
@@ -32,19 +40,41 @@ namespace Game.Tests.Talnenix.Dungeon
             Engine.RunSeconds(2);
             Assert.True(dungeon.IsPlaying);
             Assert.Equal(new[] { slime.initialGuid, slime.initialGuid }, Enemies().Select(e => e.InitialId));
+            // The stage's rates: health 10 and reward 8 made harder and richer.
+            Assert.Equal(20f, Enemies()[0].MaxHealth.Value);
+            Assert.Equal(24f, Enemies()[0].RewardExp.Value);
             KillAll();
             Engine.RunSeconds(1);
             Assert.Equal(new[] { bat.initialGuid }, Enemies().Select(e => e.InitialId));
             KillAll();
             var result = Result();
 
-            Assert.Equal(new[] { "start", "wave", "wave", "clear" }, events);
+            Assert.Equal(new[] { "Enter", "start", "wave", "wave", "Clear", "clear" }, events);
             Assert.Equal(3, dungeon.KillCount);
             Assert.False(dungeon.IsPlaying);
             Assert.True(result.ClearTitle.activeSelf);
             Assert.False(result.FailedTitle.activeSelf);
             Assert.True(result.NextStageButton.activeSelf);
             Assert.True(((DungeonTree)tree.runtimeClone).GetStageNode("1-1").cleared);
+        }
+
+        [Fact]
+        public void Continue_after_a_clear_enters_the_stage_the_clear_unlocked()
+        {
+            var tree = Chapter(Stage(Wave(Enemy("Slime"), 1)));
+            var reward = ScriptableObject.CreateInstance<DungeonRewardSetting>();
+            reward.UnlockStageTargets.Add(new DungeonStageTarget { dungeonTree = tree, stageNodeId = "1-2" });
+            tree.GetStageNode("1-1").rewardSetting = reward;
+            StoryDungeon(tree);
+            Engine.RunSeconds(0.5f);
+            KillAll();
+
+            Result().OnContinueButton();
+            var navigator = MMPersistentSingleton<SceneNavigator>.Instance;
+            Assert.Equal("Dungeon", navigator.currentScene);
+            Assert.Equal("1-2", navigator.param.stageId);
+            Assert.Same(tree.GetStageNode("1-2").stageSetting, navigator.param.stageSetting);
+            Assert.True(((DungeonTree)tree.runtimeClone).GetStageNode("1-2").Unlocked);
         }
 
         [Fact]
@@ -167,12 +197,5 @@ namespace Game.Tests.Talnenix.Dungeon
 
         static IEnumerable<string> Music() =>
             MMSoundManager.Instance.GetSoundsPlaying(MMSoundManager.MMSoundManagerTracks.Music).Select(s => s.Source.clip.name);
-
-        static MMF_Player Feedback(MMF_Feedback feedback)
-        {
-            var player = new GameObject("Feedback").AddComponent<MMF_Player>();
-            player.FeedbacksList.Add(feedback);
-            return player;
-        }
     }
 }
