@@ -199,12 +199,16 @@ namespace Game.Tests.Talnenix.UiB
         [Fact]
         public void TheDamageMeterRanksSkillTypesByTheirShareOfTheDamageDealt()
         {
+            var hero = Hero();
             Scene<DamageLogManager>();
-            TALNENIX.World.HeroSkill Cast(HeroSkillType type, int level) => Scene<TALNENIX.World.HeroSkill>(s => s.skillSo = Skill(type, level));
-            var (archer, archer2, cleric) = (Cast(HeroSkillType.Archer, 1), Cast(HeroSkillType.Archer, 2), Cast(HeroSkillType.Cleric, 1));
-            DamageMeterEvent.Trigger(archer, 100, null);
-            DamageMeterEvent.Trigger(archer2, 300, "Pierce");
-            DamageMeterEvent.Trigger(cleric, 100, null);
+            void Hit(HeroSkillType type, int level, double damage)
+            {
+                HeroSkillLootManager.Instance.EquipSkill(hero, Skill(type, level));
+                DamageMeterEvent.Trigger(hero.skillHandler.equippedSkills.Single(s => s.skillSo.type == type), damage, null);
+            }
+            Hit(HeroSkillType.Archer, 1, 100);
+            Hit(HeroSkillType.Archer, 2, 300);
+            Hit(HeroSkillType.Cleric, 1, 100);
             Engine.Step();
             var meter = Scene<DamageMeterUI>(m => { m.barPrefab = Prefab<DamageBar>().gameObject; m.content = m.gameObject; });
 
@@ -250,9 +254,7 @@ namespace Game.Tests.Talnenix.UiB
             float Attack() => hero.runtimeStats.Records[Constant.HeroStat.ATTACK_POWER_DEF_ID].GetValue();
 
             manager.ShowInstanceEnhanceIcon();
-            System.Console.WriteLine($"DBG {button.EnhanceButton.interactable} {button.Progress} {button.RemainCounter.text}");
             Engine.RunSeconds(4);
-            System.Console.WriteLine($"DBG {button.EnhanceButton.interactable} {button.Progress} {button.RemainCounter.text}");
             Assert.True(button.EnhanceButton.interactable);
             Assert.Equal("6", button.RemainCounter.text);
             button.OnClickEnhanceButton();

@@ -186,8 +186,9 @@ namespace Game.Tests.Talnenix.UiB
             Assert.Equal(new[] { -6.2f, 6.2f }, bars.Select(b => (float)System.Math.Round(b.transform.localPosition.x, 3)));
         }
     
-        static SkillUnlockData Unlockable(TechtreeResources gold, int unlock, int levelUp) => Asset<SkillUnlockData>(null, d =>
+        static SkillUnlockData Unlockable(string guid, TechtreeResources gold, int unlock, int levelUp) => Asset<SkillUnlockData>(null, d =>
         {
+            d.guid = guid;
             d.UnlockAction.cost = new SkillUnlockData.ActionCost { resource = gold, amount = unlock };
             d.LevelUpActions.Add(new SkillUnlockData.LevelUpAction { cost = new SkillUnlockData.ActionCost { resource = gold, amount = levelUp } });
         });
@@ -204,7 +205,7 @@ namespace Game.Tests.Talnenix.UiB
         public void TheSkillListPaysToUnlockAndLevelTheFocusedSkillAndShowsTheResultCards()
         {
             var gold = Currency("Gold", 100);
-            var (first, second) = (Unlockable(gold, 40, 30), Unlockable(gold, 500, 30));
+            var (first, second) = (Unlockable("1", gold, 40, 30), Unlockable("2", gold, 500, 30));
             var library = Save(new DataObject[] { gold, first, second }).GetDataLibrary(TALNENIXDataType.TALNENIX);
             var unlocked = PopupPrefab<SkillUnlockResultPopup>(PopupType.SkillUnlockResultPopup);
             Set(unlocked, "_info", Card(unlocked, "Info"));
