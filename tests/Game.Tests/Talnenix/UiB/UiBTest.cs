@@ -94,10 +94,13 @@ namespace Game.Tests.Talnenix.UiB
             return popup;
         }
 
-        /// <summary>The scene's EventSystem, GameManager and PopupManager with a database of the given prefabs.</summary>
+        /// <summary>
+        /// The scene's EventSystem (kept across scene loads: every scene of the game has one), GameManager and
+        /// PopupManager with a database of the given prefabs.
+        /// </summary>
         protected static PopupManager Popups(params BasePopup[] prefabs)
         {
-            new GameObject("EventSystem").AddComponent<EventSystem>();
+            UnityEngine.Object.DontDestroyOnLoad(new GameObject("EventSystem").AddComponent<EventSystem>().gameObject);
             new GameObject("Game").AddComponent<GameManager>();
             return Scene<PopupManager>(manager =>
             {
