@@ -94,5 +94,118 @@ namespace Game.Tests.Talnenix.UiB
 
             Assert.Equal("Stage 2-2", shown.GetComponentInChildren<Text>().text);
         }
+    
+        [Fact]
+        public void TheStageResultShowsTheClearWithItsRecordAndLeadsOnOrBackToTheVillage()
+        {
+            var chapter = Chapter(1, ("1-1", true), ("1-2", false));
+            var gold = Currency("Gold", 1200);
+            Save(new DataObject[] { chapter }, new DataObject[] { gold, Currency("Gem", 34) });
+            SceneNavigator.Instance.param = new SceneLoadParams(chapter.initialGuid, "1-1", chapter.stageNodes[0].stageSetting);
+            var popup = PopupPrefab<StageResultPopup>(PopupType.StageResultPopup);
+            popup.DungeonInfo = Child<DungeonInfoHUD>(popup);
+            (popup.DungeonInfo.stage, popup.DungeonInfo.clearTime, popup.DungeonInfo.earnedReward) =
+                (Child<TextMeshProUGUI>(popup.DungeonInfo), Child<TextMeshProUGUI>(popup.DungeonInfo), Child<TextMeshProUGUI>(popup.DungeonInfo));
+            (popup.ClearTitle, popup.FailedTitle, popup.RecordPage, popup.ResultPage, popup.NextStageButton) =
+                (Child<Transform>(popup, "Clear").gameObject, Child<Transform>(popup, "Failed").gameObject, Child<Transform>(popup, "Record").gameObject,
+                    Child<Transform>(popup, "Result").gameObject, Child<Transform>(popup, "Next").gameObject);
+            (popup.ClearButtonLayout, popup.FailedButtonLayout) = (Child<GridLayoutGroup>(popup, "Clear buttons"), Child<GridLayoutGroup>(popup, "Failed buttons"));
+            Popups(popup, ConfirmPrefab());
+            var dungeon = Scene<DungeonManager>();
+            Engine.Step();
+            dungeon.DungeonClearTimeLapse.Value = 125;
+
+            var shown = (StageResultPopup)PopupManager.OpenPopup(PopupType.StageResultPopup, p => (p as StageResultPopup)?.UpdateResult(true));
+
+            Assert.True(MoreMountains.TopDownEngine.GameManager.Instance.Paused);
+            Assert.Equal(new[] { true, false, true, true, false }, new[] { shown.ClearTitle, shown.FailedTitle, shown.NextStageButton, shown.ClearButtonLayout.gameObject, shown.FailedButtonLayout.gameObject }.Select(g => g.activeSelf));
+            Assert.Equal(("STAGE 1-1", "02:05", "1,234"), (shown.DungeonInfo.stage.text, shown.DungeonInfo.clearTime.text, shown.DungeonInfo.earnedReward.text));
+            shown.OnContinueButton();
+            var notice = (CommonConfirmPopup)PopupManager.GetPopup(PopupType.CommonConfirmPopup);
+            Assert.True(notice.IsOpen && !notice.CancelButton.gameObject.activeSelf);
+            shown.OnConfirmButton();
+            Engine.Step();
+            Assert.Equal(SceneNavigatorKey.VILLAGE, SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void AnUnlockedChapterIsAnnouncedByAToastThatClosesItself()
+        {
+            var chapter = Chapter(2, ("2-1", true));
+            var save = Save(new DataObject[] { chapter });
+            save.LocalStorage.Set(LocalSaveKey.CHAPTER_UNLOCK_ALARM, Live(chapter).guid);
+            var toast = PopupPrefab<DungeonChapterUnlockPopup>(PopupType.DungeonChapterUnlockPopup);
+            toast.gameObject.AddComponent<CanvasGroup>();
+            toast.chapterText = Child<Text>(toast);
+            Popups(toast);
+
+            AchievementManager.Instance.ShowDungeonChapterUnlock(Live(chapter).guid);
+
+            var shown = (DungeonChapterUnlockPopup)PopupManager.GetPopup(PopupType.DungeonChapterUnlockPopup);
+            Assert.True(shown.IsOpen);
+            Assert.Equal("Chapter 2", shown.chapterText.text);
+            Assert.False(save.LocalStorage.Has(LocalSaveKey.CHAPTER_UNLOCK_ALARM));
+            RunRealtime(4.2f);
+            Assert.False(shown.IsOpen);
+        }
+
+        [Fact]
+        public void TheRewardListShowsOneRowPerResourceEarnedInTheDungeon()
+        {
+            var (gold, gem) = (Currency("Gold", 0), Currency("Gem", 0));
+            Save(new DataObject[] { gold, gem });
+            var dungeon = Scene<DungeonManager>();
+            dungeon.EarnedDict[gold.initialGuid] = 120;
+            dungeon.EarnedDict[gem.initialGuid] = 1;
+            gold.icon = NewSprite();
+            var row = Prefab<DungeonRewardController>("Row");
+            row.view = row.GetComponent<DungeonRewardView>();
+            (row.view.rewardIcon, row.view.rewardAmountText) = (Child<Image>(row), Child<Text>(row));
+
+            var list = Scene<DungeonRewardListController>(c => (c.rewardListView = c.GetComponent<DungeonRewardListView>()).rewardPrefab = row);
+            list.rewardListView.container = list.transform;
+            Engine.Step();
+
+            var rows = list.GetComponentsInChildren<DungeonRewardView>().Select(v => (v.rewardIcon.sprite, v.rewardAmountText.text));
+            Assert.Equal(new[] { (gold.icon, "x120"), (gem.icon, "") }, rows);
+        }
+
+        [Fact]
+        public void TheStorySlotMachineSpinsStopsOnItsOwnAndItsResultBuffsTheHeroOnClose()
+        {
+            var hero = Hero();
+            var stage = ScriptableObject.CreateInstance<StageSetting>();
+            stage.waves.Add(new DungeonWave { startDelay = 100 });
+            SceneNavigator.Instance.param = new SceneLoadParams("Chapter 1", "1-1", stage);
+            var popup = PopupPrefab<StoryModeSlotMachinePopup>(PopupType.StoryModeSlotMachinePopup);
+            Set(popup, "_playableDirector", popup.gameObject.AddComponent<UnityEngine.Playables.PlayableDirector>());
+            Set(popup, "resultEffects", new GameObject[0]);
+            Set(popup, "_instanceEnhanceDatas", AttackBuffs(3));
+            Set(popup, "slotMachineControllers", Enumerable.Range(0, 3).Select(_ => Reel<StoryModeSlotMachineController>(popup, typeof(StoryModeSlotMachineView))).ToArray());
+            foreach (var button in new[] { "spinButton", "resultButton", "skipButton" }) Set(popup, button, Child<Transform>(popup, button).gameObject);
+            (popup.spinTimeline, popup.smallTimeline, popup.mediumTimeline, popup.bigTimeline) = (Timeline(1), Timeline(2), Timeline(2), Timeline(2));
+            Set(Set(Set(popup, "tripleBuff", 0.3f), "doubleBuff", 0.2f), "singleBuff", 0.1f);
+            Popups(popup);
+            Scene<MoreMountains.TopDownEngine.InputManager>();
+            Scene<InstanceEnhanceManager>();
+            Scene<DungeonManager>();
+            Engine.Step();
+            Assert.True(DungeonManager.Instance.IsPlaying);
+            var feedback = Scene<MoreMountains.Feedbacks.MMF_Player>(p => p.FeedbacksList.Add(new Feedbacks.Fireball.Popup.FeedbackOpenPopup { type = PopupType.StoryModeSlotMachinePopup }));
+
+            feedback.PlayFeedbacks();
+            var shown = (StoryModeSlotMachinePopup)PopupManager.GetPopup(PopupType.StoryModeSlotMachinePopup);
+            Assert.True(shown.IsOpen);
+            shown.SpinButtonPerformed(default);
+            RunRealtime(3);
+            shown.Close();
+            Assert.True(shown.IsOpen);
+            RunRealtime(5);
+            Assert.True(shown.transform.Find("resultButton").gameObject.activeSelf);
+            shown.Close();
+
+            Assert.False(shown.IsOpen);
+            Assert.Equal(1.3f, hero.runtimeStats.Records[Constant.HeroStat.ATTACK_POWER_DEF_ID].GetValue(), 3);
+        }
     }
 }

@@ -172,6 +172,37 @@ namespace Game.Tests.Talnenix.UiB
             InputState.Change(key, 0f);
         }
 
+        /// <summary>Runs the frames of that many real seconds (scaled time stands still while the game is paused).</summary>
+        protected static void RunRealtime(float seconds) => Engine.Run(Mathf.CeilToInt(seconds * 60));
+
+        protected static Sprite NewSprite() => Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+
+        /// <summary>A slot-machine reel under the parent: its scroller, symbols and symbol cell prefab.</summary>
+        protected static T Reel<T>(Component parent, Type cellView, int symbols = 3) where T : MonoBehaviour
+        {
+            var go = new GameObject(typeof(T).Name, typeof(RectTransform));
+            go.transform.SetParent(parent.transform, false);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(36, 108);
+            var reel = go.AddComponent<T>();
+            Set(reel, "myScroller", go.AddComponent<EnhancedUI.EnhancedScroller.EnhancedScroller>());
+            Set(reel, "slotSymbols", Enumerable.Range(0, symbols).Select(_ => NewSprite()).ToList());
+            var cell = Engine.NewPrefab("Symbol", typeof(RectTransform), cellView);
+            Set(cell.GetComponent(cellView), "symbolImage", cell.AddComponent<Image>());
+            Set(reel, "cellViewPrefab", cell.GetComponent(cellView));
+            return reel;
+        }
+
+        /// <summary>One timed enhancement per slot symbol, each adding to the hero's attack power.</summary>
+        protected static InstanceEnhanceData[] AttackBuffs(int count) => Enumerable.Range(0, count).Select(i =>
+        {
+            var buff = ScriptableObject.CreateInstance<InstanceEnhanceData>();
+            (buff.Id, buff.Type, buff.TargetStatId, buff.Operation) = ("Buff " + i, InstanceEnhanceType.StatUpgrade, Constant.HeroStat.ATTACK_POWER_DEF_ID, OperatorType.Add);
+            return buff;
+        }).ToArray();
+
+        protected static UnityEngine.Timeline.TimelineAsset Timeline(double seconds) =>
+            Set(ScriptableObject.CreateInstance<UnityEngine.Timeline.TimelineAsset>(), "m_FixedDuration", seconds);
+
         /// <summary>The runtime copy of an asset.</summary>
         protected static T Live<T>(T asset) where T : DataObject => (T)asset.runtimeClone;
     }
