@@ -99,5 +99,92 @@ namespace Game.Tests.Talnenix.UiB
             Assert.False(popup.IsOpen);
             Assert.Equal(1.3f, hero.runtimeStats.Records[Constant.HeroStat.ATTACK_POWER_DEF_ID].GetValue(), 3);
         }
+    
+        static T Page<T>(Component popup) where T : BaseInfinityModePage
+        {
+            var page = Child<T>(popup, typeof(T).Name);
+            Set(page, "canvasGroup", page.GetComponent<CanvasGroup>());
+            return page;
+        }
+
+        static LeaderboardRankingInfo Rank(Component parent)
+        {
+            var info = Child<LeaderboardRankingInfo>(parent);
+            Set(info, "rankText", Child<TextMeshProUGUI>(info, "Rank"));
+            Set(info, "scoreText", Child<TextMeshProUGUI>(info, "Score"));
+            return info;
+        }
+
+        /// <summary>A run of about two seconds with one kill that the hero's death ends, its result popup holding the given pages.</summary>
+        static (InfinityModeResultPopup popup, TALNENIXSaveLoadManager save) EndedRun(System.Action<InfinityModeResultPopup> pages)
+        {
+            var save = Save(new DataObject[0], new DataObject[] { Currency("Gold", 1500) }, new DataObject[0]);
+            var popup = PopupPrefab<InfinityModeResultPopup>(PopupType.InfinityModeResultPopup);
+            var result = Page<InfinityModeResultPage>(popup);
+            (result.TimeText, result.BestTimeText, result.RewardText, result.KillCountText) =
+                (Child<TextMeshProUGUI>(result), Child<TextMeshProUGUI>(result), Child<TextMeshProUGUI>(result), Child<TextMeshProUGUI>(result));
+            result.IsNewRecordGO = Child<Transform>(result, "New record").gameObject;
+            pages(popup);
+            var loading = PopupPrefab<WduLoadingPopup>(PopupType.LoadingPopup);
+            loading.desc = Child<Text>(loading);
+            Popups(popup, loading);
+            var hero = Hero();
+            InfinityRun();
+            Engine.RunSeconds(2);
+            DungeonEnemyStatusEvent.Trigger(DungeonEnemyStatusTypes.EnemyKilled, EventOriginType.NormalEnemy);
+            hero.CharacterHealth.Damage(1000, null, 0, 0, Vector3.zero);
+            RunRealtime(0.5f);
+            return ((InfinityModeResultPopup)PopupManager.GetPopup(PopupType.InfinityModeResultPopup), save);
+        }
+
+        [Fact]
+        public void TheRunResultShowsTimeKillsRewardAndRecordItsPagesSwitchAndConfirmReturnsToTheVillage()
+        {
+            var (popup, save) = EndedRun(p => Page<InfinityModeRewardPage>(p).RewardInfoPrefab = Child<InfinityModeRewardInfo>(p));
+            var result = popup.GetComponentInChildren<InfinityModeResultPage>(true);
+            var reward = popup.GetComponentInChildren<InfinityModeRewardPage>(true);
+
+            Assert.True(popup.IsOpen && result.gameObject.activeSelf && !reward.gameObject.activeSelf);
+            Assert.Equal(("00:00:02", "00:00:02", "1", "1,500"), (result.TimeText.text, result.BestTimeText.text, result.KillCountText.text, result.RewardText.text));
+            Assert.True(result.IsNewRecordGO.activeSelf);
+            popup.OpenPage((int)InfinityModeResultPageType.Reward);
+            Assert.True(reward.gameObject.activeSelf && reward.CanvasGroup.interactable);
+            Assert.False(result.gameObject.activeSelf);
+
+            save.LocalStorage.Set(LocalSaveKey.INFINITY_MODE_SLOT_MACHINE_BUFF_LIST, new List<int> { 0, 1, 2 });
+            result.OnConfirmButtonClick();
+            Engine.Step();
+            Assert.Equal(SceneNavigatorKey.VILLAGE, SceneManager.GetActiveScene().name);
+            Assert.Empty(save.LocalStorage.Get(LocalSaveKey.INFINITY_MODE_SLOT_MACHINE_BUFF_LIST, new List<int> { 9 }));
+        }
+
+        [Fact]
+        public void TheLeaderboardPageShowsTheTopRunsAndThePlayersOwnRank()
+        {
+            var (popup, _) = EndedRun(p =>
+            {
+                var board = Page<InfinityModeLeaderboardPage>(p);
+                Set(board, "top3Info", new List<LeaderboardRankingInfo> { Rank(board), Rank(board), Rank(board) });
+                Set(board, "myRankInfo", Rank(board));
+                var scroller = Child<EnhancedGridScrollController>(board);
+                Set(scroller, "_columnCount", 1);
+                var row = Engine.NewPrefab("Row", typeof(RectTransform), typeof(EnhancedHorizontalSlot)).GetComponent<EnhancedHorizontalSlot>();
+                var column = Rank(row);
+                Set(row, "columnTemplate", column.gameObject.AddComponent<EnhancedScrollerSlot>());
+                Set(row, "columnRoot", row.transform);
+                Set(scroller, "slotPrefab", row);
+                Set(board, "scrollController", scroller);
+            });
+            RunRealtime(0.5f);
+
+            popup.OpenPage((int)InfinityModeResultPageType.Leaderboard);
+            RunRealtime(0.5f);
+
+            var board = popup.GetComponentInChildren<InfinityModeLeaderboardPage>();
+            var infos = board.GetComponentsInChildren<LeaderboardRankingInfo>();
+            Assert.Equal(new[] { "1", "", "", "1", "1" }, infos.Select(i => i.RankText.text));
+            Assert.Equal("00:00:02", infos[0].ScoreText.text);
+            Assert.False(PopupManager.GetPopup(PopupType.LoadingPopup).IsOpen);
+        }
     }
 }
