@@ -9,6 +9,8 @@ namespace TALNENIX.UI
 {
     public class AdventureModeEventShopPage : BasePage
     {
+        public override Common.PageType Type => Common.PageType.AdventureModeEventShopPage;
+
         public UILocalization diamondTabTitle;
         public UILocalization chestTabTitle;
         public UILocalization materialTabTitle;

@@ -30,23 +30,15 @@ namespace Game.Tests.Talnenix.UiB
             }
         });
 
-        static RectTransform Rect(Component parent, string name, float height)
-        {
-            var go = new GameObject(name, typeof(RectTransform));
-            go.transform.SetParent(parent.transform, false);
-            ((RectTransform)go.transform).sizeDelta = new Vector2(100, height);
-            return (RectTransform)go.transform;
-        }
-
         static BattleLobbyPage LobbyPrefab(params DungeonTree[] chapters)
         {
             var page = Prefab<BattleLobbyPage>();
             Set(page, "canvasGroup", page.gameObject.AddComponent<CanvasGroup>());
-            page.scrollRect = Rect(page, "Scroll", 300).gameObject.AddComponent<ScrollRect>();
-            (page.scrollRect.vertical, page.scrollRect.viewport, page.scrollRect.content) = (true, Rect(page.scrollRect, "Viewport", 300), Rect(page.scrollRect, "Content", 1000));
+            page.scrollRect = Sized<ScrollRect>(page, "Scroll", 100, 300);
+            (page.scrollRect.vertical, page.scrollRect.viewport, page.scrollRect.content) = (true, Sized<RectTransform>(page.scrollRect, "Viewport", 100, 300), Sized<RectTransform>(page.scrollRect, "Content", 100, 1000));
             page.chapterSlots = chapters.Select(chapter =>
             {
-                var slot = Rect(page.scrollRect.content, chapter.title, 100).gameObject.AddComponent<ChapterSelectSlot>();
+                var slot = Sized<ChapterSelectSlot>(page.scrollRect.content, chapter.title, 100, 100);
                 Set(slot, "chapter", chapter);
                 Set(slot, "button", slot.gameObject.AddComponent<Button>());
                 Set(slot, "lockObject", Child<Transform>(slot, "Lock").gameObject);

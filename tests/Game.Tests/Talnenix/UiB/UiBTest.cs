@@ -63,6 +63,15 @@ namespace Game.Tests.Talnenix.UiB
             return go.GetComponent<T>() ?? go.AddComponent<T>();
         }
 
+        /// <summary>A child with a RectTransform of the given size and the component T.</summary>
+        protected static T Sized<T>(Component parent, string name, float width, float height) where T : Component
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            go.transform.SetParent(parent.transform, false);
+            ((RectTransform)go.transform).sizeDelta = new Vector2(width, height);
+            return go.GetComponent<T>() ?? go.AddComponent<T>();
+        }
+
         /// <summary>A scene object with the component T, its serialized fields set before it wakes.</summary>
         protected static T Scene<T>(Action<T> setup = null) where T : Component
         {
