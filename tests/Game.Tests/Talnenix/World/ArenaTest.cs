@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using TALNENIX.Common;
+using TALNENIX.Loot;
+using TALNENIX.Manager;
+using TALNENIX.Model;
+using TALNENIX.World;
+using MoreMountains.TopDownEngine;
+using ProjectDawn.Navigation.Hybrid;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests.Talnenix.World
+{
+    /// <summary>
+    /// The dungeon fixture with what the world's actors need: a camera, layers, a hero that carries its
+    /// ECS authoring and magnet, the ECS world the host creates, enemies, bullets and skills made in code.
+    /// </summary>
+    public abstract class ArenaTest : Dungeon.DungeonTest
+    {
+        protected const int EnemyLayer = 9, ProjectileLayer = 10;
+        protected Camera camera;
+
+        protected ArenaTest()
+        {
+            LayerMask.RegisterLayer(EnemyLayer, "Enemies");
+            LayerMask.RegisterLayer(ProjectileLayer, "Projectiles");
+            // What the host does at start: the default world with every system of the game and the navigation package.
+            Unity.Entities.DefaultWorldInitialization.Initialize("Default World", typeof(Bullet).Assembly, typeof(ProjectDawn.Navigation.AgentBody).Assembly);
+        }
+
+        /// <summary>An infinity dungeon that spawns nothing by itself, with its camera on the hero; the config can be filled first.</summary>
+        protected InfinityDungeonManager Arena(Action<InfinityModeConfig> setup = null)
+        {
+            Boot();
+            Popups();
+            camera = new GameObject("Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+            camera.orthographicSize = 300;
+            var config = ScriptableObject.CreateInstance<InfinityModeConfig>();
+            config.Map = ScriptableObject.CreateInstance<MapChunkData>();
+            config.DifficultyConfig.DifficultyMetaList.Add(new InfinityModeDifficultyMeta { DifficultyRate = 1 });
+            config.PlayRewardConfig = ScriptableObject.CreateInstance<InfinityModePlayRewardConfig>();
+            // Unity's serializer gives every map a boss setting: this one's boss comes late.
+            config.Map.BossSpawnerData.SpawnSetting._defaultSpawnPerSeconds = 1000;
+            setup?.Invoke(config);
+            var dungeon = Scene<InfinityDungeonManager>(m =>
+            {
+                m.Config = config;
+                var hero = Object.FindObjectOfType<CharacterManager>(true).heroSet.heroes[0];
+                foreach (var id in new[] { Constant.HeroStat.ATTACK_POWER_DEF_ID, Constant.HeroStat.CRITICAL_RATE_DEF_ID, Constant.HeroStat.CRITICAL_MULTIPLIER_DEF_ID, Constant.HeroStat.ABILITY_HASTE_DEF_ID, Constant.HeroStat.DROP_RATE_BONUS_DEF_ID })
+                    hero.stats.definitions.Add(ScriptableObject.CreateInstance<StatDefinition>().With(d => d.id = id));
+                var prefab = hero.prefab;
+                prefab.CharacterType = Character.CharacterTypes.Player;
+                prefab.tag = "Player";
+                prefab.gameObject.AddComponent<HeroAuthoring>();
+                prefab.gameObject.AddComponent<CircleCollider2D>();
+                prefab.magneticEnabler = prefab.gameObject.AddComponent<HeroMagneticEnabler>();
+                prefab.magneticEnabler.defaultRange = 100;
+                prefab.magneticEnabler.targetIDs.Add(1);
+            });
+            Engine.Step();
+            return dungeon;
+        }
+
+        /// <summary>A bullet asset and its prefab (collider, hit-counting health, contact damage on enemies).</summary>
+        protected static BulletSO BulletData(float speed = 0, float lifeTime = 10, string name = "Bullet")
+        {
+            var prefab = Engine.NewPrefab(name, typeof(CircleCollider2D), typeof(BulletHealth), typeof(BulletDamageOnTouch), typeof(Bullet));
+            prefab.layer = ProjectileLayer;
+            prefab.GetComponent<CircleCollider2D>().radius = 5;
+            var touch = prefab.GetComponent<BulletDamageOnTouch>();
+            touch.TargetLayerMask = 1 << EnemyLayer;
+            touch.DamageTakenDamageable = 1;
+            var data = ScriptableObject.CreateInstance<BulletSO>();
+            data.bulletPrefab = prefab.GetComponent<Bullet>();
+            data.timeToLive = lifeTime;
+            data.movement.speed = speed;
+            data.gameplay.damage = new Damage();
+            return data;
+        }
+
+        /// <summary>A skill of the hero with the given damage (attack weight 1 on the hero's attack power 0) and crits.</summary>
+        protected static HeroSkill Skill(float damage, float criticalRate = 0, float criticalMultiplier = 1)
+        {
+            var so = ScriptableObject.CreateInstance<SkillSO>();
+            so.tags = new string[0];
+            void Stat(string id, float value)
+            {
+                var stat = ScriptableObject.CreateInstance<SkillStatDefinition>();
+                stat.id = id;
+                stat.value.SetValue(value);
+                so.statsContainer.definitions.Add(stat);
+            }
+            Stat(Constant.SkillStat.ATTACK_WEIGHT_DEF_ID, 1);
+            Stat(Constant.SkillStat.VALUE_DEF_ID, damage);
+            Stat(Constant.SkillStat.COOLDOWN_DEF_ID, 1);
+            Stat(Constant.SkillStat.RANGE_DEF_ID, 500);
+            Stat(Constant.SkillStat.CRITICAL_RATE_DEF_ID, criticalRate);
+            Stat(Constant.SkillStat.CRITICAL_MULTIPLIER_DEF_ID, criticalMultiplier);
+            var skill = new GameObject("Skill").AddComponent<HeroSkill>();
+            skill.owner = Hero;
+            skill.Initialize(Hero.GetComponent<HeroSkillHandler>(), so);
+            return skill;
+        }
+
+        /// <summary>
+        /// An enemy of the dungeon library whose prefab is a full enemy body: presenter, actor with its brain,
+        /// health with armour, navigation agent, ECS authoring, movement, controller and a collider on the enemy layer.
+        /// </summary>
+        protected EnemyData Fighter(string title, float health = 100, float armour = 0, float speed = 0, float attack = 10, float exp = 0, EnemyType type = EnemyType.Normal)
+        {
+            var enemy = Enemy(title, type);
+            (enemy.healthValue, enemy.armourValue, enemy.movementSpeedValue, enemy.attackPowerValue, enemy.rewardEXP) = (health, armour, speed, attack, exp);
+            var prefab = enemy.enemyPrefab;
+            prefab.layer = EnemyLayer;
+            prefab.AddComponent<CircleCollider2D>().radius = 5;
+            prefab.AddComponent<AgentAuthoring>();
+            prefab.AddComponent<EnemyAuthoring>();
+            prefab.AddComponent<EnemyTopDownController2D>();
+            prefab.AddComponent<global::Dradaria.Extensions.Wrappers.MMHealthWrapper>().TargetDamageResistanceProcessor = prefab.AddComponent<EnemyArmourProcessor>();
+            prefab.AddComponent<DamageResistance>();
+            prefab.AddComponent<AgentMovement>();
+            var actor = prefab.AddComponent<EnemyActor>();
+            actor.enemyBrainPrefab = Engine.NewPrefab("Brain", typeof(MoreMountains.Tools.AIBrain)).GetComponent<MoreMountains.Tools.AIBrain>();
+            return enemy;
+        }
+
+        /// <summary>Spawns the enemy at the position as the dungeon does, and runs until it stands there.</summary>
+        protected static BaseEnemyPresenter Spawn(EnemyData enemy, Vector2 position)
+        {
+            var id = DungeonManager.Instance.SpawnEnemy(enemy.initialGuid, position, 0, false);
+            Engine.RunSeconds(0.15f);
+            return Enemies().Single(e => e.Id == id);
+        }
+
+        /// <summary>The trigger callback the physics engine sends when the bullet's collider touches the other one.</summary>
+        protected static void Touch(Component bullet, Component other) =>
+            bullet.SendMessage("OnTriggerEnter2D", other.GetComponent<Collider2D>());
+    }
+
+    static class ArenaExtensions
+    {
+        public static T With<T>(this T target, Action<T> set)
+        {
+            set(target);
+            return target;
+        }
+    }
+}
