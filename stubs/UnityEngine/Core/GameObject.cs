@@ -108,13 +108,13 @@ namespace UnityEngine
                 return transform;
             }
             if (componentType == typeof(Transform) || componentType == typeof(RectTransform)) return null;
-            foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (needed != null && GetComponent(needed) == null) AddComponent(needed);
             var component = (Component)Activator.CreateInstance(componentType, true);
             Instantiation.FillSerializedDefaults(component);
             component.Attach(this);
             ComponentList.Add(component);
+            foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (var needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                    if (needed != null && GetComponent(needed) == null) AddComponent(needed);
             Lifecycle.ComponentAdded(component);
             return component;
         }

@@ -34,6 +34,7 @@ namespace Game.Tests.Talnenix.World
         /// <summary>An infinity dungeon that spawns nothing by itself, with its camera on the hero; the config can be filled first.</summary>
         protected InfinityDungeonManager Arena(Action<InfinityModeConfig> setup = null)
         {
+            Configs();
             Boot();
             Popups();
             camera = new GameObject("Camera") { tag = "MainCamera" }.AddComponent<Camera>();
@@ -63,6 +64,33 @@ namespace Game.Tests.Talnenix.World
             Engine.Step();
             return dungeon;
         }
+
+        /// <summary>
+        /// The boot scene's config manager with its loot settings: loot piles of 1 and 10, EXP dropped as
+        /// the ExpDrop prefab (a magnetic pickup of type 1).
+        /// </summary>
+        void Configs()
+        {
+            var go = new GameObject("Configs");
+            go.SetActive(false);
+            var configs = go.AddComponent<TALNENIXConfigManager>();
+            var sizes = ScriptableObject.CreateInstance<LootSizeConfigSetting>();
+            foreach (var type in new[] { LootActorType.LootActor, LootActorType.ExpActor })
+                sizes.Configs[type] = new SerializableDictionary<LootSizeType, int> { [LootSizeType.Size_1] = 1, [LootSizeType.Size_2] = 10 };
+            Set(configs, "_lootSizeConfigSetting", sizes);
+            ExpDrop = Engine.NewPrefab("Exp", typeof(PickableEXP), typeof(Magnetic)).GetComponent<PickableEXP>();
+            ExpDrop.GetComponent<Magnetic>().pickableItem = ExpDrop;
+            ExpDrop.GetComponent<Magnetic>().magneticTypeID = 1;
+            ExpDrop.GameObjectByLootSizes = new List<PickableStackableDrop.GameObjectByLootSize>();
+            Set(configs, "_dungeonExpLootSetting", ScriptableObject.CreateInstance<DungeonExpLootSetting>().With(s => s.ExpLoot = ExpDrop));
+            go.SetActive(true);
+        }
+
+        protected PickableEXP ExpDrop { get; private set; }
+
+        /// <summary>The drops the loot manager has placed.</summary>
+        protected static List<T> Drops<T>() where T : Component =>
+            LootCreateManager.HasInstance ? LootCreateManager.Instance.GetComponentsInChildren<T>().ToList() : new List<T>();
 
         /// <summary>A bullet asset and its prefab (collider, hit-counting health, contact damage on enemies).</summary>
         protected static BulletSO BulletData(float speed = 0, float lifeTime = 10, string name = "Bullet")
