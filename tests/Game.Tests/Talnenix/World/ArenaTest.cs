@@ -151,7 +151,10 @@ namespace Game.Tests.Talnenix.World
             prefab.AddComponent<DamageResistance>();
             prefab.AddComponent<AgentMovement>();
             var actor = prefab.AddComponent<EnemyActor>();
-            actor.enemyBrainPrefab = Engine.NewPrefab("Brain", typeof(MoreMountains.Tools.AIBrain)).GetComponent<MoreMountains.Tools.AIBrain>();
+            // Its brain chases its target through the navigation entity.
+            var brain = Engine.NewPrefab("Brain", typeof(AIActionMoveTowardsTargetUsingAvoidance)).AddComponent<MoreMountains.Tools.AIBrain>();
+            brain.States.Add(new MoreMountains.Tools.AIState { StateName = "Chase", Actions = { brain.GetComponent<AIActionMoveTowardsTargetUsingAvoidance>() } });
+            actor.enemyBrainPrefab = brain;
             return enemy;
         }
 

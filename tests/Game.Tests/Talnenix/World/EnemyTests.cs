@@ -35,5 +35,26 @@ namespace Game.Tests.Talnenix.World
             Assert.Single(Drops<PickableHealPack>());
             Assert.Equal(8f, Drops<PickableEXP>().Single().Amount);
         }
+
+        [Fact]
+        public void J20_An_enemy_walks_to_the_hero_through_the_navigation_systems_and_stands_while_frozen()
+        {
+            var bat = Fighter("Bat", speed: 100);
+            Arena();
+            var enemy = Spawn(bat, new Vector2(300, 0));
+            // What its detect decision does on seeing the hero.
+            enemy.GetComponent<EnemyActor>().CharacterBrain.Target = Hero.transform;
+
+            Engine.RunSeconds(1);
+            var x = enemy.transform.position.x;
+            Assert.InRange(x, 190f, 215f);
+            Assert.Equal(0f, enemy.transform.position.y, 2);
+            EnemyManager.Instance.FreezeAllEnemy();
+            Engine.RunSeconds(0.5f);
+            Assert.Equal(x, enemy.transform.position.x, 1);
+            EnemyManager.Instance.UnfreezeAllEnemy();
+            Engine.RunSeconds(3);
+            Assert.InRange(enemy.transform.position.x, 0f, 5f);
+        }
     }
 }
