@@ -106,7 +106,7 @@ namespace TALNENIX.UI
 
             // Mirrors the player check in PauseGame so that an unpause only happens where a pause
             // could have happened.
-            if (MMSingleton<LevelManager>.Instance != null)
+            if (MMSingleton<LevelManager>.HasInstance)
             {
                 if (MMSingleton<LevelManager>.Instance.Players == null
                     || MMSingleton<LevelManager>.Instance.Players.Count < 1)

@@ -132,9 +132,7 @@ namespace TALNENIX.UI {
                 if (PopupManager.IsAnyOpen(this.Type))
                     return;
             }
-            // Unlike PauseGame, this reads Instance instead of HasInstance, so it may create or
-            // look up the singleton.
-            if (MMSingleton<LevelManager>.Instance != null)
+            if (MMSingleton<LevelManager>.HasInstance)
             {
                 if (MMSingleton<LevelManager>.Instance.Players == null || MMSingleton<LevelManager>.Instance.Players.Count < 1)
                     return;

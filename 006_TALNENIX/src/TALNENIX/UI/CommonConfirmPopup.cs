@@ -38,34 +38,29 @@ namespace TALNENIX.UI
                 DescText.text = desc;
             
             if(!string.IsNullOrEmpty(confirmText))
-                ConfirmButton.GetComponentInChildren<Text>().text = confirmText;
+                ConfirmButton.GetComponentInChildren<Text>(true).text = confirmText;
             
             if(!string.IsNullOrEmpty(cancelText))
-                CancelButton.GetComponentInChildren<Text>().text = cancelText;
+                CancelButton.GetComponentInChildren<Text>(true).text = cancelText;
             
-            if(onConfirm != null)
+            // A fresh subject per SetUp together with Take(1) means each setup's choice runs at
+            // most once; a button without a callback still closes the dialog. The dialog closes
+            // before the callback, so a callback that opens the next dialog keeps it open.
+            _onConfirm = new Subject<Unit>();
+            _onConfirm.Take(1).Subscribe(_ =>
             {
-                // A fresh subject per SetUp together with Take(1) means each setup's callback runs
-                // at most once.
-                _onConfirm = new Subject<Unit>();
-                _onConfirm.Take(1).Subscribe(_ =>
-                {
-                    _actionTaken = true;
-                    onConfirm();
-                    Close();
-                }).AddTo(this);
-            }
+                _actionTaken = true;
+                Close();
+                onConfirm?.Invoke();
+            }).AddTo(this);
 
-            if (onCancel != null)
+            _onCancel = new Subject<Unit>();
+            _onCancel.Take(1).Subscribe(_ =>
             {
-                _onCancel = new Subject<Unit>();
-                _onCancel.Take(1).Subscribe(_ =>
-                {
-                    _actionTaken = true;
-                    onCancel();
-                    Close();
-                }).AddTo(this);
-            }
+                _actionTaken = true;
+                Close();
+                onCancel?.Invoke();
+            }).AddTo(this);
 
             
             if (ConfirmButton)
@@ -75,8 +70,7 @@ namespace TALNENIX.UI
                     EventSystemSelecterManager.Instance.Select(ConfirmButton.gameObject);
                 }
 
-                // _onConfirm is created at field initialization and is never set to null, so this
-                // always shows the button.
+                // _onConfirm is never null, so this always shows the button.
                 ConfirmButton.gameObject.SetActive(_onConfirm != null);
                 
                 

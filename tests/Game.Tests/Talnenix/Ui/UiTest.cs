@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using Cysharp.Threading.Tasks;
+using TALNENIX.Common;
+using TALNENIX.Manager;
+using TALNENIX.Model;
+using TALNENIX.UI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Welnoria;
+using Xunit;
+
+namespace Game.Tests.Talnenix.Ui
+{
+    /// <summary>
+    /// Tests of the village, menus and popups: a fresh engine with what the scenes would hold, built on demand.
+    /// An exception caught by the player loop fails the test.
+    /// </summary>
+    public abstract class UiTest : EngineTest
+    {
+        readonly List<string> exceptions = new List<string>();
+
+        protected UiTest() => Application.logMessageReceived += OnLog;
+
+        void OnLog(string message, string stackTrace, LogType type)
+        {
+            if (type == LogType.Exception) exceptions.Add(message + "\n" + stackTrace);
+        }
+
+        public override void Dispose()
+        {
+            base.Dispose();
+            Application.logMessageReceived -= OnLog;
+            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
+        }
+
+        /// <summary>The scene's EventSystem.</summary>
+        protected static EventSystem Events() => new GameObject("EventSystem").AddComponent<EventSystem>();
+
+        /// <summary>A prefab asset with the component T; parts are built by the caller.</summary>
+        protected static T Prefab<T>(string name = null) where T : Component =>
+            Engine.NewPrefab(name ?? typeof(T).Name, typeof(T)).GetComponent<T>();
+
+        /// <summary>A child object with a component, as a prefab's hierarchy holds it.</summary>
+        protected static T Child<T>(Component parent, string name = null) where T : Component
+        {
+            var go = new GameObject(name ?? typeof(T).Name);
+            go.transform.SetParent(parent.transform, false);
+            return go.GetComponent<T>() ?? go.AddComponent<T>();
+        }
+
+        /// <summary>A button with a label, under the parent.</summary>
+        protected static Button LabelledButton(Component parent, string name)
+        {
+            var button = Child<Button>(parent, name);
+            Child<Text>(button, "Label");
+            return button;
+        }
+
+        /// <summary>The scene's PopupManager with its canvas and a database of the given prefabs, in that order (and the boot scene's GameManager).</summary>
+        protected static PopupManager Popups(params BasePopup[] prefabs)
+        {
+            new GameObject("Game").AddComponent<MoreMountains.TopDownEngine.GameManager>();
+            var go = new GameObject("Popups");
+            go.SetActive(false);
+            var manager = go.AddComponent<PopupManager>();
+            manager.Canvas = go.AddComponent<Canvas>();
+            manager.normalPopupParent = new GameObject("Normal").transform;
+            manager.overlayPopupParent = new GameObject("Overlay").transform;
+            manager.normalPopupParent.SetParent(go.transform);
+            manager.overlayPopupParent.SetParent(go.transform);
+            manager.Database = ScriptableObject.CreateInstance<PopupDatabase>();
+            manager.Database.popup = Array.ConvertAll(prefabs, p => new PopupDataEntity { type = p.Type, popupPrefab = p.gameObject, overlay = p.isOverlay });
+            go.SetActive(true);
+            return manager;
+        }
+
+        /// <summary>A popup prefab of the given type.</summary>
+        protected static T PopupPrefab<T>(PopupType type, bool overlay = false) where T : BasePopup
+        {
+            var popup = Prefab<T>(type.ToString());
+            popup.Type = type;
+            popup.isOverlay = overlay;
+            return popup;
+        }
+
+        /// <summary>The common yes/no dialog prefab.</summary>
+        protected static CommonConfirmPopup ConfirmPrefab()
+        {
+            var popup = PopupPrefab<CommonConfirmPopup>(PopupType.CommonConfirmPopup);
+            popup.TitleText = Child<Text>(popup, "Title");
+            popup.DescText = Child<Text>(popup, "Desc");
+            popup.ConfirmButton = LabelledButton(popup, "Confirm");
+            popup.CancelButton = LabelledButton(popup, "Cancel");
+            return popup;
+        }
+
+        /// <summary>The scene's PageContainer with a database of the given page prefabs.</summary>
+        protected static PageContainer Pages(params BasePage[] prefabs)
+        {
+            var container = new GameObject("Pages").AddComponent<PageContainer>();
+            container.Database = ScriptableObject.CreateInstance<PageDatabase>();
+            Set(container.Database, "pages", new List<BasePage>(prefabs));
+            return container;
+        }
+
+        /// <summary>The game's main data library holding the given initial objects; it initialises on the next frame.</summary>
+        protected static DataLibrary Library(params DataObject[] assets)
+        {
+            var library = ScriptableObject.CreateInstance<DataLibrary>();
+            foreach (var asset in assets) library.AddInitialDataObject(asset);
+            return library;
+        }
+
+        /// <summary>An initial data asset.</summary>
+        protected static T Asset<T>(string title, Action<T> setup = null) where T : DataObject
+        {
+            var asset = ScriptableObject.CreateInstance<T>();
+            asset.title = title;
+            setup?.Invoke(asset);
+            return asset;
+        }
+
+        /// <summary>The boot scene's save manager, holding the library, after the player's data is loaded as the title screen does.</summary>
+        protected static TALNENIXSaveLoadManager LoadedSave(DataLibrary library)
+        {
+            var player = new GameObject("Player");
+            player.SetActive(false);
+            var players = player.AddComponent<PlayerManager>();
+            Set(players, "data", library);
+            Set(players, "playerData", Asset<PlayerData>("Player"));
+            library.AddInitialDataObject(players.PlayerData);
+            player.SetActive(true);
+            var save = new GameObject("Save").AddComponent<TALNENIXSaveLoadManager>();
+            Set(save, "dataLibraries", new List<TALNENIXDataLibraryWrapper> { new TALNENIXDataLibraryWrapper { Type = TALNENIXDataType.TALNENIX, DataLibrary = library } });
+            save.Init();
+            save.LoadData().Forget();
+            Assert.True(Engine.RunUntil(() => save.IsLoadSucceeded, 100));
+            return save;
+        }
+    }
+}
