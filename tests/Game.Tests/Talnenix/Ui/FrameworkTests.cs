@@ -5,6 +5,10 @@ using TALNENIX.Common;
 using TALNENIX.Manager;
 using TALNENIX.UI;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.InputSystem;
+using UnityEngine.UI;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -99,6 +103,158 @@ namespace Game.Tests.Talnenix.Ui
             Assert.False(popup.CancelButton.gameObject.activeSelf);
             PopupManager.CloseAllPopup();
             Assert.Equal((1, 1), (yes, no));
+        }
+    
+        [Fact]
+        public void ClickingATabSelectsItAndTurnsTheOtherTabsOfItsKindOff()
+        {
+            var events = Events();
+            EquipmentMenuTabButton Tab(InventoryTabType type)
+            {
+                var go = new GameObject(type.ToString());
+                go.SetActive(false);
+                var toggle = go.AddComponent<OnOffColorToggle>();
+                toggle.TargetImage = go.AddComponent<Image>();
+                var tab = go.AddComponent<EquipmentMenuTabButton>();
+                Set(tab, "_type", type);
+                Set(tab, "toggle", toggle);
+                go.SetActive(true);
+                return tab;
+            }
+            var weapon = Tab(InventoryTabType.Weapon);
+            var ring = Tab(InventoryTabType.Ring);
+            MenuTabButton<InventoryTabType> selected = null;
+            ring.OnSelectAction += t => selected = t;
+
+            ExecuteEvents.Execute(ring.gameObject, new PointerEventData(events), ExecuteEvents.pointerClickHandler);
+            Assert.Same(ring, selected);
+            Assert.Equal((false, true), (weapon.Toggle.IsOn.Value, ring.Toggle.IsOn.Value));
+            Assert.Equal(Color.grey, weapon.Toggle.TargetImage.color);
+
+            weapon.Select();
+            Assert.Equal((true, false), (weapon.Toggle.IsOn.Value, ring.Toggle.IsOn.Value));
+            Assert.Equal(Color.white, weapon.Toggle.TargetImage.color);
+        }
+
+        [Fact]
+        public void AnEnabledDefaultSelecterFocusesItsFirstUsableEntryUnlessALaterOneIsActive()
+        {
+            var events = Events();
+            InputScene();
+            EventSystemDefaultSelecter Selecter(string name, params Selectable[] entries)
+            {
+                var go = new GameObject(name);
+                go.SetActive(false);
+                var selecter = go.AddComponent<EventSystemDefaultSelecter>();
+                selecter.IsOnEnabled = selecter.IsOnNoneSelected = true;
+                selecter.SelectableList.AddRange(entries);
+                return selecter;
+            }
+            var locked = new GameObject("Locked").AddComponent<Button>();
+            locked.interactable = false;
+            var play = new GameObject("Play").AddComponent<Button>();
+            var page = Selecter("Page", locked, play);
+            var yes = new GameObject("Yes").AddComponent<Button>();
+            var popup = Selecter("Popup", yes);
+
+            page.gameObject.SetActive(true);
+            Engine.Step();
+            Assert.Same(play.gameObject, events.currentSelectedGameObject);
+
+            popup.gameObject.SetActive(true);
+            Engine.Step();
+            Assert.Same(yes.gameObject, events.currentSelectedGameObject);
+            page.Process();
+            Assert.Same(yes.gameObject, events.currentSelectedGameObject);
+
+            // Losing focus for good hands it back to the page.
+            popup.gameObject.SetActive(false);
+            yes.gameObject.SetActive(false);
+            Engine.Run(6);
+            Assert.Same(play.gameObject, events.currentSelectedGameObject);
+        }
+
+        [Fact]
+        public void GridNavigationLinksNeighboursAndLeavesByTheExits()
+        {
+            var grid = new GameObject("Grid").AddComponent<GridLayoutGroup>();
+            grid.constraintCount = 3;
+            var restrictor = grid.gameObject.AddComponent<GridUINavigationRestrictor>();
+            var cells = new Button[5];
+            for (int i = 0; i < cells.Length; i++) cells[i] = Child<Button>(grid, "Cell" + i);
+            restrictor.upExit = new GameObject("Tabs").AddComponent<Button>();
+
+            restrictor.ApplyNavigation();
+
+            Assert.Equal(UnityEngine.UI.Navigation.Mode.Explicit, cells[0].navigation.mode);
+            Assert.Same(restrictor.upExit, cells[1].navigation.selectOnUp);
+            Assert.Same(cells[4], cells[1].navigation.selectOnDown);
+            Assert.Same(cells[4], cells[2].navigation.selectOnDown);
+            Assert.Same(cells[1], cells[4].navigation.selectOnUp);
+            Assert.Same(cells[2], cells[1].navigation.selectOnRight);
+            Assert.Null(cells[2].navigation.selectOnRight);
+            Assert.Null(cells[3].navigation.selectOnLeft);
+        }
+
+        [Fact]
+        public void APressedActionFiresItsTriggerOneFrameLaterUnlessTheGameIsPaused()
+        {
+            var map = InputScene();
+            var pad = InputSystem.AddDevice<Gamepad>();
+            var submit = map.AddAction("Submit", binding: "<Gamepad>/buttonSouth");
+            submit.Enable();
+            var go = new GameObject("Confirm");
+            go.SetActive(false);
+            var trigger = go.AddComponent<InputActionTrigger>();
+            Set(trigger, "inputAction", InputActionReference.Create(submit));
+            trigger.OnPerformed = new UnityEvent();
+            trigger.OnPerformedWithContext = new UnityEvent<InputAction.CallbackContext>();
+            trigger.IsIgnoredWhenGamePaused = true;
+            int performed = 0;
+            trigger.OnPerformed.AddListener(() => performed++);
+            go.SetActive(true);
+
+            Tap(pad.buttonSouth);
+            Assert.Equal(0, performed);
+            Engine.Run(2);
+            Assert.Equal(1, performed);
+
+            GameManager.Instance.Pause();
+            Tap(pad.buttonSouth);
+            Engine.Run(2);
+            Assert.Equal(1, performed);
+        }
+
+        [Fact]
+        public void ACommandComboCompletesOnlyWhenItsStepsComeInOrderInTime()
+        {
+            var map = InputScene();
+            var pad = InputSystem.AddDevice<Gamepad>();
+            var up = map.AddAction("Up", binding: "<Gamepad>/buttonNorth");
+            var right = map.AddAction("Right", binding: "<Gamepad>/buttonEast");
+            var go = new GameObject("Cheat");
+            go.SetActive(false);
+            var combo = go.AddComponent<InputCommandsComboActivator>();
+            Set(combo, "_comboSequence", new List<InputActionReference> { InputActionReference.Create(up), InputActionReference.Create(right) });
+            Set(combo, "_onComboCompleted", new UnityEvent());
+            int completed = 0, performed = 0;
+            combo.OnComboCompleted.AddListener(() => completed++);
+            combo.OnPerformed = new UnityEvent();
+            combo.OnPerformed.AddListener(() => performed++);
+            go.SetActive(true);
+
+            Tap(pad.buttonNorth);
+            Engine.RunSeconds(1f);
+            Tap(pad.buttonEast);
+            Assert.Equal(0, completed);
+
+            Tap(pad.buttonEast);
+            Tap(pad.buttonNorth);
+            Tap(pad.buttonNorth);
+            Tap(pad.buttonEast);
+            Assert.Equal(1, completed);
+            Engine.Run(2);
+            Assert.Equal(1, performed);
         }
     }
 }

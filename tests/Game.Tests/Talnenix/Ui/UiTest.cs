@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
 using Cysharp.Threading.Tasks;
+using Dradaria.Inputs;
 using TALNENIX.Common;
 using TALNENIX.Manager;
 using TALNENIX.Model;
 using TALNENIX.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.InputSystem;
+using UnityEngine.InputSystem.LowLevel;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Welnoria;
@@ -38,6 +41,28 @@ namespace Game.Tests.Talnenix.Ui
 
         /// <summary>The scene's EventSystem.</summary>
         protected static EventSystem Events() => new GameObject("EventSystem").AddComponent<EventSystem>();
+
+        /// <summary>The input scene: an InputDeviceManager with its PlayerInput and action asset; Start runs on the first frame.</summary>
+        protected static InputActionMap InputScene()
+        {
+            var asset = ScriptableObject.CreateInstance<InputActionAsset>();
+            var map = asset.AddActionMap("UI");
+            var go = new GameObject("Input");
+            var player = go.AddComponent<PlayerInput>();
+            player.actions = asset;
+            var manager = go.AddComponent<InputDeviceManager>();
+            Set(manager, "playerInput", player);
+            Set(manager, "inputActionAsset", asset);
+            Engine.Step();
+            return map;
+        }
+
+        /// <summary>Presses and releases a control.</summary>
+        protected static void Tap(InputControl control)
+        {
+            InputState.Change(control, 1f);
+            InputState.Change(control, 0f);
+        }
 
         /// <summary>A prefab asset with the component T; parts are built by the caller.</summary>
         protected static T Prefab<T>(string name = null) where T : Component =>
