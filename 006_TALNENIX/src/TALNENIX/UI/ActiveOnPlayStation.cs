@@ -47,7 +47,9 @@ namespace TALNENIX.UI
 
         private void UpdateActiveState()
         {
-            bool show = false;
+            // The pad type cannot tell a PS4 from a PS5, so either flag shows the targets on a
+            // PlayStation pad.
+            bool show = _activeOnPS4 || _activeOnPS5;
 
             bool isPlayStation = false;
             bool isPS4 = false;

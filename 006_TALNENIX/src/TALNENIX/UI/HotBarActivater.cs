@@ -32,12 +32,14 @@ namespace TALNENIX.UI
 
     public void Activate(int activateType)
     {
-      // HotBarActivateType.Both (2) has no matching HotBarType, so passing 2 changes no bar.
+      // HotBarActivateType.Both (2) has no matching HotBarType, so it is sent as Top and Bottom.
+      if (activateType == (int)HotBarActivateType.Both) { Activate(0); Activate(1); return; }
       HotBar.ActiveEvent?.Invoke((HotBarType)activateType);
     }
 
     public void Deactivate(int activateType)
     {
+      if (activateType == (int)HotBarActivateType.Both) { Deactivate(0); Deactivate(1); return; }
       HotBar.DeactiveEvent?.Invoke((HotBarType)activateType);
     }
   }

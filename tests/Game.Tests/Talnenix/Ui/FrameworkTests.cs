@@ -1,8 +1,11 @@
 using System.Collections.Generic;
+using System.Linq;
+using Dradaria.Common.Enum;
 using System.IO;
 using MoreMountains.TopDownEngine;
 using TALNENIX.Common;
 using TALNENIX.Manager;
+using TALNENIX.Model;
 using TALNENIX.UI;
 using UnityEngine;
 using UnityEngine.Events;
@@ -10,7 +13,11 @@ using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using UnityEngine.StandIn;
+using UnityEngine.Localization;
+using UnityEngine.Localization.Settings;
+using Welnoria.Localization;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests.Talnenix.Ui
 {
@@ -201,7 +208,7 @@ namespace Game.Tests.Talnenix.Ui
         {
             var map = InputScene();
             var pad = InputSystem.AddDevice<Gamepad>();
-            var submit = map.AddAction("Submit", binding: "<Gamepad>/buttonSouth");
+            var submit = map.asset.FindAction("Submit");
             submit.Enable();
             var go = new GameObject("Confirm");
             go.SetActive(false);
@@ -255,6 +262,125 @@ namespace Game.Tests.Talnenix.Ui
             Assert.Equal(1, completed);
             Engine.Run(2);
             Assert.Equal(1, performed);
+        }
+    
+        [Fact]
+        public void DevicePromptsFollowTheDeviceInUseAndALaterEnablerHidesEarlierOnes()
+        {
+            InputScene();
+            var keyboard = InputSystem.AddDevice<Keyboard>();
+            var pad = InputSystem.AddDevice<Gamepad>("DualSenseGamepadHID");
+            GameObject Enabler(InputDeviceType device, bool ignoreOthers)
+            {
+                var target = new GameObject(device + " prompt");
+                Scene<InputDeviceEnabler>(device + " enabler", e =>
+                {
+                    (e.InputDeviceType, e.IsIgnoreOtherEnabler) = (device, ignoreOthers);
+                    e.targetList.Add(target);
+                });
+                return target;
+            }
+            var keys = Enabler(InputDeviceType.Keyboard, true);
+            var buttons = Enabler(InputDeviceType.Gamepad, true);
+            var psIcon = new GameObject("PS icon");
+            Scene<ActiveOnPlayStation>("PS", a => Set(a, "targets", new List<GameObject> { psIcon }));
+
+            Tap(keyboard["space"]);
+            Assert.Equal((true, false, false), (keys.activeSelf, buttons.activeSelf, psIcon.activeSelf));
+            Tap(pad.buttonSouth);
+            Assert.Equal((false, true, true), (keys.activeSelf, buttons.activeSelf, psIcon.activeSelf));
+
+            var pageHint = Enabler(InputDeviceType.None, false);
+            Assert.True(pageHint.activeSelf);
+            var popupHint = Enabler(InputDeviceType.None, false);
+            Assert.Equal((false, true), (pageHint.activeSelf, popupHint.activeSelf));
+            InputDeviceEnablerOf(popupHint).gameObject.SetActive(false);
+            Assert.True(pageHint.activeSelf);
+
+            GameObject Platform(DevicePlatformType platform)
+            {
+                var target = new GameObject(platform + " only");
+                Scene<DevicePlatformTypeEnabler>(platform + " enabler", e =>
+                {
+                    (e.IsIgnoreOtherEnabler, e.DevicePlatformTypes) = (true, new List<DevicePlatformType> { platform });
+                    e.targetList.Add(target);
+                });
+                return target;
+            }
+            Assert.True(Platform(DevicePlatformType.Standalone).activeSelf);
+            Assert.False(Platform(DevicePlatformType.Steam).activeSelf);
+        }
+
+        static InputDeviceEnabler InputDeviceEnablerOf(GameObject target) =>
+            Object.FindObjectsByType<InputDeviceEnabler>(FindObjectsSortMode.None).Single(e => e.targetList.Contains(target));
+
+        [Fact]
+        public void FlagsCanvasGroupsAndHotBarsShowOrHideTheirTargets()
+        {
+            var flag = Asset<UIOnOffVariable>("Shop unlocked");
+            var library = Library(flag);
+            var shop = new GameObject("Shop button");
+            var lockIcon = new GameObject("Lock");
+            var go = new GameObject("Conditions");
+            go.SetActive(false);
+            var show = go.AddComponent<ConditionalGOEnabler>();
+            (show.dataLibrary, show.onOffVariable) = (library, flag);
+            show.targetList.Add(shop);
+            var hide = go.AddComponent<ConditionalGOEnabler>();
+            (hide.dataLibrary, hide.onOffVariable, hide.isReverse) = (library, flag, true);
+            hide.targetList.Add(lockIcon);
+            var panel = go.AddComponent<ConditionalUIComponent>();
+            (panel.dataLibrary, panel.onOffVariable, panel.targetUI) = (library, flag, go.AddComponent<CanvasGroup>());
+            go.SetActive(true);
+            Engine.Step();
+            Assert.Equal((false, true, 0f), (shop.activeSelf, lockIcon.activeSelf, panel.targetUI.alpha));
+
+            ((UIOnOffVariable)flag.runtimeClone).IsEnable = true;
+            Assert.Equal((true, false, 1f), (shop.activeSelf, lockIcon.activeSelf, panel.targetUI.alpha));
+
+            var page = new GameObject("Page").AddComponent<CanvasGroupAutoEnabler>();
+            var popup = new GameObject("Popup").AddComponent<CanvasGroupAutoEnabler>();
+            Assert.False(page.GetComponent<CanvasGroup>().interactable);
+            popup.gameObject.SetActive(false);
+            Assert.True(page.GetComponent<CanvasGroup>().interactable);
+
+            var top = new GameObject("Top").AddComponent<HotBar>();
+            var bottom = new GameObject("Bottom").AddComponent<HotBar>();
+            bottom.type = HotBarType.Bottom;
+            var menu = new GameObject("Menu").AddComponent<HotBarActivater>();
+            menu.Deactivate((int)HotBarActivateType.Both);
+            Assert.Equal((false, false), (top.gameObject.activeSelf, bottom.gameObject.activeSelf));
+            menu.Activate((int)HotBarActivateType.Bottom);
+            Assert.Equal((false, true), (top.gameObject.activeSelf, bottom.gameObject.activeSelf));
+        }
+    
+        [Fact]
+        public void LabelsShowTheirLocalizedTextsAndFollowLanguageChanges()
+        {
+            var tips = new[] { Asset<UILocalization>("Tip 1"), Asset<UILocalization>("Tip 2") };
+            Library(tips);
+            var localization = Texts(("village", "village"), (tips[0].initialGuid, "Dodge!"), (tips[1].initialGuid, "Eat fish."), ("SortByRarity", "By rarity"));
+            var title = Scene<LocalizeText>("Title", l => (l.Key, l.modifier, l.uiText) = ("village", LocalizeText.Modifiers.toUpperFirst, l.gameObject.AddComponent<Text>()));
+            var loop = Scene<LoopText>("Tips", l => (l.loopTexts, l.textToLoop) = (new List<UILocalization>(tips), l.gameObject.AddComponent<Text>()));
+            Engine.Step();
+            Assert.Equal("Village", title.uiText.text);
+            Assert.Equal("Dodge!", loop.textToLoop.text);
+
+            Engine.RunSeconds(3.5f);
+            Assert.Equal("Eat fish.", loop.textToLoop.text);
+            Engine.RunSeconds(3.5f);
+            Assert.Equal("Dodge!", loop.textToLoop.text);
+
+            var korean = ScriptableObject.CreateInstance<Locale>();
+            korean.Identifier = new LocaleIdentifier("ko");
+            LocalizationSettings.AvailableLocales.Locales.Add(korean);
+            LocalizationSettings.StringDatabase.SetEntry("UI", "village", "마을");
+            localization.SetLanguage("ko");
+            Assert.Equal("마을", title.uiText.text);
+
+            var sort = Scene<LocalizeStringForSortType>("Sort", s => Set(s, "localizedString", new LocalizedString("UI", "None")));
+            sort.SetSortType(InventorySortType.SortByRarity);
+            Assert.Equal("By rarity", sort.LocalizedString.GetLocalizedString());
         }
     }
 }

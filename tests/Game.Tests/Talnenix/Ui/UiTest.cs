@@ -10,6 +10,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 using UnityEngine.InputSystem.LowLevel;
+using UnityEngine.Localization;
+using UnityEngine.Localization.Settings;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Welnoria;
@@ -42,11 +44,13 @@ namespace Game.Tests.Talnenix.Ui
         /// <summary>The scene's EventSystem.</summary>
         protected static EventSystem Events() => new GameObject("EventSystem").AddComponent<EventSystem>();
 
-        /// <summary>The input scene: an InputDeviceManager with its PlayerInput and action asset; Start runs on the first frame.</summary>
+        /// <summary>The input scene: an InputDeviceManager with its PlayerInput and action asset (a Submit action on the pad's
+        /// south button and the space key tells it the device in use); Start runs on the first frame.</summary>
         protected static InputActionMap InputScene()
         {
             var asset = ScriptableObject.CreateInstance<InputActionAsset>();
             var map = asset.AddActionMap("UI");
+            map.AddAction("Submit", binding: "<Gamepad>/buttonSouth").AddBinding("<Keyboard>/space");
             var go = new GameObject("Input");
             var player = go.AddComponent<PlayerInput>();
             player.actions = asset;
@@ -62,6 +66,28 @@ namespace Game.Tests.Talnenix.Ui
         {
             InputState.Change(control, 1f);
             InputState.Change(control, 0f);
+        }
+
+        /// <summary>A scene object with the component T, its fields set as the inspector would before it wakes.</summary>
+        protected static T Scene<T>(string name, Action<T> setup) where T : Component
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            var component = go.AddComponent<T>();
+            setup(component);
+            go.SetActive(true);
+            return component;
+        }
+
+        /// <summary>The boot scene's localization manager over the "UI" string table, filled with the given key/text pairs, after Init.</summary>
+        protected static TALNENIXLocalizationManager Texts(params (string key, string text)[] entries)
+        {
+            foreach (var (key, text) in entries) LocalizationSettings.StringDatabase.SetEntry("UI", key, text);
+            var manager = Scene<TALNENIXLocalizationManager>("Localization", m =>
+                Set(m, "_stringTables", new List<LocalizedStringTable> { new LocalizedStringTable { TableReference = "UI" } }));
+            if (!TALNENIXSaveLoadManager.HasInstance) TALNENIXSaveLoadManager.Instance.Init();
+            manager.Init();
+            return manager;
         }
 
         /// <summary>A prefab asset with the component T; parts are built by the caller.</summary>
