@@ -568,11 +568,11 @@ namespace TALNENIX.UI
             languageIdx--;
             if (languageIdx < 0)
             {
-                // Wraps between 0 and 4, so the list returned by GetAllLocale must hold at least
-                // five locales.
-                languageIdx = 4;
+                // Wraps to the last available locale.
+                languageIdx = localeList.Count - 1;
             }
-            TALNENIXLocalizationManager.Instance.SetLanguage(localeList[languageIdx]);
+            // Saved, so the choice is restored at the next start.
+            TALNENIXLocalizationManager.Instance.SetLanguage(localeList[languageIdx], true);
 
             // 변경사항 저장 시스템에 위임
             hasPendingChanges.Value = true;
@@ -584,11 +584,11 @@ namespace TALNENIX.UI
         {
             var localeList = TALNENIXLocalizationManager.Instance.GetAllLocale();
             languageIdx++;
-            if (languageIdx > 4)
+            if (languageIdx >= localeList.Count)
             {
                 languageIdx = 0;
             }
-            TALNENIXLocalizationManager.Instance.SetLanguage(localeList[languageIdx]);
+            TALNENIXLocalizationManager.Instance.SetLanguage(localeList[languageIdx], true);
 
             // 변경사항 저장 시스템에 위임
             hasPendingChanges.Value = true;

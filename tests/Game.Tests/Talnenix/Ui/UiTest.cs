@@ -16,6 +16,7 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Welnoria;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests.Talnenix.Ui
 {
@@ -41,8 +42,13 @@ namespace Game.Tests.Talnenix.Ui
             Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
         }
 
-        /// <summary>The scene's EventSystem.</summary>
-        protected static EventSystem Events() => new GameObject("EventSystem").AddComponent<EventSystem>();
+        /// <summary>The scene's EventSystem (every scene has one; this one is kept across scene loads).</summary>
+        protected static EventSystem Events()
+        {
+            var events = new GameObject("EventSystem").AddComponent<EventSystem>();
+            Object.DontDestroyOnLoad(events.gameObject);
+            return events;
+        }
 
         /// <summary>The input scene: an InputDeviceManager with its PlayerInput and action asset (a Submit action on the pad's
         /// south button and the space key tells it the device in use); Start runs on the first frame.</summary>
@@ -90,16 +96,46 @@ namespace Game.Tests.Talnenix.Ui
             return manager;
         }
 
+        /// <summary>The boot scene's sound manager, its settings kept in the save's local storage.</summary>
+        protected static MoreMountains.Tools.MMSoundManager Sound() => Scene<TALNENIXSoundManager>("Sound",
+            m => m.settingsSo = ScriptableObject.CreateInstance<TALNENIX.Service.TALNENIXSoundManagerSettingsSO>());
+
+        /// <summary>A menu page prefab holding the settings tab (inactive until the page shows it).</summary>
+        protected static T SettingsPage<T>() where T : BasePage
+        {
+            var page = Prefab<T>();
+            var tab = Child<SettingTabHandler>(page, "Settings", t =>
+            {
+                t.BGMSlider = t.gameObject.AddComponent<Slider>();
+                t.SFXSlider = Child<Slider>(t, "Sfx");
+                t.UISoundSlider = Child<Slider>(t, "Ui");
+                t.resolutionText = Child<TMPro.TextMeshProUGUI>(t, "Resolution");
+                t.fullScreenModeText = Child<UnityEngine.Localization.Components.LocalizeStringEvent>(t, "Mode");
+                t.closeButtonText = Child<UnityEngine.Localization.Components.LocalizeStringEvent>(t, "Close");
+                t.textTable = new LocalizedStringTable { TableReference = "UI" };
+                (t.applyTextEntry, t.closeTextEntry) = ("apply", "close");
+                t.OnBGMVolumeChanged = new UnityEngine.Events.UnityEvent();
+                t.OnLanguageChanged = new UnityEngine.Events.UnityEvent();
+            });
+            tab.gameObject.SetActive(false);
+            Set(page, "_tabHandler", tab);
+            return page;
+        }
+
         /// <summary>A prefab asset with the component T; parts are built by the caller.</summary>
         protected static T Prefab<T>(string name = null) where T : Component =>
             Engine.NewPrefab(name ?? typeof(T).Name, typeof(T)).GetComponent<T>();
 
-        /// <summary>A child object with a component, as a prefab's hierarchy holds it.</summary>
-        protected static T Child<T>(Component parent, string name = null) where T : Component
+        /// <summary>A child object with a component set up before it wakes, as a prefab's hierarchy holds it.</summary>
+        protected static T Child<T>(Component parent, string name = null, Action<T> setup = null) where T : Component
         {
             var go = new GameObject(name ?? typeof(T).Name);
+            go.SetActive(false);
+            var component = go.GetComponent<T>() ?? go.AddComponent<T>();
+            setup?.Invoke(component);
             go.transform.SetParent(parent.transform, false);
-            return go.GetComponent<T>() ?? go.AddComponent<T>();
+            go.SetActive(true);
+            return component;
         }
 
         /// <summary>A button with a label, under the parent.</summary>
@@ -174,18 +210,23 @@ namespace Game.Tests.Talnenix.Ui
             return asset;
         }
 
-        /// <summary>The boot scene's save manager, holding the library, after the player's data is loaded as the title screen does.</summary>
+        /// <summary>The boot scene's save manager holding the library (and the player manager with the player's data), not yet started.</summary>
+        protected static TALNENIXSaveLoadManager SaveManager(DataLibrary library)
+        {
+            Scene<PlayerManager>("Player", players =>
+            {
+                Set(players, "data", library);
+                Set(players, "playerData", Asset<PlayerData>("Player"));
+                library.AddInitialDataObject(players.PlayerData);
+            });
+            return Scene<TALNENIXSaveLoadManager>("Save", save => Set(save, "dataLibraries",
+                new List<TALNENIXDataLibraryWrapper> { new TALNENIXDataLibraryWrapper { Type = TALNENIXDataType.TALNENIX, DataLibrary = library } }));
+        }
+
+        /// <summary>The save manager after the player's data is loaded, as the title screen does.</summary>
         protected static TALNENIXSaveLoadManager LoadedSave(DataLibrary library)
         {
-            var player = new GameObject("Player");
-            player.SetActive(false);
-            var players = player.AddComponent<PlayerManager>();
-            Set(players, "data", library);
-            Set(players, "playerData", Asset<PlayerData>("Player"));
-            library.AddInitialDataObject(players.PlayerData);
-            player.SetActive(true);
-            var save = new GameObject("Save").AddComponent<TALNENIXSaveLoadManager>();
-            Set(save, "dataLibraries", new List<TALNENIXDataLibraryWrapper> { new TALNENIXDataLibraryWrapper { Type = TALNENIXDataType.TALNENIX, DataLibrary = library } });
+            var save = SaveManager(library);
             save.Init();
             save.LoadData().Forget();
             Assert.True(Engine.RunUntil(() => save.IsLoadSucceeded, 100));
