@@ -9,6 +9,10 @@ using TALNENIX.Service;
 using TALNENIX.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.InputSystem;
+using UnityEngine.InputSystem.LowLevel;
+using UnityEngine.Localization;
+using UnityEngine.Localization.Settings;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -88,6 +92,48 @@ namespace Game.Tests.Talnenix.Ui
             intro.ContinueButton.onClick.Invoke();
             Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Village", 300));
             Assert.True(((TutorialData)tutorial.runtimeClone).isComplete);
+        }
+    
+        [Fact]
+        public void SettingsOpenFromTheTitleChangeSoundAndLanguageAtOnceAndTheDisplayOnClose()
+        {
+            var intro = Title();
+            Engine.Step();
+            Assert.True(Engine.RunUntil(() => intro.SelectButtonContainer.activeSelf, 100));
+            var korean = ScriptableObject.CreateInstance<Locale>();
+            korean.Identifier = new LocaleIdentifier("ko");
+            LocalizationSettings.AvailableLocales.Locales.Add(korean);
+
+            intro.SettingButton.onClick.Invoke();
+            var page = PageContainer.Instance.Pages[PageType.IntroMenuPage];
+            var tab = page.GetComponentInChildren<SettingTabHandler>();
+            Assert.True(page.IsOpen && tab.isActiveAndEnabled);
+            Assert.Equal("close", tab.closeButtonText.StringReference.TableEntryReference.Key);
+
+            // The stick moves the music volume one step; the close button now reads "apply".
+            var pad = InputSystem.AddDevice<Gamepad>();
+            var navigate = new InputAction("Navigate", binding: "<Gamepad>/leftStick");
+            navigate.performed += tab.OnBGMVolumeChange;
+            navigate.Enable();
+            InputState.Change(pad.leftStick, new Vector2(-1f, 0f));
+            Assert.Equal(0.99f, tab.BGMSlider.value, 3);
+            Assert.Equal(0.99f, MMSoundManager.Instance.GetTrackVolume(MMSoundManager.MMSoundManagerTracks.Music), 3);
+            Assert.Equal("apply", tab.closeButtonText.StringReference.TableEntryReference.Key);
+
+            tab.OnLanguageClickRight();
+            Assert.Equal("ko", LocalizationSettings.SelectedLocale.Identifier.Code);
+            tab.OnFullScreenClickRight();
+            Assert.Equal(FullScreenMode.FullScreenWindow, Screen.fullScreenMode);
+
+            page.Close();
+            Assert.Equal(FullScreenMode.Windowed, Screen.fullScreenMode);
+            Screen.fullScreenMode = FullScreenMode.FullScreenWindow;
+            var storage = TALNENIXSaveLoadManager.Instance.LocalStorage;
+            Assert.Equal("ko", storage.Get(LocalSaveKey.SELECTED_LANG, ""));
+            Assert.Equal(0.99f, Newtonsoft.Json.JsonConvert.DeserializeObject<MMSoundManagerSettings>(storage.Get(LocalSaveKey.SOUND_MANAGER_SETTINGS, "")).MusicVolume, 3);
+
+            intro.QuitButton.onClick.Invoke();
+            Assert.True(Application.HasQuit);
         }
     }
 }
