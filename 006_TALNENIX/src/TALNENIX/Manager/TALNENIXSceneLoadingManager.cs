@@ -78,13 +78,15 @@ namespace TALNENIX.Manager
 
         protected override void LoadingComplete()
         {
-            var heroAnimator = LoadingCompleteAnimation.GetComponentInChildren<Animator>();
+            // The completion animation is still inactive here (the base shows it), so inactive
+            // children are searched too.
+            var heroAnimator = LoadingCompleteAnimation.GetComponentInChildren<Animator>(true);
             if (heroAnimator != null)
             {
                 heroAnimator.runtimeAnimatorController = null;
             }
 
-            var spriteImage = LoadingCompleteAnimation.GetComponentInChildren<Image>();
+            var spriteImage = LoadingCompleteAnimation.GetComponentInChildren<Image>(true);
             // Without an Image or a collection, the base completion runs unchanged.
             if (spriteImage == null || heroCollection == null)
             {

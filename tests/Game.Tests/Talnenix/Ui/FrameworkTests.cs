@@ -307,6 +307,7 @@ namespace Game.Tests.Talnenix.Ui
                 });
                 return target;
             }
+            Assert.Equal(DevicePlatformType.Standalone, DevicePlatformTypeManager.Instance.DevicePlatformType);
             Assert.True(Platform(DevicePlatformType.Standalone).activeSelf);
             Assert.False(Platform(DevicePlatformType.Steam).activeSelf);
         }
