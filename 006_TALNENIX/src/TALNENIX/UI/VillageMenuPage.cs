@@ -233,7 +233,8 @@ namespace TALNENIX.UI
             
             if(tabButtons.TryGetValue(tabType, out var tabButton))
             {
-                OnSelectTab(tabButton);
+                // Selected through the button, so the tab bar highlights it as well.
+                tabButton.Select();
             }
         }
         

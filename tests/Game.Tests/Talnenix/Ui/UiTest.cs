@@ -100,10 +100,17 @@ namespace Game.Tests.Talnenix.Ui
         protected static MoreMountains.Tools.MMSoundManager Sound() => Scene<TALNENIXSoundManager>("Sound",
             m => m.settingsSo = ScriptableObject.CreateInstance<TALNENIX.Service.TALNENIXSoundManagerSettingsSO>());
 
-        /// <summary>A menu page prefab holding the settings tab (inactive until the page shows it).</summary>
+        /// <summary>A menu page prefab holding the settings tab.</summary>
         protected static T SettingsPage<T>() where T : BasePage
         {
             var page = Prefab<T>();
+            Set(page, "_tabHandler", SettingTab(page));
+            return page;
+        }
+
+        /// <summary>The settings tab of a menu page prefab (inactive until the page shows it).</summary>
+        protected static SettingTabHandler SettingTab(Component page)
+        {
             var tab = Child<SettingTabHandler>(page, "Settings", t =>
             {
                 t.BGMSlider = t.gameObject.AddComponent<Slider>();
@@ -118,8 +125,7 @@ namespace Game.Tests.Talnenix.Ui
                 t.OnLanguageChanged = new UnityEngine.Events.UnityEvent();
             });
             tab.gameObject.SetActive(false);
-            Set(page, "_tabHandler", tab);
-            return page;
+            return tab;
         }
 
         /// <summary>A prefab asset with the component T; parts are built by the caller.</summary>
