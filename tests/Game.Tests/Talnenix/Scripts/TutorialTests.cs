@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Welnoria;
+using Welnoria.Techtree;
 using Xunit;
 
 namespace Game.Tests.Talnenix.Scripts
@@ -80,5 +81,81 @@ namespace Game.Tests.Talnenix.Scripts
             Assert.False(panel.gameObject.activeSelf);
             Assert.Contains("event:tutorial", Logs);
         }
-    }
+    
+        [Fact]
+        public void T7_ConditionalTutorialsAutoPlayOnlyOnceTheirResourceValueOrUiFlagAllows()
+        {
+            Scene();
+            var flag = Asset<UIOnOffVariable>();
+            var gold = Asset<TechtreeResources>();
+            library.AddInitialDataObject(flag);
+            library.AddInitialDataObject(gold);
+            var byFlag = Tutorial<UIOnOffTriggerTutorial>(TaskPrefab<TutorialTask>());
+            byFlag.targetUI = flag;
+            var byGold = Tutorial<UnlockPointConditionalTutorial>(TaskPrefab<TutorialTask>());
+            byGold.conditionData = gold;
+            byGold.comparisonMode = UnlockPointConditionalTutorial.ComparisonModes.GreaterThan;
+            byGold.conditionValue = 5;
+            Engine.Run(4);
+            Assert.False(manager.isTutorialRunning);
+
+            ((TechtreeResources)gold.runtimeClone).value = 5;
+            Engine.Run(2);
+            Assert.Same(byGold, manager.currentTutorial);
+            byGold.tasks[0].DoComplete();
+            Engine.Run(2);
+            Assert.Null(manager.currentTutorial);
+
+            flag.IsEnable = true;
+            Engine.Run(2);
+            Assert.Same(byFlag, manager.currentTutorial);
+        }
+
+        [Fact]
+        public void T8_T11_HighlightTaskLocksOtherButtonsPlacesTheOverlayAndForwardsTheClickToItsTarget()
+        {
+            Scene();
+            var hand = new GameObject("Hand").AddComponent<TutorialHand>();
+            hand.handHolder = new GameObject("HandHolder", typeof(RectTransform)).GetComponent<RectTransform>();
+            panel.tutorialHand = hand;
+            var canvas = new GameObject("Canvas", typeof(RectTransform));
+            Button UiButton(string name)
+            {
+                var go = new GameObject(name, typeof(RectTransform)) { layer = LayerMask.NameToLayer("UI") };
+                go.transform.SetParent(canvas.transform);
+                ((RectTransform)go.transform).sizeDelta = new Vector2(200, 80);
+                return go.AddComponent<Button>();
+            }
+            var shop = UiButton("Shop");
+            shop.transform.position = new Vector3(30, 40, 0);
+            var quest = UiButton("Quest");
+            var shopClicks = 0;
+            shop.onClick.AddListener(() => shopClicks++);
+            var prefab = TaskPrefab<TutorialShowHighlightTask>();
+            var task = prefab.GetComponent<TutorialShowHighlightTask>();
+            task.targetPath = task.onClickEventPath = "Canvas/Shop";
+            task.disableButtonPaths.Add("Canvas/Quest");
+            task.handLocalPosition = new Vector3(0, -50, 0);
+            task.showText = false;
+            var tutorial = Tutorial<Tutorial>(prefab);
+            Engine.Run(3);
+
+            Assert.True(panel.CanvasGroup.blocksRaycasts);
+            Assert.False(quest.interactable);
+            Assert.True(hand.handHolder.gameObject.activeSelf);
+            Assert.Equal(new Vector3(30, -10, 0), hand.handHolder.localPosition);
+            Assert.Equal(new Vector2(200, 80), panel.tutorialHighlight.highlightHolder.sizeDelta);
+            Assert.True(panel.tutorialHighlight.highlight.enabled);
+
+            highlight.onClick.Invoke();
+            Engine.Step();
+
+            Assert.Equal(1, shopClicks);
+            Assert.True(((TutorialData)tutorial.tutorialData.runtimeClone).isComplete);
+            Assert.True(quest.interactable);
+            Assert.False(hand.handHolder.gameObject.activeSelf);
+            highlight.onClick.Invoke();
+            Assert.Equal(1, shopClicks);
+        }
+}
 }
