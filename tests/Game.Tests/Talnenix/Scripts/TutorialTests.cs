@@ -7,6 +7,15 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Welnoria;
+using MoreMountains.TopDownEngine;
+using TALNENIX.Common;
+using TALNENIX.UI;
+using UnityEngine.Localization;
+using UnityEngine.Playables;
+using UnityEngine.SceneManagement;
+using UnityEngine.Timeline;
+using Yarn.Unity;
+using Object = UnityEngine.Object;
 using Welnoria.Techtree;
 using Xunit;
 
@@ -20,13 +29,16 @@ namespace Game.Tests.Talnenix.Scripts
         protected TutorialPanel panel;
         protected Button highlight;
 
-        /// <summary>The scene a tutorial plays in: the manager, the overlay panel, the popup layer and the analytics plugin.</summary>
+        /// <summary>The scene a tutorial plays in: the manager, the overlay panel, the popup layer (with a shop popup) and the analytics plugin.</summary>
         protected void Scene()
         {
             library = Asset<DataLibrary>();
             var popups = new GameObject("Popups");
             popups.SetActive(false);
-            popups.AddComponent<PopupManager>().Canvas = popups.AddComponent<Canvas>();
+            var popupManager = popups.AddComponent<PopupManager>();
+            popupManager.Canvas = popups.AddComponent<Canvas>();
+            var shop = Engine.NewPrefab("ShopPopup", typeof(BasePopup));
+            popupManager.Database = Asset<PopupDatabase>(d => d.popup = new[] { new PopupDataEntity { type = PopupType.ShopPopup, popupPrefab = shop } });
             popups.SetActive(true);
             manager = Make<TutorialManager>();
             manager.dataLibrary = library;
@@ -156,6 +168,145 @@ namespace Game.Tests.Talnenix.Scripts
             Assert.False(hand.handHolder.gameObject.activeSelf);
             highlight.onClick.Invoke();
             Assert.Equal(1, shopClicks);
+        }
+
+        /// <summary>The level's hero; only its place is read by these tasks.</summary>
+        protected Transform Hero()
+        {
+            var go = new GameObject("Hero");
+            go.SetActive(false);
+            var hero = go.AddComponent<TALNENIX.World.HeroActor>();
+            Make<LevelManager>().SceneCharacters.Add(hero);
+            return go.transform;
+        }
+
+        [Fact]
+        public void T9_DialogueTaskShowsEachLineInABubbleOverTheHeroThenCompletes()
+        {
+            Scene();
+            var hero = Hero();
+            var box = Engine.NewPrefab("Box", typeof(DialogueBox), typeof(Text));
+            box.GetComponent<DialogueBox>().DialogueText = box.GetComponent<Text>();
+            var prefab = TaskPrefab<ShowDialogueTask>();
+            var task = prefab.GetComponent<ShowDialogueTask>();
+            task.dialogueBoxPrefab = box.GetComponent<DialogueBox>();
+            task.dialogues = new List<LocalizedString> { new LocalizedString("Tutorial", "Hello"), new LocalizedString("Tutorial", "Bye") };
+            task.messageDuration = 1f;
+            task.offset = Vector3.up;
+            var tutorial = Tutorial<Tutorial>(prefab);
+            Engine.Run(3);
+
+            var bubble = Object.FindFirstObjectByType<DialogueBox>();
+            Assert.Equal("Hello", bubble.DialogueText.text);
+            hero.position = new Vector3(5, 0, 0);
+            Engine.RunSeconds(1.3f);
+            Assert.Equal("Bye", bubble.DialogueText.text);
+            Assert.Equal(new Vector3(5, 1, 0), bubble.transform.position);
+
+            Engine.RunSeconds(1.5f);
+            Assert.True(bubble == null);
+            Assert.True(((TutorialData)tutorial.tutorialData.runtimeClone).isComplete);
+        }
+
+        [Fact]
+        public void T10_TasksSetAUiFlagRunAYarnNodeUntilItEndsAndWaitForAPopupToOpen()
+        {
+            Scene();
+            var flag = Asset<UIOnOffVariable>();
+            library.AddInitialDataObject(flag);
+            var dialogue = Make<DialogueManager>();
+            dialogue.dialogueRunner = dialogue.gameObject.AddComponent<DialogueRunner>();
+
+            var onOff = TaskPrefab<UIOnOffTask>(TutorialCompleteTrigger.Script);
+            onOff.GetComponent<UIOnOffTask>().targetUI = flag;
+            var talk = TaskPrefab<ShowCutSceneDialogueTask>();
+            talk.GetComponent<ShowCutSceneDialogueTask>().nodeName = "Intro";
+            talk.GetComponent<ShowCutSceneDialogueTask>().dialoguePrefab = Engine.NewPrefab("Dialogue", typeof(TALNENIXDialogueView));
+            var wait = TaskPrefab<WaitPopupStateTask>();
+            wait.GetComponent<WaitPopupStateTask>().targetPopupType = PopupType.ShopPopup;
+            wait.GetComponent<WaitPopupStateTask>().waitTargetPopupOpenFirst = false;
+            var tutorial = Tutorial<Tutorial>(onOff, talk, wait);
+            Engine.Run(3);
+
+            Assert.True(flag.IsEnable);
+            Assert.True(dialogue.dialogueRunner.IsDialogueRunning);
+            Assert.NotNull(GameObject.Find("[Dialogue] Dialogue"));
+            dialogue.dialogueRunner.Stop();
+            Engine.Run(2);
+            Assert.Null(GameObject.Find("[Dialogue] Dialogue"));
+            Assert.Equal(2, tutorial.currentTaskIndex);
+
+            Engine.RunSeconds(2f);
+            Assert.Equal(2, tutorial.currentTaskIndex);
+            PopupManager.OpenPopup(PopupType.ShopPopup);
+            Engine.RunSeconds(1.1f);
+            Assert.True(((TutorialData)tutorial.tutorialData.runtimeClone).isComplete);
+        }
+
+        [Fact]
+        public void T10_T12_CutsceneTriggerPlaysTheTimelineOfTheWaitingTaskWhileCharactersAreFrozen()
+        {
+            Scene();
+            var player = Make<Character>("Player");
+            Make<LevelManager>().SceneCharacters.Add(player);
+            var prefab = TaskPrefab<TimelineTutorialTask>();
+            prefab.GetComponent<TimelineTutorialTask>().customPanelPrefab = Engine.NewPrefab("Hint");
+            var tutorial = Tutorial<Tutorial>(prefab);
+            var trigger = Make<CutsceneTutorialTrigger>();
+            trigger.targetLayerMask = 1 << 8;
+            trigger.targetTimelineClip = Make<PlayableDirector>();
+            trigger.targetTimelineClip.playableAsset = Asset<TimelineAsset>(a => Set(a, "m_FixedDuration", 1.0));
+            var body = new GameObject("Body") { layer = 8 }.AddComponent<BoxCollider2D>();
+            Engine.Run(3);
+            Assert.NotNull(GameObject.Find("Hint(Clone)"));
+
+            trigger.OnTriggerEnter2D(body);
+            Engine.Step();
+            Assert.Equal(PlayState.Playing, trigger.targetTimelineClip.state);
+            Assert.Equal(CharacterStates.CharacterConditions.Frozen, player.ConditionState.CurrentState);
+            Assert.False(trigger.gameObject.activeSelf);
+
+            Engine.RunSeconds(1.1f);
+            Assert.Equal(CharacterStates.CharacterConditions.Normal, player.ConditionState.CurrentState);
+            Assert.True(((TutorialData)tutorial.tutorialData.runtimeClone).isComplete);
+            Assert.Null(GameObject.Find("Hint(Clone)"));
+        }
+
+        [Fact]
+        public void T12_GenericTriggerReportsItsIdOnlyForTheTargetLayer()
+        {
+            var ids = new List<int>();
+            System.Action<int> record = ids.Add;
+            GenericTutorialTriggerEvent.Register(record);
+            var trigger = Make<GenericTutorialTrigger>();
+            trigger.id = 7;
+            trigger.targetLayerMask = 1 << 8;
+            Engine.Step();
+
+            trigger.OnTriggerEnter2D(new GameObject("Other").AddComponent<BoxCollider2D>());
+            trigger.OnTriggerEnter2D(new GameObject("Body") { layer = 8 }.AddComponent<BoxCollider2D>());
+            GenericTutorialTriggerEvent.Unregister(record);
+
+            Assert.Equal(new[] { 7 }, ids);
+        }
+
+        [Fact]
+        public void Core18_SkippingTheRunningTutorialSendsThePlayerToTheVillageWithoutCompletingIt()
+        {
+            Scene();
+            var tutorial = Tutorial<Tutorial>(TaskPrefab<TutorialTask>());
+            var skip = Make<Button>("Skip");
+            skip.onClick.AddListener(tutorial.Skip);
+            Engine.Run(3);
+
+            skip.onClick.Invoke();
+            Engine.RunUntil(() => SceneManager.GetActiveScene().name == TALNENIX.Scenes.SceneNavigatorKey.VILLAGE, 30);
+            Engine.Run(2);
+
+            Assert.True(manager.isSkip);
+            Assert.False(manager.isTutorialRunning);
+            Assert.False(((TutorialData)tutorial.tutorialData.runtimeClone).isComplete);
+            Assert.False(GameManager.Instance.Paused);
         }
 }
 }
