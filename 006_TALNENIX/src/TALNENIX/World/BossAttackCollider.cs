@@ -80,7 +80,7 @@ namespace TALNENIX.World
         public override void Disable()
         {
             _disableRoutine = null;
-            _disableRoutine = null;
+            gameObject.SetActive(false);
         }
 
         private void OnAttackPowerChanged(float attackPower)

@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using TALNENIX.Common;
+using TALNENIX.Manager;
+using Welnoria;
 using UnityEngine;
 using UnityEngine.Playables;
 using UnityEngine.Timeline;
@@ -21,14 +24,14 @@ namespace Game.Tests.Talnenix.Scripts
         void OnLog(string message, string stackTrace, LogType type)
         {
             Logs.Add(message);
-            if (type == LogType.Exception) exceptions.Add(message);
+            if (type == LogType.Exception) exceptions.Add(message + stackTrace);
         }
 
         public override void Dispose()
         {
             base.Dispose();
             Application.logMessageReceived -= OnLog;
-            Assert.Empty(exceptions);
+            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
         }
 
         protected static T Make<T>(string name = null) where T : Component => new GameObject(name ?? typeof(T).Name).AddComponent<T>();
@@ -38,6 +41,23 @@ namespace Game.Tests.Talnenix.Scripts
             var asset = ScriptableObject.CreateInstance<T>();
             setup?.Invoke(asset);
             return asset;
+        }
+
+        /// <summary>The save manager as the boot scene initializes it, holding the given data libraries.</summary>
+        protected static TALNENIXSaveLoadManager SaveLoad(params (TALNENIXDataType type, DataLibrary library)[] libraries)
+        {
+            var manager = Make<TALNENIXSaveLoadManager>();
+            Set(manager, "dataLibraries", libraries.Select(l => new TALNENIXDataLibraryWrapper { Type = l.type, DataLibrary = l.library }).ToList());
+            manager.Init();
+            return manager;
+        }
+
+        /// <summary>The dungeon's enemy manager, its enemy data library empty (initialized on the first frame).</summary>
+        protected static EnemyManager Enemies()
+        {
+            SaveLoad((TALNENIXDataType.Dungeon, Asset<DataLibrary>()));
+            UnityEngine.StandIn.Engine.Step();
+            return EnemyManager.Instance;
         }
 
         protected static TimelineClip Clip(PlayableAsset asset, double start, double duration) =>
