@@ -108,11 +108,14 @@ namespace Game.Tests.Talnenix.Scripts
 
             public T Clip<T>(int index) where T : PlayableBehaviour => (T)Behaviour(inputs[index]);
 
+            public Playable Input(int index) => inputs[index];
+
             /// <summary>Evaluates the frame at timeline time <paramref name="time"/>.</summary>
             public void At(double time, float deltaTime = 1f / 60f)
             {
                 Director.time = time;
                 var info = new FrameData { frameId = frame++, deltaTime = deltaTime, effectivePlayState = PlayState.Playing };
+                Behaviour(Mixer).PrepareFrame(Mixer, info);
                 for (int i = 0; i < clips.Length; i++)
                 {
                     bool on = time >= clips[i].start && time < clips[i].end;

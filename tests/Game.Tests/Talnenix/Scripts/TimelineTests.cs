@@ -241,5 +241,28 @@ namespace Game.Tests.Talnenix.Scripts
             timeline.At(2.2);
             Assert.Empty(sounds.GetSoundsPlaying(MMSoundManager.MMSoundManagerTracks.Music));
         }
-    }
+    
+        [Fact]
+        public void T13_BossAsyncActionRunsTheNamedBossHandlerAndPausesItsClipOnceTheActionSucceeds()
+        {
+            var boss = Boss(out var hero);
+            hero.position = new Vector3(10, 0, 0);
+            var clip = Asset<BossAsyncActionClip>(c =>
+            {
+                c.Template.HandlerKey = "TALNENIX.World.BossActor.FollowingHero";
+                c.Request = new RequestAsyncBossAction { ActionDuration = 0.5f, SpeedFactor = 1, Threshold = 0.1f };
+            });
+            var timeline = new Timeline(Asset<BossAsyncActionTrack>(), boss, Clip(clip, 0, 2));
+
+            timeline.At(0.1);
+            Engine.Run(2, 0.25f);
+            timeline.At(0.6);
+            Assert.Equal(PlayState.Playing, timeline.Input(0).GetPlayState());
+            Engine.Run(2, 0.25f);
+            timeline.At(1.1);
+
+            Assert.Equal(PlayState.Paused, timeline.Input(0).GetPlayState());
+            Assert.Equal(3f, boss.transform.position.x, 3);
+        }
+}
 }
