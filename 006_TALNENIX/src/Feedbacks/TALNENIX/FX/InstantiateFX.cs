@@ -84,6 +84,7 @@ namespace Feedbacks.TALNENIX.FX
                 }
                 else
                 {
+                    _newGameObject = null;
                     // 풀이 가득 차지 않았으면 새로 생성
                     if (miniObjectPool.PooledGameObjects.Count < maxPoolSize)
                     {
