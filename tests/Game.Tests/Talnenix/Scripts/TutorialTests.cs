@@ -308,5 +308,43 @@ namespace Game.Tests.Talnenix.Scripts
             Assert.False(((TutorialData)tutorial.tutorialData.runtimeClone).isComplete);
             Assert.False(GameManager.Instance.Paused);
         }
+
+        [Fact]
+        public void T10_Core42_KikiCutscenesPlayInTurnTheSecondStartedByItsFeedbackAndEachRaisesTheProgress()
+        {
+            Scene();
+            var progress = Asset<AchievementData>();
+            library.AddInitialDataObject(progress);
+            var village = Make<TALNENIX.Timeline.VillageCutscene>();
+            village.director = village.gameObject.AddComponent<PlayableDirector>();
+            village.kikiMoveTimeline = Asset<TimelineAsset>(a => Set(a, "m_FixedDuration", 1.0));
+            village.kikiSuctionTimeline = Asset<TimelineAsset>(a => Set(a, "m_FixedDuration", 1.0));
+            village.kikiTransform = new GameObject("Kiki").transform;
+            village.kikiTransform.gameObject.SetActive(false);
+            var move = TaskPrefab<KikiMovementTask>();
+            Set(move.GetComponent<KikiMovementTask>(), "progressData", progress);
+            var suction = TaskPrefab<KikiSuctionTask>();
+            Set(suction.GetComponent<KikiSuctionTask>(), "progressData", progress);
+            var tutorial = Tutorial<Tutorial>(move, suction);
+            var feedback = new TALNENIX.Timeline.VillageSecondCutsceneTriggerFeedback { OnCutsceneComplete = new UnityEngine.Events.UnityEvent() };
+            var completed = 0;
+            feedback.OnCutsceneComplete.AddListener(() => completed++);
+            var player = Make<MoreMountains.Feedbacks.MMF_Player>();
+            player.FeedbacksList.Add(feedback);
+            Engine.Run(3);
+
+            Assert.True(village.kikiTransform.gameObject.activeSelf);
+            Assert.Same(village.kikiMoveTimeline, village.director.playableAsset);
+            Engine.RunSeconds(1.2f);
+            Assert.Equal(1, progress.CurrentScore);
+            Assert.Equal(1, tutorial.currentTaskIndex);
+
+            player.PlayFeedbacks();
+            Assert.Same(village.kikiSuctionTimeline, village.director.playableAsset);
+            Engine.RunSeconds(1.2f);
+            Assert.Equal(2, progress.CurrentScore);
+            Assert.Equal(1, completed);
+            Assert.True(((TutorialData)tutorial.tutorialData.runtimeClone).isComplete);
+        }
 }
 }
