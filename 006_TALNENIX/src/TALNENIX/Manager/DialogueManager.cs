@@ -70,24 +70,27 @@ namespace TALNENIX.Manager
         {
             if (dialogueRunner)
             {
-                // Listeners are added on every call and never removed, so they pile up: after N
-                // dialogues, each start or end fires N handlers, and handlers from earlier calls
-                // still hold their old director.
-                dialogueRunner.onDialogueStart.AddListener(() =>
+                // This call's listeners remove themselves when its dialogue completes, so a later
+                // dialogue never pauses or resumes this call's director.
+                UnityAction onStart = () =>
                 {
                     if (director)
                     {
                         TALNENIXManager.Instance.PauseTimeline(director);
                     }
-                });
-
-                dialogueRunner.onDialogueComplete.AddListener(() =>
+                };
+                UnityAction onComplete = null;
+                onComplete = () =>
                 {
+                    dialogueRunner.onDialogueStart.RemoveListener(onStart);
+                    dialogueRunner.onDialogueComplete.RemoveListener(onComplete);
                     // Resumes the timeline and tears down the UI when the dialogue finishes, even
                     // if no director was given.
                     TALNENIXManager.Instance.ResumeTimeline();
                     RemoveDialogue();
-                });
+                };
+                dialogueRunner.onDialogueStart.AddListener(onStart);
+                dialogueRunner.onDialogueComplete.AddListener(onComplete);
 
                 dialogueRunner.StartDialogue(nodeName);
             }
