@@ -19,13 +19,14 @@ namespace TALNENIX.World
         }
 
         /// <summary>
-        /// Called both by Burst and by the death event, so a death triggered by Kill here may call
-        /// OnBurst again through OnDeath.
+        /// Called both by Burst and by the death event; it leaves the death event first, so the
+        /// death that Kill causes here does not burst a second time.
         /// </summary>
         protected virtual void OnBurst()
         {
             if (enemyActor)
             {
+                enemyActor.CharacterHealth.OnDeath -= OnBurst;
                 enemyActor.Kill();
                 // num bullets are spawned; zero or negative spawns none but still kills the enemy.
                 for (var i = 0; i < num; i++)

@@ -20,11 +20,12 @@ namespace Game.Tests.Talnenix.World
     /// </summary>
     public abstract class ArenaTest : Dungeon.DungeonTest
     {
-        protected const int EnemyLayer = 9, ProjectileLayer = 10;
+        protected const int PlayerLayer = 8, EnemyLayer = 9, ProjectileLayer = 10;
         protected Camera camera;
 
         protected ArenaTest()
         {
+            LayerMask.RegisterLayer(PlayerLayer, "Player");
             LayerMask.RegisterLayer(EnemyLayer, "Enemies");
             LayerMask.RegisterLayer(ProjectileLayer, "Projectiles");
             // What the host does at start: the default world with every system of the game and the navigation package.
@@ -55,6 +56,7 @@ namespace Game.Tests.Talnenix.World
                 var prefab = hero.prefab;
                 prefab.CharacterType = Character.CharacterTypes.Player;
                 prefab.tag = "Player";
+                prefab.gameObject.layer = PlayerLayer;
                 prefab.gameObject.AddComponent<HeroAuthoring>();
                 prefab.gameObject.AddComponent<CircleCollider2D>();
                 prefab.magneticEnabler = prefab.gameObject.AddComponent<HeroMagneticEnabler>();

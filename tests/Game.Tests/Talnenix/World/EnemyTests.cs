@@ -7,6 +7,7 @@ using MoreMountains.TopDownEngine;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests.Talnenix.World
 {
@@ -55,6 +56,54 @@ namespace Game.Tests.Talnenix.World
             EnemyManager.Instance.UnfreezeAllEnemy();
             Engine.RunSeconds(3);
             Assert.InRange(enemy.transform.position.x, 0f, 5f);
+        }
+
+        [Fact]
+        public void J21_Armour_takes_its_value_off_each_typed_hit_and_leaves_no_less_than_nothing()
+        {
+            var golem = Fighter("Golem", health: 100, armour: 5);
+            Arena();
+            var enemy = Spawn(golem, new Vector2(40, 0));
+            var health = enemy.GetComponent<Health>();
+
+            Touch(BulletSpawnManager.Instance.Spawn(BulletData(), Vector2.zero, Skill(20), 0), enemy);
+            Assert.Equal(85f, health.CurrentHealth);
+            Engine.RunSeconds(0.2f);
+            Touch(BulletSpawnManager.Instance.Spawn(BulletData(), Vector2.zero, Skill(3), 0), enemy);
+            Assert.Equal(85f, health.CurrentHealth);
+        }
+
+        [Fact]
+        public void J22_An_enemy_touching_the_hero_deals_its_attack_power()
+        {
+            var slime = Fighter("Slime");
+            var touch = slime.enemyPrefab.AddComponent<EnemyDamageOnTouch>();
+            (touch.TargetLayerMask, touch.attackPower) = (1 << PlayerLayer, 12);
+            Arena();
+            var enemy = Spawn(slime, new Vector2(5, 0));
+            var health = Hero.CharacterHealth.CurrentHealth;
+
+            enemy.SendMessage("OnTriggerStay2D", Hero.GetComponent<Collider2D>());
+            Assert.Equal(health - 12, Hero.CharacterHealth.CurrentHealth);
+        }
+
+        [Fact]
+        public void J23_A_burst_enemy_dies_and_fires_its_bullets_at_the_hero()
+        {
+            var bomb = Fighter("Bomb", attack: 7);
+            var burster = bomb.enemyPrefab.AddComponent<EnemyBurster>();
+            (burster.enemyActor, burster.bulletToSpawn, burster.num) = (bomb.enemyPrefab.GetComponent<EnemyActor>(), BulletData(speed: 100, name: "Shard"), 3);
+            var brain = burster.enemyActor.enemyBrainPrefab;
+            brain.States.Insert(0, new MoreMountains.Tools.AIState { StateName = "Burst", Actions = { brain.gameObject.AddComponent<AIBurst>() } });
+            var dungeon = Arena();
+            dungeon.SpawnEnemy(bomb.initialGuid, new Vector2(100, 0), 0, false);
+            Engine.RunSeconds(0.25f);
+
+            Assert.Empty(Enemies());
+            Assert.Equal(1, dungeon.KillCount);
+            var shards = Object.FindObjectsOfType<Bullet>().Where(b => b.name.StartsWith("Shard")).ToList();
+            Assert.Equal(3, shards.Count);
+            Assert.All(shards, b => Assert.True(b.CurrentVelocity.x < -99 && b.BaseDamage.MaxDamageCaused == 7));
         }
     }
 }
