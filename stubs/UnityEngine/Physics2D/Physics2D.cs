@@ -124,7 +124,7 @@ namespace UnityEngine
                     ? RayCircle(origin, dir, circle.WorldCenter, circle.WorldRadius + radius)
                     : RayBox(origin, dir, c.bounds, radius);
                 if (t == null || t.Value > distance) continue;
-                var point = origin + dir * t.Value;
+                var point = t.Value > 0f ? origin + dir * t.Value : ClosestPoint(c, origin);
                 hits.Add(new RaycastHit2D { collider = c, point = point, distance = t.Value });
             }
             return hits.OrderBy(h => h.distance).ToArray();

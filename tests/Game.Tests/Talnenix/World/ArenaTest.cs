@@ -51,8 +51,9 @@ namespace Game.Tests.Talnenix.World
             {
                 m.Config = config;
                 var hero = Object.FindObjectOfType<CharacterManager>(true).heroSet.heroes[0];
-                foreach (var id in new[] { Constant.HeroStat.ATTACK_POWER_DEF_ID, Constant.HeroStat.CRITICAL_RATE_DEF_ID, Constant.HeroStat.CRITICAL_MULTIPLIER_DEF_ID, Constant.HeroStat.ABILITY_HASTE_DEF_ID, Constant.HeroStat.DROP_RATE_BONUS_DEF_ID })
+                foreach (var id in new[] { Constant.HeroStat.ATTACK_POWER_DEF_ID, Constant.HeroStat.CRITICAL_RATE_DEF_ID, Constant.HeroStat.CRITICAL_MULTIPLIER_DEF_ID, Constant.HeroStat.ABILITY_HASTE_DEF_ID, Constant.HeroStat.DROP_RATE_BONUS_DEF_ID, Constant.HeroStat.HEALTH_RECOVERY_RATE_BONUS_DEF_ID })
                     hero.stats.definitions.Add(ScriptableObject.CreateInstance<StatDefinition>().With(d => d.id = id));
+                hero.stats.definitions.Last().value.SetValue(1);
                 var prefab = hero.prefab;
                 prefab.CharacterType = Character.CharacterTypes.Player;
                 prefab.tag = "Player";

@@ -6,6 +6,7 @@ using MoreMountains.TopDownEngine;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests.Talnenix.World
 {
@@ -47,6 +48,105 @@ namespace Game.Tests.Talnenix.World
             Touch(bullet, second);
             Assert.Equal(80f, second.GetComponent<Health>().CurrentHealth);
             Assert.False(bullet.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void J16_A_healing_bullet_gives_the_hero_its_skills_value()
+        {
+            Arena();
+            var data = BulletData(name: "Heal");
+            Object.DestroyImmediate(data.bulletPrefab.GetComponent<BulletDamageOnTouch>());
+            var heal = data.bulletPrefab.gameObject.AddComponent<BulletHealOnTouch>();
+            (heal.TargetLayerMask, heal.DamageTakenDamageable) = (1 << PlayerLayer, 1);
+            Hero.CharacterHealth.SetHealth(50);
+
+            Touch(BulletSpawnManager.Instance.Spawn(data, Vector2.zero, Skill(15), 0), Hero);
+            Assert.Equal(65f, Hero.CharacterHealth.CurrentHealth);
+        }
+
+        [Fact]
+        public void A_ricocheting_bullet_turns_from_the_enemy_it_hit_to_the_next_one()
+        {
+            var slime = Fighter("Slime");
+            Arena();
+            var first = Spawn(slime, new Vector2(50, 0));
+            Spawn(slime, new Vector2(50, 100));
+            var data = BulletData(speed: 100);
+            data.behavior.ricochet = 1;
+            var bullet = BulletSpawnManager.Instance.Spawn(data, new Vector2(50, 0), Skill(1), 0);
+
+            Touch(bullet, first);
+            Assert.True(bullet.IsAlive);
+            Assert.Equal(100f, bullet.CurrentVelocity.y, 1);
+        }
+
+        [Fact]
+        public void A_cluster_bullet_breaks_into_its_ring_of_children_at_half_its_damage_when_it_dies()
+        {
+            Arena();
+            var data = BulletData(lifeTime: 0.2f);
+            (data.cluster.bullet, data.cluster.bulletCount, data.cluster.angleBetween, data.cluster.distanceFromCenter) = (BulletData(speed: 50, name: "Spark"), 4, 90, 10);
+            BulletSpawnManager.Instance.Spawn(data, new Vector2(0, 100), Skill(30), 0);
+
+            Engine.RunSeconds(0.3f);
+            var sparks = Object.FindObjectsOfType<Bullet>().Where(b => b.name.StartsWith("Spark")).ToList();
+            Assert.Equal(4, sparks.Count);
+            Assert.All(sparks, b => Assert.Equal(15f, b.BaseDamage.MaxDamageCaused));
+            Assert.Equal(new[] { (50, 0), (0, 50), (-50, 0), (0, -50) }.OrderBy(v => v),
+                sparks.Select(b => ((int)Mathf.Round(b.CurrentVelocity.x), (int)Mathf.Round(b.CurrentVelocity.y))).OrderBy(v => v));
+        }
+
+        [Fact]
+        public void An_exploding_bullet_hits_every_enemy_in_its_range_and_dies()
+        {
+            var slime = Fighter("Slime", health: 100);
+            Arena();
+            var first = Spawn(slime, new Vector2(50, 0));
+            var near = Spawn(slime, new Vector2(80, 0));
+            var far = Spawn(slime, new Vector2(150, 0));
+            var data = BulletData();
+            data.explosion.explosionRange = 40;
+            var bullet = BulletSpawnManager.Instance.Spawn(data, new Vector2(50, 0), Skill(10), 0);
+
+            Touch(bullet, first);
+            Assert.Equal(new[] { 90f, 90f, 100f }, new[] { first, near, far }.Select(e => e.GetComponent<Health>().CurrentHealth));
+            Assert.False(bullet.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void J15_A_bullet_rebounds_off_the_screen_edge_as_often_as_it_may()
+        {
+            Arena();
+            var data = BulletData(speed: 300);
+            data.behavior.rebounds = 1;
+            var bullet = BulletSpawnManager.Instance.Spawn(data, new Vector2(500, 0));
+
+            Engine.RunSeconds(0.2f);
+            Assert.Equal(-300f, bullet.CurrentVelocity.x, 1);
+            Engine.RunSeconds(4);
+            Assert.Equal(-300f, bullet.CurrentVelocity.x, 1);
+            Assert.True(bullet.transform.position.x < -540);
+        }
+
+        [Fact]
+        public void J17_A_bullet_dies_at_the_screen_wall_and_its_hits_may_drop_loot()
+        {
+            Arena();
+            var data = BulletData(speed: 600);
+            var wall = data.bulletPrefab.gameObject.AddComponent<BulletScreenWallContactor>();
+            wall.bullet = data.bulletPrefab;
+            var loot = data.bulletPrefab.gameObject.AddComponent<BulletLoot>();
+            (loot.spawnLootRate, loot.spawnRangeMinMax) = (1, new Vector2(10, 20));
+            var table = new TALNENIX.Loot.DungeonLootTable { ObjectsToLoot = new() { new TALNENIX.Loot.DungeonLoot { Loot = Engine.NewPrefab("Coin", typeof(PickableHealPack)), Weight = 1 } } };
+            loot.lootTables = ScriptableObject.CreateInstance<TALNENIX.Loot.DungeonLootTableSetting>().With(t => t.LootTables.Add(table));
+            var bullet = BulletSpawnManager.Instance.Spawn(data, new Vector2(500, 0));
+
+            // As the bullet's hit event calls it.
+            bullet.GetComponent<BulletLoot>().OnBulletHitTarget(bullet);
+            Engine.RunSeconds(0.2f);
+            Assert.False(bullet.gameObject.activeSelf);
+            var coin = Drops<PickableHealPack>().Single();
+            Assert.InRange(Vector2.Distance(coin.transform.position, new Vector2(500, 0)), 9.9f, 20.1f);
         }
     }
 }
