@@ -28,7 +28,7 @@ namespace UnityEngine.StandIn
         public const float DefaultDeltaTime = 1f / 60f;
 
         static readonly Dictionary<LoopStage, List<Action>> hooks = new Dictionary<LoopStage, List<Action>>();
-        static readonly MainThreadContext context = new MainThreadContext();
+        static MainThreadContext context = new MainThreadContext();
         static float fixedAccumulator;
 
         /// <summary>Raised by <see cref="Reset"/> so that stand-ins drop what they hold for the last run.</summary>
@@ -76,10 +76,11 @@ namespace UnityEngine.StandIn
         public static void Reset()
         {
             BindToCurrentThread();
-            foreach (var go in new List<GameObject>(ObjectRegistry.GameObjects))
-                if (go != null && go.transform.parent == null) Object.DestroyImmediate(go);
+            // Objects that destruction callbacks create (a singleton looked up in OnDestroy) go in a later pass.
+            for (int pass = 0; pass < 4 && ObjectRegistry.GameObjects.Count > 0; pass++)
+                foreach (var go in new List<GameObject>(ObjectRegistry.GameObjects))
+                    if (go != null && go.transform.parent == null) Object.DestroyImmediate(go);
             ObjectRegistry.Clear();
-            context.Clear();
             Time.ResetClock();
             fixedAccumulator = 0f;
             PlayerPrefs.DeleteAll();
@@ -89,6 +90,8 @@ namespace UnityEngine.StandIn
             Input.ResetState();
             Application.ResetQuit();
             OnReset?.Invoke();
+            context = new MainThreadContext();
+            BindToCurrentThread();
         }
 
         /// <summary>Runs one frame of <paramref name="deltaTime"/> scaled by Time.timeScale.</summary>
@@ -136,7 +139,11 @@ namespace UnityEngine.StandIn
             for (int i = 0; i < frames; i++) Step(deltaTime);
         }
 
-        /// <summary>Runs frames until <paramref name="condition"/> holds; false if it did not within maxFrames.</summary>
+        /// <summary>
+        /// Runs frames until <paramref name="condition"/> holds; false if it did not within maxFrames. Work that
+        /// finishes off the main thread (file reads) takes real time, so past maxFrames the frames go on, a
+        /// millisecond apart, for up to two seconds of real time.
+        /// </summary>
         public static bool RunUntil(Func<bool> condition, int maxFrames = 1000, float deltaTime = DefaultDeltaTime)
         {
             for (int i = 0; i < maxFrames; i++)
@@ -144,7 +151,14 @@ namespace UnityEngine.StandIn
                 if (condition()) return true;
                 Step(deltaTime);
             }
-            return condition();
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (clock.ElapsedMilliseconds > 2000) return false;
+                Thread.Sleep(1);
+                Step(deltaTime);
+            }
+            return true;
         }
 
         /// <summary>Runs frames of deltaTime until at least the given number of seconds of scaled time have passed.</summary>

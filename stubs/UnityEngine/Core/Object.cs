@@ -183,6 +183,11 @@ namespace UnityEngine
         internal static void Clear()
         {
             foreach (var so in ScriptableObjects.ToArray()) so.isDestroyed = true;
+            foreach (var go in GameObjects.ToArray())
+            {
+                go.isDestroyed = true;
+                foreach (var c in go.ComponentList) c.isDestroyed = true;
+            }
             GameObjects.Clear();
             ScriptableObjects.Clear();
             pendingDestroy.Clear();
