@@ -41,9 +41,11 @@ namespace TALNENIX.Repository
             this._enemyDataTable.Clear();
             this._enemyTable.Clear();
 
-            var enemyDatas = MMPersistentSingleton<TALNENIXSaveLoadManager>.Instance
-                .GetDataLibrary(TALNENIXDataType.Dungeon)
-                .GetAllInitialDataObjectsByType(typeof(EnemyData), true)
+            // The library's type query matches the exact type, so each kind of enemy kept in the
+            // dungeon library (bosses and mini bosses too) is asked for.
+            var library = MMPersistentSingleton<TALNENIXSaveLoadManager>.Instance.GetDataLibrary(TALNENIXDataType.Dungeon);
+            var enemyDatas = new[] { typeof(EnemyData), typeof(BossData), typeof(MiniBossData) }
+                .SelectMany(type => library.GetAllInitialDataObjectsByType(type, true))
                 .Select(x => x as EnemyData).ToList();
 
             foreach (var enemyData in enemyDatas)
