@@ -194,6 +194,7 @@ namespace TALNENIX.World
             enemyPresenter.Armour.AsObservable().Subscribe(OnArmourUpdate).AddTo(this);
             enemyPresenter.AttackPower.AsObservable().Subscribe(value => attackPower = value).AddTo(this);
             enemyPresenter.RewardExp.AsObservable().Subscribe(value => rewardExp = value).AddTo(this);
+            enemyPresenter.DropRateBonus.AsObservable().Subscribe(OnDropRateBonusChanged).AddTo(this);
             enemyPresenter.OnDamage.AsObservable().Subscribe(OnDamage).AddTo(this);
         }
 

@@ -99,5 +99,57 @@ namespace Game.Tests.Talnenix.World
             Assert.InRange(boss.transform.position.x, 140f, 165f);
             Assert.True(boss.CharacterModel.transform.localScale.x < 0);
         }
+
+        [Fact]
+        public void J26_A_bosss_gun_fires_at_its_attack_power_and_its_weak_spot_passes_hits_to_the_boss()
+        {
+            var ogre = Boss();
+            var gun = new GameObject("Gun").AddComponent<BossWeapon>();
+            gun.transform.SetParent(ogre.enemyPrefab.transform);
+            var fireball = BulletData(speed: 200, name: "Fireball");
+            fireball.bulletPrefab.GetComponent<BulletDamageOnTouch>().TargetLayerMask = 1 << PlayerLayer;
+            gun.targetWeapon = gun.GetComponent<FireballWeapon>();
+            gun.targetWeapon.weaponData = ScriptableObject.CreateInstance<WeaponData>().With(w =>
+            {
+                (w.shotsCount, w.cooldown, w.spawnOrigins) = (1, 1, new() { new BulletSpawnOrigin() });
+                w.sequences = new[] { new RequestWeaponShotSequence { bulletOriginColletion = new[] { new BulletOriginSet { bullet = fireball, originID = 0 } } } };
+            });
+            var weak = new GameObject("Weak", typeof(CircleCollider2D)).AddComponent<BossHitCollider>();
+            weak.gameObject.layer = EnemyLayer;
+            weak.transform.SetParent(ogre.enemyPrefab.transform);
+            Arena();
+            var boss = Spawn(ogre, new Vector2(-100, 0));
+
+            // As the attack track's clip fires the gun once.
+            boss.GetComponentInChildren<BossWeapon>().OnSingleShoot();
+            Engine.Run(2);
+            var shot = Object.FindObjectsOfType<Bullet>().Single(b => b.name.StartsWith("Fireball"));
+            Assert.Equal((10f, 200f), (shot.BaseDamage.MaxDamageCaused, shot.CurrentVelocity.x));
+            var health = Hero.CharacterHealth.CurrentHealth;
+            Touch(shot, Hero);
+            Assert.Equal(health - 10, Hero.CharacterHealth.CurrentHealth);
+
+            Touch(BulletSpawnManager.Instance.Spawn(BulletData(), Vector2.zero, Skill(20), 0), boss.GetComponentInChildren<BossHitCollider>());
+            Assert.Equal(80f, boss.GetComponent<Health>().CurrentHealth);
+        }
+
+        [Fact]
+        public void A_killed_boss_drops_its_loot_with_its_drop_rate_bonus()
+        {
+            var ogre = Boss();
+            ogre.dropRateBonus = 1;
+            var table = new TALNENIX.Loot.DungeonLootTable { DropRate = 0.5f, ObjectsToLoot = new() { new TALNENIX.Loot.DungeonLoot { Loot = Engine.NewPrefab("Coin", typeof(PickableStackableDrop)), Weight = 1 } } };
+            ogre.enemyPrefab.GetComponent<TALNENIX.Loot.LootActor>().LootItems.Add(new TALNENIX.Loot.LootItemData
+            {
+                Type = TALNENIX.Loot.LootItemData.ItemType.LootTable, Quantity = 10,
+                LootTable = ScriptableObject.CreateInstance<TALNENIX.Loot.DungeonLootTableSetting>().With(t => t.LootTables.Add(table)),
+            });
+            Arena();
+            var boss = Spawn(ogre, new Vector2(0, 100));
+
+            boss.GetComponent<Health>().Damage(200, Hero.gameObject, 0, 0, Vector3.zero);
+            Engine.RunSeconds(0.2f);
+            Assert.Equal(10f, Drops<PickableStackableDrop>().Where(d => d.name.StartsWith("Coin")).Sum(d => d.Amount));
+        }
     }
 }
