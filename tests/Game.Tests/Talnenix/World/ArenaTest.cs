@@ -6,10 +6,13 @@ using TALNENIX.Loot;
 using TALNENIX.Manager;
 using TALNENIX.Model;
 using TALNENIX.World;
+using Welnoria.Techtree;
 using MoreMountains.TopDownEngine;
 using ProjectDawn.Navigation.Hybrid;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.Timeline;
+using UnityEngine.Playables;
 using Object = UnityEngine.Object;
 
 namespace Game.Tests.Talnenix.World
@@ -37,6 +40,12 @@ namespace Game.Tests.Talnenix.World
         {
             Configs();
             Boot();
+            // The dungeon's levels need some EXP; the player's level table converts picked-up EXP.
+            var global = Resources.Load<DungeonGlobalConfigSO>("Configs/DungeonGlobalConfig");
+            var linear = new AnimationCurve(new Keyframe(0, 0, 1, 1), new Keyframe(1, 1, 1, 1));
+            Set(Set(global.HeroExpConfig, "maxXP", 10000L), "progressionCurve", linear);
+            Set(global, "heroXpRequirementByDifficultyCurve", linear);
+            Set(global, "playerLevelExpConfig", ScriptableObject.CreateInstance<EXPConfigSO>().With(c => Set(c, "maxLevel", 10)));
             Popups();
             camera = new GameObject("Camera") { tag = "MainCamera" }.AddComponent<Camera>();
             camera.orthographicSize = 300;
@@ -86,6 +95,16 @@ namespace Game.Tests.Talnenix.World
             ExpDrop.GetComponent<Magnetic>().magneticTypeID = 1;
             ExpDrop.GameObjectByLootSizes = new List<PickableStackableDrop.GameObjectByLootSize>();
             Set(configs, "_dungeonExpLootSetting", ScriptableObject.CreateInstance<DungeonExpLootSetting>().With(s => s.ExpLoot = ExpDrop));
+            // The player's progress, which picked-up EXP raises.
+            var exp = ScriptableObject.CreateInstance<EXPConfigSO>();
+            Set(Set(Set(exp, "maxXP", 1000L), "maxLevel", 10), "progressionCurve", new AnimationCurve(new Keyframe(0, 0, 1, 1), new Keyframe(1, 1, 1, 1)));
+            var stats = Set(Set(Set(ScriptableObject.CreateInstance<HeroStatsData>(), "heroType", HeroType.Yuri), "configSO", exp), "levelUpgradeStats", new List<LevelUpgradeStats>());
+            var player = ScriptableObject.CreateInstance<PlayerData>();
+            (player.heroStatsDatas, player.diamond, player.unlockPoints) = (new List<HeroStatsData> { stats }, ScriptableObject.CreateInstance<TechtreeResources>(), ScriptableObject.CreateInstance<TechtreeResources>());
+            library.AddInitialDataObject(stats);
+            library.AddInitialDataObject(player);
+            var players = go.AddComponent<PlayerManager>();
+            Set(Set(Set(players, "data", library), "playerData", player), "_heroMaxLevelAchievements", new List<HeroMaxLevelAchievement>());
             go.SetActive(true);
         }
 
@@ -159,6 +178,39 @@ namespace Game.Tests.Talnenix.World
             brain.States.Add(new MoreMountains.Tools.AIState { StateName = "Chase", Actions = { brain.GetComponent<AIActionMoveTowardsTargetUsingAvoidance>() } });
             actor.enemyBrainPrefab = brain;
             return enemy;
+        }
+
+        protected static TimelineAsset Anim(string name, double duration = 0.5) =>
+            Set(ScriptableObject.CreateInstance<TimelineAsset>(), "m_FixedDuration", duration).With(t => t.name = name);
+
+        /// <summary>A phase over the health range (percent) with an intro and one attack pattern, and maybe an outro.</summary>
+        protected static BossPhase Phase(float from, float to, string pattern, bool outro = false)
+        {
+            var phase = ScriptableObject.CreateInstance<BossPhase>();
+            (phase.health, phase.introAnim) = (new Vector2(from, to), Anim("Intro" + pattern));
+            if (outro) phase.outroAnim = Anim("Outro");
+            var action = ScriptableObject.CreateInstance<BossActionState>().With(a => a.anim = Anim(pattern, 0.3));
+            phase.rangeAttackTable = ScriptableObject.CreateInstance<BossAttackTable>();
+            phase.rangeAttackTable.lootTable = new BossPatternLootTable { weightToDoNothing = 0, ObjectsToLoot = new() { new BossPatternLoot { Loot = new BossPattern { action = action }, Weight = 1 } } };
+            return phase;
+        }
+
+        /// <summary>A boss of the dungeon library: its body (health, director, phases, navigation agent, a model) with the given phases.</summary>
+        protected BossData Boss(params BossPhase[] phases)
+        {
+            var data = ScriptableObject.CreateInstance<BossData>();
+            (data.title, data.type, data.healthValue, data.attackPowerValue) = ("Ogre", EnemyType.Boss, 100, 10);
+            var prefab = data.enemyPrefab = Engine.NewPrefab("Ogre", typeof(BaseEnemyPresenter), typeof(BossHealth), typeof(CircleCollider2D), typeof(PlayableDirector), typeof(BossPhaseHandler), typeof(AgentAuthoring), typeof(EnemyAuthoring), typeof(BossAgentMovement));
+            prefab.layer = EnemyLayer;
+            Set(prefab.GetComponent<BaseEnemyPresenter>(), "enemyType", EnemyType.Boss);
+            var handler = Set(prefab.GetComponent<BossPhaseHandler>(), "phases", phases.ToList());
+            handler.director = prefab.GetComponent<PlayableDirector>();
+            var boss = prefab.AddComponent<BossActor>();
+            (boss.bossData, boss.phaseHandler) = (data, handler);
+            boss.CharacterModel = new GameObject("Model");
+            boss.CharacterModel.transform.SetParent(prefab.transform);
+            dungeonLibrary.AddInitialDataObject(data);
+            return data;
         }
 
         /// <summary>Spawns the enemy at the position as the dungeon does, and runs until it stands there.</summary>

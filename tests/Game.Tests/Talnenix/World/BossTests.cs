@@ -17,39 +17,6 @@ namespace Game.Tests.Talnenix.World
 {
     public class BossTests : ArenaTest
     {
-        static TimelineAsset Anim(string name, double duration = 0.5) =>
-            Set(ScriptableObject.CreateInstance<TimelineAsset>(), "m_FixedDuration", duration).With(t => t.name = name);
-
-        /// <summary>A phase over the health range (percent) with an intro and one attack pattern, and maybe an outro.</summary>
-        static BossPhase Phase(float from, float to, string pattern, bool outro = false)
-        {
-            var phase = ScriptableObject.CreateInstance<BossPhase>();
-            (phase.health, phase.introAnim) = (new Vector2(from, to), Anim("Intro" + pattern));
-            if (outro) phase.outroAnim = Anim("Outro");
-            var action = ScriptableObject.CreateInstance<BossActionState>().With(a => a.anim = Anim(pattern, 0.3));
-            phase.rangeAttackTable = ScriptableObject.CreateInstance<BossAttackTable>();
-            phase.rangeAttackTable.lootTable = new BossPatternLootTable { weightToDoNothing = 0, ObjectsToLoot = new() { new BossPatternLoot { Loot = new BossPattern { action = action }, Weight = 1 } } };
-            return phase;
-        }
-
-        /// <summary>A boss of the dungeon library: its body (health, director, phases, navigation agent, a model) with the given phases.</summary>
-        BossData Boss(params BossPhase[] phases)
-        {
-            var data = ScriptableObject.CreateInstance<BossData>();
-            (data.title, data.type, data.healthValue, data.attackPowerValue) = ("Ogre", EnemyType.Boss, 100, 10);
-            var prefab = data.enemyPrefab = Engine.NewPrefab("Ogre", typeof(BaseEnemyPresenter), typeof(BossHealth), typeof(CircleCollider2D), typeof(PlayableDirector), typeof(BossPhaseHandler), typeof(AgentAuthoring), typeof(EnemyAuthoring), typeof(BossAgentMovement));
-            prefab.layer = EnemyLayer;
-            Set(prefab.GetComponent<BaseEnemyPresenter>(), "enemyType", EnemyType.Boss);
-            var handler = Set(prefab.GetComponent<BossPhaseHandler>(), "phases", phases.ToList());
-            handler.director = prefab.GetComponent<PlayableDirector>();
-            var boss = prefab.AddComponent<BossActor>();
-            (boss.bossData, boss.phaseHandler) = (data, handler);
-            boss.CharacterModel = new GameObject("Model");
-            boss.CharacterModel.transform.SetParent(prefab.transform);
-            dungeonLibrary.AddInitialDataObject(data);
-            return data;
-        }
-
         [Fact]
         public void J24_J25_A_boss_plays_its_phase_intro_then_its_patterns_changes_phase_at_half_health_and_goes_after_its_outro()
         {

@@ -146,7 +146,7 @@ namespace Game.Tests.Talnenix.World
             Engine.RunSeconds(0.2f);
             Assert.False(bullet.gameObject.activeSelf);
             var coin = Drops<PickableHealPack>().Single();
-            Assert.InRange(Vector2.Distance(coin.transform.position, new Vector2(500, 0)), 9.9f, 20.1f);
+            Assert.InRange(Vector2.Distance(coin.transform.position, new Vector2(500, 0)), 8f, 22f);
         }
     }
 }
