@@ -47,6 +47,7 @@ namespace Game.Tests.Talnenix.World
             Set(global, "heroXpRequirementByDifficultyCurve", linear);
             Set(global, "playerLevelExpConfig", ScriptableObject.CreateInstance<EXPConfigSO>().With(c => Set(c, "maxLevel", 10)));
             Popups();
+            new GameObject("Loot", typeof(MagneticManager), typeof(LootChestManager), typeof(LootCreateManager));
             camera = new GameObject("Camera") { tag = "MainCamera" }.AddComponent<Camera>();
             camera.orthographicSize = 300;
             var config = ScriptableObject.CreateInstance<InfinityModeConfig>();
@@ -90,7 +91,7 @@ namespace Game.Tests.Talnenix.World
             foreach (var type in new[] { LootActorType.LootActor, LootActorType.ExpActor })
                 sizes.Configs[type] = new SerializableDictionary<LootSizeType, int> { [LootSizeType.Size_1] = 1, [LootSizeType.Size_2] = 10 };
             Set(configs, "_lootSizeConfigSetting", sizes);
-            ExpDrop = Engine.NewPrefab("Exp", typeof(PickableEXP), typeof(Magnetic)).GetComponent<PickableEXP>();
+            ExpDrop = Engine.NewPrefab("Exp", typeof(SpriteRenderer), typeof(PickableEXP), typeof(Magnetic)).GetComponent<PickableEXP>();
             ExpDrop.GetComponent<Magnetic>().pickableItem = ExpDrop;
             ExpDrop.GetComponent<Magnetic>().magneticTypeID = 1;
             ExpDrop.GameObjectByLootSizes = new List<PickableStackableDrop.GameObjectByLootSize>();
