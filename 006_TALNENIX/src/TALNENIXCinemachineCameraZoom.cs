@@ -121,7 +121,7 @@ public class TALNENIXCinemachineCameraZoom : MMCinemachineZoom
         {
             // _maximumSkillRange only grows, so the zoom retargets only when a wider skill
             // appears. Starting at -1 lets the first range of 0 or more count.
-            if (!item.skillSo && _maximumSkillRange < item.Range)
+            if (item.skillSo && _maximumSkillRange < item.Range)
             {
                 _maximumSkillRange = item.Range;
                 var extension = 99;
@@ -136,6 +136,7 @@ public class TALNENIXCinemachineCameraZoom : MMCinemachineZoom
             
                 // Set mode over skillPovTransitionDuration seconds, in scaled time.
                 Zoom(MMCameraZoomModes.Set, _skillZoom, skillPovTransitionDuration, 0f, false, false, null);
+                _isZooming = true;
             }
         }
     }
@@ -169,6 +170,7 @@ public class TALNENIXCinemachineCameraZoom : MMCinemachineZoom
         else
         {
             Zoom(mode, newFieldOfView, transitionDuration, duration, useUnscaledTime, relative, tweenType);
+            _isZooming = true;
         }
     }
 
