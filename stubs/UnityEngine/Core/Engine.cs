@@ -76,8 +76,10 @@ namespace UnityEngine.StandIn
         public static void Reset()
         {
             BindToCurrentThread();
-            foreach (var go in new List<GameObject>(ObjectRegistry.GameObjects))
-                if (go != null && go.transform.parent == null) Object.DestroyImmediate(go);
+            // A few passes: a singleton looked up from a destroyed object's OnDisable may make a new object.
+            for (int pass = 0; pass < 4; pass++)
+                foreach (var go in new List<GameObject>(ObjectRegistry.GameObjects))
+                    if (go != null && go.transform.parent == null) Object.DestroyImmediate(go);
             ObjectRegistry.Clear();
             context.Clear();
             Time.ResetClock();
