@@ -26,7 +26,7 @@ namespace Game.Tests.Talnenix.Scripts
     public class SceneScriptTests : ScriptsTest
     {
         [Fact]
-        public void T2_T29_TextHelpersShowTheVersionAndAFormattedValueAndWaveMarkersFollowTheirState()
+        public void T2_T29_TextHelpersShowTheVersionAFormattedValueAFittedFontAndWaveMarkersFollowTheirState()
         {
             var version = Make<Text>("Version");
             version.gameObject.AddComponent<VersionInfo>();
@@ -34,6 +34,14 @@ namespace Game.Tests.Talnenix.Scripts
             Set(formatted, "text", formatted.gameObject.AddComponent<Text>());
             Set(formatted, "format", "{0:0.0}s");
             Set(formatted, "removeString", ".0");
+            var label = new GameObject("Label", typeof(RectTransform)).AddComponent<Text>();
+            label.text = "ABCDEFGHIJ";
+            label.horizontalOverflow = HorizontalWrapMode.Overflow;
+            ((RectTransform)label.transform).sizeDelta = new Vector2(100, 50);
+            var fitter = label.gameObject.AddComponent<Utils.TextSizeFitter>();
+            Set(fitter, "_text", label);
+            Set(fitter, "_baseFontSize", 40);
+            Set(fitter, "_textRectRectTransform", label.transform);
             var icon = Make<WaveIcon>();
             var parts = new[] { "past", "current", "furture" }.Select(n => { var go = new GameObject(n); Set(icon, n, go); return go; }).ToArray();
             Engine.Step();
@@ -42,6 +50,7 @@ namespace Game.Tests.Talnenix.Scripts
             icon.SetCurrent();
 
             Assert.Equal(Application.version, version.text);
+            Assert.Equal(20, label.fontSize);
             Assert.Equal("3s", formatted.GetComponent<Text>().text);
             Assert.Equal(new[] { false, true, false }, parts.Select(p => p.activeSelf));
         }
