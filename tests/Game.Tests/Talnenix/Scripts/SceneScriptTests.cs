@@ -210,5 +210,23 @@ namespace Game.Tests.Talnenix.Scripts
             Assert.False(checker.CheckIsClearFirstTime(2, 1));
             Assert.True(checker.CheckIsClearFirstTime(2, 2));
         }
+
+        [Fact]
+        public void T28_FloorCounterShowsTheClearCountInTheCurrentLanguage()
+        {
+            UnityEngine.Localization.Settings.LocalizationSettings.StringDatabase.SetEntry("UI", "floor", "Floor {0}");
+            var presenter = Make<InfinityModeFloorPresenter>();
+            presenter.floorPresenterText = presenter.gameObject.AddComponent<Text>();
+            presenter.floorPresenterLocalization = Asset<global::Welnoria.Localization.UILocalization>(l => l.initialGuid = "floor");
+            presenter.clearCounter = Asset<AchievementData>();
+            presenter.clearCounter.SetProgress(7);
+            var localization = Make<TALNENIXLocalizationManager>();
+            Set(localization, "_stringTables", new List<UnityEngine.Localization.LocalizedStringTable> { new UnityEngine.Localization.LocalizedStringTable { TableReference = "UI" } });
+            SaveLoad();
+
+            localization.Init();
+
+            Assert.Equal("Floor 7", presenter.floorPresenterText.text);
+        }
     }
 }
