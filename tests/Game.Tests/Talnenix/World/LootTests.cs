@@ -41,5 +41,42 @@ namespace Game.Tests.Talnenix.World
             Assert.Equal(new[] { far }, Drops<PickableEXP>());
             Assert.Equal(new Vector3(500, 0), far.transform.position);
         }
+
+        [Fact]
+        public void J32_Picked_artifacts_and_equipment_from_the_dungeons_tables_join_both_libraries_and_a_heal_pack_heals()
+        {
+            var ring = ScriptableObject.CreateInstance<ArtifactData>().With(a => (a.rarity, a.icon) = (RarityType.Rare, Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero)));
+            var rings = ScriptableObject.CreateInstance<ArtifactBaseLootTableData>();
+            rings.lootTable = new ArtifactRarityLootTable { ObjectsToLoot = new() { new ArtifactRarityLoot { Loot = RarityType.Rare, Weight = 1 } } };
+            var sword = ScriptableObject.CreateInstance<EquipmentData>();
+            var swords = ScriptableObject.CreateInstance<EquipmentBaseLootTableData>();
+            swords.lootTable = new EquipmentBaseLootTable { ObjectsToLoot = new() { new EquipmentBaseLoot { Loot = sword, Weight = 1 } } };
+            swords.rarityLoot = ScriptableObject.CreateInstance<EquipmentRarityLootTableData>();
+            swords.rarityLoot.lootTable = new EquipmentRarityLootTable { ObjectsToLoot = new() { new EquipmentRarityLoot { Loot = RarityType.Legendary, Weight = 1 } } };
+            foreach (var data in new global::Welnoria.DataObject[] { ring, rings, sword, swords }) library.AddInitialDataObject(data);
+            // Items are made by the creators, not given at the start.
+            library.data.GetList(typeof(EquipmentData), false).runtimeSerialization = false;
+            library.data.GetList(typeof(ArtifactData), false).runtimeSerialization = false;
+            Arena(config => Set(Set(config.Map, "artifactLootTable", rings), "equipmentLootTable", swords));
+            var relic = Object.Instantiate(Engine.NewPrefab("Relic", typeof(SpriteRenderer), typeof(PickableArtifact))).GetComponent<PickableArtifact>();
+            Set(relic, "_icon", relic.GetComponent<SpriteRenderer>());
+            relic.OnDraw();
+            var gear = new GameObject("Gear").AddComponent<PickableEquipment>();
+            var heal = new GameObject("Heal").AddComponent<PickableHealPack>();
+            heal.healthToGive = 30;
+            Hero.CharacterHealth.SetHealth(50);
+            Assert.Same(ring.icon, relic.Icon.sprite);
+
+            // As the magnet hands each drop to the hero.
+            Assert.True(relic.Pick(Hero) && gear.Pick(Hero) && heal.Pick(Hero));
+            var hero = save.GetDataLibrary(TALNENIXDataType.Hero);
+            foreach (var lib in new[] { library, hero })
+            {
+                Assert.Equal(ring.initialGuid, lib.GetAllRuntimeDataObjectsByType(typeof(ArtifactData)).Single().initialGuid);
+                var item = (EquipmentData)lib.GetAllRuntimeDataObjectsByType(typeof(EquipmentData)).Single();
+                Assert.Equal((sword.initialGuid, RarityType.Legendary), (item.initialGuid, item.rarity));
+            }
+            Assert.Equal(80f, Hero.CharacterHealth.CurrentHealth);
+        }
     }
 }
