@@ -5,6 +5,7 @@ using TALNENIX.Loot;
 using TALNENIX.Manager;
 using TALNENIX.Model;
 using TALNENIX.World;
+using Dradaria.SpriteAnimators;
 using MoreMountains.Feedbacks;
 using R3;
 using UnityEngine;
@@ -77,6 +78,71 @@ namespace Game.Tests.Talnenix.World
                 Assert.Equal((sword.initialGuid, RarityType.Legendary), (item.initialGuid, item.rarity));
             }
             Assert.Equal(80f, Hero.CharacterHealth.CurrentHealth);
+        }
+
+        /// <summary>A chest prefab whose open feedback plays a two-frame clip at 10 frames a second, holding 23 coins.</summary>
+        static LootChest Chest(GameObject coin)
+        {
+            var chest = Engine.NewPrefab("Chest", typeof(SpriteAnimator), typeof(LootChest)).GetComponent<LootChest>();
+            var frames = Enumerable.Range(0, 2).Select(_ => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero)).ToList();
+            Set(chest.GetComponent<SpriteAnimator>(), "animationObject", ScriptableObject.CreateInstance<SpriteAnimationObject>().With(a =>
+                a.SpriteAnimations.Add(new SpriteAnimation { Name = "Open", Frames = frames, FPS = 10, SpriteAnimationType = SpriteAnimationType.Once })));
+            chest.OpenFeedback = chest.gameObject.AddComponent<MMF_Player>();
+            chest.OpenFeedback.FeedbacksList.Add(new TALNENIX.MMF_SpriteAnimatorPlayer { Animator = chest.GetComponent<SpriteAnimator>(), ClipName = "Open" });
+            chest.lootActor = chest.GetComponent<LootActor>();
+            chest.lootActor.LootItems.Add(new LootItemData { GameObjectToLoot = coin, Quantity = 23 });
+            return chest;
+        }
+
+        /// <summary>A coin drop showing one of two sizes.</summary>
+        static GameObject Coin()
+        {
+            var coin = Engine.NewPrefab("Coin", typeof(PickableStackableDrop));
+            foreach (var size in new[] { LootSizeType.Size_1, LootSizeType.Size_2 })
+            {
+                var look = new GameObject(size.ToString());
+                look.transform.SetParent(coin.transform);
+                coin.GetComponent<PickableStackableDrop>().GameObjectByLootSizes.Add(new PickableStackableDrop.GameObjectByLootSize { Size = size, GameObject = look });
+            }
+            return coin;
+        }
+
+        [Fact]
+        public void J33_Core29_A_chest_the_hero_comes_near_opens_and_after_its_feedback_drops_its_coins_in_piles_by_size()
+        {
+            Arena();
+            var chest = Chest(Coin());
+            var near = Object.Instantiate(chest, new Vector3(50, 0, 0), Quaternion.identity);
+            var far = Object.Instantiate(chest, new Vector3(400, 0, 0), Quaternion.identity);
+
+            Engine.Step();
+            Assert.True(near.IsOpened);
+            Assert.Empty(Drops<PickableStackableDrop>());
+            Engine.RunSeconds(0.4f);
+            Assert.True(near.IsLooted);
+            Assert.False(far.IsOpened);
+            var piles = Drops<PickableStackableDrop>().OrderByDescending(d => d.Amount).ToList();
+            Assert.Equal(new[] { 10f, 10f, 3f }, piles.Select(p => p.Amount));
+            Assert.Equal(new[] { "Size_2", "Size_2", "Size_1" }, piles.Select(p => p.GameObjectByLootSizes.Single(g => g.GameObject.activeSelf).GameObject.name));
+        }
+
+        [Fact]
+        public void Core30_A_magnet_pickup_the_hero_draws_in_pulls_every_drop_to_it_and_opens_every_chest()
+        {
+            Arena();
+            var chest = Object.Instantiate(Chest(Coin()), new Vector3(400, 0, 0), Quaternion.identity);
+            DropExp(5, new Vector2(-450, 0));
+            Engine.RunSeconds(0.5f);
+            Assert.False(chest.IsOpened);
+            Assert.Single(Drops<PickableEXP>());
+
+            var magnet = Object.Instantiate(ExpDrop.gameObject, new Vector3(0, 60, 0), Quaternion.identity);
+            Object.DestroyImmediate(magnet.GetComponent<PickableEXP>());
+            magnet.GetComponent<Magnetic>().pickableItem = magnet.AddComponent<PickableMagnetic>();
+            Engine.RunSeconds(2.5f);
+            Assert.True(magnet == null);
+            Assert.True(chest.IsLooted);
+            Assert.Empty(Drops<PickableEXP>());
         }
     }
 }
