@@ -80,10 +80,10 @@ namespace TALNENIX.Manager{
 
                 if (vfx.isAvailableInPool)
                 {
-                    vfx.isAvailableInPool = false;
                     // The effect is stopped before it is handed out, so a reused particle effect
-                    // starts clean.
+                    // starts clean; Stop puts it back in the pool, so it is taken out after.
                     vfx.Stop();
+                    vfx.isAvailableInPool = false;
                     return vfx;
                 }
             }
