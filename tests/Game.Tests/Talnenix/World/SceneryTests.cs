@@ -60,5 +60,22 @@ namespace Game.Tests.Talnenix.World
             Assert.False(burst.particleSystem.isPlaying);
             Assert.Same(burst, VFXPoolManager.Instance.GetFreeParticleVFX());
         }
+
+        [Fact]
+        public void J28_The_floor_shows_the_maps_ground_and_scrolls_its_texture_with_the_camera()
+        {
+            var ground = Frame();
+            var scroller = new GameObject("Floor").AddComponent<DungeonFloorUVScroller>();
+            scroller.target = scroller.gameObject.AddComponent<SpriteRenderer>();
+            scroller.target.material = new Material((Shader)null);
+            Arena(config => config.Map.GroundBaseSprites = new() { ground });
+            Assert.Same(ground, DungeonFloorLoader.Instance.target.sprite);
+
+            camera.transform.position = new Vector3(30, 40, -10);
+            Engine.RunSeconds(0.1f);
+            Assert.Equal(new Vector3(30, 40, 0), scroller.transform.position);
+            var offsets = (System.Collections.Generic.Dictionary<string, object>)Get(scroller.target.material, "properties");
+            Assert.Equal((30f, 40f), ((float)offsets["_uvOffsetX"], (float)offsets["_uvOffsetY"]));
+        }
     }
 }
