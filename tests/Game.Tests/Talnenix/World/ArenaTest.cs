@@ -36,7 +36,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         /// <summary>An infinity dungeon that spawns nothing by itself, with its camera on the hero; the config can be filled first.</summary>
-        protected InfinityDungeonManager Arena(Action<InfinityModeConfig> setup = null)
+        protected InfinityDungeonManager Arena(Action<InfinityModeConfig> setup = null, Action<DungeonLevelManager> level = null)
         {
             Configs();
             Boot();
@@ -48,6 +48,7 @@ namespace Game.Tests.Talnenix.World
             Set(global, "playerLevelExpConfig", ScriptableObject.CreateInstance<EXPConfigSO>().With(c => Set(c, "maxLevel", 10)));
             Popups();
             new GameObject("Loot", typeof(MagneticManager), typeof(LootChestManager), typeof(LootCreateManager));
+            new GameObject("Input", typeof(InputManager));
             camera = new GameObject("Camera") { tag = "MainCamera" }.AddComponent<Camera>();
             camera.orthographicSize = 300;
             var config = ScriptableObject.CreateInstance<InfinityModeConfig>();
@@ -60,16 +61,19 @@ namespace Game.Tests.Talnenix.World
             var dungeon = Scene<InfinityDungeonManager>(m =>
             {
                 m.Config = config;
+                level?.Invoke(Object.FindObjectOfType<DungeonLevelManager>(true));
                 var hero = Object.FindObjectOfType<CharacterManager>(true).heroSet.heroes[0];
                 foreach (var id in new[] { Constant.HeroStat.ATTACK_POWER_DEF_ID, Constant.HeroStat.CRITICAL_RATE_DEF_ID, Constant.HeroStat.CRITICAL_MULTIPLIER_DEF_ID, Constant.HeroStat.ABILITY_HASTE_DEF_ID, Constant.HeroStat.DROP_RATE_BONUS_DEF_ID, Constant.HeroStat.HEALTH_RECOVERY_RATE_BONUS_DEF_ID })
                     hero.stats.definitions.Add(ScriptableObject.CreateInstance<StatDefinition>().With(d => d.id = id));
                 hero.stats.definitions.Last().value.SetValue(1);
                 var prefab = hero.prefab;
-                prefab.CharacterType = Character.CharacterTypes.Player;
+                (prefab.CharacterType, prefab.PlayerID) = (Character.CharacterTypes.Player, "Player1");
                 prefab.tag = "Player";
                 prefab.gameObject.layer = PlayerLayer;
                 prefab.gameObject.AddComponent<HeroAuthoring>();
                 prefab.gameObject.AddComponent<CircleCollider2D>();
+                prefab.gameObject.AddComponent<HeroController>();
+                prefab.gameObject.AddComponent<HeroMovement>();
                 prefab.magneticEnabler = prefab.gameObject.AddComponent<HeroMagneticEnabler>();
                 prefab.magneticEnabler.defaultRange = 100;
                 prefab.magneticEnabler.targetIDs.Add(1);

@@ -77,5 +77,74 @@ namespace Game.Tests.Talnenix.World
             var offsets = (System.Collections.Generic.Dictionary<string, object>)Get(scroller.target.material, "properties");
             Assert.Equal((30f, 40f), ((float)offsets["_uvOffsetX"], (float)offsets["_uvOffsetY"]));
         }
+
+        [Fact]
+        public void J30_While_enemies_live_the_door_and_the_walk_wait_then_the_door_opens_and_the_hero_is_walked_along_the_path()
+        {
+            var slime = Fighter("Slime");
+            Arena();
+            var enemy = Spawn(slime, new Vector2(300, 300));
+            var door = new GameObject("Door").AddComponent<AnimatorTrigger>();
+            (door.targetLayerMask, door.targetAnimator, door.animatorParam) = (1 << PlayerLayer, door.gameObject.AddComponent<Animator>(), "Open");
+            var zone = new GameObject("Zone", typeof(BoxCollider2D)).AddComponent<FollowPath>();
+            zone.MinDistanceToGoal = 5;
+            zone.PathElements.Add(new MoreMountains.Tools.MMPathMovementElement { PathElementPosition = Vector3.zero });
+            zone.PathElements.Add(new MoreMountains.Tools.MMPathMovementElement { PathElementPosition = new Vector3(200, 0) });
+            var walk = zone.gameObject.AddComponent<FollowPathZone>();
+            walk.CharacterTypes = new() { MoreMountains.TopDownEngine.Character.CharacterTypes.Player };
+            var hero = Hero.GetComponent<Collider2D>();
+
+            door.SendMessage("OnTriggerEnter2D", hero);
+            walk.OnTriggerEnter2D(hero);
+            Engine.RunSeconds(0.5f);
+            Assert.False(door.targetAnimator.GetBool("Open"));
+            Assert.Equal(0f, Hero.transform.position.x, 1);
+
+            KillAll();
+            Engine.RunSeconds(0.1f);
+            door.SendMessage("OnTriggerEnter2D", hero);
+            walk.OnTriggerEnter2D(hero);
+            Assert.True(door.targetAnimator.GetBool("Open"));
+            Engine.RunSeconds(0.5f);
+            Assert.False(Hero.GetComponent<HeroSkillHandler>().AbilityPermitted);
+            Engine.RunSeconds(2);
+            Assert.InRange(Hero.transform.position.x, 190f, 210f);
+            Assert.True(walk.isDone);
+            Assert.True(Hero.GetComponent<HeroSkillHandler>().AbilityPermitted);
+            Assert.False(Hero.GetComponent<MoreMountains.TopDownEngine.CharacterMovement>().ScriptDrivenInput);
+        }
+
+        [Fact]
+        public void Core21_The_level_bounds_set_at_the_dungeon_start_hold_spawned_enemies_and_the_camera()
+        {
+            var slime = Fighter("Slime");
+            var confined = 0;
+            var listener = new CameraListener(() => confined++);
+            Arena(level: l =>
+            {
+                var bounds = l.gameObject.AddComponent<LevelBoundsComponent>();
+                Set(bounds, "_levelBounds2D", bounds.gameObject.AddComponent<BoxCollider2D>().With(b => b.size = new Vector2(200, 200)));
+                Set(l, "_levelBoundsComponent", bounds);
+            });
+            Assert.Equal(1, confined);
+
+            Assert.Equal(new Vector3(100, 50), Spawn(slime, new Vector2(500, 50)).transform.position);
+            listener.Dispose();
+        }
+
+        sealed class CameraListener : MoreMountains.Tools.MMEventListener<MoreMountains.TopDownEngine.MMCameraEvent>, System.IDisposable
+        {
+            readonly System.Action onConfiner;
+            public CameraListener(System.Action onConfiner)
+            {
+                this.onConfiner = onConfiner;
+                MoreMountains.Tools.MMEventManager.AddListener(this);
+            }
+            public void OnMMEvent(MoreMountains.TopDownEngine.MMCameraEvent e)
+            {
+                if (e.EventType == MoreMountains.TopDownEngine.MMCameraEventTypes.SetConfiner) onConfiner();
+            }
+            public void Dispose() => MoreMountains.Tools.MMEventManager.RemoveListener(this);
+        }
     }
 }
