@@ -1,4 +1,5 @@
 using System.Linq;
+using TALNENIX.Common;
 using TALNENIX.Manager;
 using TALNENIX.Model;
 using TALNENIX.World;
@@ -147,6 +148,29 @@ namespace Game.Tests.Talnenix.World
             Assert.False(bullet.gameObject.activeSelf);
             var coin = Drops<PickableHealPack>().Single();
             Assert.InRange(Vector2.Distance(coin.transform.position, new Vector2(500, 0)), 8f, 22f);
+        }
+
+        [Fact]
+        public void J41_A_standalone_emitter_fires_its_patterns_volley_for_the_hero_then_reloads()
+        {
+            Arena();
+            var spark = BulletData(speed: 100, name: "Spark");
+            var emitter = new GameObject("Emitter") { transform = { position = new Vector3(0, 50) } }.AddComponent<SkillEmitter>();
+            emitter.SkillData = ScriptableObject.CreateInstance<SkillSO>().With(s =>
+            {
+                (s.skillPositionType, s.shotsCount, s.spawnOrigins) = (SkillPositionType.BasedOnOwner, 2, new() { new BulletSpawnOrigin() });
+                s.sequences = new[] { new RequestWeaponShotSequence { bulletOriginColletion = new[] { new BulletOriginSet { bullet = spark, originID = 0 } } } };
+            });
+
+            // As the scene's caller starts it.
+            emitter.StartSkill();
+            Engine.RunSeconds(0.2f);
+            var sparks = Object.FindObjectsOfType<Bullet>().Where(b => b.name.StartsWith("Spark")).ToList();
+            Assert.Equal(2, sparks.Count);
+            Assert.All(sparks, b => Assert.Equal((100f, Hero), (b.CurrentVelocity.x, b.GetOwner())));
+            Assert.Equal(SkillStates.Reload, emitter.SkillState.Value);
+            Engine.RunSeconds(1);
+            Assert.Equal(SkillStates.Idle, emitter.SkillState.Value);
         }
     }
 }
