@@ -76,6 +76,7 @@ namespace UnityEngine.StandIn
         public static void Reset()
         {
             BindToCurrentThread();
+            for (int pass = 0; pass < 2; pass++) // the second pass takes what OnDisable/OnDestroy created (an auto-created singleton)
             foreach (var go in new List<GameObject>(ObjectRegistry.GameObjects))
                 if (go != null && go.transform.parent == null) Object.DestroyImmediate(go);
             ObjectRegistry.Clear();

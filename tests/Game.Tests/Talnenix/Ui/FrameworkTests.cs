@@ -44,10 +44,9 @@ namespace Game.Tests.Talnenix.Ui
             Assert.Same(first, pages.ShowPage(PageType.BattleModeSelectPage));
             first.Close();
             Assert.False(GameManager.Instance.Paused);
-            Engine.RunSeconds(2);
-            Assert.True(File.Exists(SaveFile));
+            Assert.True(Until(() => File.Exists(SaveFile)));
         }
-    
+
         [Fact]
         public void QueuedPopupsOpenOneByOneOnCloseWithTheNewSkillPopupFirst()
         {
@@ -111,7 +110,7 @@ namespace Game.Tests.Talnenix.Ui
             PopupManager.CloseAllPopup();
             Assert.Equal((1, 1), (yes, no));
         }
-    
+
         [Fact]
         public void ClickingATabSelectsItAndTurnsTheOtherTabsOfItsKindOff()
         {
@@ -263,7 +262,7 @@ namespace Game.Tests.Talnenix.Ui
             Engine.Run(2);
             Assert.Equal(1, performed);
         }
-    
+
         [Fact]
         public void DevicePromptsFollowTheDeviceInUseAndALaterEnablerHidesEarlierOnes()
         {
@@ -354,7 +353,7 @@ namespace Game.Tests.Talnenix.Ui
             menu.Activate((int)HotBarActivateType.Bottom);
             Assert.Equal((false, true), (top.gameObject.activeSelf, bottom.gameObject.activeSelf));
         }
-    
+
         [Fact]
         public void LabelsShowTheirLocalizedTextsAndFollowLanguageChanges()
         {

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using Cysharp.Threading.Tasks;
 using Dradaria.Inputs;
 using TALNENIX.Common;
@@ -28,7 +30,14 @@ namespace Game.Tests.Talnenix.Ui
     {
         readonly List<string> exceptions = new List<string>();
 
-        protected UiTest() => Application.logMessageReceived += OnLog;
+        protected UiTest()
+        {
+            Application.logMessageReceived += OnLog;
+            // What the engine runs at start: the game's SubsystemRegistration methods reset its static events.
+            foreach (var method in typeof(PopupManager).Assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                         .Where(m => m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>()?.loadType == RuntimeInitializeLoadType.SubsystemRegistration))
+                method.Invoke(null, null);
+        }
 
         void OnLog(string message, string stackTrace, LogType type)
         {
@@ -40,6 +49,20 @@ namespace Game.Tests.Talnenix.Ui
             base.Dispose();
             Application.logMessageReceived -= OnLog;
             Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
+        }
+
+        /// <summary>Runs frames until the condition holds; the save file is read and written by real I/O, so frames wait a
+        /// little real time (up to 5 s) for it.</summary>
+        protected static bool Until(Func<bool> condition)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (clock.Elapsed.TotalSeconds > 5) return false;
+                Engine.Step();
+                System.Threading.Thread.Sleep(1);
+            }
+            return true;
         }
 
         /// <summary>The scene's EventSystem (every scene has one; this one is kept across scene loads).</summary>
@@ -126,6 +149,39 @@ namespace Game.Tests.Talnenix.Ui
             });
             tab.gameObject.SetActive(false);
             return tab;
+        }
+
+        /// <summary>Hero assets of the given types (health, armour and speed 100), each with its hero prefab, in one collection (and the boot
+        /// scene's config manager, whose experience table heroes read).</summary>
+        protected static HeroCollection Heroes(params HeroType[] types)
+        {
+            var exp = ScriptableObject.CreateInstance<EXPConfigSO>();
+            Set(exp, "maxLevel", 10);
+            var global = ScriptableObject.CreateInstance<DungeonGlobalConfigSO>();
+            Set(global, "dungeonLevelExpConfig", exp);
+            Scene<TALNENIXConfigManager>("Configs", c => Set(c, "_dungeonGlobalConfig", global));
+            var collection = ScriptableObject.CreateInstance<HeroCollection>();
+            collection.heroes = Array.ConvertAll(types, type =>
+            {
+                var hero = ScriptableObject.CreateInstance<HeroSO>();
+                (hero.name, hero.type, hero.nameKey) = (type.ToString(), type, "hero." + type);
+                hero.icon = Sprite.Create(null, default, default);
+                hero.stats = new StatsContainer();
+                foreach (var id in new[] { Constant.HeroStat.HEALTH_DEF_ID, Constant.HeroStat.ARMOUR_DEF_ID, Constant.HeroStat.MOVEMENT_SPEED_DEF_ID })
+                {
+                    var stat = ScriptableObject.CreateInstance<StatDefinition>();
+                    stat.id = id;
+                    stat.value.SetValue(100);
+                    hero.stats.definitions.Add(stat);
+                }
+                (hero.customStats, hero.defaultSkills) = (new List<HeroCustomStat>(), new List<SkillBaseSO>());
+                var prefab = Engine.NewPrefab(hero.name, typeof(TALNENIX.World.HeroHealth), typeof(TALNENIX.World.HeroSkillHandler), typeof(TALNENIX.World.HeroActor));
+                hero.prefab = prefab.GetComponent<TALNENIX.World.HeroActor>();
+                Set(hero.prefab, "_heroData", hero);
+                hero.prefab.inventory = ScriptableObject.CreateInstance<DataLibrary>();
+                return hero;
+            });
+            return collection;
         }
 
         /// <summary>A prefab asset with the component T; parts are built by the caller.</summary>
@@ -235,7 +291,7 @@ namespace Game.Tests.Talnenix.Ui
             var save = SaveManager(library);
             save.Init();
             save.LoadData().Forget();
-            Assert.True(Engine.RunUntil(() => save.IsLoadSucceeded, 100));
+            Assert.True(Until(() => save.IsLoadSucceeded));
             return save;
         }
     }

@@ -12,6 +12,7 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Welnoria;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests.Talnenix.Ui
 {
@@ -86,6 +87,63 @@ namespace Game.Tests.Talnenix.Ui
             Scene<CharacterSelectSubPage>("Characters", c => c.gameObject.SetActive(false)).Show();
             Assert.False(Icon("newCharacterIcon").activeSelf);
             Assert.Empty(storage.Get(LocalSaveKey.NEW_CHARACTER_LIST, new List<string> { "?" }));
+        }
+    
+        /// <summary>A level whose manager spawns the saved hero among Yuri, Koro (locked behind a flag) and Mio.</summary>
+        CharacterManager Level(HeroType saved, bool koroOwned)
+        {
+            var koroFlag = Asset<UIOnOffVariable>("Koro pack");
+            Popups();
+            var save = LoadedSave(Library(koroFlag));
+            save.LocalStorage.Set(LocalSaveKey.LAST_SELECTED_HERO_TYPE, saved);
+            ((UIOnOffVariable)koroFlag.runtimeClone).IsEnable = koroOwned;
+            var heroes = Heroes(HeroType.Yuri, HeroType.Koro, HeroType.Mio);
+            heroes.heroes[1].isEnable = koroFlag;
+            var characters = Scene<CharacterManager>("Characters", c => c.heroSet = heroes);
+            Scene<DungeonLevelManager>("Level", l => { });
+            Engine.Run(2);
+            return characters;
+        }
+
+        [Fact]
+        public void ALevelSpawnsTheSavedHero()
+        {
+            var characters = Level(HeroType.Koro, koroOwned: true);
+            Assert.Equal(HeroType.Koro, characters.CurrentHero.Type);
+            Assert.Same(characters.CurrentHero.Actor, HeroManager.Instance.Hero);
+            Assert.True(characters.CurrentHero.Actor.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
+        public void TheHeroTabSwitchesToTheNextSelectableHeroAndTheViewsFollow()
+        {
+            // Koro's pack is not owned, so the saved Koro gives way to Yuri and the tab skips him.
+            var characters = Level(HeroType.Koro, koroOwned: false);
+            Assert.Equal(HeroType.Yuri, characters.CurrentHero.Type);
+            var control = Scene<HeroTypeControl>("Hero tab", h => Set(h, "heroSet", characters.heroSet));
+            var icon = Scene<HeroIconView>("Icon", v => v.heroIcon = v.gameObject.AddComponent<Image>());
+            var name = Scene<HeroNameView>("Name", v => v.heroNameStringEvent = v.gameObject.AddComponent<UnityEngine.Localization.Components.LocalizeStringEvent>());
+            var rope = Scene<HeroUnlockChecker>("Koro rope", c => (c.HeroTypeToCheck, c.LeoRopeImage) = (HeroType.Koro, c.gameObject.AddComponent<Image>()));
+            var health = Scene<HeroStatHUD>("Health", h => (h.text, h.statType) = (h.gameObject.AddComponent<TMPro.TextMeshProUGUI>(), StatTypes.Health));
+            Engine.Run(2);
+            Assert.True(rope.LeoRopeImage.enabled);
+            Assert.Equal("100", health.text.text);
+
+            var pad = InputSystem.AddDevice<Gamepad>();
+            var tab = new InputAction("Hero", binding: "<Gamepad>/buttonNorth");
+            tab.performed += control.OnTabButtonClick;
+            tab.Enable();
+            Tap(pad.buttonNorth);
+            Assert.Equal(HeroType.Mio, characters.CurrentHero.Type);
+            Assert.Same(characters.heroSet.heroes[2].icon, icon.heroIcon.sprite);
+            Assert.Equal("hero.Mio", name.heroNameStringEvent.StringReference.TableEntryReference.Key);
+            Assert.Equal(HeroType.Mio, TALNENIXSaveLoadManager.Instance.LocalStorage.Get(LocalSaveKey.LAST_SELECTED_HERO_TYPE, HeroType.Yuri));
+
+            Tap(pad.buttonNorth);
+            Assert.Equal(HeroType.Yuri, characters.CurrentHero.Type);
+            characters.heroSet.heroes[2].validToSelect = false;
+            VillageLevelManager.OnLoaded.OnNext(R3.Unit.Default);
+            Assert.Equal(0f, control.GetComponent<CanvasGroup>().alpha);
         }
     }
 }
