@@ -65,10 +65,8 @@ namespace TALNENIX.UI
 
         protected virtual bool CheckIsWaitingToRefillDone(RenewableCounterVariable renewableCounter)
         {
+            // The list holds the runtime clones (Start), which have no clone of their own.
             if (!renewableCounter)
-                return false;
-            
-            if (!renewableCounter.runtimeClone)
                 return false;
 
             var remainTime = renewableCounter.RemainTimeToRefill();

@@ -21,10 +21,13 @@ namespace TALNENIX.UI {
         private RenewableCounterVariable _runtimeCounter = null;
         
         private void Update() {
-            if (!_runtimeCounter)
-                return;
-            
             if (!dataLibrary.IsInitialized)
+                return;
+
+            // The counter's runtime clone exists once the library is initialized.
+            if (!_runtimeCounter)
+                _runtimeCounter = counter.runtimeClone as RenewableCounterVariable;
+            if (!_runtimeCounter)
                 return;
             
             _remainCountSubject.OnNext(_runtimeCounter.RemainCount);

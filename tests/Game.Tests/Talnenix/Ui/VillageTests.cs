@@ -11,6 +11,8 @@ using UnityEngine.InputSystem.LowLevel;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Welnoria;
+using Welnoria.Localization;
+using Welnoria.Techtree;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -144,6 +146,81 @@ namespace Game.Tests.Talnenix.Ui
             characters.heroSet.heroes[2].validToSelect = false;
             VillageLevelManager.OnLoaded.OnNext(R3.Unit.Default);
             Assert.Equal(0f, control.GetComponent<CanvasGroup>().alpha);
+        }
+    
+        static GaugeSegment Segment(string name) => Scene<GaugeSegment>(name, g =>
+        {
+            foreach (var part in new[] { "availableObject", "insufficientObject", "unavailableObject" }) Set(g, part, Child<Image>(g, part).gameObject);
+        });
+
+        static string States(GaugeSegment[] gauge) => string.Concat(gauge.Select(g =>
+            ((GameObject)Get(g, "availableObject")).activeSelf ? "A" : ((GameObject)Get(g, "insufficientObject")).activeSelf ? "I" : "U"));
+
+        [Fact]
+        public void CurrencyAndCounterHudsShowTheirValuesAndFollowChanges()
+        {
+            var diamonds = Asset<TechtreeResources>("Diamond", r => r._value = 1234);
+            var points = Asset<TechtreeResources>("Unlock points", r => r._value = 5);
+            var keys = Asset<CounterVariable>("Dungeon keys", c => { Set(c, "hasMaxValue", true); Set(c, "maxValue", 3); Set(c, "value", 2); });
+            var library = Library(diamonds, points, keys);
+            LoadedSave(library);
+            var diamondHud = Scene<PlayerTechtreeResourceHUD>("Diamonds", h => (h.playerTechtreeResource, h.diamondText) = (diamonds, h.gameObject.AddComponent<TMPro.TextMeshProUGUI>()));
+            var pointView = Scene<PlayerUnlockPointView>("Points", v => (v.playerUnlockPoints, v.unlockPointsText) = (points, v.gameObject.AddComponent<Text>()));
+            var gauge = new[] { Segment("1"), Segment("2"), Segment("3"), Segment("4") };
+            var keyHud = Scene<CounterHUD>("Keys", h =>
+            {
+                foreach (var (field, value) in new (string, object)[] { ("dataLibrary", library), ("variable", keys), ("gaugeSegments", gauge), ("text", h.gameObject.AddComponent<TMPro.TextMeshProUGUI>()) })
+                    Set(h, field, value);
+            });
+            Engine.Step();
+            var keyText = (TMPro.TMP_Text)Get(keyHud, "text");
+            Assert.Equal(("1,234", "<color=#A5FF4F>5</color> POINT", "2/3", "AAIU"), (diamondHud.diamondText.text, pointView.unlockPointsText.text, keyText.text, States(gauge)));
+
+            ((TechtreeResources)diamonds.runtimeClone).value = 2000;
+            ((TechtreeResources)points.runtimeClone).value = 7;
+            ((CounterVariable)keys.runtimeClone).Value = 9;
+            Assert.Equal(("2,000", "<color=#A5FF4F>7</color> POINT", "3/3", "AAAU"), (diamondHud.diamondText.text, pointView.unlockPointsText.text, keyText.text, States(gauge)));
+        }
+
+        [Fact]
+        public void TimedCountersShowRefillsCountdownsAndReadyMarks()
+        {
+            long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            var energy = Asset<AutoRecoveryResources>("Energy", e => (e.maxAmount, e.recoveryPeriod, e._value) = (5, 600, 3));
+            var spins = Asset<RenewableCounterVariable>("Free spins", r => (r.refillDuration, r.value) = (3600, new CounterWithDate()));
+            var mine = Asset<IdleWorkData>("Mine", w => w.maxRewardDuration = 3600);
+            var smelting = Asset<BuildingWork>("Smelting", w => (w.startTime, w.endTime) = (now - 50, now + 50));
+            var spinsLeft = Asset<UILocalization>("Spins left", l => l.localizedData.Add(new Localization.LocalizedData { localizedString = "{0} left" }));
+            var library = Library(energy, spins, mine, smelting);
+            LoadedSave(library);
+            Texts(("energy", "{0}/{1}"));
+            ((AutoRecoveryResources)energy.runtimeClone).lastTimeAdded = now - 700;
+            var energyHud = Scene<PlayerEnergyHUD>("Energy", h => (h.playerEnergy, h.energyText, h.remainTimeToRecover) = (energy, h.gameObject.AddComponent<Text>(), Child<Text>(h, "Time")));
+            var recovery = Scene<AutoRecoveryHUD>("Recovery", h => (h.TargetCounter, h.CounterFormatTextKey, h.CounterText, h.RemainTimeToRecoverText) = (energy, "energy", h.gameObject.AddComponent<Text>(), Child<Text>(h, "Time")));
+            var spinHud = Scene<RenewableCounterHUD>("Spins", h => (h.dataLibrary, h.counter, h.counterLocalization, h.counterText) = (library, spins, spinsLeft, h.gameObject.AddComponent<Text>()));
+            var spinReady = new GameObject("Spin ready");
+            Scene<RenewableCounterChecker>("Spin check", c => (c.targetRenewableCounters, c.targetToggleObject) = (new List<RenewableCounterVariable> { spins }, spinReady));
+            var mineReady = new GameObject("Mine full");
+            Scene<IdleWorkChecker>("Mine check", c => (c.targetIdleWork, c.targetToggleObject) = (mine, mineReady));
+            Engine.RunSeconds(1.1f);
+
+            Assert.Equal("4/5", energyHud.energyText.text);
+            Assert.StartsWith("08:", energyHud.remainTimeToRecover.text);
+            Assert.Equal("4/5", recovery.CounterText.text);
+            Assert.StartsWith("00:08:", recovery.RemainTimeToRecoverText.text);
+            Assert.Equal("0 left", spinHud.counterText.text);
+            Assert.True(spinReady.activeSelf && mineReady.activeSelf);
+
+            ((IdleWorkData)mine.runtimeClone).startTime = now;
+            ((RenewableCounterVariable)spins.runtimeClone).value = new CounterWithDate { counter = 2, createAt = now };
+            Engine.Step();
+            Assert.Equal("2 left", spinHud.counterText.text);
+            Assert.False(mineReady.activeSelf);
+            Assert.True(spinReady.activeSelf);
+
+            var progress = Scene<BuildingWorkProgressHUD>("Work", h => (h.amountText, h.outlineGo) = (h.gameObject.AddComponent<TMPro.TextMeshProUGUI>(), new GameObject("Done")));
+            progress.UpdateHUD((BuildingWork)smelting.runtimeClone, 3, 10);
+            Assert.Equal(("3/10", false), (progress.amountText.text, progress.outlineGo.activeSelf));
         }
     }
 }
