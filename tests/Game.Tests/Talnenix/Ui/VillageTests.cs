@@ -222,5 +222,110 @@ namespace Game.Tests.Talnenix.Ui
             progress.UpdateHUD((BuildingWork)smelting.runtimeClone, 3, 10);
             Assert.Equal(("3/10", false), (progress.amountText.text, progress.outlineGo.activeSelf));
         }
+    
+        [Fact]
+        public void TheMenuMarkWaitsForPopupsToCloseThenShowsWhileAnythingIsNew()
+        {
+            var sword = Asset<EquipmentData>("Sword", e => e.targetEquipID = EquipmentTypeTarget.Weapon);
+            Popups(PopupPrefab<BasePopup>(PopupType.RewardPopup));
+            LoadedSave(Library(sword));
+            NewItemStateManager.Instance.UpdateAllEquipmentCounts();
+            PopupManager.OpenPopup(PopupType.RewardPopup);
+            var badge = new GameObject("NEW");
+            badge.SetActive(false);
+            Scene<NewMenuMark>("Menu button", m => Set(m, "newMenuMark", badge));
+            Engine.Run(3);
+            Assert.False(badge.activeSelf);
+
+            PopupManager.ClosePopup(PopupType.RewardPopup);
+            Engine.Step();
+            Assert.True(badge.activeSelf);
+            NewItemStateManager.Instance.RemoveNewItemIcon(sword.runtimeClone);
+            Engine.Step();
+            Assert.False(badge.activeSelf);
+        }
+
+        [Fact]
+        public void AnUnlockFeedbackShowsTheHeroPopupWhichFadesAwayAndGivesFocusBack()
+        {
+            var events = Events();
+            var prefab = PopupPrefab<CharacterUnlockPopup>(PopupType.CharacterUnlockPopup);
+            prefab.gameObject.AddComponent<CanvasGroup>();
+            var art = new SerializableDictionary<HeroType, GameObject>();
+            foreach (var hero in new[] { HeroType.Yuri, HeroType.Koro }) art[hero] = Child<Image>(prefab, hero.ToString()).gameObject;
+            Set(prefab, "_unlockedCharacterDic", art);
+            Popups(prefab);
+            var koroPack = Asset<UIOnOffVariable>("Koro pack");
+            LoadedSave(Library(koroPack));
+            var heroes = Heroes(HeroType.Yuri, HeroType.Koro);
+            heroes.heroes[1].isEnable = koroPack;
+            Scene<CharacterManager>("Characters", c => c.heroSet = heroes);
+            var village = new GameObject("Village").AddComponent<Button>();
+            events.SetSelectedGameObject(village.gameObject);
+            var player = Scene<MoreMountains.Feedbacks.MMF_Player>("Unlock", p => p.FeedbacksList.Add(new Feedbacks.Fireball.Popup.FeedbackUnlockCharacterPopup { type = HeroType.Koro }));
+
+            player.PlayFeedbacks();
+            var popup = (CharacterUnlockPopup)PopupManager.GetPopup(PopupType.CharacterUnlockPopup);
+            Assert.True(popup.IsOpen);
+            Assert.Equal((false, true), (popup.transform.Find("Yuri").gameObject.activeSelf, popup.transform.Find("Koro").gameObject.activeSelf));
+            Assert.Equal(new List<string> { "Koro" }, TALNENIXSaveLoadManager.Instance.LocalStorage.Get(LocalSaveKey.NEW_CHARACTER_LIST, new List<string>()));
+            Assert.True(koroPack.IsEnable);
+            Engine.RunSeconds(4.5f);
+            Assert.False(popup.IsOpen);
+            Assert.Same(village.gameObject, events.currentSelectedGameObject);
+
+            // Shown once: the feedback does not open it again for a hero already in the list.
+            player.PlayFeedbacks();
+            Assert.False(popup.IsOpen);
+        }
+
+        [Fact]
+        public void TheNpcPopupShowsTheNpcTextsOrQuestionMarks()
+        {
+            var smith = Asset<NpcData>("Smith", n => (n.npcTitle, n.npcDesc, n.npcAbility) = (new UnityEngine.Localization.LocalizedString("UI", "Smith"), new UnityEngine.Localization.LocalizedString("UI", "Forges gear"), new UnityEngine.Localization.LocalizedString()));
+            var library = Library(smith);
+            var prefab = PopupPrefab<NPCInfoPopup>(PopupType.NpcInfoPopup);
+            (prefab.dataLibrary, prefab.title, prefab.desc, prefab.ability) = (library, Child<Text>(prefab, "Title"), Child<Text>(prefab, "Desc"), Child<Text>(prefab, "Ability"));
+            Popups(prefab);
+            LoadedSave(library);
+
+            var npc = (NpcData)smith.runtimeClone;
+            var popup = (NPCInfoPopup)PopupManager.OpenPopup(PopupType.NpcInfoPopup, p => ((NPCInfoPopup)p).SetUp(ref npc));
+            Assert.Equal(("Smith", "Forges gear", "???"), (popup.title.text, popup.desc.text, popup.ability.text));
+        }
+
+        [Fact]
+        public void TheTutorialSpotlightHighlightsItsTargetAndPassesTheClickOn()
+        {
+            var panel = Scene<TutorialPanel>("Tutorial panel", p =>
+            {
+                p.gameObject.AddComponent<CanvasGroup>();
+                p.panel = Child<Abu.TutorialFadeImage>(p, "Dim");
+                p.tutorialHighlight = Child<TutorialHighlighter>(p, "Spot", h =>
+                {
+                    h.highlightHolder = h.gameObject.AddComponent<RectTransform>();
+                    h.highlight = h.gameObject.AddComponent<Abu.TutorialHighlight>();
+                    h.button = Child<Button>(h, "Spot button");
+                });
+            });
+            var menu = new GameObject("HUD");
+            var shop = new GameObject("Shop", typeof(RectTransform)).AddComponent<Button>();
+            shop.transform.SetParent(menu.transform);
+            shop.gameObject.layer = LayerMask.NameToLayer("UI");
+            ((RectTransform)shop.transform).sizeDelta = new Vector2(80, 40);
+            int clicks = 0;
+            shop.onClick.AddListener(() => clicks++);
+            var highlighter = Scene<Highlighter>("Step", h => h.targetPath = "HUD/Shop");
+
+            highlighter.Hightlight();
+            Assert.False(TutorialManager.updatePermitted);
+            Assert.True(panel.panel.gameObject.activeSelf && panel.tutorialHighlight.highlight.enabled);
+            Assert.Equal(new Vector2(80, 40), panel.tutorialHighlight.highlightHolder.sizeDelta);
+
+            panel.GetHighlightButton().onClick.Invoke();
+            Assert.Equal(1, clicks);
+            Assert.True(TutorialManager.updatePermitted);
+            Assert.False(panel.panel.gameObject.activeSelf);
+        }
     }
 }
