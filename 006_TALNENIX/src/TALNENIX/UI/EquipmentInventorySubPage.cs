@@ -135,7 +135,7 @@ namespace TALNENIX.UI {
         for (var bi = 0; bi < allObjects.Count; bi++) {
           // Only unequipped items of the tab's slot type are listed; the equipped item is
           // prepended separately from the drawer, so it appears exactly once, at index 0.
-          if (allObjects[bi] is EquipmentData e && e.targetEquipID == targetEquipID && e.currentEquipped == EquipmentTypeTarget.Undefined) {
+          if (allObjects[bi] is EquipmentData e && e.targetEquipID == targetEquipID && e.currentEquipped == EquipmentTypeTarget.None) {
             equipments.Add(e);
           }
         }
@@ -274,9 +274,9 @@ namespace TALNENIX.UI {
       if (equipAllEquipment != null) {
         if (equipAllEquipment.runtimeClone is AchievementData needToUnlock && needToUnlock.CurrentScore < needToUnlock.MaxScore) {
           // Ring2 is folded into Ring, so two rings count as one slot type. Both sides are folded
-          // the same way, and the achievement unlocks when every non-Undefined slot type has
+          // the same way, and the achievement unlocks when every slot type has
           // something equipped.
-          var equippedTypes = equipmentInventory.GetAllRuntimeDataObjectsByType(typeof(EquipmentData)).Cast<EquipmentData>().Where(e => e.currentEquipped != EquipmentTypeTarget.Undefined)
+          var equippedTypes = equipmentInventory.GetAllRuntimeDataObjectsByType(typeof(EquipmentData)).Cast<EquipmentData>().Where(e => e.currentEquipped != EquipmentTypeTarget.None)
                                                 .Select(e => e.currentEquipped == EquipmentTypeTarget.Ring2 ? EquipmentTypeTarget.Ring : e.currentEquipped)
                                                 .Distinct().Count();
           // Computed from the enum itself, so adding a new EquipmentTypeTarget value raises the
@@ -284,7 +284,7 @@ namespace TALNENIX.UI {
           var allEquipment = Enum.GetValues(typeof(EquipmentTypeTarget)).Cast<EquipmentTypeTarget>()
                                  .Select(t => t == EquipmentTypeTarget.Ring2 ? EquipmentTypeTarget.Ring : t)
                                  .Distinct()
-                                 .Count(t => t != EquipmentTypeTarget.Undefined);
+                                 .Count(t => t != EquipmentTypeTarget.None && t != EquipmentTypeTarget.Undefined);
           if (equippedTypes >= allEquipment) {
             needToUnlock.SetUnlocked();
           }
@@ -297,13 +297,13 @@ namespace TALNENIX.UI {
         // re-evaluated. It requires a full set that is also entirely Legendary at max level; the
         // check covers every equipped item, including both rings.
         if (needToUnlock != null && needToUnlock.CurrentScore < needToUnlock.MaxScore) {
-          var currentEquippeds = equipmentInventory.GetAllRuntimeDataObjectsByType(typeof(EquipmentData)).Cast<EquipmentData>().Where(e => e.currentEquipped != EquipmentTypeTarget.Undefined).ToList();
+          var currentEquippeds = equipmentInventory.GetAllRuntimeDataObjectsByType(typeof(EquipmentData)).Cast<EquipmentData>().Where(e => e.currentEquipped != EquipmentTypeTarget.None).ToList();
           var equippedTypes = currentEquippeds.Select(e => e.currentEquipped == EquipmentTypeTarget.Ring2 ? EquipmentTypeTarget.Ring : e.currentEquipped)
                                               .Distinct().Count();
           var allEquipment = Enum.GetValues(typeof(EquipmentTypeTarget)).Cast<EquipmentTypeTarget>()
                                  .Select(t => t == EquipmentTypeTarget.Ring2 ? EquipmentTypeTarget.Ring : t)
                                  .Distinct()
-                                 .Count(t => t != EquipmentTypeTarget.Undefined);
+                                 .Count(t => t != EquipmentTypeTarget.None && t != EquipmentTypeTarget.Undefined);
           D.Log($"{currentEquippeds.All(item => item.rarity == RarityType.Legendary && item.IsMaxLevel())}");
           if (equippedTypes >= allEquipment) {
             if (currentEquippeds.All(item => item.rarity == RarityType.Legendary && item.IsMaxLevel()))

@@ -26,7 +26,7 @@ namespace Game.Tests.Talnenix.Ui
     /// Tests of the village, menus and popups: a fresh engine with what the scenes would hold, built on demand.
     /// An exception caught by the player loop fails the test.
     /// </summary>
-    public abstract class UiTest : EngineTest
+    public abstract partial class UiTest : EngineTest
     {
         readonly List<string> exceptions = new List<string>();
 

@@ -1,0 +1,88 @@
+using System.Linq;
+using TALNENIX.Common;
+using TALNENIX.Model;
+using TALNENIX.UI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.StandIn;
+using Welnoria;
+using Xunit;
+
+namespace Game.Tests.Talnenix.Ui
+{
+    /// <summary>ui.md 2C equipment tab and 2D: equipping, artifacts, enhancing, mixing, shredding, item cards.</summary>
+    public class InventoryTests : UiTest
+    {
+        /// <summary>A village sub-page under the parent, its parts wired as the prefab holds them, hidden until shown.</summary>
+        static T SubPage<T>(Component parent, System.Action<T> setup) where T : BaseSubPage
+        {
+            var page = Child<T>(parent, typeof(T).Name, p => { Wired(p); setup(p); });
+            page.gameObject.SetActive(false);
+            return page;
+        }
+
+        static bool Shown(Component c) => c.gameObject.activeInHierarchy;
+
+        static string Title(InventoryBaseItemInfoHUD hud) => hud.Data?.GetTitleText();
+
+        [Fact]
+        public void TheEquipmentTabHandsOffBetweenStatsAndInventoryWhileGearIsEquippedAndDetached()
+        {
+            var gold = Gold(100);
+            var flame = Gear("Flame sword", EquipmentTypeTarget.Weapon, RarityType.Rare, gold, level: 3);
+            var stick = Gear("Stick", EquipmentTypeTarget.Weapon, RarityType.Normal, gold);
+            var library = Library(gold, flame, stick, Gear("Helm", EquipmentTypeTarget.Helmet, RarityType.Normal, gold));
+            var events = Events();
+            Popups();
+            LoadedSave(library);
+            EquipmentStatSubPage stats = null;
+            EquipmentInventorySubPage inventory = null;
+            Scene<EquipmentTabHandler>("Equipment", t =>
+            {
+                stats = SubPage<EquipmentStatSubPage>(t, s => Set(s, "equipmentInventory", library));
+                inventory = SubPage<EquipmentInventorySubPage>(t, s =>
+                {
+                    Set(s, "equipmentInventory", library);
+                    Set(s, "artifactInventory", library);
+                    Set(s, "scrollController", Grid<EquipmentInfo>(s, 5));
+                });
+            });
+            var statDrawer = (EquipmentInfoHUD)Get(stats, "selectedEquipmentInfoDrawer");
+            var selectedDrawer = (EquipmentInfoHUD)Get(inventory, "selectedEquipmentInfoDrawer");
+            var grid = (EnhancedGridScrollController)Get(inventory, "scrollController");
+            GameObject Buttons(string name) => (GameObject)Get(inventory, name);
+            Engine.Step();
+            Assert.True(Shown(stats) && !Shown(inventory));
+            Assert.Null(statDrawer.Data);
+
+            // Change: the weapon list, best first, padded to 30 cells, the first one focused.
+            stats.OnChangeButtonClicked();
+            Assert.True(!Shown(stats) && Shown(inventory));
+            Engine.Run(4);
+            var cards = Cards<EquipmentInfo>(grid);
+            Assert.Equal(30, cards.Count);
+            Assert.Equal(new[] { "Flame sword", "Stick", null }, cards.Take(3).Select(c => c.Data?.GetTitleText()));
+            Assert.Equal("Flame sword", Title(selectedDrawer));
+            Assert.True(Buttons("equipButtonContainer").activeSelf && !Buttons("detachButtonContainer").activeSelf);
+
+            events.SetSelectedGameObject(cards[1].gameObject);
+            Engine.Run(2);
+            Assert.Equal("Stick", Title(selectedDrawer));
+            inventory.OnEquipButtonClicked();
+            Assert.True(Shown(stats) && !Shown(inventory));
+            Assert.Equal(EquipmentTypeTarget.Weapon, ((EquipmentData)stick.runtimeClone).currentEquipped);
+            Assert.Equal("Stick", Title(statDrawer));
+            Assert.True(((GameObject)Get(statDrawer, "equippedTag")).activeSelf);
+
+            // The equipped stick comes first; detaching it empties the slot.
+            stats.OnChangeButtonClicked();
+            Engine.Run(4);
+            Assert.Equal(new[] { "Stick", "Flame sword" }, Cards<EquipmentInfo>(grid).Take(2).Select(c => c.Data?.GetTitleText()));
+            Assert.True(Buttons("detachButtonContainer").activeSelf);
+            inventory.OnDetachButtonClicked();
+            Assert.True(Shown(stats));
+            Assert.Equal(EquipmentTypeTarget.None, ((EquipmentData)stick.runtimeClone).currentEquipped);
+            Assert.Null(statDrawer.Data);
+        }
+    }
+}
