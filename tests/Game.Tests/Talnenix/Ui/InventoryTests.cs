@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
 using Welnoria;
+using Welnoria.Techtree;
 using Xunit;
 
 namespace Game.Tests.Talnenix.Ui
@@ -19,6 +20,31 @@ namespace Game.Tests.Talnenix.Ui
             var page = Child<T>(parent, typeof(T).Name, p => { Wired(p); setup(p); });
             page.gameObject.SetActive(false);
             return page;
+        }
+
+        /// <summary>The village menu's equipment tab with its stats, inventory and artifact pages.</summary>
+        static (EquipmentStatSubPage, EquipmentInventorySubPage, ArtifactEquipSubPage) EquipmentTab(DataLibrary library)
+        {
+            EquipmentStatSubPage stats = null;
+            EquipmentInventorySubPage inventory = null;
+            ArtifactEquipSubPage artifacts = null;
+            Scene<EquipmentTabHandler>("Equipment", t =>
+            {
+                stats = SubPage<EquipmentStatSubPage>(t, s => Set(s, "equipmentInventory", library));
+                inventory = SubPage<EquipmentInventorySubPage>(t, s =>
+                {
+                    Set(s, "equipmentInventory", library);
+                    Set(s, "artifactInventory", library);
+                    Set(s, "scrollController", Grid<EquipmentInfo>(s, 5));
+                });
+                artifacts = SubPage<ArtifactEquipSubPage>(t, s =>
+                {
+                    Set(s, "equipmentInventory", library);
+                    Set(s, "artifactInventory", library);
+                    Set(s, "scrollController", Grid<ArtifactInfo>(s, 5));
+                });
+            });
+            return (stats, inventory, artifacts);
         }
 
         static bool Shown(Component c) => c.gameObject.activeInHierarchy;
@@ -35,18 +61,7 @@ namespace Game.Tests.Talnenix.Ui
             var events = Events();
             Popups();
             LoadedSave(library);
-            EquipmentStatSubPage stats = null;
-            EquipmentInventorySubPage inventory = null;
-            Scene<EquipmentTabHandler>("Equipment", t =>
-            {
-                stats = SubPage<EquipmentStatSubPage>(t, s => Set(s, "equipmentInventory", library));
-                inventory = SubPage<EquipmentInventorySubPage>(t, s =>
-                {
-                    Set(s, "equipmentInventory", library);
-                    Set(s, "artifactInventory", library);
-                    Set(s, "scrollController", Grid<EquipmentInfo>(s, 5));
-                });
-            });
+            var (stats, inventory, _) = EquipmentTab(library);
             var statDrawer = (EquipmentInfoHUD)Get(stats, "selectedEquipmentInfoDrawer");
             var selectedDrawer = (EquipmentInfoHUD)Get(inventory, "selectedEquipmentInfoDrawer");
             var grid = (EnhancedGridScrollController)Get(inventory, "scrollController");
@@ -83,6 +98,55 @@ namespace Game.Tests.Talnenix.Ui
             Assert.True(Shown(stats));
             Assert.Equal(EquipmentTypeTarget.None, ((EquipmentData)stick.runtimeClone).currentEquipped);
             Assert.Null(statDrawer.Data);
+        }
+    
+        [Fact]
+        public void AnArtifactGoesIntoAGearSlotAndComesOutForItsPrice()
+        {
+            var gold = Gold(100);
+            var ring = Gear("Ring", EquipmentTypeTarget.Ring, RarityType.Rare, gold, slots: 2);
+            var ruby = Relic("Ruby", RarityType.Rare, gold);
+            var library = Library(gold, ring, ruby, Relic("Shard", RarityType.Normal, gold));
+            var events = Events();
+            Popups();
+            LoadedSave(library);
+            var (stats, inventory, artifacts) = EquipmentTab(library);
+            var price = ((UnityEngine.Localization.Components.LocalizeStringEvent)Get(inventory, "artifactDetachPriceTextEvent")).StringReference;
+            var priceValue = new UnityEngine.Localization.SmartFormat.PersistentVariables.IntVariable();
+            Set(price, "m_LocalVariables", new System.Collections.Generic.Dictionary<string, UnityEngine.Localization.SmartFormat.PersistentVariables.IVariable> { ["0"] = priceValue });
+            var drawer = (EquipmentInfoHUD)Get(inventory, "selectedEquipmentInfoDrawer");
+            GameObject Buttons(string name) => (GameObject)Get(inventory, name);
+            Engine.Step();
+            ((EquipmentData)ring.runtimeClone).Equip();
+            stats.SelectType(InventoryTabType.Ring);
+            stats.OnChangeButtonClicked();
+            Engine.Run(4);
+            Assert.True(Buttons("artifactEquipModeButtonContainer").activeSelf);
+
+            // Artifact mode focuses the first slot, which is empty.
+            inventory.OnArtifactEquipModeButtonClicked();
+            Engine.Run(2);
+            var slot = drawer.GetOrCreateArtifactStatInfo(0);
+            Assert.Same(slot.gameObject, events.currentSelectedGameObject);
+            Assert.True(Buttons("artifactEquipButtonContainer").activeSelf);
+
+            inventory.OnArtifactEquipButtonClicked();
+            Assert.True(Shown(artifacts));
+            Engine.Run(4);
+            Assert.True(((GameObject)Get(artifacts, "equipButton")).activeSelf);
+            artifacts.OnEquipButtonClicked();
+            Assert.True(Shown(inventory));
+            Assert.Equal(new[] { ruby.runtimeClone }, ((EquipmentData)ring.runtimeClone).EquippedArtifacts);
+
+            events.SetSelectedGameObject(slot.gameObject);
+            Engine.Run(4);
+            Assert.Same(ruby.runtimeClone, slot.Data);
+            Assert.True(Buttons("artifactDetachButtonContainer").activeSelf);
+            Assert.Equal(5, priceValue.Value);
+            inventory.OnArtifactDetachButtonClicked();
+            Assert.Empty(((EquipmentData)ring.runtimeClone).EquippedArtifacts);
+            Assert.Equal(95, ((TechtreeResources)gold.runtimeClone).value);
+            Assert.True(Buttons("artifactEquipButtonContainer").activeSelf);
         }
     }
 }
