@@ -148,5 +148,44 @@ namespace Game.Tests.Talnenix.Ui
             Assert.Equal(95, ((TechtreeResources)gold.runtimeClone).value);
             Assert.True(Buttons("artifactEquipButtonContainer").activeSelf);
         }
+    
+        [Fact]
+        public void TheArtifactListShowsWhatIsNotEquippedBestFirstAndTheFocusedOnesDetails()
+        {
+            var gold = Gold(0);
+            var ruby = Relic("Ruby", RarityType.Rare, gold);
+            var shard = Relic("Shard", RarityType.Normal, gold);
+            var opal = Relic("Opal", RarityType.Legendary, gold);
+            var ring = Gear("Ring", EquipmentTypeTarget.Ring, RarityType.Rare, gold, slots: 1);
+            var library = Library(gold, shard, ruby, opal, ring);
+            var events = Events();
+            Popups();
+            LoadedSave(library);
+            ((ArtifactData)opal.runtimeClone).Equip((EquipmentData)ring.runtimeClone, 0);
+            TALNENIX.Manager.NewItemStateManager.Instance.UpdateAllArtifactCounts();
+            var page = SubPage<ArtifactInventorySubPage>(new GameObject("Artifact tab").transform, s =>
+            {
+                Set(s, "artifactInventory", library);
+                Set(s, "scrollController", Grid<ArtifactInfo>(s, 5));
+            });
+            var drawer = (ArtifactInfoHUD)Get(page, "selectedArtifactInfoDrawer");
+            var newTab = (GameObject)Get(page, "newTabIcon");
+
+            page.Show();
+            Engine.Run(4);
+            var cards = Cards<ArtifactInfo>((EnhancedGridScrollController)Get(page, "scrollController"));
+            Assert.Equal(45, cards.Count);
+            Assert.Equal(new[] { "Ruby", "Shard", null }, cards.Take(3).Select(c => c.Data?.GetTitleText()));
+            Assert.Equal("Ruby", Title(drawer));
+            Assert.False(((ArtifactData)ruby.runtimeClone).isNew);
+            Assert.True(newTab.activeSelf);
+
+            events.SetSelectedGameObject(cards[1].gameObject);
+            Engine.Run(2);
+            Assert.Equal("Shard", Title(drawer));
+            events.SetSelectedGameObject(cards[2].gameObject);
+            Engine.Run(2);
+            Assert.Null(drawer.Data);
+        }
     }
 }
