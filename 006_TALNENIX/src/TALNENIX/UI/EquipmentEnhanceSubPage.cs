@@ -266,7 +266,8 @@ namespace TALNENIX.UI
             int targetIndex = -1;
             if (isScrollToTop)
             {
-                targetIndex = 0;  // 滚动到顶部时选中第一项
+                // 滚动到顶部时选中第一项; an empty list (all padding) selects nothing.
+                targetIndex = displayList[0] != null ? 0 : -1;
             }
             else
             {

@@ -1,9 +1,11 @@
 using System.Linq;
 using TALNENIX.Common;
+using TALNENIX.Manager;
 using TALNENIX.Model;
 using TALNENIX.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.Localization.Components;
 using UnityEngine.StandIn;
 using Welnoria;
 using Welnoria.Techtree;
@@ -111,9 +113,7 @@ namespace Game.Tests.Talnenix.Ui
             Popups();
             LoadedSave(library);
             var (stats, inventory, artifacts) = EquipmentTab(library);
-            var price = ((UnityEngine.Localization.Components.LocalizeStringEvent)Get(inventory, "artifactDetachPriceTextEvent")).StringReference;
-            var priceValue = new UnityEngine.Localization.SmartFormat.PersistentVariables.IntVariable();
-            Set(price, "m_LocalVariables", new System.Collections.Generic.Dictionary<string, UnityEngine.Localization.SmartFormat.PersistentVariables.IVariable> { ["0"] = priceValue });
+            var priceValue = Price((LocalizeStringEvent)Get(inventory, "artifactDetachPriceTextEvent"));
             var drawer = (EquipmentInfoHUD)Get(inventory, "selectedEquipmentInfoDrawer");
             GameObject Buttons(string name) => (GameObject)Get(inventory, name);
             Engine.Step();
@@ -186,6 +186,53 @@ namespace Game.Tests.Talnenix.Ui
             events.SetSelectedGameObject(cards[2].gameObject);
             Engine.Run(2);
             Assert.Null(drawer.Data);
+        }
+    
+        [Fact]
+        public void EnhancingRaisesTheLevelForItsPriceAndShowsTheResult()
+        {
+            var gold = Gold(25);
+            var blade = Gear("Blade", EquipmentTypeTarget.Weapon, RarityType.Rare, gold);
+            var library = Library(gold, blade, Gear("Club", EquipmentTypeTarget.Weapon, RarityType.Normal, gold, level: 5), Gear("Cap", EquipmentTypeTarget.Helmet, RarityType.Normal, gold));
+            Events();
+            var result = PopupPrefab<EquipmentEnhanceResultPopup>(PopupType.EquipmentEnhanceResultPopup);
+            Wired(result);
+            Popups(result);
+            LoadedSave(library);
+            var prefab = Wired(Prefab<EquipmentEnhancePage>());
+            Set(prefab, "subPage", SubPage<EquipmentEnhanceSubPage>(prefab, s =>
+            {
+                Set(s, "equipmentInventory", library);
+                Set(s, "scrollController", Grid<EquipmentInfo>(s, 4));
+            }));
+            InventoryTab(prefab, InventoryTabType.Weapon);
+            InventoryTab(prefab, InventoryTabType.Helmet);
+            var page = Pages(prefab).ShowPage(PageType.EquipmentEnhancePage);
+            var enhance = (EquipmentEnhanceSubPage)Get(page, "subPage");
+            var price = Price((LocalizeStringEvent)Get(enhance, "enhancePriceStringEvent"));
+            var toMaxPrice = Price((LocalizeStringEvent)Get(enhance, "enhanceMaxPriceStringEvent"));
+            string Level(string drawer) => ((InventoryBaseItemInfoHUD)Get(enhance, drawer)).Data == null ? null : ((InventoryBaseItemInfo)Get(Get(enhance, drawer), "info")).LevelText.text;
+            var blade1 = (EquipmentData)blade.runtimeClone;
+            Engine.Run(3);
+
+            Assert.Equal("Weapon", ((TMPro.TMP_Text)Get(page, "titleText")).text);
+            Assert.Equal(new[] { "Blade", null }, Cards<EquipmentInfo>((EnhancedGridScrollController)Get(enhance, "scrollController")).Take(2).Select(c => c.Data?.GetTitleText()));
+            Assert.Equal(("Lv. 1", "Lv. 2", 10, 40), (Level("selectedEquipmentInfoDrawer"), Level("enhancedEquipmentInfoDrawer"), price.Value, toMaxPrice.Value));
+            Assert.Equal(enhance.CannotEnhanceColor, ((TMPro.TMP_Text)Get(enhance, "enhanceMaxPriceText")).color);
+
+            enhance.OnEnhanceButtonClicked();
+            var popup = (EquipmentEnhanceResultPopup)PopupManager.GetPopup(PopupType.EquipmentEnhanceResultPopup);
+            Assert.True(popup.IsOpen);
+            Assert.Equal((2, 15, "Lv. 2"), (blade1.level, ((TechtreeResources)gold.runtimeClone).value, popup.Info.LevelText.text));
+            Assert.Equal(("Lv. 2", "Lv. 3"), (Level("selectedEquipmentInfoDrawer"), Level("enhancedEquipmentInfoDrawer")));
+
+            enhance.OnEnhanceToMaxButtonClicked();
+            Assert.Equal(2, blade1.level);
+            ((TechtreeResources)gold.runtimeClone).value = 100;
+            enhance.OnEnhanceToMaxButtonClicked();
+            Engine.Run(3);
+            Assert.Equal((5, 70), (blade1.level, ((TechtreeResources)gold.runtimeClone).value));
+            Assert.Null(Level("selectedEquipmentInfoDrawer"));
         }
     }
 }

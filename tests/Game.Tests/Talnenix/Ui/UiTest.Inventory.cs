@@ -59,7 +59,7 @@ namespace Game.Tests.Talnenix.Ui
         {
             typeof(GameObject), typeof(Transform), typeof(TMPro.TMP_Text), typeof(Text), typeof(Image), typeof(Button), typeof(CanvasGroup),
             typeof(LocalizeStringEvent), typeof(InventoryBaseItemInfo), typeof(StatInfoHUD), typeof(ArtifactStatInfoHUD), typeof(EquipmentInfoHUD),
-            typeof(ArtifactInfoHUD), typeof(EquipmentCategoryHolder), typeof(TALNENIXSelectable),
+            typeof(ArtifactInfoHUD), typeof(InventoryBaseItemInfoHUD), typeof(EquipmentCategoryHolder), typeof(TALNENIXSelectable),
         };
 
         /// <summary>
@@ -85,7 +85,8 @@ namespace Game.Tests.Talnenix.Ui
                     object part = field.FieldType == typeof(GameObject) ? child
                         : field.FieldType == typeof(Transform) ? child.transform
                         : child.AddComponent(field.FieldType == typeof(TMPro.TMP_Text) ? typeof(TMPro.TextMeshProUGUI)
-                            : field.FieldType == typeof(InventoryBaseItemInfo) ? typeof(EquipmentInfo) : field.FieldType);
+                            : field.FieldType == typeof(InventoryBaseItemInfo) ? typeof(EquipmentInfo)
+                            : field.FieldType == typeof(InventoryBaseItemInfoHUD) ? typeof(EquipmentInfoHUD) : field.FieldType);
                     if (part is Component c && !(part is Transform) && c.GetType().Assembly == typeof(BasePage).Assembly) Wired(c);
                     field.SetValue(component, part);
                     child.SetActive(true);
@@ -113,6 +114,25 @@ namespace Game.Tests.Talnenix.Ui
                 Set(g, "slotPrefab", row);
                 Set(g, "_columnCount", columns);
             });
+        }
+
+        /// <summary>A tab button of an inventory page prefab, with its on/off toggle.</summary>
+        protected static EquipmentMenuTabButton InventoryTab(Component page, InventoryTabType type) =>
+            Child<EquipmentMenuTabButton>(page, type + " tab", b =>
+            {
+                var toggle = b.gameObject.AddComponent<OnOffColorToggle>();
+                toggle.TargetImage = b.gameObject.AddComponent<Image>();
+                Set(b, "toggle", toggle);
+                Set(b, "_type", type);
+                Set(b, "title", new UnityEngine.Localization.LocalizedString("UI", type.ToString()));
+            });
+
+        /// <summary>A price text's value (the local variable "0" of its localized string).</summary>
+        protected static UnityEngine.Localization.SmartFormat.PersistentVariables.IntVariable Price(LocalizeStringEvent text)
+        {
+            var value = new UnityEngine.Localization.SmartFormat.PersistentVariables.IntVariable();
+            Set(text.StringReference, "m_LocalVariables", new Dictionary<string, UnityEngine.Localization.SmartFormat.PersistentVariables.IVariable> { ["0"] = value });
+            return value;
         }
 
         /// <summary>The cards a grid shows, in order.</summary>
