@@ -234,5 +234,49 @@ namespace Game.Tests.Talnenix.Ui
             Assert.Equal((5, 70), (blade1.level, ((TechtreeResources)gold.runtimeClone).value));
             Assert.Null(Level("selectedEquipmentInfoDrawer"));
         }
+    
+        [Fact]
+        public void TwoMaxedTwinsMixIntoOneOfTheNextRarity()
+        {
+            var gold = Gold(0);
+            var stick = Gear("Stick", EquipmentTypeTarget.Weapon, RarityType.Normal, gold, level: 5);
+            var library = Library(gold, stick, Gear("Axe", EquipmentTypeTarget.Weapon, RarityType.Normal, gold, level: 5));
+            var events = Events();
+            var result = Wired(PopupPrefab<EquipmentMixResultPopup>(PopupType.EquipmentMixResultPopup));
+            Popups(result);
+            LoadedSave(library);
+            var twin = (EquipmentData)library.CloneDataObjectToRuntime(stick);
+            twin.SetInitData(stick);
+            var first = (EquipmentData)stick.runtimeClone;
+            var prefab = Wired(Prefab<EquipmentMixPage>());
+            Set(prefab, "subPage", SubPage<EquipmentMixSubPage>(prefab, s =>
+            {
+                Set(s, "equipmentInventory", library);
+                Set(s, "scrollController", Grid<EquipmentInfo>(s, 4));
+            }));
+            InventoryTab(prefab, InventoryTabType.Weapon);
+            var mix = (EquipmentMixSubPage)Get(Pages(prefab).ShowPage(PageType.EquipmentMixPage), "subPage");
+            GameObject Button(string name) => (GameObject)Get(mix, name);
+            Engine.Run(4);
+            var cards = Cards<EquipmentInfo>((EnhancedGridScrollController)Get(mix, "scrollController"));
+            Assert.Equal(new[] { "Stick", "Stick", null }, cards.Take(3).Select(c => c.Data?.GetTitleText()));
+            Assert.True(Button("selectButton").activeSelf);
+
+            mix.OnSelectButtonClicked();
+            events.SetSelectedGameObject(cards[1].gameObject);
+            Engine.Run(3);
+            Assert.True(Button("selectButton").activeSelf);
+            mix.OnSelectButtonClicked();
+            Assert.True(Button("mixButton").activeSelf);
+
+            mix.OnMixButtonClicked();
+            var made = library.GetAllRuntimeDataObjectsByType(typeof(EquipmentData)).Cast<EquipmentData>().Where(e => e.title == "Stick").ToList();
+            Assert.Equal(RarityType.Magic, Assert.Single(made).rarity);
+            Assert.DoesNotContain(first, made);
+            var popup = (EquipmentMixResultPopup)PopupManager.GetPopup(PopupType.EquipmentMixResultPopup);
+            Assert.True(popup.IsOpen);
+            Assert.Same(made[0], popup.Info.Data);
+            Assert.False(Button("mixButton").activeSelf);
+        }
     }
 }

@@ -58,7 +58,7 @@ namespace Game.Tests.Talnenix.Ui
         static readonly Type[] WiredTypes =
         {
             typeof(GameObject), typeof(Transform), typeof(TMPro.TMP_Text), typeof(Text), typeof(Image), typeof(Button), typeof(CanvasGroup),
-            typeof(LocalizeStringEvent), typeof(InventoryBaseItemInfo), typeof(StatInfoHUD), typeof(ArtifactStatInfoHUD), typeof(EquipmentInfoHUD),
+            typeof(LocalizeStringEvent), typeof(InventoryBaseItemInfo), typeof(EquipmentInfo), typeof(ArtifactInfo), typeof(StatInfoHUD), typeof(ArtifactStatInfoHUD), typeof(EquipmentInfoHUD),
             typeof(ArtifactInfoHUD), typeof(InventoryBaseItemInfoHUD), typeof(EquipmentCategoryHolder), typeof(TALNENIXSelectable),
         };
 
