@@ -283,8 +283,8 @@ namespace TALNENIX.UI
         protected virtual void OnEnhance(EquipmentData newEquip, EquipmentData oldEquip)
         {
             // Rebuilds the card only when rarity is unchanged; a rarity change is left to other
-            // handlers.
-            if(newEquip.rarity == oldEquip.rarity)
+            // handlers. EquipmentData.Enhance sends no old item: the rarity stays the same then.
+            if(oldEquip == null || newEquip.rarity == oldEquip.rarity)
             {
                 SetUp(newEquip, newEquip.level);
             }
@@ -295,8 +295,7 @@ namespace TALNENIX.UI
             if (_data == null)
                 return;
 
-            // Both items must be present, because OnEnhance compares their rarities.
-            if (newEquip == null || oldEquip == null)
+            if (newEquip == null)
                 return;
 
             // Ignores events for items other than the one this card shows.

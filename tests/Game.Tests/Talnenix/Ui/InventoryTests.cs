@@ -278,5 +278,77 @@ namespace Game.Tests.Talnenix.Ui
             Assert.Same(made[0], popup.Info.Data);
             Assert.False(Button("mixButton").activeSelf);
         }
+    
+        [Fact]
+        public void ShreddingThePickedGearPaysItsRewardsAndEmptiesTheList()
+        {
+            var gold = Gold(0);
+            var worn = Gear("Worn sword", EquipmentTypeTarget.Weapon, RarityType.Rare, gold, level: 2);
+            var rusty = Gear("Rusty sword", EquipmentTypeTarget.Weapon, RarityType.Normal, gold);
+            var kept = Gear("Kept sword", EquipmentTypeTarget.Weapon, RarityType.Legendary, gold);
+            var library = Library(gold, rusty, worn, kept);
+            var events = Events();
+            Popups(Wired(PopupPrefab<EquipmentShredResultPopup>(PopupType.EquipmentShredResultPopup)));
+            LoadedSave(library);
+            ((EquipmentData)kept.runtimeClone).Equip();
+            var prefab = Wired(Prefab<EquipmentShredPage>());
+            Set(prefab, "subPage", SubPage<EquipmentShredSubPage>(prefab, s =>
+            {
+                Set(s, "inventory", library);
+                Set(s, "scrollController", Grid<EquipmentInfo>(s, 4));
+            }));
+            InventoryTab(prefab, InventoryTabType.Weapon);
+            var shred = (EquipmentShredSubPage)Get(Pages(prefab).ShowPage(PageType.EquipmentShredPage), "subPage");
+            var total = (TMPro.TMP_Text)Get(shred, "shredResultText");
+            Engine.Run(4);
+            var cards = Cards<EquipmentInfo>((EnhancedGridScrollController)Get(shred, "scrollController"));
+            Assert.Equal(new[] { "Worn sword", "Rusty sword", null }, cards.Take(3).Select(c => c.Data?.GetTitleText()));
+
+            shred.OnSelectButtonClicked();
+            events.SetSelectedGameObject(cards[1].gameObject);
+            Engine.Run(3);
+            shred.OnSelectButtonClicked();
+            Engine.Run(2);
+            Assert.Equal("35", total.text);
+            Assert.True(((GameObject)Get(shred, "shredButton")).activeSelf);
+
+            shred.OnShredButtonClicked();
+            Assert.Equal(35, ((TechtreeResources)gold.runtimeClone).value);
+            Assert.Equal("35", ((TMPro.TMP_Text)Get(PopupManager.GetPopup(PopupType.EquipmentShredResultPopup), "_sumText")).text);
+            Assert.Equal(new[] { kept.runtimeClone }, library.GetAllRuntimeDataObjectsByType(typeof(EquipmentData)));
+            Engine.Run(2);
+            Assert.Null(Cards<EquipmentInfo>((EnhancedGridScrollController)Get(shred, "scrollController"))[0].Data);
+        }
+    
+        [Fact]
+        public void ItemCardsAndDetailPanelsDrawTheItemAndFollowItsEnhancing()
+        {
+            var gold = Gold(100);
+            var blade = Gear("Blade", EquipmentTypeTarget.Weapon, RarityType.Rare, gold, level: 2, slots: 2);
+            var ruby = Relic("Ruby", RarityType.Rare, gold);
+            LoadedSave(Library(gold, blade, ruby));
+            Texts(("Weapon", "Weapon"), ("rare", "Rare"));
+            var item = (EquipmentData)blade.runtimeClone;
+            ((ArtifactData)ruby.runtimeClone).Equip(item, 0);
+            var card = Scene<EquipmentInfo>("Card", c => Wired(c));
+            var panel = Scene<EquipmentInfoHUD>("Panel", p => Wired(p));
+
+            card.SetUp(item, item.level);
+            Assert.Equal(("Blade", "Lv. 2", "Weapon / Rare"), (card.ItemTitle.text, card.LevelText.text, card.ItemTypeText.text));
+            Assert.Same(((System.Collections.Generic.List<Sprite>)Get(card, "rarityIconList"))[2], card.RarityIcon.sprite);
+            Assert.True(card.NewItemIcon.activeSelf && card.UpgradeIcon.gameObject.activeSelf);
+
+            panel.Draw(item);
+            var rows = panel.GetComponentsInChildren<StatInfoHUD>().Select(r => ((TMPro.TMP_Text)Get(r, "statText")).text);
+            Assert.Equal(new[] { "ATK <color=#88D5FF>12</color>" }, rows);
+            Assert.Same(ruby.runtimeClone, panel.GetOrCreateArtifactStatInfo(0).Data);
+            Assert.Null(panel.GetOrCreateArtifactStatInfo(1).Data);
+            Assert.False(((GameObject)Get(panel, "equippedTag")).activeSelf);
+
+            item.Enhance();
+            Assert.Equal("Lv. 3", card.LevelText.text);
+            panel.Draw(null);
+            Assert.True(((GameObject)Get(panel, "emptyBg")).activeSelf);
+        }
     }
 }
