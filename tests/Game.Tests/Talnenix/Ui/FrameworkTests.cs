@@ -232,6 +232,32 @@ namespace Game.Tests.Talnenix.Ui
         }
 
         [Fact]
+        public void ALaterTriggerOnTheSameActionTakesThePressFromEarlierOnes()
+        {
+            var map = InputScene();
+            var pad = InputSystem.AddDevice<Gamepad>();
+            var submit = map.asset.FindAction("Submit");
+            submit.Enable();
+            int page = 0, popup = 0;
+            InputActionTrigger Trigger(string name, UnityAction onPerformed) => Scene<InputActionTrigger>(name, t =>
+            {
+                Set(t, "inputAction", InputActionReference.Create(submit));
+                (t.OnPerformed, t.OnPerformedWithContext, t.IsIgnoredBySameInputActionInHierarchy) = (new UnityEvent(), new UnityEvent<InputAction.CallbackContext>(), true);
+                t.OnPerformed.AddListener(onPerformed);
+            });
+            Trigger("Page confirm", () => page++);
+            var popupTrigger = Trigger("Popup confirm", () => popup++);
+
+            Tap(pad.buttonSouth);
+            Engine.Run(2);
+            Assert.Equal((0, 1), (page, popup));
+            popupTrigger.gameObject.SetActive(false);
+            Tap(pad.buttonSouth);
+            Engine.Run(2);
+            Assert.Equal((1, 1), (page, popup));
+        }
+
+        [Fact]
         public void ACommandComboCompletesOnlyWhenItsStepsComeInOrderInTime()
         {
             var map = InputScene();

@@ -116,6 +116,13 @@ namespace Game.Tests.Talnenix.Ui
             Assert.True(characters.CurrentHero.Actor.gameObject.activeInHierarchy);
         }
 
+        static HeroStatsData Levelled(HeroType hero, int level, EXPConfigSO exp) => Asset<HeroStatsData>(hero + " stats", h =>
+        {
+            Set(h, "heroType", hero);
+            Set(h, "currentLevel", level);
+            Set(h, "configSO", exp);
+        });
+
         [Fact]
         public void TheHeroTabSwitchesToTheNextSelectableHeroAndTheViewsFollow()
         {
@@ -127,9 +134,17 @@ namespace Game.Tests.Talnenix.Ui
             var name = Scene<HeroNameView>("Name", v => v.heroNameStringEvent = v.gameObject.AddComponent<UnityEngine.Localization.Components.LocalizeStringEvent>());
             var rope = Scene<HeroUnlockChecker>("Koro rope", c => (c.HeroTypeToCheck, c.LeoRopeImage) = (HeroType.Koro, c.gameObject.AddComponent<Image>()));
             var health = Scene<HeroStatHUD>("Health", h => (h.text, h.statType) = (h.gameObject.AddComponent<TMPro.TextMeshProUGUI>(), StatTypes.Health));
+            var exp = ScriptableObject.CreateInstance<EXPConfigSO>();
+            Set(exp, "maxLevel", 9);
+            Set(exp, "maxXP", 900L);
+            Set(exp, "progressionCurve", AnimationCurve.Linear(0, 0, 1, 1));
+            PlayerManager.Instance.PlayerData.heroStatsDatas = new List<HeroStatsData> { Levelled(HeroType.Yuri, 2, exp), Levelled(HeroType.Mio, 9, exp) };
+            var level = Scene<UserInfoHUD>("User", u => Set(u, "heroLevelHUD", Child<HeroLevelHUD>(u, "Level", l => (l.levelText, l.maxTextObj) = (l.gameObject.AddComponent<TMPro.TextMeshProUGUI>(), new GameObject("MAX")))));
+            var levelHud = (HeroLevelHUD)Get(level, "heroLevelHUD");
             Engine.Run(2);
             Assert.True(rope.LeoRopeImage.enabled);
             Assert.Equal("100", health.text.text);
+            Assert.Equal(("Lv. 3", false), (levelHud.levelText.text, levelHud.maxTextObj.activeSelf));
 
             var pad = InputSystem.AddDevice<Gamepad>();
             var tab = new InputAction("Hero", binding: "<Gamepad>/buttonNorth");
@@ -140,6 +155,7 @@ namespace Game.Tests.Talnenix.Ui
             Assert.Same(characters.heroSet.heroes[2].icon, icon.heroIcon.sprite);
             Assert.Equal("hero.Mio", name.heroNameStringEvent.StringReference.TableEntryReference.Key);
             Assert.Equal(HeroType.Mio, TALNENIXSaveLoadManager.Instance.LocalStorage.Get(LocalSaveKey.LAST_SELECTED_HERO_TYPE, HeroType.Yuri));
+            Assert.Equal(("Lv. 10", true), (levelHud.levelText.text, levelHud.maxTextObj.activeSelf));
 
             Tap(pad.buttonNorth);
             Assert.Equal(HeroType.Yuri, characters.CurrentHero.Type);
