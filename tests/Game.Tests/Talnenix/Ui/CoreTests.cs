@@ -39,7 +39,7 @@ namespace Game.Tests.Talnenix.Ui
             Engine.RunSeconds(2f);
             Assert.True(navigator.IsVillage);
             Assert.Equal(1, loaded);
-            Assert.True(Until(() => File.Exists(Path.Combine(DataPath, "TALNENIXDatabase", "localstorage.bin"))));
+            Assert.True(Engine.RunUntil(() => File.Exists(Path.Combine(DataPath, "TALNENIXDatabase", "localstorage.bin"))));
         }
 
         [Fact]

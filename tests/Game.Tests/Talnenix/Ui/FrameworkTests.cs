@@ -44,7 +44,7 @@ namespace Game.Tests.Talnenix.Ui
             Assert.Same(first, pages.ShowPage(PageType.BattleModeSelectPage));
             first.Close();
             Assert.False(GameManager.Instance.Paused);
-            Assert.True(Until(() => File.Exists(SaveFile)));
+            Assert.True(Engine.RunUntil(() => File.Exists(SaveFile)));
         }
 
         [Fact]

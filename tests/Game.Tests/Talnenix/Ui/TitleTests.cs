@@ -60,7 +60,7 @@ namespace Game.Tests.Talnenix.Ui
         {
             var intro = Title();
             Engine.Step();
-            Assert.True(Until(() => intro.SelectButtonContainer.activeSelf));
+            Assert.True(Engine.RunUntil(() => intro.SelectButtonContainer.activeSelf));
             Assert.Equal((true, false), (intro.NewButton.gameObject.activeSelf, intro.ContinueButton.gameObject.activeSelf));
             Assert.Same(intro.NewButton.gameObject, EventSystem.current.currentSelectedGameObject);
 
@@ -73,7 +73,7 @@ namespace Game.Tests.Talnenix.Ui
             intro.OnVideoPlayerOff();
             intro.NewButton.onClick.Invoke();
             Assert.False(intro.SettingButton.interactable);
-            Assert.True(Until(() => SceneManager.GetActiveScene().name == "Tutorial"));
+            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Tutorial"));
         }
 
         [Fact]
@@ -86,11 +86,11 @@ namespace Game.Tests.Talnenix.Ui
             File.WriteAllBytes(Path.Combine(DataPath, "TALNENIXDatabase", "localstorage.bin"), MemoryPackSerializer.Serialize(storage));
 
             Engine.Step();
-            Assert.True(Until(() => intro.SelectButtonContainer.activeSelf));
+            Assert.True(Engine.RunUntil(() => intro.SelectButtonContainer.activeSelf));
             Assert.Equal((false, true), (intro.NewButton.gameObject.activeSelf, intro.ContinueButton.gameObject.activeSelf));
 
             intro.ContinueButton.onClick.Invoke();
-            Assert.True(Until(() => SceneManager.GetActiveScene().name == "Village"));
+            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Village"));
             Assert.True(((TutorialData)tutorial.runtimeClone).isComplete);
         }
     
@@ -99,7 +99,7 @@ namespace Game.Tests.Talnenix.Ui
         {
             var intro = Title();
             Engine.Step();
-            Assert.True(Until(() => intro.SelectButtonContainer.activeSelf));
+            Assert.True(Engine.RunUntil(() => intro.SelectButtonContainer.activeSelf));
             var korean = ScriptableObject.CreateInstance<Locale>();
             korean.Identifier = new LocaleIdentifier("ko");
             LocalizationSettings.AvailableLocales.Locales.Add(korean);

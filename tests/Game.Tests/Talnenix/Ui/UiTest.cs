@@ -51,20 +51,6 @@ namespace Game.Tests.Talnenix.Ui
             Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
         }
 
-        /// <summary>Runs frames until the condition holds; the save file is read and written by real I/O, so frames wait a
-        /// little real time (up to 5 s) for it.</summary>
-        protected static bool Until(Func<bool> condition)
-        {
-            var clock = System.Diagnostics.Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (clock.Elapsed.TotalSeconds > 5) return false;
-                Engine.Step();
-                System.Threading.Thread.Sleep(1);
-            }
-            return true;
-        }
-
         /// <summary>The scene's EventSystem (every scene has one; this one is kept across scene loads).</summary>
         protected static EventSystem Events()
         {
@@ -291,7 +277,7 @@ namespace Game.Tests.Talnenix.Ui
             var save = SaveManager(library);
             save.Init();
             save.LoadData().Forget();
-            Assert.True(Until(() => save.IsLoadSucceeded));
+            Assert.True(Engine.RunUntil(() => save.IsLoadSucceeded));
             return save;
         }
     }
