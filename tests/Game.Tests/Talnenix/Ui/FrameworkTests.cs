@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Dradaria.Common.Enum;
@@ -202,23 +203,26 @@ namespace Game.Tests.Talnenix.Ui
             Assert.Null(cells[3].navigation.selectOnLeft);
         }
 
+        /// <summary>A UI trigger on the input scene's Submit action (the pad's south button), as a prompt's prefab holds it.</summary>
+        static InputActionTrigger Trigger(InputActionMap map, string name, UnityAction onPerformed, Action<InputActionTrigger> setup)
+        {
+            map.asset.FindAction("Submit").Enable();
+            return Scene<InputActionTrigger>(name, t =>
+            {
+                Set(t, "inputAction", InputActionReference.Create(map.asset.FindAction("Submit")));
+                (t.OnPerformed, t.OnPerformedWithContext) = (new UnityEvent(), new UnityEvent<InputAction.CallbackContext>());
+                t.OnPerformed.AddListener(onPerformed);
+                setup(t);
+            });
+        }
+
         [Fact]
         public void APressedActionFiresItsTriggerOneFrameLaterUnlessTheGameIsPaused()
         {
             var map = InputScene();
             var pad = InputSystem.AddDevice<Gamepad>();
-            var submit = map.asset.FindAction("Submit");
-            submit.Enable();
-            var go = new GameObject("Confirm");
-            go.SetActive(false);
-            var trigger = go.AddComponent<InputActionTrigger>();
-            Set(trigger, "inputAction", InputActionReference.Create(submit));
-            trigger.OnPerformed = new UnityEvent();
-            trigger.OnPerformedWithContext = new UnityEvent<InputAction.CallbackContext>();
-            trigger.IsIgnoredWhenGamePaused = true;
             int performed = 0;
-            trigger.OnPerformed.AddListener(() => performed++);
-            go.SetActive(true);
+            Trigger(map, "Confirm", () => performed++, t => t.IsIgnoredWhenGamePaused = true);
 
             Tap(pad.buttonSouth);
             Assert.Equal(0, performed);
@@ -236,17 +240,9 @@ namespace Game.Tests.Talnenix.Ui
         {
             var map = InputScene();
             var pad = InputSystem.AddDevice<Gamepad>();
-            var submit = map.asset.FindAction("Submit");
-            submit.Enable();
             int page = 0, popup = 0;
-            InputActionTrigger Trigger(string name, UnityAction onPerformed) => Scene<InputActionTrigger>(name, t =>
-            {
-                Set(t, "inputAction", InputActionReference.Create(submit));
-                (t.OnPerformed, t.OnPerformedWithContext, t.IsIgnoredBySameInputActionInHierarchy) = (new UnityEvent(), new UnityEvent<InputAction.CallbackContext>(), true);
-                t.OnPerformed.AddListener(onPerformed);
-            });
-            Trigger("Page confirm", () => page++);
-            var popupTrigger = Trigger("Popup confirm", () => popup++);
+            Trigger(map, "Page confirm", () => page++, t => t.IsIgnoredBySameInputActionInHierarchy = true);
+            var popupTrigger = Trigger(map, "Popup confirm", () => popup++, t => t.IsIgnoredBySameInputActionInHierarchy = true);
 
             Tap(pad.buttonSouth);
             Engine.Run(2);

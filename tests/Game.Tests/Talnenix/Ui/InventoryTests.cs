@@ -49,6 +49,21 @@ namespace Game.Tests.Talnenix.Ui
             return (stats, inventory, artifacts);
         }
 
+        /// <summary>An inventory page (prefab: title, the sub-page with its library and grid, tabs) shown by the container;
+        /// returns the sub-page.</summary>
+        static TSub InventoryPage<TPage, TSub>(PageType type, string libraryField, DataLibrary library, params InventoryTabType[] tabs)
+            where TPage : BasePage where TSub : BaseSubPage
+        {
+            var prefab = Wired(Prefab<TPage>());
+            Set(prefab, "subPage", SubPage<TSub>(prefab, s =>
+            {
+                Set(s, libraryField, library);
+                Set(s, "scrollController", Grid<EquipmentInfo>(s, 4));
+            }));
+            foreach (var tab in tabs) InventoryTab(prefab, tab);
+            return (TSub)Get(Pages(prefab).ShowPage(type), "subPage");
+        }
+
         static bool Shown(Component c) => c.gameObject.activeInHierarchy;
 
         static string Title(InventoryBaseItemInfoHUD hud) => hud.Data?.GetTitleText();
@@ -199,16 +214,8 @@ namespace Game.Tests.Talnenix.Ui
             Wired(result);
             Popups(result);
             LoadedSave(library);
-            var prefab = Wired(Prefab<EquipmentEnhancePage>());
-            Set(prefab, "subPage", SubPage<EquipmentEnhanceSubPage>(prefab, s =>
-            {
-                Set(s, "equipmentInventory", library);
-                Set(s, "scrollController", Grid<EquipmentInfo>(s, 4));
-            }));
-            InventoryTab(prefab, InventoryTabType.Weapon);
-            InventoryTab(prefab, InventoryTabType.Helmet);
-            var page = Pages(prefab).ShowPage(PageType.EquipmentEnhancePage);
-            var enhance = (EquipmentEnhanceSubPage)Get(page, "subPage");
+            var enhance = InventoryPage<EquipmentEnhancePage, EquipmentEnhanceSubPage>(PageType.EquipmentEnhancePage, "equipmentInventory", library, InventoryTabType.Weapon, InventoryTabType.Helmet);
+            var page = enhance.GetComponentInParent<EquipmentEnhancePage>();
             var price = Price((LocalizeStringEvent)Get(enhance, "enhancePriceStringEvent"));
             var toMaxPrice = Price((LocalizeStringEvent)Get(enhance, "enhanceMaxPriceStringEvent"));
             string Level(string drawer) => ((InventoryBaseItemInfoHUD)Get(enhance, drawer)).Data == null ? null : ((InventoryBaseItemInfo)Get(Get(enhance, drawer), "info")).LevelText.text;
@@ -248,14 +255,7 @@ namespace Game.Tests.Talnenix.Ui
             var twin = (EquipmentData)library.CloneDataObjectToRuntime(stick);
             twin.SetInitData(stick);
             var first = (EquipmentData)stick.runtimeClone;
-            var prefab = Wired(Prefab<EquipmentMixPage>());
-            Set(prefab, "subPage", SubPage<EquipmentMixSubPage>(prefab, s =>
-            {
-                Set(s, "equipmentInventory", library);
-                Set(s, "scrollController", Grid<EquipmentInfo>(s, 4));
-            }));
-            InventoryTab(prefab, InventoryTabType.Weapon);
-            var mix = (EquipmentMixSubPage)Get(Pages(prefab).ShowPage(PageType.EquipmentMixPage), "subPage");
+            var mix = InventoryPage<EquipmentMixPage, EquipmentMixSubPage>(PageType.EquipmentMixPage, "equipmentInventory", library, InventoryTabType.Weapon);
             GameObject Button(string name) => (GameObject)Get(mix, name);
             Engine.Run(4);
             var cards = Cards<EquipmentInfo>((EnhancedGridScrollController)Get(mix, "scrollController"));
@@ -291,14 +291,7 @@ namespace Game.Tests.Talnenix.Ui
             Popups(Wired(PopupPrefab<EquipmentShredResultPopup>(PopupType.EquipmentShredResultPopup)));
             LoadedSave(library);
             ((EquipmentData)kept.runtimeClone).Equip();
-            var prefab = Wired(Prefab<EquipmentShredPage>());
-            Set(prefab, "subPage", SubPage<EquipmentShredSubPage>(prefab, s =>
-            {
-                Set(s, "inventory", library);
-                Set(s, "scrollController", Grid<EquipmentInfo>(s, 4));
-            }));
-            InventoryTab(prefab, InventoryTabType.Weapon);
-            var shred = (EquipmentShredSubPage)Get(Pages(prefab).ShowPage(PageType.EquipmentShredPage), "subPage");
+            var shred = InventoryPage<EquipmentShredPage, EquipmentShredSubPage>(PageType.EquipmentShredPage, "inventory", library, InventoryTabType.Weapon);
             var total = (TMPro.TMP_Text)Get(shred, "shredResultText");
             Engine.Run(4);
             var cards = Cards<EquipmentInfo>((EnhancedGridScrollController)Get(shred, "scrollController"));
