@@ -32,7 +32,8 @@ namespace TALNENIX.UI
 
         private void Pause()
         {
-            MMPersistentSingleton<GameManager>.Instance.Pause(PauseMethods.PauseMenu);
+            // Not a toggle: the base Open may already have paused play.
+            MMPersistentSingleton<GameManager>.Instance.Pause(PauseMethods.PauseMenu, false);
         }
 
         private void UnPause()

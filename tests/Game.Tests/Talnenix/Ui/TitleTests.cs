@@ -135,5 +135,69 @@ namespace Game.Tests.Talnenix.Ui
             intro.QuitButton.onClick.Invoke();
             Assert.True(Application.HasQuit);
         }
+    
+        [Fact]
+        public void ThePauseButtonPausesPlayUntilThePopupClosesAndItsExitLeadsBackToTheVillage()
+        {
+            Popups(PopupPrefab<PausePopup>(PopupType.PausePopup));
+            LoadedSave(Library());
+            var level = new GameObject("Level").AddComponent<MoreMountains.TopDownEngine.LevelManager>();
+            level.Players.Add(new GameObject("Hero").AddComponent<MoreMountains.TopDownEngine.Character>());
+            var button = Scene<OpenPausePopup>("Pause button", b => { });
+            var game = MoreMountains.TopDownEngine.GameManager.Instance;
+
+            button.OnPauseButton();
+            var pause = (PausePopup)PopupManager.GetPopup(PopupType.PausePopup);
+            Assert.True(pause.IsOpen && game.Paused);
+            pause.Close();
+            Assert.False(game.Paused);
+
+            button.OnPauseButton();
+            TALNENIX.Scenes.SceneNavigator.Instance.currentScene = TALNENIX.Scenes.SceneNavigatorKey.DUNGEON;
+            pause.OnExitGame();
+            Engine.Step();
+            Assert.Equal("Village", SceneManager.GetActiveScene().name);
+            Assert.False(game.Paused || Application.HasQuit);
+        }
+
+        [Fact]
+        public void TheJukeboxCyclesTheFreeTracksAndTheDlcTracksOnlyWhenThePackIsOwned()
+        {
+            var pack = Asset<UIOnOffVariable>("Chapter pack");
+            LoadedSave(Library(pack)).LocalStorage.Set(LocalSaveKey.SELECTED_BGM, 1);
+            var collection = ScriptableObject.CreateInstance<DLCCheckCollection>();
+            Set(collection, "platformType", DLCPlatformType.Local);
+            collection.DLCList.Add(new DLCData { productId = "chapters", uiOnOffVariable = pack });
+            Scene<DLCCheckManager>("DLC", d => Set(d, "dlcCheckCollections", new List<DLCCheckCollection> { collection }));
+            Sound();
+            var names = new List<string> { "Village", "Forest", "Chapter 5" };
+            BGMControl Jukebox() => Scene<BGMControl>("Jukebox", j =>
+            {
+                Set(j, "text", j.gameObject.AddComponent<TMPro.TextMeshProUGUI>());
+                Set(j, "BGMList", names.ConvertAll(n => new AudioClip { name = n, length = 60 }));
+                Set(j, "BGMName", names);
+                Set(j, "DLCChapterBGMList", 1);
+            });
+            var jukebox = Jukebox();
+            var pad = InputSystem.AddDevice<Gamepad>();
+            var next = new InputAction("Next song", binding: "<Gamepad>/buttonEast");
+            next.performed += jukebox.OnBGMChange;
+            next.Enable();
+            string Playing() => ((TMPro.TMP_Text)Get(jukebox, "text")).text;
+            Engine.Step();
+            Assert.Equal("Forest", Playing());
+            Tap(pad.buttonEast);
+            Assert.Equal("Village", Playing());
+            Tap(pad.buttonEast);
+            Assert.Equal("Forest", Playing());
+
+            ((UIOnOffVariable)pack.runtimeClone).IsEnable = true;
+            jukebox.enabled = false;
+            jukebox.enabled = true;
+            Tap(pad.buttonEast);
+            Assert.Equal("Chapter 5", Playing());
+            Assert.Contains(((TALNENIXSoundManager)MMSoundManager.Instance).GetAllSounds(), s => s.Source.clip.name == "Chapter 5" && s.Source.isPlaying);
+            Assert.Equal(2, TALNENIXSaveLoadManager.Instance.LocalStorage.Get(LocalSaveKey.SELECTED_BGM, 0));
+        }
     }
 }
