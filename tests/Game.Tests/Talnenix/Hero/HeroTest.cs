@@ -1,0 +1,98 @@
+using System;
+using System.Linq;
+using Game.Tests.Talnenix.Dungeon;
+using TALNENIX.Common;
+using TALNENIX.Manager;
+using TALNENIX.Model;
+using TALNENIX.Scenes;
+using TALNENIX.World;
+using MoreMountains.Tools;
+using MoreMountains.TopDownEngine;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using Welnoria;
+using Object = UnityEngine.Object;
+using HeroStat = TALNENIX.Common.Constant.HeroStat;
+
+namespace Game.Tests.Talnenix.Hero
+{
+    /// <summary>
+    /// The hero in a story dungeon: the dungeon fixture's boot and scene, with a hero prefab that holds
+    /// every hero stat, a controller, armour, health, movement, skills and a magnet, driven by the scene's
+    /// input manager as a player.
+    /// </summary>
+    public abstract class HeroTest : DungeonTest
+    {
+        protected readonly DataLibrary inventory;
+        protected readonly HeroSO heroSO;
+        /// <summary>The hero prefab: tests add components or set fields before entering.</summary>
+        protected readonly GameObject prefab;
+        protected TALNENIXInputManager input;
+
+        /// <summary>Health 100, armour 10, speed 6, attack 20, magnet 5; the other stats 0 but recovery 1.</summary>
+        protected HeroTest()
+        {
+            inventory = ScriptableObject.CreateInstance<DataLibrary>();
+            heroSO = ScriptableObject.CreateInstance<HeroSO>();
+            heroSO.type = HeroType.Yuri;
+            heroSO.stats = new StatsContainer();
+            foreach (var (id, value) in new[] { (HeroStat.HEALTH_DEF_ID, 100f), (HeroStat.ARMOUR_DEF_ID, 10f), (HeroStat.MOVEMENT_SPEED_DEF_ID, 6f),
+                         (HeroStat.ATTACK_POWER_DEF_ID, 20f), (HeroStat.CRITICAL_RATE_DEF_ID, 0f), (HeroStat.CRITICAL_MULTIPLIER_DEF_ID, 0f),
+                         (HeroStat.ABILITY_HASTE_DEF_ID, 0f), (HeroStat.DROP_RATE_BONUS_DEF_ID, 0f), (HeroStat.HEALTH_RECOVERY_RATE_BONUS_DEF_ID, 1f),
+                         (HeroStat.MAGNETIC_DISTANCE_DEF_ID, 5f) })
+                heroSO.stats.definitions.Add(Stat<StatDefinition>(id, value));
+            heroSO.customStats = new System.Collections.Generic.List<HeroCustomStat>();
+            heroSO.customSkillStats = new System.Collections.Generic.List<HeroCustomSkillStat>();
+            heroSO.defaultSkills = new System.Collections.Generic.List<SkillBaseSO>();
+            prefab = Engine.NewPrefab("Yuri", typeof(HeroController), typeof(DamageResistanceProcessor), typeof(DamageResistance), typeof(HeroHealth),
+                typeof(HeroMovement), typeof(HeroSkillHandler), typeof(HeroMagneticEnabler), typeof(HeroActor));
+            var actor = prefab.GetComponent<HeroActor>();
+            actor.CharacterType = Character.CharacterTypes.Player;
+            actor.PlayerID = "Player1";
+            actor.inventory = inventory;
+            actor.magneticEnabler = prefab.GetComponent<HeroMagneticEnabler>();
+            Set(actor, "_heroData", heroSO);
+            heroSO.prefab = actor;
+        }
+
+        /// <summary>A stat definition of the given kind holding a float value.</summary>
+        protected static T Stat<T>(string id, float value) where T : ScriptableObject
+        {
+            var stat = ScriptableObject.CreateInstance<T>();
+            Set(stat, "id", id);
+            var selector = (StatValueSelector)stat.GetType().GetField("value").GetValue(stat);
+            selector.type = StatValueType.Float;
+            selector.SetValue(value);
+            return stat;
+        }
+
+        /// <summary>
+        /// Boots, opens the "Dungeon" scene on a story stage whose one wave holds the given enemies (health 10,
+        /// spawned about the origin) and runs until the hero is ready and the dungeon plays.
+        /// </summary>
+        protected DungeonManager Enter(int enemies = 1, Action<DungeonManager> setup = null)
+        {
+            var stage = Stage(Wave(Enemy("Slime"), enemies));
+            var tree = Chapter(stage);
+            Boot();
+            SceneManager.LoadScene(SceneNavigatorKey.DUNGEON);
+            Engine.Step();
+            MMPersistentSingleton<SceneNavigator>.Instance.param = new SceneLoadParams(tree.initialGuid, "1-1", stage);
+            Popups(ResultPrefab());
+            input = new GameObject("Input").AddComponent<TALNENIXInputManager>();
+            var heroes = ScriptableObject.CreateInstance<HeroCollection>();
+            heroes.heroes = new[] { heroSO };
+            var dungeon = Scene<DungeonManager>(m =>
+            {
+                Object.FindObjectOfType<CharacterManager>(true).heroSet = heroes;
+                setup?.Invoke(m);
+            });
+            Engine.RunUntil(() => dungeon.IsPlaying && Hero != null, 60);
+            Engine.Step();
+            return dungeon;
+        }
+
+        protected static float Value(string statId) => Hero.runtimeStats.Records[statId].GetValue();
+    }
+}
