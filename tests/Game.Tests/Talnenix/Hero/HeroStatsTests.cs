@@ -1,9 +1,12 @@
 using System.Collections.Generic;
 using TALNENIX.Common;
 using TALNENIX.Model;
+using MoreMountains.Tools;
 using MoreMountains.TopDownEngine;
+using TALNENIX.Manager;
 using UnityEngine;
 using Welnoria.Stats;
+using Welnoria.Techtree;
 using Xunit;
 using HeroStat = TALNENIX.Common.Constant.HeroStat;
 
@@ -55,6 +58,80 @@ namespace Game.Tests.Talnenix.Hero
             Assert.Equal(9f, Hero.GetMovement());
             Assert.Contains(HeroStat.MAGNETIC_DISTANCE_DEF_ID, announced);
             Assert.Equal(5f, Hero.magneticEnabler.MagneticRange);
+        }
+    
+        [Fact]
+        public void Equipping_enhancing_fitting_detaching_and_contracts_change_the_hero_modifiers()
+        {
+            Weapon(Meta(StatTypes.Health, 20), EquipmentTypeTarget.Weapon);
+            var axe = Weapon(Meta(StatTypes.Health, 30), EquipmentTypeTarget.None);
+            axe.levelDatas[0].levelBoostCurve = AnimationCurve.Linear(1, 1, 2, 2);
+            var gold = ScriptableObject.CreateInstance<TechtreeResources>();
+            inventory.AddInitialDataObject(gold);
+            axe.actionMetas.Add(new EquipmentEventActionMeta { rarity = RarityType.Normal, enhanceRequire = new EnhanceRequire { resource = gold, baseValue = 1 } });
+            var gem = ScriptableObject.CreateInstance<ArtifactData>();
+            gem.baseStatMeta = Meta(StatTypes.Armour, 4);
+            gem.LevelData.levelBoostCurve = AnimationCurve.Constant(0, 10, 1);
+            inventory.AddInitialDataObject(gem);
+            var npc = ScriptableObject.CreateInstance<NpcData>();
+            npc.title = "Smith";
+            npc.statMetas.Add(Meta(StatTypes.Armour, 5));
+            inventory.AddInitialDataObject(npc);
+            Enter();
+            var health = Hero.CharacterHealth;
+            var armour = Hero.GetComponent<DamageResistance>();
+
+            var runtimeAxe = (EquipmentData)axe.runtimeClone;
+            runtimeAxe.Equip();
+            Assert.Equal(130f, health.MaximumHealth);
+            runtimeAxe.Enhance();
+            Assert.Equal(160f, health.MaximumHealth);
+            ((ArtifactData)gem.runtimeClone).Equip(runtimeAxe, 0);
+            Assert.Equal(14f, armour.FlatDamageReduction);
+            runtimeAxe.Detach();
+            Assert.Equal(100f, health.MaximumHealth);
+            Assert.Equal(10f, armour.FlatDamageReduction);
+            ((NpcData)npc.runtimeClone).isBatched = true;
+            ContractEvent.Trigger(ContractEventTypes.OnContract, null, "smith");
+            Assert.Equal(15f, armour.FlatDamageReduction);
+        }
+    
+        [Fact]
+        public void A_hero_level_gained_in_the_dungeon_rolls_its_upgrade_stats_and_applies_them_to_the_hero()
+        {
+            var config = ScriptableObject.CreateInstance<EXPConfigSO>();
+            Set(config, "maxXP", 100L);
+            Set(config, "maxLevel", 10);
+            Set(config, "progressionCurve", AnimationCurve.Linear(0, 0, 1, 1));
+            var stats = ScriptableObject.CreateInstance<HeroStatsData>();
+            Set(stats, "configSO", config);
+            Set(stats, "levelUpgradeStats", new List<LevelUpgradeStats>());
+            inventory.AddInitialDataObject(stats);
+            var player = ScriptableObject.CreateInstance<PlayerData>();
+            player.heroStatsDatas = new List<HeroStatsData> { stats };
+            inventory.AddInitialDataObject(player);
+            var loot = ScriptableObject.CreateInstance<HeroStatLootSO>();
+            loot.statLootConfigs = new List<HeroStatLootConfig> { new HeroStatLootConfig(HeroType.Yuri) };
+            loot.statLootConfigs[0].statResults.Add(new HeroStatLootResult(HeroStat.ATTACK_POWER_DEF_ID, OperatorType.Add, 5)
+                { weightList = { new HeroStatLootWeight(true, 1) } });
+            Manager<PlayerManager>(m => { Set(m, "data", inventory); Set(m, "playerData", player); });
+            Manager<HeroStatLootManager>(m => Set(m, "statLootSO", loot));
+            Enter();
+
+            // 10 XP reach level 1 (the curve gives 100 × 0.1).
+            MMPersistentSingleton<PlayerManager>.Instance.AddExp(HeroType.Yuri, 10);
+
+            Assert.Equal(1, ((HeroStatsData)stats.runtimeClone).CurrentLevel);
+            Assert.Equal(25f, Value(HeroStat.ATTACK_POWER_DEF_ID));
+        }
+
+        /// <summary>A persistent manager of the boot scene, set up before it wakes.</summary>
+        static void Manager<T>(System.Action<T> setup) where T : MonoBehaviour
+        {
+            var go = new GameObject(typeof(T).Name);
+            go.SetActive(false);
+            setup(go.AddComponent<T>());
+            go.SetActive(true);
         }
     }
 }
