@@ -15,6 +15,7 @@ using MoreMountains.TopDownEngine;
 using ObservableCollections;
 using ObservableCollections.R3;
 using R3;
+using R3.Triggers;
 using UnityEngine;
 using UnityEngine.Assertions;
 using TALNENIX.Common;
@@ -301,9 +302,8 @@ namespace TALNENIX.World
 
             if (MMSingleton<DungeonManager>.HasInstance)
             {
-                // This subscription is bound to the object's lifetime, not to the enable cycle.
-                // Each disable and re-enable adds another experience listener.
-                MMSingleton<DungeonManager>.Instance.OnDungeonExp.Subscribe(OnDungeonExpEvent).AddTo(this);
+                // The experience listener lives for one enable cycle, so re-enabling adds no second one.
+                MMSingleton<DungeonManager>.Instance.OnDungeonExp.TakeUntil(this.OnDisableAsObservable()).Subscribe(OnDungeonExpEvent).AddTo(this);
             }
 
             EquipmentEvent.Register(OnEquipmentEvent);

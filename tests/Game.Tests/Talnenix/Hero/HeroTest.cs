@@ -71,7 +71,7 @@ namespace Game.Tests.Talnenix.Hero
         /// Boots, opens the "Dungeon" scene on a story stage whose one wave holds the given enemies (health 10,
         /// spawned about the origin) and runs until the hero is ready and the dungeon plays.
         /// </summary>
-        protected DungeonManager Enter(int enemies = 1, Action<DungeonManager> setup = null)
+        protected DungeonManager Enter(int enemies = 1, Action<DungeonManager> setup = null, params TALNENIX.UI.BasePopup[] popups)
         {
             var stage = Stage(Wave(Enemy("Slime"), enemies));
             var tree = Chapter(stage);
@@ -79,8 +79,9 @@ namespace Game.Tests.Talnenix.Hero
             SceneManager.LoadScene(SceneNavigatorKey.DUNGEON);
             Engine.Step();
             MMPersistentSingleton<SceneNavigator>.Instance.param = new SceneLoadParams(tree.initialGuid, "1-1", stage);
-            Popups(ResultPrefab());
+            Popups(popups.Prepend(ResultPrefab()).ToArray());
             input = new GameObject("Input").AddComponent<TALNENIXInputManager>();
+            new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
             var heroes = ScriptableObject.CreateInstance<HeroCollection>();
             heroes.heroes = new[] { heroSO };
             var dungeon = Scene<DungeonManager>(m =>
@@ -92,6 +93,9 @@ namespace Game.Tests.Talnenix.Hero
             Engine.Step();
             return dungeon;
         }
+
+        /// <summary>The story dungeon's running config.</summary>
+        protected static DungeonGlobalConfigSO Config => MMPersistentSingleton<TALNENIXConfigManager>.Instance.DungeonGlobalConfig;
 
         protected static float Value(string statId) => Hero.runtimeStats.Records[statId].GetValue();
     }

@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using System.Linq;
+using TALNENIX.Common;
+using TALNENIX.Manager;
+using TALNENIX.Model;
+using TALNENIX.UI;
+using MoreMountains.Feedbacks;
+using MoreMountains.Tools;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests.Talnenix.Hero
+{
+    public class HeroRunTests : HeroTest
+    {
+        /// <summary>A feedback that counts its plays.</summary>
+        class Counted : MMF_Feedback
+        {
+            public int Plays;
+            protected override void CustomPlayFeedback(Vector3 position, float feedbacksIntensity = 1) => Plays++;
+        }
+
+        /// <summary>Level L needs about 100 × L experience at any difficulty.</summary>
+        static void TenPerLevel()
+        {
+            var exp = Config.HeroExpConfig;
+            Set(exp, "maxXP", 1000L);
+            Set(exp, "progressionCurve", AnimationCurve.Linear(0, 0, 1, 1));
+            Set(Config, "heroXpRequirementByDifficultyCurve", AnimationCurve.Constant(0, 1, 0.01f));
+        }
+
+        static NewSkillPopup SkillPopupPrefab()
+        {
+            var popup = Engine.NewPrefab("NewSkillPopup", typeof(CanvasGroup), typeof(NewSkillPopup)).GetComponent<NewSkillPopup>();
+            popup.Type = PopupType.NewSkillPopup;
+            popup.slotPrefab = Engine.NewPrefab("Slot", typeof(Button), typeof(NewSkillSlot)).GetComponent<NewSkillSlot>();
+            Set(popup.slotPrefab, "button", popup.slotPrefab.GetComponent<Button>());
+            popup.contentGrid = new GameObject("Grid").AddComponent<GridLayoutGroup>();
+            popup.contentGrid.transform.SetParent(popup.transform, false);
+            return popup;
+        }
+
+        [Fact]
+        public void Dungeon_exp_levels_the_hero_plays_its_feedback_offers_new_skills_and_fills_the_bar()
+        {
+            var levelUp = new Counted();
+            var skill = ScriptableObject.CreateInstance<SkillSO>();
+            skill.type = HeroSkillType.Archer;
+            var loot = ScriptableObject.CreateInstance<SkillLootSO>();
+            loot.WeightedSkillLoots = new List<WeightedSkillLootItem> { new WeightedSkillLootItem(skill, 1, true) };
+            loot.CompositeRecipes = new List<SkillCompositeRecipe>();
+            loot.ForbiddenForLoots = new List<SkillBaseSO>();
+            MMPersistentSingleton<HeroSkillLootManager>.Instance.NormalLootSO = loot;
+            Image bar = null;
+            var dungeon = Enter(setup: _ =>
+            {
+                prefab.GetComponent<TALNENIX.World.HeroActor>().OnHeroLevelUpFeedback = Feedback(levelUp);
+                bar = new GameObject("Bar").AddComponent<Image>();
+                var heroes = new GameObject("Heroes").AddComponent<HeroManager>();
+                heroes.progressBar = bar;
+                heroes.maxTextObj = new GameObject("Max");
+            }, popups: SkillPopupPrefab());
+            TenPerLevel();
+
+            dungeon.OnDungeonExp.OnNext(150);
+            Engine.Step();
+            Assert.Equal(1, Hero.runtimeExp.currentLevel);
+            Assert.Equal(1, levelUp.Plays);
+            var popup = Assert.IsType<NewSkillPopup>(PopupManager.VisiblePopups.Single());
+            Assert.Contains(skill, popup.candidates);
+
+            dungeon.OnDungeonExp.OnNext(0);
+            Assert.InRange(bar.fillAmount, 0.45f, 0.55f);
+            Assert.Equal(1, Hero.runtimeExp.currentLevel);
+        }
+    }
+}
