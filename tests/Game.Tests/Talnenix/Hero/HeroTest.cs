@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Game.Tests.Talnenix.Dungeon;
 using TALNENIX.Common;
 using TALNENIX.Manager;
 using TALNENIX.Model;
@@ -18,11 +17,12 @@ using HeroStat = TALNENIX.Common.Constant.HeroStat;
 namespace Game.Tests.Talnenix.Hero
 {
     /// <summary>
-    /// The hero in a story dungeon: the dungeon fixture's boot and scene, with a hero prefab that holds
-    /// every hero stat, a controller, armour, health, movement, skills and a magnet, driven by the scene's
-    /// input manager as a player.
+    /// The hero in a story dungeon: the arena fixture's boot, layers, bullets and enemies, with a hero prefab
+    /// that holds every hero stat, a controller, armour, health, movement, skills and a magnet, driven by the
+    /// scene's input manager as a player. Objects of the dungeon scene are made in Enter's setup (entering
+    /// loads the "Dungeon" scene).
     /// </summary>
-    public abstract class HeroTest : DungeonTest
+    public abstract class HeroTest : World.ArenaTest
     {
         protected readonly DataLibrary inventory;
         protected readonly HeroSO heroSO;
@@ -68,12 +68,13 @@ namespace Game.Tests.Talnenix.Hero
         }
 
         /// <summary>
-        /// Boots, opens the "Dungeon" scene on a story stage whose one wave holds the given enemies (health 10,
-        /// spawned about the origin) and runs until the hero is ready and the dungeon plays.
+        /// Boots, opens the "Dungeon" scene on a story stage whose one wave spawns nothing and ends only when told
+        /// (tests spawn their enemies), with the main camera at the origin, and runs until the hero is ready and
+        /// the dungeon plays.
         /// </summary>
-        protected DungeonManager Enter(int enemies = 1, Action<DungeonManager> setup = null, params TALNENIX.UI.BasePopup[] popups)
+        protected DungeonManager Enter(Action<DungeonManager> setup = null, params TALNENIX.UI.BasePopup[] popups)
         {
-            var stage = Stage(Wave(Enemy("Slime"), enemies));
+            var stage = Stage(Wave(Enemy("Slime"), 0, WaveClearConditionType.CUSTOM));
             var tree = Chapter(stage);
             Boot();
             SceneManager.LoadScene(SceneNavigatorKey.DUNGEON);
@@ -82,6 +83,8 @@ namespace Game.Tests.Talnenix.Hero
             Popups(popups.Prepend(ResultPrefab()).ToArray());
             input = new GameObject("Input").AddComponent<TALNENIXInputManager>();
             new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+            camera = new GameObject("Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+            camera.orthographicSize = 300;
             var heroes = ScriptableObject.CreateInstance<HeroCollection>();
             heroes.heroes = new[] { heroSO };
             var dungeon = Scene<DungeonManager>(m =>
