@@ -13,6 +13,7 @@ using UnityEngine.StandIn;
 using Welnoria;
 using Object = UnityEngine.Object;
 using HeroStat = TALNENIX.Common.Constant.HeroStat;
+using SkillStat = TALNENIX.Common.Constant.SkillStat;
 
 namespace Game.Tests.Talnenix.Hero
 {
@@ -54,6 +55,31 @@ namespace Game.Tests.Talnenix.Hero
             actor.magneticEnabler = prefab.GetComponent<HeroMagneticEnabler>();
             Set(actor, "_heroData", heroSO);
             heroSO.prefab = actor;
+            var handler = prefab.GetComponent<HeroSkillHandler>();
+            handler.normalSkillAttachment = new GameObject("NormalSkills").transform;
+            handler.castingSkillAttachment = new GameObject("CastingSkills").transform;
+            handler.normalSkillAttachment.SetParent(prefab.transform, false);
+            handler.castingSkillAttachment.SetParent(prefab.transform, false);
+        }
+
+        /// <summary>
+        /// A skill asset whose prefab holds the skill component T: damage attack × 1 + value, crits from the hero
+        /// only, range 200; each cooldown it shoots one still bullet from the skill at the nearest enemy.
+        /// </summary>
+        protected static SkillSO SkillData<T>(HeroSkillType type, int level = 1, float value = 10, float cooldown = 1,
+            SkillActionType action = SkillActionType.Normal) where T : HeroSkill
+        {
+            var so = ScriptableObject.CreateInstance<SkillSO>();
+            so.name = type + "_lv" + level;
+            (so.type, so.level, so.actionType, so.tags, so.skillUpgrades) = (type, level, action, new string[0], new BaseSkillUpgrade[0]);
+            foreach (var (id, v) in new[] { (SkillStat.ATTACK_WEIGHT_DEF_ID, 1f), (SkillStat.VALUE_DEF_ID, value), (SkillStat.COOLDOWN_DEF_ID, cooldown),
+                         (SkillStat.RANGE_DEF_ID, 200f), (SkillStat.CRITICAL_RATE_DEF_ID, 0f), (SkillStat.CRITICAL_MULTIPLIER_DEF_ID, 0f) })
+                so.statsContainer.definitions.Add(Stat<SkillStatDefinition>(id, v));
+            (so.skillPositionType, so.skillTargetType, so.shotsCount) = (SkillPositionType.BasedOnTarget, SkillTargetType.NearestTarget, 1);
+            so.spawnOrigins = new System.Collections.Generic.List<BulletSpawnOrigin> { new BulletSpawnOrigin() };
+            so.sequences = new[] { new RequestWeaponShotSequence { bulletOriginColletion = new[] { new BulletOriginSet { bullet = BulletData(), originID = 0 } } } };
+            so.skillPrefab = Engine.NewPrefab(so.name, typeof(T)).GetComponent<HeroSkill>();
+            return so;
         }
 
         /// <summary>A stat definition of the given kind holding a float value.</summary>

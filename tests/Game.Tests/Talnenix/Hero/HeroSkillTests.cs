@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using System.Linq;
+using TALNENIX.Common;
+using TALNENIX.Manager;
+using TALNENIX.Model;
+using TALNENIX.World;
+using UnityEngine;
+using Object = UnityEngine.Object;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests.Talnenix.Hero
+{
+    public class HeroSkillTests : HeroTest
+    {
+        [Fact]
+        public void Default_skills_go_on_at_spawn_and_equipping_replaces_a_type_in_its_slot_adds_a_new_one_or_combines_a_recipe()
+        {
+            var archer = SkillData<HeroSkill>(HeroSkillType.Archer);
+            var archer2 = SkillData<HeroSkill>(HeroSkillType.Archer, 2);
+            var cleric = SkillData<HeroSkill>(HeroSkillType.Cleric, action: SkillActionType.Casting);
+            var starcaller = SkillData<HeroSkill>(HeroSkillType.Starcaller);
+            heroSO.defaultSkills.AddRange(new[] { archer, archer2 });
+            var loot = ScriptableObject.CreateInstance<SkillLootSO>();
+            loot.WeightedSkillLoots = new List<WeightedSkillLootItem>();
+            loot.CompositeRecipes = new List<SkillCompositeRecipe> { new SkillCompositeRecipe(new List<HeroSkillType> { HeroSkillType.Archer, HeroSkillType.Cleric }, 0, starcaller) };
+            loot.ForbiddenForLoots = new List<SkillBaseSO>();
+            HeroSkillLootManager.Instance.NormalLootSO = loot;
+            var updates = new List<string>();
+            SkillHandlerUpdateEvent.Register((skill, equipped) => updates.Add(skill.name));
+            Enter();
+            var handler = Hero.skillHandler;
+            // Only the level 1 default goes on.
+            var first = handler.equippedSkills.Single();
+            Assert.Same(archer, first.skillSo);
+            Assert.Same(handler.normalSkillAttachment, first.transform.parent);
+
+            updates.Clear();
+            HeroSkillLootManager.Instance.EquipSkill(Hero, cleric);
+            HeroSkillLootManager.Instance.EquipSkill(Hero, archer2);
+            Engine.Step();
+            Assert.Equal(new SkillBaseSO[] { archer2, cleric }, handler.equippedSkills.Select(s => s.skillSo));
+            Assert.Same(handler.castingSkillAttachment, handler.equippedSkills[1].transform.parent);
+            Assert.True(first == null);
+
+            HeroSkillLootManager.Instance.EquipSkill(Hero, starcaller);
+            Engine.Step();
+            Assert.Same(starcaller, handler.equippedSkills.Single().skillSo);
+            Assert.Equal(new[] { "Cleric_lv1", "Archer_lv2", "Starcaller_lv1" }, updates);
+        }
+    
+        /// <summary>The live bullets the hero's skills have shot.</summary>
+        static List<Bullet> SkillBullets() => Object.FindObjectsOfType<Bullet>().Where(b => b.FromSkill != null).ToList();
+
+        [Fact]
+        public void An_equipped_skill_shoots_the_nearest_enemy_in_range_each_cooldown_with_the_heros_attack()
+        {
+            heroSO.defaultSkills.Add(SkillData<HeroSkill>(HeroSkillType.Archer));
+            var bat = Enemy("Bat");
+            Enter();
+            Spawn(bat, new Vector2(-150, 0));
+            Spawn(bat, new Vector2(50, 0));
+            Spawn(bat, new Vector2(30, 300));
+
+            Engine.RunSeconds(2);
+
+            // A cooldown of 1 s sped up 1.3 times: shots at the start, after about 0.77 s and 1.54 s.
+            var bullets = SkillBullets();
+            Assert.Equal(3, bullets.Count);
+            Assert.All(bullets, b => Assert.Equal(30f, b.BaseDamageAmount));
+            Assert.All(bullets, b => Assert.Equal(1f, b.transform.right.x, 3));
+        }
+    }
+}
