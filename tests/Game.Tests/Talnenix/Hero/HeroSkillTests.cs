@@ -3,6 +3,7 @@ using System.Linq;
 using TALNENIX.Common;
 using TALNENIX.Manager;
 using TALNENIX.Model;
+using TALNENIX.UI;
 using TALNENIX.World;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -69,6 +70,39 @@ namespace Game.Tests.Talnenix.Hero
             Assert.Equal(3, bullets.Count);
             Assert.All(bullets, b => Assert.Equal(30f, b.BaseDamageAmount));
             Assert.All(bullets, b => Assert.Equal(1f, b.transform.right.x, 3));
+        }
+    
+        /// <summary>A casting skill whose prefab carries its cast bar.</summary>
+        static SkillSO CastData()
+        {
+            var cast = SkillData<HeroCastSkill>(HeroSkillType.Cleric, action: SkillActionType.Casting);
+            var go = new GameObject("Bar", typeof(SpriteRenderer));
+            go.transform.SetParent(cast.skillPrefab.transform, false);
+            var bar = go.AddComponent<CastSkillProgressBar>();
+            (bar.foreground, bar.background, bar.maximumHeight) = (go.GetComponent<SpriteRenderer>(), go.GetComponent<SpriteRenderer>(), 10);
+            cast.skillPrefab.SkillIconHUD = bar;
+            return cast;
+        }
+
+        [Fact]
+        public void A_cast_skill_fills_its_bar_only_while_an_enemy_is_near_then_fires_its_pattern_shots_count_times()
+        {
+            var cast = CastData();
+            cast.shotsCount = 2;
+            heroSO.defaultSkills.Add(cast);
+            var bat = Enemy("Bat");
+            Enter();
+            var skill = Hero.skillHandler.equippedSkills.Single();
+            Engine.RunSeconds(1);
+            Assert.Equal(0f, skill.skillProgress);
+
+            Spawn(bat, new Vector2(50, 0));
+            Engine.RunSeconds(0.4f);
+            Assert.InRange(skill.skillProgress, 0.4f, 0.8f);
+            Assert.Equal(skill.skillProgress * 10, skill.SkillIconHUD.foreground.size.y, 3);
+            Assert.Empty(SkillBullets());
+            Engine.RunSeconds(0.5f);
+            Assert.Equal(2, SkillBullets().Count);
         }
     }
 }
