@@ -420,9 +420,8 @@ namespace TALNENIX.World
         }
         
         /// <summary>
-        /// On a change the branch reads the old _isCasting before it is updated, so a change while
-        /// _isCasting is false enters End and one while it is true enters Start. With no change it
-        /// enters Loop every frame.
+        /// A cast beginning enters Start and a cast ending enters End. With no change it enters
+        /// Loop every frame.
         /// </summary>
         void UpdateCastingState()
         {
@@ -430,7 +429,7 @@ namespace TALNENIX.World
 
             if (isCurrentlyCasting != _isCasting) // state change
             {
-                if (_isCasting)
+                if (isCurrentlyCasting)
                 {
                     _castingState.ChangeState(CastingState.Start);
                 }

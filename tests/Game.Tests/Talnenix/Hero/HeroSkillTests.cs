@@ -104,5 +104,29 @@ namespace Game.Tests.Talnenix.Hero
             Engine.RunSeconds(0.5f);
             Assert.Equal(2, SkillBullets().Count);
         }
+    
+        [Fact]
+        public void A_casting_skill_drives_the_heros_casting_animation_from_its_start_through_its_loop_to_its_end()
+        {
+            heroSO.defaultSkills.Add(CastData());
+            prefab.AddComponent<Animator>();
+            prefab.GetComponent<HeroSkillHandler>().CastingAnimationClip = new AnimationClip { length = 4 };
+            var bat = Enemy("Bat");
+            Enter();
+            var animator = Hero.GetComponent<Animator>();
+            Spawn(bat, new Vector2(50, 0));
+
+            // The clip's offsets normalised by its 4 s: start 0, loop 0.52 s, end 2 s. The first cast has begun.
+            Assert.True(animator.GetBool("Casting"));
+            Assert.Equal(0.13f, animator.GetFloat("CastingLoopOffset"), 3);
+            Assert.True(Engine.RunUntil(() => !animator.GetBool("Casting"), 120));
+            Assert.Equal(0.5f, animator.GetFloat("CastingLoopOffset"));
+            // The next cast.
+            Assert.True(Engine.RunUntil(() => animator.GetBool("Casting"), 60));
+            Assert.Equal(0f, animator.GetFloat("CastingLoopOffset"));
+            Engine.Step();
+            Assert.Equal(0.13f, animator.GetFloat("CastingLoopOffset"), 3);
+            Assert.Equal(Time.deltaTime / 4, animator.GetFloat("CastingLoopProgress"), 4);
+        }
     }
 }
