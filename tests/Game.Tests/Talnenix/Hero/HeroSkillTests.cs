@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Dradaria.SpriteAnimators;
 using TALNENIX.Common;
 using TALNENIX.Manager;
 using TALNENIX.Model;
@@ -127,6 +128,35 @@ namespace Game.Tests.Talnenix.Hero
             Engine.Step();
             Assert.Equal(0.13f, animator.GetFloat("CastingLoopOffset"), 3);
             Assert.Equal(Time.deltaTime / 4, animator.GetFloat("CastingLoopProgress"), 4);
+        }
+    
+        [Fact]
+        public void A_laser_skill_locks_a_beam_on_the_nearest_enemy_and_burns_it_once_each_damage_interval()
+        {
+            var laser = SkillData<HeroLaserSkill>(HeroSkillType.Occultist);
+            var beam = Engine.NewPrefab("Laser", typeof(AudioSource), typeof(Laser)).GetComponent<Laser>();
+            SpriteAnimator Part(string name)
+            {
+                var part = new GameObject(name, typeof(SpriteRenderer));
+                part.transform.SetParent(beam.transform, false);
+                return part.AddComponent<SpriteAnimator>();
+            }
+            (beam.LaserStart, beam.LaserMiddle, beam.LaserEnd, beam.OnFiringSFX) = (Part("Start"), Part("Middle"), Part("End"), beam.GetComponent<AudioSource>());
+            ((HeroLaserSkill)laser.skillPrefab).LaserPrefab = beam;
+            heroSO.defaultSkills.Add(laser);
+            var ghost = Fighter("Ghost");
+            Enter();
+            var health = Spawn(ghost, new Vector2(50, 0)).GetComponent<MoreMountains.TopDownEngine.Health>();
+
+            // The beam's end closes on the enemy before the first hit of 20 × 1 + 10.
+            Assert.True(Engine.RunUntil(() => health.CurrentHealth < 100, 60));
+            Assert.Equal(70f, health.CurrentHealth);
+            var end = Hero.GetComponentInChildren<Laser>().LaserEnd.transform.position;
+            Assert.InRange(Vector2.Distance(end, health.transform.position), 0f, 16f);
+            Engine.RunSeconds(0.2f);
+            Assert.Equal(70f, health.CurrentHealth);
+            Engine.RunSeconds(0.1f);
+            Assert.Equal(40f, health.CurrentHealth);
         }
     }
 }
