@@ -300,6 +300,7 @@ namespace TALNENIX.World
             {
                 _currentSequenceID = 0;
                 _currentSequence = _runtimeSkillPattern.sequences[_currentSequenceID];
+                _shootCount = _runtimeSkillPattern.shotsCount;
                 _needToResetSequence = false;
             }
             else

@@ -158,5 +158,30 @@ namespace Game.Tests.Talnenix.Hero
             Engine.RunSeconds(0.1f);
             Assert.Equal(40f, health.CurrentHealth);
         }
+    
+        [Fact]
+        public void A_sniping_skill_marks_one_enemy_per_origin_and_hits_them_together_shots_count_times_each_cooldown()
+        {
+            var sniping = SkillData<HeroSnipingSkill>(HeroSkillType.Archer);
+            sniping.shotsCount = 2;
+            var sequence = sniping.sequences[0];
+            sequence.activationTime = 0.1f;
+            sequence.bulletOriginColletion = new[] { new BulletOriginSet(), new BulletOriginSet() };
+            ((HeroSnipingSkill)sniping.skillPrefab).clips = new AudioClip[1];
+            heroSO.defaultSkills.Add(sniping);
+            var ghost = Fighter("Ghost");
+            Enter();
+            var near = Spawn(ghost, new Vector2(50, 0)).GetComponent<MoreMountains.TopDownEngine.Health>();
+            var far = Spawn(ghost, new Vector2(-120, 0)).GetComponent<MoreMountains.TopDownEngine.Health>();
+            Spawn(ghost, new Vector2(0, 300));
+
+            // After a cooldown of 1 s, two volleys 0.1 s apart of 20 × 1 + 10 on both marked enemies.
+            Assert.True(Engine.RunUntil(() => near.CurrentHealth < 100, 90));
+            Assert.Equal(new[] { 70f, 70f }, new[] { near.CurrentHealth, far.CurrentHealth });
+            Engine.RunSeconds(0.15f);
+            Assert.Equal(new[] { 40f, 40f }, new[] { near.CurrentHealth, far.CurrentHealth });
+            Engine.RunSeconds(0.6f);
+            Assert.Equal(40f, near.CurrentHealth);
+        }
     }
 }
