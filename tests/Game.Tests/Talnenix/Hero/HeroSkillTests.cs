@@ -6,6 +6,7 @@ using TALNENIX.Manager;
 using TALNENIX.Model;
 using TALNENIX.UI;
 using TALNENIX.World;
+using MoreMountains.TopDownEngine;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using UnityEngine.StandIn;
@@ -182,6 +183,41 @@ namespace Game.Tests.Talnenix.Hero
             Assert.Equal(new[] { 40f, 40f }, new[] { near.CurrentHealth, far.CurrentHealth });
             Engine.RunSeconds(0.6f);
             Assert.Equal(40f, near.CurrentHealth);
+        }
+    
+        [Fact]
+        public void A_transform_skill_charges_then_swaps_to_its_transformed_skill_with_bonus_speed_and_armour_for_its_duration()
+        {
+            var claw = SkillData<HeroSkill>(HeroSkillType.Merchant);
+            var bear = ScriptableObject.CreateInstance<TransformSkillSO>();
+            (bear.name, bear.type, bear.actionType, bear.tags, bear.skillUpgrades) = ("Bear", HeroSkillType.Merchant, SkillActionType.Normal, new string[0], new BaseSkillUpgrade[0]);
+            bear.statsContainer = claw.statsContainer;
+            bear.skillPrefab = CastData().skillPrefab.gameObject.AddComponent<HeroTransformSkill>();
+            bear.skillPrefab.SkillIconHUD = bear.skillPrefab.GetComponentInChildren<CastSkillProgressBar>(true);
+            Object.DestroyImmediate(bear.skillPrefab.GetComponent<HeroCastSkill>());
+            (bear.TransformedSkill, bear.TransformDurationKey, bear.AdditionalMovementKey, bear.AdditionalArmourKey) = (claw, "BearTime", "BearSpeed", "BearArmour");
+            bear.TransformFeedback = bear.DetransformFeedback = Engine.NewPrefab("Puff", typeof(MoreMountains.Feedbacks.MMF_Player)).GetComponent<MoreMountains.Feedbacks.MMF_Player>();
+            heroSO.defaultSkills.Add(bear);
+            var ghost = Enemy("Ghost");
+            Abilities(new HeroAbility { Id = "BearTime", EffectValue = 2 }, new HeroAbility { Id = "BearSpeed", EffectValue = 3 }, new HeroAbility { Id = "BearArmour", EffectValue = 1 });
+            Enter();
+            var skill = Hero.skillHandler.equippedSkills.Single();
+            var armour = Hero.GetComponent<DamageResistance>();
+
+            // Charging 1 s (only the transformed skill shoots), then 2 s transformed: armour 10 × (1 + 1), speed 6 + 3.
+            Engine.RunSeconds(0.9f);
+            Assert.Same(bear, skill.skillSo);
+            Engine.RunSeconds(0.2f);
+            Assert.Same(claw, skill.skillSo);
+            Assert.Equal(20f, armour.FlatDamageReduction);
+            Assert.Equal(9f, Hero.GetMovement());
+            Spawn(ghost, new Vector2(50, 0));
+            Engine.RunSeconds(1f);
+            Assert.NotEmpty(SkillBullets());
+            Engine.RunSeconds(1f);
+            Assert.Same(bear, skill.skillSo);
+            Assert.Equal(10f, armour.FlatDamageReduction);
+            Assert.Equal(6f, Hero.GetMovement());
         }
     }
 }

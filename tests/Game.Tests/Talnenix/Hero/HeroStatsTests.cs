@@ -124,14 +124,5 @@ namespace Game.Tests.Talnenix.Hero
             Assert.Equal(1, ((HeroStatsData)stats.runtimeClone).CurrentLevel);
             Assert.Equal(25f, Value(HeroStat.ATTACK_POWER_DEF_ID));
         }
-
-        /// <summary>A persistent manager of the boot scene, set up before it wakes.</summary>
-        static void Manager<T>(System.Action<T> setup) where T : MonoBehaviour
-        {
-            var go = new GameObject(typeof(T).Name);
-            go.SetActive(false);
-            setup(go.AddComponent<T>());
-            go.SetActive(true);
-        }
     }
 }

@@ -123,6 +123,24 @@ namespace Game.Tests.Talnenix.Hero
             return dungeon;
         }
 
+        /// <summary>A persistent manager of the boot scene, set up before it wakes.</summary>
+        protected static T Manager<T>(Action<T> setup) where T : MonoBehaviour
+        {
+            var go = new GameObject(typeof(T).Name);
+            go.SetActive(false);
+            setup(go.AddComponent<T>());
+            go.SetActive(true);
+            return go.GetComponent<T>();
+        }
+
+        /// <summary>The hero abilities the intro screen loads at start.</summary>
+        protected static void Abilities(params HeroAbility[] abilities)
+        {
+            var set = ScriptableObject.CreateInstance<HeroAbilitySet>();
+            set.Abilities.AddRange(abilities);
+            Manager<HeroAbilityManager>(m => m.heroAbilitySet = set).Init();
+        }
+
         /// <summary>The story dungeon's running config.</summary>
         protected static DungeonGlobalConfigSO Config => MMPersistentSingleton<TALNENIXConfigManager>.Instance.DungeonGlobalConfig;
 
