@@ -75,5 +75,33 @@ namespace Game.Tests.Talnenix.Hero
             Assert.InRange(bar.fillAmount, 0.45f, 0.55f);
             Assert.Equal(1, Hero.runtimeExp.currentLevel);
         }
+    
+        [Fact]
+        public void An_infinity_run_reloaded_from_its_cache_gives_the_hero_its_saved_health_skills_and_exp_and_saves_them_again()
+        {
+            var archer = SkillData<TALNENIX.World.HeroSkill>(HeroSkillType.Archer);
+            var archer2 = SkillData<TALNENIX.World.HeroSkill>(HeroSkillType.Archer, 2);
+            var cleric = SkillData<TALNENIX.World.HeroSkill>(HeroSkillType.Cleric);
+            heroSO.defaultSkills.Add(archer);
+            var skills = ScriptableObject.CreateInstance<SkillSet>();
+            skills.skills = new SkillBaseSO[] { archer, archer2, cleric };
+            Manager<SkillManager>(m => m.skillSet = skills);
+            var cached = new InfinityDungeonHeroState { Exp = 250, Level = 2, Health = 40, MaxHealth = 120 };
+            cached.EquippedSkills.Add(new InfinityDungeonHeroSkillData(HeroSkillType.Archer, 2));
+            cached.EquippedSkills.Add(new InfinityDungeonHeroSkillData(HeroSkillType.Cleric, 1));
+            Enter<InfinityDungeonManager>(TALNENIX.Scenes.SceneNavigatorKey.INFINITY_DUNGEON, m =>
+            {
+                m.Config = InfinityConfig();
+                save.LocalStorage.Set(LocalSaveKey.INFINITY_DUNGEON_CACHE, new InfinityDungeonCache { HeroState = cached });
+            });
+
+            Assert.Equal((120f, 40f), (Hero.CharacterHealth.MaximumHealth, Hero.CharacterHealth.CurrentHealth));
+            Assert.Equal((250f, 2), (Hero.runtimeExp.currentXP, Hero.runtimeExp.currentLevel));
+            Assert.Equal(new SkillBaseSO[] { archer2, cleric }, Hero.skillHandler.equippedSkills.Select(s => s.skillSo));
+            Hero.CharacterHealth.Damage(30, null, 0, 0, Vector3.zero);
+            var saved = Hero.CreateInfinityHeroState();
+            Assert.Equal((250, 2, 20f, 120f), (saved.Exp, saved.Level, saved.Health, saved.MaxHealth));
+            Assert.Equal(new[] { (HeroSkillType.Archer, 2), (HeroSkillType.Cleric, 1) }, saved.EquippedSkills.Select(s => (s.Type, s.Level)));
+        }
     }
 }

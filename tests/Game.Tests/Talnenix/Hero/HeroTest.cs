@@ -98,12 +98,16 @@ namespace Game.Tests.Talnenix.Hero
         /// (tests spawn their enemies), with the main camera at the origin, and runs until the hero is ready and
         /// the dungeon plays.
         /// </summary>
-        protected DungeonManager Enter(Action<DungeonManager> setup = null, params TALNENIX.UI.BasePopup[] popups)
+        protected DungeonManager Enter(Action<DungeonManager> setup = null, params TALNENIX.UI.BasePopup[] popups) =>
+            Enter(SceneNavigatorKey.DUNGEON, setup, popups);
+
+        /// <summary>The same in the given scene, played by the dungeon manager T.</summary>
+        protected T Enter<T>(string sceneName, Action<T> setup = null, params TALNENIX.UI.BasePopup[] popups) where T : DungeonManager
         {
             var stage = Stage(Wave(Enemy("Slime"), 0, WaveClearConditionType.CUSTOM));
             var tree = Chapter(stage);
             Boot();
-            SceneManager.LoadScene(SceneNavigatorKey.DUNGEON);
+            SceneManager.LoadScene(sceneName);
             Engine.Step();
             MMPersistentSingleton<SceneNavigator>.Instance.param = new SceneLoadParams(tree.initialGuid, "1-1", stage);
             Popups(popups.Prepend(ResultPrefab()).ToArray());
@@ -113,7 +117,7 @@ namespace Game.Tests.Talnenix.Hero
             camera.orthographicSize = 300;
             var heroes = ScriptableObject.CreateInstance<HeroCollection>();
             heroes.heroes = new[] { heroSO };
-            var dungeon = Scene<DungeonManager>(m =>
+            var dungeon = Scene<T>(m =>
             {
                 Object.FindObjectOfType<CharacterManager>(true).heroSet = heroes;
                 setup?.Invoke(m);
@@ -121,6 +125,17 @@ namespace Game.Tests.Talnenix.Hero
             Engine.RunUntil(() => dungeon.IsPlaying && Hero != null, 60);
             Engine.Step();
             return dungeon;
+        }
+
+        /// <summary>An infinity run at one difficulty whose map spawns nothing and whose boss comes late.</summary>
+        protected static InfinityModeConfig InfinityConfig()
+        {
+            var config = ScriptableObject.CreateInstance<InfinityModeConfig>();
+            config.Map = ScriptableObject.CreateInstance<MapChunkData>();
+            config.Map.BossSpawnerData.SpawnSetting._defaultSpawnPerSeconds = 1000;
+            config.DifficultyConfig.DifficultyMetaList.Add(new InfinityModeDifficultyMeta { DifficultyRate = 1 });
+            config.PlayRewardConfig = ScriptableObject.CreateInstance<InfinityModePlayRewardConfig>();
+            return config;
         }
 
         /// <summary>A persistent manager of the boot scene, set up before it wakes.</summary>
