@@ -15,6 +15,7 @@ using MoreMountains.TopDownEngine;
 using ObservableCollections;
 using ObservableCollections.R3;
 using R3;
+using R3.Triggers;
 using UnityEngine;
 using UnityEngine.Assertions;
 using TALNENIX.Common;
@@ -301,9 +302,8 @@ namespace TALNENIX.World
 
             if (MMSingleton<DungeonManager>.HasInstance)
             {
-                // This subscription is bound to the object's lifetime, not to the enable cycle.
-                // Each disable and re-enable adds another experience listener.
-                MMSingleton<DungeonManager>.Instance.OnDungeonExp.Subscribe(OnDungeonExpEvent).AddTo(this);
+                // The experience listener lives for one enable cycle, so re-enabling adds no second one.
+                MMSingleton<DungeonManager>.Instance.OnDungeonExp.TakeUntil(this.OnDisableAsObservable()).Subscribe(OnDungeonExpEvent).AddTo(this);
             }
 
             EquipmentEvent.Register(OnEquipmentEvent);
@@ -1025,12 +1025,14 @@ namespace TALNENIX.World
                 return;
             }
 
-            // Level, experience and the level-up loot go into the shared stats data first. An
-            // ApplyUpgradeStats event is then raised so other listeners can react.
+            // Level, experience and the level-up loot go into the shared stats data first, and this
+            // hero takes the rolled stats at once. An ApplyUpgradeStats event is then raised so
+            // other listeners can react.
             var statsData = MMPersistentSingleton<PlayerManager>.Instance.GetHeroStatsData(data.HeroType);
             statsData.SetCurrentLevel(data.CurrentLevel);
             statsData.SetCurrentXP(data.CurrentExp);
             statsData.ExecuteLevelUpStatLoot(data.CurrentLevel);
+            statsData.ApplyUpgradeStatsToHero(this);
 
             var totalCount = statsData.GetTotalStatCount();
             var levelStatCount = statsData.GetStatCountForLevel(data.CurrentLevel);
