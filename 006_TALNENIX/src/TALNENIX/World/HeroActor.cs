@@ -1025,14 +1025,12 @@ namespace TALNENIX.World
                 return;
             }
 
-            // Level, experience and the level-up loot go into the shared stats data first, and this
-            // hero takes the rolled stats at once. An ApplyUpgradeStats event is then raised so
-            // other listeners can react.
+            // Level, experience and the level-up loot go into the shared stats data first. An
+            // ApplyUpgradeStats event is then raised so other listeners can react.
             var statsData = MMPersistentSingleton<PlayerManager>.Instance.GetHeroStatsData(data.HeroType);
             statsData.SetCurrentLevel(data.CurrentLevel);
             statsData.SetCurrentXP(data.CurrentExp);
             statsData.ExecuteLevelUpStatLoot(data.CurrentLevel);
-            statsData.ApplyUpgradeStatsToHero(this);
 
             var totalCount = statsData.GetTotalStatCount();
             var levelStatCount = statsData.GetStatCountForLevel(data.CurrentLevel);

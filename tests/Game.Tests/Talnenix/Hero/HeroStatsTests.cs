@@ -97,7 +97,7 @@ namespace Game.Tests.Talnenix.Hero
         }
     
         [Fact]
-        public void A_hero_level_gained_in_the_dungeon_rolls_its_upgrade_stats_and_applies_them_to_the_hero()
+        public void A_hero_level_gained_in_the_dungeon_rolls_its_upgrade_stats_for_the_level_up_notice()
         {
             var config = ScriptableObject.CreateInstance<EXPConfigSO>();
             Set(config, "maxXP", 100L);
@@ -121,8 +121,9 @@ namespace Game.Tests.Talnenix.Hero
             // 10 XP reach level 1 (the curve gives 100 × 0.1).
             MMPersistentSingleton<PlayerManager>.Instance.AddExp(HeroType.Yuri, 10);
 
+            // The rolled stats wait for the level-up notice: closing it applies them (UiB SkillTests).
             Assert.Equal(1, ((HeroStatsData)stats.runtimeClone).CurrentLevel);
-            Assert.Equal(25f, Value(HeroStat.ATTACK_POWER_DEF_ID));
+            Assert.Equal(5f, Assert.Single(((HeroStatsData)stats.runtimeClone).GetStatsForLevel(1)).value);
         }
     }
 }
