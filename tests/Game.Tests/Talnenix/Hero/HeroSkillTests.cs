@@ -1,0 +1,223 @@
+using System.Collections.Generic;
+using System.Linq;
+using Dradaria.SpriteAnimators;
+using TALNENIX.Common;
+using TALNENIX.Manager;
+using TALNENIX.Model;
+using TALNENIX.UI;
+using TALNENIX.World;
+using MoreMountains.TopDownEngine;
+using UnityEngine;
+using Object = UnityEngine.Object;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests.Talnenix.Hero
+{
+    public class HeroSkillTests : HeroTest
+    {
+        [Fact]
+        public void Default_skills_go_on_at_spawn_and_equipping_replaces_a_type_in_its_slot_adds_a_new_one_or_combines_a_recipe()
+        {
+            var archer = SkillData<HeroSkill>(HeroSkillType.Archer);
+            var archer2 = SkillData<HeroSkill>(HeroSkillType.Archer, 2);
+            var cleric = SkillData<HeroSkill>(HeroSkillType.Cleric, action: SkillActionType.Casting);
+            var starcaller = SkillData<HeroSkill>(HeroSkillType.Starcaller);
+            heroSO.defaultSkills.AddRange(new[] { archer, archer2 });
+            var loot = ScriptableObject.CreateInstance<SkillLootSO>();
+            loot.WeightedSkillLoots = new List<WeightedSkillLootItem>();
+            loot.CompositeRecipes = new List<SkillCompositeRecipe> { new SkillCompositeRecipe(new List<HeroSkillType> { HeroSkillType.Archer, HeroSkillType.Cleric }, 0, starcaller) };
+            loot.ForbiddenForLoots = new List<SkillBaseSO>();
+            HeroSkillLootManager.Instance.NormalLootSO = loot;
+            var updates = new List<string>();
+            SkillHandlerUpdateEvent.Register((skill, equipped) => updates.Add(skill.name));
+            Enter();
+            var handler = Hero.skillHandler;
+            // Only the level 1 default goes on.
+            var first = handler.equippedSkills.Single();
+            Assert.Same(archer, first.skillSo);
+            Assert.Same(handler.normalSkillAttachment, first.transform.parent);
+
+            updates.Clear();
+            HeroSkillLootManager.Instance.EquipSkill(Hero, cleric);
+            HeroSkillLootManager.Instance.EquipSkill(Hero, archer2);
+            Engine.Step();
+            Assert.Equal(new SkillBaseSO[] { archer2, cleric }, handler.equippedSkills.Select(s => s.skillSo));
+            Assert.Same(handler.castingSkillAttachment, handler.equippedSkills[1].transform.parent);
+            Assert.True(first == null);
+
+            HeroSkillLootManager.Instance.EquipSkill(Hero, starcaller);
+            Engine.Step();
+            Assert.Same(starcaller, handler.equippedSkills.Single().skillSo);
+            Assert.Equal(new[] { "Cleric_lv1", "Archer_lv2", "Starcaller_lv1" }, updates);
+        }
+    
+        /// <summary>The live bullets the hero's skills have shot.</summary>
+        static List<Bullet> SkillBullets() => Object.FindObjectsOfType<Bullet>().Where(b => b.FromSkill != null).ToList();
+
+        [Fact]
+        public void An_equipped_skill_shoots_the_nearest_enemy_in_range_each_cooldown_with_the_heros_attack()
+        {
+            heroSO.defaultSkills.Add(SkillData<HeroSkill>(HeroSkillType.Archer));
+            var bat = Enemy("Bat");
+            Enter();
+            Spawn(bat, new Vector2(-150, 0));
+            Spawn(bat, new Vector2(50, 0));
+            Spawn(bat, new Vector2(30, 300));
+
+            Engine.RunSeconds(2);
+
+            // A cooldown of 1 s sped up 1.3 times: shots at the start, after about 0.77 s and 1.54 s.
+            var bullets = SkillBullets();
+            Assert.Equal(3, bullets.Count);
+            Assert.All(bullets, b => Assert.Equal(30f, b.BaseDamageAmount));
+            Assert.All(bullets, b => Assert.Equal(1f, b.transform.right.x, 3));
+        }
+    
+        /// <summary>A casting skill whose prefab carries its cast bar.</summary>
+        static SkillSO CastData()
+        {
+            var cast = SkillData<HeroCastSkill>(HeroSkillType.Cleric, action: SkillActionType.Casting);
+            var go = new GameObject("Bar", typeof(SpriteRenderer));
+            go.transform.SetParent(cast.skillPrefab.transform, false);
+            var bar = go.AddComponent<CastSkillProgressBar>();
+            (bar.foreground, bar.background, bar.maximumHeight) = (go.GetComponent<SpriteRenderer>(), go.GetComponent<SpriteRenderer>(), 10);
+            cast.skillPrefab.SkillIconHUD = bar;
+            return cast;
+        }
+
+        [Fact]
+        public void A_cast_skill_fills_its_bar_only_while_an_enemy_is_near_then_fires_its_pattern_shots_count_times()
+        {
+            var cast = CastData();
+            cast.shotsCount = 2;
+            heroSO.defaultSkills.Add(cast);
+            var bat = Enemy("Bat");
+            Enter();
+            var skill = Hero.skillHandler.equippedSkills.Single();
+            Engine.RunSeconds(1);
+            Assert.Equal(0f, skill.skillProgress);
+
+            Spawn(bat, new Vector2(50, 0));
+            Engine.RunSeconds(0.4f);
+            Assert.InRange(skill.skillProgress, 0.4f, 0.8f);
+            Assert.Equal(skill.skillProgress * 10, skill.SkillIconHUD.foreground.size.y, 3);
+            Assert.Empty(SkillBullets());
+            Engine.RunSeconds(0.5f);
+            Assert.Equal(2, SkillBullets().Count);
+        }
+    
+        [Fact]
+        public void A_casting_skill_drives_the_heros_casting_animation_from_its_start_through_its_loop_to_its_end()
+        {
+            heroSO.defaultSkills.Add(CastData());
+            prefab.AddComponent<Animator>();
+            prefab.GetComponent<HeroSkillHandler>().CastingAnimationClip = new AnimationClip { length = 4 };
+            var bat = Enemy("Bat");
+            Enter();
+            var animator = Hero.GetComponent<Animator>();
+            Spawn(bat, new Vector2(50, 0));
+
+            // The clip's offsets normalised by its 4 s: start 0, loop 0.52 s, end 2 s. The first cast has begun.
+            Assert.True(animator.GetBool("Casting"));
+            Assert.Equal(0.13f, animator.GetFloat("CastingLoopOffset"), 3);
+            Assert.True(Engine.RunUntil(() => !animator.GetBool("Casting"), 120));
+            Assert.Equal(0.5f, animator.GetFloat("CastingLoopOffset"));
+            // The next cast.
+            Assert.True(Engine.RunUntil(() => animator.GetBool("Casting"), 60));
+            Assert.Equal(0f, animator.GetFloat("CastingLoopOffset"));
+            Engine.Step();
+            Assert.Equal(0.13f, animator.GetFloat("CastingLoopOffset"), 3);
+            Assert.Equal(Time.deltaTime / 4, animator.GetFloat("CastingLoopProgress"), 4);
+        }
+    
+        [Fact]
+        public void A_laser_skill_locks_a_beam_on_the_nearest_enemy_and_burns_it_once_each_damage_interval()
+        {
+            var laser = SkillData<HeroLaserSkill>(HeroSkillType.Occultist);
+            var beam = Engine.NewPrefab("Laser", typeof(AudioSource), typeof(Laser)).GetComponent<Laser>();
+            SpriteAnimator Part(string name)
+            {
+                var part = new GameObject(name, typeof(SpriteRenderer));
+                part.transform.SetParent(beam.transform, false);
+                return part.AddComponent<SpriteAnimator>();
+            }
+            (beam.LaserStart, beam.LaserMiddle, beam.LaserEnd, beam.OnFiringSFX) = (Part("Start"), Part("Middle"), Part("End"), beam.GetComponent<AudioSource>());
+            ((HeroLaserSkill)laser.skillPrefab).LaserPrefab = beam;
+            heroSO.defaultSkills.Add(laser);
+            var ghost = Fighter("Ghost");
+            Enter();
+            var health = Spawn(ghost, new Vector2(50, 0)).GetComponent<MoreMountains.TopDownEngine.Health>();
+
+            // The beam's end closes on the enemy before the first hit of 20 × 1 + 10.
+            Assert.True(Engine.RunUntil(() => health.CurrentHealth < 100, 60));
+            Assert.Equal(70f, health.CurrentHealth);
+            var end = Hero.GetComponentInChildren<Laser>().LaserEnd.transform.position;
+            Assert.InRange(Vector2.Distance(end, health.transform.position), 0f, 16f);
+            Engine.RunSeconds(0.2f);
+            Assert.Equal(70f, health.CurrentHealth);
+            Engine.RunSeconds(0.1f);
+            Assert.Equal(40f, health.CurrentHealth);
+        }
+    
+        [Fact]
+        public void A_sniping_skill_marks_one_enemy_per_origin_and_hits_them_together_shots_count_times_each_cooldown()
+        {
+            var sniping = SkillData<HeroSnipingSkill>(HeroSkillType.Archer);
+            sniping.shotsCount = 2;
+            var sequence = sniping.sequences[0];
+            sequence.activationTime = 0.1f;
+            sequence.bulletOriginColletion = new[] { new BulletOriginSet(), new BulletOriginSet() };
+            ((HeroSnipingSkill)sniping.skillPrefab).clips = new AudioClip[1];
+            heroSO.defaultSkills.Add(sniping);
+            var ghost = Fighter("Ghost");
+            Enter();
+            var near = Spawn(ghost, new Vector2(50, 0)).GetComponent<MoreMountains.TopDownEngine.Health>();
+            var far = Spawn(ghost, new Vector2(-120, 0)).GetComponent<MoreMountains.TopDownEngine.Health>();
+            Spawn(ghost, new Vector2(0, 300));
+
+            // After a cooldown of 1 s, two volleys 0.1 s apart of 20 × 1 + 10 on both marked enemies.
+            Assert.True(Engine.RunUntil(() => near.CurrentHealth < 100, 90));
+            Assert.Equal(new[] { 70f, 70f }, new[] { near.CurrentHealth, far.CurrentHealth });
+            Engine.RunSeconds(0.15f);
+            Assert.Equal(new[] { 40f, 40f }, new[] { near.CurrentHealth, far.CurrentHealth });
+            Engine.RunSeconds(0.6f);
+            Assert.Equal(40f, near.CurrentHealth);
+        }
+    
+        [Fact]
+        public void A_transform_skill_charges_then_swaps_to_its_transformed_skill_with_bonus_speed_and_armour_for_its_duration()
+        {
+            var claw = SkillData<HeroSkill>(HeroSkillType.Merchant);
+            var bear = ScriptableObject.CreateInstance<TransformSkillSO>();
+            (bear.name, bear.type, bear.actionType, bear.tags, bear.skillUpgrades) = ("Bear", HeroSkillType.Merchant, SkillActionType.Normal, new string[0], new BaseSkillUpgrade[0]);
+            bear.statsContainer = claw.statsContainer;
+            bear.skillPrefab = CastData().skillPrefab.gameObject.AddComponent<HeroTransformSkill>();
+            bear.skillPrefab.SkillIconHUD = bear.skillPrefab.GetComponentInChildren<CastSkillProgressBar>(true);
+            Object.DestroyImmediate(bear.skillPrefab.GetComponent<HeroCastSkill>());
+            (bear.TransformedSkill, bear.TransformDurationKey, bear.AdditionalMovementKey, bear.AdditionalArmourKey) = (claw, "BearTime", "BearSpeed", "BearArmour");
+            bear.TransformFeedback = bear.DetransformFeedback = Engine.NewPrefab("Puff", typeof(MoreMountains.Feedbacks.MMF_Player)).GetComponent<MoreMountains.Feedbacks.MMF_Player>();
+            heroSO.defaultSkills.Add(bear);
+            var ghost = Enemy("Ghost");
+            Abilities(new HeroAbility { Id = "BearTime", EffectValue = 2 }, new HeroAbility { Id = "BearSpeed", EffectValue = 3 }, new HeroAbility { Id = "BearArmour", EffectValue = 1 });
+            Enter();
+            var skill = Hero.skillHandler.equippedSkills.Single();
+            var armour = Hero.GetComponent<DamageResistance>();
+
+            // Charging 1 s (only the transformed skill shoots), then 2 s transformed: armour 10 × (1 + 1), speed 6 + 3.
+            Engine.RunSeconds(0.9f);
+            Assert.Same(bear, skill.skillSo);
+            Engine.RunSeconds(0.2f);
+            Assert.Same(claw, skill.skillSo);
+            Assert.Equal(20f, armour.FlatDamageReduction);
+            Assert.Equal(9f, Hero.GetMovement());
+            Spawn(ghost, new Vector2(50, 0));
+            Engine.RunSeconds(1f);
+            Assert.NotEmpty(SkillBullets());
+            Engine.RunSeconds(1f);
+            Assert.Same(bear, skill.skillSo);
+            Assert.Equal(10f, armour.FlatDamageReduction);
+            Assert.Equal(6f, Hero.GetMovement());
+        }
+    }
+}
