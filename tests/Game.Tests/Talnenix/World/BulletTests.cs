@@ -172,5 +172,22 @@ namespace Game.Tests.Talnenix.World
             Engine.RunSeconds(1);
             Assert.Equal(SkillStates.Idle, emitter.SkillState.Value);
         }
+
+        [Fact]
+        public void A_bullets_knockback_pushes_the_enemy_away_and_its_damage_over_time_ticks_its_repeats()
+        {
+            var slime = Fighter("Slime", health: 100);
+            Arena();
+            var enemy = Spawn(slime, new Vector2(50, 0));
+            var data = BulletData();
+            (data.gameplay.knockbackStyle, data.gameplay.knockbackForce) = (DamageOnTouch.KnockbackStyles.AddForce, new Vector2(200, 0));
+            (data.gameplay.damageOverTime, data.gameplay.amountOfRepeats) = (true, 3);
+
+            Touch(BulletSpawnManager.Instance.Spawn(data, new Vector2(40, 0), Skill(30), 0), enemy);
+            Engine.RunSeconds(1);
+            Assert.InRange(enemy.transform.position.x, 62f, 75f);
+            Assert.Equal(0f, enemy.transform.position.y, 2);
+            Assert.Equal(70f, enemy.GetComponent<Health>().CurrentHealth);
+        }
     }
 }

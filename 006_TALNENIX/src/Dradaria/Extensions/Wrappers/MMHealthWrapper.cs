@@ -29,6 +29,10 @@ namespace Dradaria.Extensions.Wrappers
         public DamageType CurrentInvulnerabilityDamageType => hasDamageTypeSpecificInvulnerability ? currentInvulnerabilityDamageType : null;
         private DamageType currentInvulnerabilityDamageType;
         private bool hasDamageTypeSpecificInvulnerability = false;
+        /// <summary>
+        /// Set while a DoT tick applies its hit, whose own invincibility must not cancel the DoT.
+        /// </summary>
+        private bool applyingDotTick;
         public IMovementAgent MovementAgent { get; private set; }
         
         // R3 기반 DoT 관리
@@ -121,7 +125,7 @@ namespace Dradaria.Extensions.Wrappers
         /// </summary>
         public override void DamageDisabled()
         {
-            StopAllDamageOverTimeR3();
+            if (!applyingDotTick) StopAllDamageOverTimeR3();
             
             // 기존 Health 로직 호출
             base.DamageDisabled();
@@ -284,7 +288,9 @@ namespace Dradaria.Extensions.Wrappers
                     if (this != null && isActiveAndEnabled && CurrentHealth > 0)
                     {
                         // 지속 데미지 적용 (현재 HP에서 damage 만큼 감소)
+                        applyingDotTick = true;
                         base.Damage(damage, instigator, flickerDuration, invincibilityDuration, damageDirection, typedDamages);
+                        applyingDotTick = false;
                     }
                     tickCount++;
                     
