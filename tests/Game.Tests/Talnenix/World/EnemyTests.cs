@@ -105,5 +105,41 @@ namespace Game.Tests.Talnenix.World
             Assert.Equal(3, shards.Count);
             Assert.All(shards, b => Assert.True(b.CurrentVelocity.x < -99 && b.BaseDamage.MaxDamageCaused == 7));
         }
+
+        [Fact]
+        public void Core27_At_the_enemy_cap_further_spawns_wait_in_the_queue_until_an_enemy_dies()
+        {
+            var slime = Fighter("Slime");
+            var dungeon = Arena();
+            var performance = Set(ScriptableObject.CreateInstance<DungeonPerformanceConfigSO>(), "enemyMaxSpawnCount", 2);
+            Set(TALNENIXConfigManager.Instance.DungeonGlobalConfig, "platformPerformanceConfigs",
+                new System.Collections.Generic.List<DungeonGlobalConfigSO.PlatformPerformanceConfig> { new() { Platform = TALNENIX.Common.DungeonPlatformType.Default, PerformanceConfig = performance } });
+
+            for (int i = 0; i < 3; i++)
+            {
+                dungeon.SpawnEnemy(slime.initialGuid, new Vector2(50 * i, 100), 0, false);
+                Engine.RunSeconds(0.15f);
+            }
+            Assert.Equal((2, 1, 2), EnemyManager.Instance.GetSpawnStatus());
+
+            Enemies()[0].Death(new RequestDeathEnemy(Enemies()[0].Id));
+            Engine.RunSeconds(0.15f);
+            Assert.Equal((2, 0, 2), EnemyManager.Instance.GetSpawnStatus());
+        }
+
+        [Fact]
+        public void J20_An_enemy_left_off_screen_for_its_threshold_comes_back_at_its_offset_from_the_hero()
+        {
+            var slime = Fighter("Slime");
+            Arena();
+            var enemy = Spawn(slime, new Vector2(100, 50));
+            Engine.RunSeconds(0.2f);
+
+            Hero.transform.position = camera.transform.position = new Vector3(2000, 0);
+            Engine.RunSeconds(2.5f);
+            Assert.Equal(100f, enemy.transform.position.x, 1);
+            Engine.RunSeconds(1);
+            Assert.Equal(new Vector3(2100, 50), enemy.transform.position);
+        }
     }
 }
