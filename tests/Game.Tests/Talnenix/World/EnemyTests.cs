@@ -141,5 +141,28 @@ namespace Game.Tests.Talnenix.World
             Engine.RunSeconds(1);
             Assert.Equal(new Vector3(2100, 50), enemy.transform.position);
         }
+
+        [Fact]
+        public void J22_An_enemys_melee_weapon_opens_its_hit_area_when_used_and_hits_at_its_owners_attack_power()
+        {
+            var orc = Fighter("Orc", attack: 15);
+            var blade = new GameObject("Blade", typeof(BoxCollider2D)).AddComponent<FireballMeleeWeapon>();
+            blade.transform.SetParent(orc.enemyPrefab.transform);
+            (blade.col, blade.meleeDamageOnTouch) = (blade.GetComponent<Collider2D>(), blade.gameObject.AddComponent<MeleeDamageOnTouch>());
+            blade.meleeDamageOnTouch.TargetLayerMask = 1 << PlayerLayer;
+            Arena();
+            var weapon = Spawn(orc, new Vector2(10, 0)).GetComponentInChildren<FireballMeleeWeapon>();
+            var health = Hero.CharacterHealth.CurrentHealth;
+
+            // As the enemy's weapon ability equips it and its brain's attack presses it.
+            weapon.SetOwner(weapon.GetComponentInParent<EnemyActor>(), null);
+            weapon.Initialization();
+            Assert.False(weapon.col.enabled);
+            weapon.WeaponInputStart();
+            Engine.Run(2);
+            Assert.True(weapon.col.enabled);
+            weapon.SendMessage("OnTriggerEnter2D", Hero.GetComponent<Collider2D>());
+            Assert.Equal(health - 15, Hero.CharacterHealth.CurrentHealth);
+        }
     }
 }
