@@ -144,5 +144,19 @@ namespace Game.Tests.Talnenix.World
             Assert.True(chest.IsLooted);
             Assert.Empty(Drops<PickableEXP>());
         }
+
+        [Fact]
+        public void Core31_A_chosen_item_enhancement_drops_its_item_around_the_hero()
+        {
+            Arena();
+            var potion = ScriptableObject.CreateInstance<InstanceEnhanceData>();
+            (potion.Type, potion.ItemPrefab, potion.ItemSpawnRangeMinMax) = (InstanceEnhanceType.SpawnItem, Engine.NewPrefab("Potion", typeof(PickableHealPack)), new Vector2(20, 30));
+
+            // As the chosen enhancement card applies it.
+            new GameObject("Enhances").AddComponent<InstanceEnhanceManager>().ApplyInstanceEnhance(potion);
+            Engine.RunSeconds(0.6f);
+            var drop = Object.FindObjectsOfType<PickableHealPack>().Single();
+            Assert.InRange(Vector2.Distance(drop.transform.position, Hero.transform.position), 19.9f, 30.1f);
+        }
     }
 }
