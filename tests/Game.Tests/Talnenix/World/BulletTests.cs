@@ -4,6 +4,8 @@ using TALNENIX.Manager;
 using TALNENIX.Model;
 using TALNENIX.World;
 using MoreMountains.TopDownEngine;
+using Dradaria.SpriteAnimators;
+using R3;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -188,6 +190,36 @@ namespace Game.Tests.Talnenix.World
             Assert.InRange(enemy.transform.position.x, 62f, 75f);
             Assert.Equal(0f, enemy.transform.position.y, 2);
             Assert.Equal(70f, enemy.GetComponent<Health>().CurrentHealth);
+        }
+
+        [Fact]
+        public void J15_A_laser_bullet_beams_to_the_enemy_it_hit_and_reports_its_laser_hits_while_the_beam_is_on_it()
+        {
+            var slime = Fighter("Slime");
+            Arena();
+            var enemy = Spawn(slime, new Vector2(30, 0));
+            var data = BulletData(name: "Beam");
+            data.behavior.pierce = 99;
+            var laser = data.bulletPrefab.gameObject.AddComponent<BulletLaser>();
+            SpriteAnimator Part(string name)
+            {
+                var part = new GameObject(name, typeof(SpriteRenderer)).AddComponent<SpriteAnimator>();
+                part.transform.SetParent(laser.transform);
+                return part;
+            }
+            (laser.LaserStart, laser.LaserMiddle, laser.LaserEnd, data.bulletPrefab.laser) = (Part("Start"), Part("Middle"), Part("End"), laser);
+            var bullet = BulletSpawnManager.Instance.Spawn(data, Vector2.zero, Skill(1), 0);
+            var hits = 0;
+            bullet.laser.OnLaserDamage.Subscribe(_ => hits++);
+            // The bullet's hit event aims its laser, as the prefab wires it.
+            bullet.TargetDamageOnTouch.HitDamageableEvent.AddListener(bullet.laser.SetLaserTarget);
+
+            Touch(bullet, enemy);
+            Engine.RunSeconds(1.5f);
+            Assert.True(bullet.laser.LaserMiddle.SpriteRenderer.enabled);
+            Assert.InRange(bullet.laser.LaserMiddle.transform.localScale.x, 29f, 30.1f);
+            Assert.InRange(bullet.laser.LaserEnd.transform.position.x, 29f, 30.1f);
+            Assert.True(hits > 0);
         }
     }
 }
