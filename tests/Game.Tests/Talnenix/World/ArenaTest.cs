@@ -212,7 +212,7 @@ namespace Game.Tests.Talnenix.World
             handler.director = prefab.GetComponent<PlayableDirector>();
             var boss = prefab.AddComponent<BossActor>();
             (boss.bossData, boss.phaseHandler) = (data, handler);
-            boss.CharacterModel = new GameObject("Model");
+            boss.CharacterModel = Engine.NewPrefab("Model");
             boss.CharacterModel.transform.SetParent(prefab.transform);
             dungeonLibrary.AddInitialDataObject(data);
             return data;

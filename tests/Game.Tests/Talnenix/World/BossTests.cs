@@ -71,7 +71,7 @@ namespace Game.Tests.Talnenix.World
         public void J26_A_bosss_gun_fires_at_its_attack_power_and_its_weak_spot_passes_hits_to_the_boss()
         {
             var ogre = Boss();
-            var gun = new GameObject("Gun").AddComponent<BossWeapon>();
+            var gun = Engine.NewPrefab("Gun", typeof(BossWeapon)).GetComponent<BossWeapon>();
             gun.transform.SetParent(ogre.enemyPrefab.transform);
             var fireball = BulletData(speed: 200, name: "Fireball");
             fireball.bulletPrefab.GetComponent<BulletDamageOnTouch>().TargetLayerMask = 1 << PlayerLayer;
@@ -81,7 +81,7 @@ namespace Game.Tests.Talnenix.World
                 (w.shotsCount, w.cooldown, w.spawnOrigins) = (1, 1, new() { new BulletSpawnOrigin() });
                 w.sequences = new[] { new RequestWeaponShotSequence { bulletOriginColletion = new[] { new BulletOriginSet { bullet = fireball, originID = 0 } } } };
             });
-            var weak = new GameObject("Weak", typeof(CircleCollider2D)).AddComponent<BossHitCollider>();
+            var weak = Engine.NewPrefab("Weak", typeof(CircleCollider2D), typeof(BossHitCollider)).GetComponent<BossHitCollider>();
             weak.gameObject.layer = EnemyLayer;
             weak.transform.SetParent(ogre.enemyPrefab.transform);
             Arena();

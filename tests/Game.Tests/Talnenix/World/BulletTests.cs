@@ -203,7 +203,7 @@ namespace Game.Tests.Talnenix.World
             var laser = data.bulletPrefab.gameObject.AddComponent<BulletLaser>();
             SpriteAnimator Part(string name)
             {
-                var part = new GameObject(name, typeof(SpriteRenderer)).AddComponent<SpriteAnimator>();
+                var part = Engine.NewPrefab(name, typeof(SpriteRenderer), typeof(SpriteAnimator)).GetComponent<SpriteAnimator>();
                 part.transform.SetParent(laser.transform);
                 return part;
             }

@@ -146,7 +146,7 @@ namespace Game.Tests.Talnenix.World
         public void J22_An_enemys_melee_weapon_opens_its_hit_area_when_used_and_hits_at_its_owners_attack_power()
         {
             var orc = Fighter("Orc", attack: 15);
-            var blade = new GameObject("Blade", typeof(BoxCollider2D)).AddComponent<FireballMeleeWeapon>();
+            var blade = Engine.NewPrefab("Blade", typeof(BoxCollider2D), typeof(FireballMeleeWeapon)).GetComponent<FireballMeleeWeapon>();
             blade.transform.SetParent(orc.enemyPrefab.transform);
             (blade.col, blade.meleeDamageOnTouch) = (blade.GetComponent<Collider2D>(), blade.gameObject.AddComponent<MeleeDamageOnTouch>());
             blade.meleeDamageOnTouch.TargetLayerMask = 1 << PlayerLayer;

@@ -100,7 +100,7 @@ namespace Game.Tests.Talnenix.World
             var coin = Engine.NewPrefab("Coin", typeof(PickableStackableDrop));
             foreach (var size in new[] { LootSizeType.Size_1, LootSizeType.Size_2 })
             {
-                var look = new GameObject(size.ToString());
+                var look = Engine.NewPrefab(size.ToString());
                 look.transform.SetParent(coin.transform);
                 coin.GetComponent<PickableStackableDrop>().GameObjectByLootSizes.Add(new PickableStackableDrop.GameObjectByLootSize { Size = size, GameObject = look });
             }

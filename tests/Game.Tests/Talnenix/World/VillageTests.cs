@@ -39,9 +39,8 @@ namespace Game.Tests.Talnenix.World
             var prefab = Engine.NewPrefab(name, typeof(BoxCollider2D), typeof(BaseBuildingPresenter), typeof(BuildingActor), typeof(InteractableBuilding));
             var use = prefab.GetComponent<InteractableBuilding>();
             (use.building, use.selectedFeedbacks, use.CharacterTypes) = (prefab.GetComponent<BuildingActor>(), Opens(prefab, PopupType.BuildingInfoPopup), new() { Character.CharacterTypes.Player });
-            var prompt = new GameObject("Prompt");
-            prompt.transform.SetParent(prefab.transform);
-            use.InputActionTriggerObject = prompt.AddComponent<InputActionTriggerObject>();
+            use.InputActionTriggerObject = Engine.NewPrefab("Prompt", typeof(InputActionTriggerObject)).GetComponent<InputActionTriggerObject>();
+            use.InputActionTriggerObject.transform.SetParent(prefab.transform);
             return prefab;
         }
 
