@@ -200,17 +200,20 @@ namespace Game.Tests.Talnenix.World
             return phase;
         }
 
-        /// <summary>A boss of the dungeon library: its body (health, director, phases, navigation agent, a model) with the given phases.</summary>
-        protected BossData Boss(params BossPhase[] phases)
+        protected BossData Boss(params BossPhase[] phases) => Boss<BossData>(phases);
+
+        /// <summary>A boss (or mini boss) of the dungeon library: its body (health, director, phases, navigation agent, a model) with the given phases.</summary>
+        protected T Boss<T>(params BossPhase[] phases) where T : BossData
         {
-            var data = ScriptableObject.CreateInstance<BossData>();
-            (data.title, data.type, data.healthValue, data.attackPowerValue) = ("Ogre", EnemyType.Boss, 100, 10);
+            var mini = typeof(T) == typeof(MiniBossData);
+            var data = ScriptableObject.CreateInstance<T>();
+            (data.title, data.type, data.healthValue, data.attackPowerValue) = ("Ogre", mini ? EnemyType.MiniBoss : EnemyType.Boss, 100, 10);
             var prefab = data.enemyPrefab = Engine.NewPrefab("Ogre", typeof(BaseEnemyPresenter), typeof(BossHealth), typeof(CircleCollider2D), typeof(PlayableDirector), typeof(BossPhaseHandler), typeof(AgentAuthoring), typeof(EnemyAuthoring), typeof(BossAgentMovement));
             prefab.layer = EnemyLayer;
-            Set(prefab.GetComponent<BaseEnemyPresenter>(), "enemyType", EnemyType.Boss);
+            Set(prefab.GetComponent<BaseEnemyPresenter>(), "enemyType", data.type);
             var handler = Set(prefab.GetComponent<BossPhaseHandler>(), "phases", phases.ToList());
             handler.director = prefab.GetComponent<PlayableDirector>();
-            var boss = prefab.AddComponent<BossActor>();
+            var boss = (BossActor)prefab.AddComponent(mini ? typeof(MiniBossActor) : typeof(BossActor));
             (boss.bossData, boss.phaseHandler) = (data, handler);
             boss.CharacterModel = Engine.NewPrefab("Model");
             boss.CharacterModel.transform.SetParent(prefab.transform);

@@ -118,5 +118,27 @@ namespace Game.Tests.Talnenix.World
             Engine.RunSeconds(0.2f);
             Assert.Equal(10f, Drops<PickableStackableDrop>().Where(d => d.name.StartsWith("Coin")).Sum(d => d.Amount));
         }
+
+        [Fact]
+        public void J24_A_mini_boss_shows_its_health_on_its_own_bar_and_hides_it_at_death()
+        {
+            var troll = Boss<MiniBossData>();
+            var bar = Engine.NewPrefab("Bar", typeof(SpriteRenderer), typeof(global::UI.SpriteProgressBar)).GetComponent<global::UI.SpriteProgressBar>();
+            (bar.foregroundSprite, bar.maximumWidth, bar.container) = (bar.GetComponent<SpriteRenderer>(), 10, bar.gameObject);
+            bar.transform.SetParent(troll.enemyPrefab.transform);
+            troll.enemyPrefab.GetComponent<MiniBossActor>().healthBar = bar;
+            var dungeon = Arena();
+            var boss = Spawn(troll, new Vector2(0, 100));
+            var shown = boss.GetComponentInChildren<global::UI.SpriteProgressBar>();
+            Assert.Equal(10f, shown.foregroundSprite.size.x);
+
+            boss.GetComponent<Health>().Damage(40, Hero.gameObject, 0, 0, Vector3.zero);
+            Assert.Equal(6f, shown.foregroundSprite.size.x, 3);
+            Engine.RunSeconds(0.2f);
+            boss.GetComponent<Health>().Damage(60, Hero.gameObject, 0, 0, Vector3.zero);
+            Engine.Step();
+            Assert.False(shown.gameObject.activeSelf);
+            Assert.Equal(1, dungeon.KillCount);
+        }
     }
 }
