@@ -180,17 +180,18 @@ namespace Welnoria
         }
 
         /// <summary>
-        /// The runtime objects of exactly this type, ordered by the guid of the asset each comes from, then by
-        /// their own guid (the library's key), unless sortByKey is false; so the order holds across sessions.
+        /// The runtime objects of this type (or also of its subtypes), ordered by the guid of the asset each comes
+        /// from, then by their own guid (the library's key), unless sortByKey is false; so the order holds across
+        /// sessions.
         /// </summary>
-        public List<DataObject> GetAllRuntimeDataObjectsByType(Type _type, bool sortByKey = true)
+        public List<DataObject> GetAllRuntimeDataObjectsByType(Type _type, bool _includeSubtypes = false, bool sortByKey = true)
         {
-            return Sorted(AllObjects().Where(x => x.isRuntimeInstance && IsOfType(x, _type, false)), sortByKey);
+            return Sorted(AllObjects().Where(x => x.isRuntimeInstance && IsOfType(x, _type, _includeSubtypes)), sortByKey);
         }
 
-        public List<DataObject> GetAllInitialDataObjectsByType(Type _type, bool sortByKey = true)
+        public List<DataObject> GetAllInitialDataObjectsByType(Type _type, bool _includeSubtypes = false, bool sortByKey = true)
         {
-            return Sorted(AllObjects().Where(x => !x.isRuntimeInstance && IsOfType(x, _type, false)), sortByKey);
+            return Sorted(AllObjects().Where(x => !x.isRuntimeInstance && IsOfType(x, _type, _includeSubtypes)), sortByKey);
         }
 
         static List<DataObject> Sorted(IEnumerable<DataObject> _objects, bool _sortByKey)

@@ -41,11 +41,9 @@ namespace TALNENIX.Repository
             this._enemyDataTable.Clear();
             this._enemyTable.Clear();
 
-            // The library's type query matches the exact type, so each kind of enemy kept in the
-            // dungeon library (bosses and mini bosses too) is asked for.
-            var library = MMPersistentSingleton<TALNENIXSaveLoadManager>.Instance.GetDataLibrary(TALNENIXDataType.Dungeon);
-            var enemyDatas = new[] { typeof(EnemyData), typeof(BossData), typeof(MiniBossData) }
-                .SelectMany(type => library.GetAllInitialDataObjectsByType(type, true))
+            var enemyDatas = MMPersistentSingleton<TALNENIXSaveLoadManager>.Instance
+                .GetDataLibrary(TALNENIXDataType.Dungeon)
+                .GetAllInitialDataObjectsByType(typeof(EnemyData), true)
                 .Select(x => x as EnemyData).ToList();
 
             foreach (var enemyData in enemyDatas)
