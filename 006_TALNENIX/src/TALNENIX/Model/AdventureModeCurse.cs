@@ -65,7 +65,7 @@ namespace TALNENIX.Model
     {
       var curse = new CurseActor(this, cursedAt);
       curse.MakeCurseToShine();
-      MMSingleton<HeroManager>.Instance.Hero.AddCurse(curse);
+      MMSingleton<HeroManager>.Instance.Hero.AddShine(curse);
     }
 
     /// <summary>

@@ -33,5 +33,37 @@ namespace Game.Tests.Talnenix.Hero
             Engine.Step();
             Assert.Equal(CharacterStates.MovementStates.Idle, Hero.MovementState.CurrentState);
         }
+    
+        [Fact]
+        public void Hits_less_armour_and_heals_times_recovery_move_the_health_and_a_death_shine_revives_once_pushing_things_away()
+        {
+            heroSO.customStats.Add(new TALNENIX.Model.HeroCustomStat
+                { targetStatId = TALNENIX.Common.Constant.HeroStat.HEALTH_RECOVERY_RATE_BONUS_DEF_ID, operation = TALNENIX.Common.OperatorType.Add, value = 0.5f });
+            var dungeon = Enter();
+            var health = Hero.CharacterHealth;
+            var crate = new GameObject("Crate", typeof(CircleCollider2D)).AddComponent<TopDownController2D>();
+            crate.transform.position = new Vector3(30, 0);
+            var shine = ScriptableObject.CreateInstance<TALNENIX.Model.AdventureModeCurse>();
+            shine.type = TALNENIX.Common.CurseType.CurseOfDeath;
+            shine.AddShineToHero(0);
+
+            health.Damage(30, null, 0, 0, Vector3.zero);
+            Assert.Equal(80f, health.CurrentHealth);
+            health.ReceiveHealth(10, null);
+            Assert.Equal(95f, health.CurrentHealth);
+            health.ReceiveHealth(10, null);
+            Assert.Equal(100f, health.CurrentHealth);
+
+            health.Damage(200, null, 0, 0, Vector3.zero);
+            Engine.RunSeconds(0.1f);
+            Assert.Equal(100f, health.CurrentHealth);
+            Assert.Equal(CharacterStates.CharacterConditions.Normal, Hero.ConditionState.CurrentState);
+            Assert.True(crate.transform.position.x > 31);
+            Assert.True(dungeon.IsPlaying);
+
+            health.Damage(200, null, 0, 0, Vector3.zero);
+            Assert.Equal(0f, health.CurrentHealth);
+            Assert.True(Result().FailedTitle.activeSelf);
+        }
     }
 }
