@@ -65,5 +65,39 @@ namespace Game.Tests.Talnenix.Hero
             Assert.Equal(0f, health.CurrentHealth);
             Assert.True(Result().FailedTitle.activeSelf);
         }
+    
+        [Fact]
+        public void The_gold_fish_button_spends_a_fish_for_twenty_seconds_of_speed_immunity_pushing_and_a_wide_magnet()
+        {
+            var fish = ScriptableObject.CreateInstance<TALNENIX.Model.CounterVariable>();
+            Set(fish, "value", 4);
+            inventory.AddInitialDataObject(fish);
+            var power = prefab.AddComponent<TALNENIX.World.GoldFishPower>();
+            (power.dataLibrary, power.goldFishCount) = (inventory, fish);
+            prefab.GetComponent<TALNENIX.World.EnemyPusher>().targetLayerMask = 1 << EnemyLayer;
+            prefab.GetComponent<TALNENIX.World.HeroActor>().goldFishPower = power;
+            Enter();
+            var crate = new GameObject("Crate", typeof(CircleCollider2D)).AddComponent<TopDownController2D>();
+            crate.gameObject.layer = EnemyLayer;
+            crate.transform.position = new Vector3(20, 0);
+            var movement = Hero.FindAbility<CharacterMovement>();
+
+            input.TriggerGoldFishPower();
+            Engine.RunSeconds(1);
+            Assert.Equal(3, ((TALNENIX.Model.CounterVariable)fish.runtimeClone).Value);
+            Assert.Equal(1.5f, movement.MovementSpeedMultiplier);
+            Assert.Equal(50f, Hero.magneticEnabler.MagneticRange);
+            Assert.True(crate.transform.position.x > 25);
+            Hero.CharacterHealth.Damage(50, null, 0, 0, Vector3.zero);
+            Assert.Equal(100f, Hero.CharacterHealth.CurrentHealth);
+
+            Engine.RunSeconds(19.1f);
+            Assert.Equal(1f, movement.MovementSpeedMultiplier);
+            Assert.Equal(5f, Hero.magneticEnabler.MagneticRange);
+            Assert.False(Hero.CharacterHealth.ImmuneToDamage);
+            // Three uses a dungeon: the fourth fish stays.
+            for (int i = 0; i < 3; i++) input.TriggerGoldFishPower();
+            Assert.Equal(1, ((TALNENIX.Model.CounterVariable)fish.runtimeClone).Value);
+        }
     }
 }
