@@ -1,3 +1,4 @@
+using System.Linq;
 using TALNENIX.Manager;
 using MoreMountains.TopDownEngine;
 using UnityEngine;
@@ -98,6 +99,38 @@ namespace Game.Tests.Talnenix.Hero
             // Three uses a dungeon: the fourth fish stays.
             for (int i = 0; i < 3; i++) input.TriggerGoldFishPower();
             Assert.Equal(1, ((TALNENIX.Model.CounterVariable)fish.runtimeClone).Value);
+        }
+    
+        [Fact]
+        public void Relics_curses_and_shines_given_to_the_hero_act_on_its_stats_hits_heals_and_casting_once_it_is_enabled_again()
+        {
+            heroSO.defaultSkills.Add(SkillData<TALNENIX.World.HeroSkill>(TALNENIX.Common.HeroSkillType.Cleric, action: TALNENIX.Model.SkillActionType.Casting));
+            var bat = Enemy("Bat");
+            Enter();
+            Spawn(bat, new Vector2(50, 0));
+            var relic = ScriptableObject.CreateInstance<TALNENIX.Model.AdventureModeRelic>();
+            relic.type = TALNENIX.Common.RelicType.Diamond;
+            relic.AddRelicToHero(0);
+            foreach (var type in new[] { TALNENIX.Common.CurseType.CurseOfDeath, TALNENIX.Common.CurseType.CurseOfPlague, TALNENIX.Common.CurseType.CurseOfSilence, TALNENIX.Common.CurseType.CurseOfRust })
+            {
+                var curse = ScriptableObject.CreateInstance<TALNENIX.Model.AdventureModeCurse>();
+                curse.type = type;
+                if (type == TALNENIX.Common.CurseType.CurseOfRust) curse.AddShineToHero(0);
+                else curse.AddCurseToHero(0);
+            }
+            Hero.gameObject.SetActive(false);
+            Hero.gameObject.SetActive(true);
+            Engine.RunSeconds(2);
+
+            // Armour 10 + 10 × (0.1 diamond + 0.5 steel shine); hits doubled by death; no healing under plague.
+            Assert.Equal(16f, Hero.GetComponent<DamageResistance>().FlatDamageReduction);
+            Hero.CharacterHealth.Damage(30, null, 0, 0, Vector3.zero);
+            Assert.Equal(72f, Hero.CharacterHealth.CurrentHealth);
+            Hero.CharacterHealth.ReceiveHealth(10, null);
+            Assert.Equal(72f, Hero.CharacterHealth.CurrentHealth);
+            // Silence keeps the casting skill stopped.
+            Assert.Equal(TALNENIX.World.SkillStates.Stop, Hero.skillHandler.equippedSkills.Single().skillState.Value);
+            Assert.Empty(Object.FindObjectsOfType<TALNENIX.World.Bullet>());
         }
     }
 }
