@@ -132,5 +132,38 @@ namespace Game.Tests.Talnenix.Hero
             Assert.Equal(TALNENIX.World.SkillStates.Stop, Hero.skillHandler.equippedSkills.Single().skillState.Value);
             Assert.Empty(Object.FindObjectsOfType<TALNENIX.World.Bullet>());
         }
+    
+        [Fact]
+        public void A_magnet_enhance_widens_the_magnet_and_the_right_stick_turns_the_aim_arrow_and_fades_it_in_and_out()
+        {
+            heroSO.defaultSkills.Add(SkillData<TALNENIX.World.HeroSkill>(TALNENIX.Common.HeroSkillType.Archer));
+            var arrow = new GameObject("Aim", typeof(SpriteRenderer));
+            arrow.transform.SetParent(prefab.transform, false);
+            var indicator = arrow.AddComponent<TALNENIX.World.HeroAimIndicator>();
+            prefab.GetComponent<TALNENIX.World.HeroActor>().aimIndicator = indicator;
+            Enter();
+            var enhance = ScriptableObject.CreateInstance<TALNENIX.Model.InstanceEnhanceData>();
+            (enhance.Id, enhance.Type, enhance.TargetStatId, enhance.Operation, enhance.Value) =
+                ("magnet", TALNENIX.Model.InstanceEnhanceType.StatUpgrade, TALNENIX.Common.Constant.HeroStat.MAGNETIC_DISTANCE_DEF_ID, TALNENIX.Common.OperatorType.Add, 3);
+            new GameObject("Enhances").AddComponent<InstanceEnhanceManager>().ApplyInstanceEnhance(enhance);
+            Assert.Equal(8f, Hero.magneticEnabler.MagneticRange);
+
+            // The scene's player input sends the right stick to the input manager.
+            var aim = new UnityEngine.InputSystem.InputAction("Aim", "<Gamepad>/rightStick");
+            aim.performed += input.OnAimDirection;
+            aim.canceled += input.OnAimDirection;
+            aim.Enable();
+            var pad = UnityEngine.InputSystem.InputSystem.AddDevice<UnityEngine.InputSystem.Gamepad>();
+            var sprite = Hero.GetComponentInChildren<SpriteRenderer>();
+            Assert.Equal(0f, sprite.color.a);
+            UnityEngine.InputSystem.LowLevel.InputState.Change(pad.rightStick, new Vector2(-1, 0));
+            Engine.RunSeconds(1);
+            Assert.Equal(90f, Hero.aimIndicator.transform.eulerAngles.z, 3);
+            Assert.InRange(sprite.color.a, 0.99f, 1f);
+            UnityEngine.InputSystem.LowLevel.InputState.Change(pad.rightStick, Vector2.zero);
+            Engine.RunSeconds(1);
+            Assert.InRange(sprite.color.a, 0f, 0.01f);
+            Assert.Equal(90f, Hero.aimIndicator.transform.eulerAngles.z, 3);
+        }
     }
 }
