@@ -219,5 +219,33 @@ namespace Game.Tests.Talnenix.Hero
             Assert.Equal(10f, armour.FlatDamageReduction);
             Assert.Equal(6f, Hero.GetMovement());
         }
+    
+        [Fact]
+        public void A_summoned_companion_follows_the_hero_and_each_cooldown_plays_a_copy_of_an_equipped_skill_at_the_nearest_enemy()
+        {
+            // The hero's own skill plays its two sequences once, 0.5 s apart, then rests; the companion's copy plays them
+            // each 2 s.
+            var archer = SkillData<HeroSkill>(HeroSkillType.Archer, cooldown: 100);
+            archer.sequences = new[] { archer.sequences[0], new RequestWeaponShotSequence { activationTime = 0.5f, bulletOriginColletion = archer.sequences[0].bulletOriginColletion } };
+            heroSO.defaultSkills.Add(archer);
+            var pet = Engine.NewPrefab("Pet", typeof(SpriteRenderer), typeof(SpriteAnimator), typeof(SummonActor), typeof(SummonAbility), typeof(SummonMovement)).GetComponent<SummonActor>();
+            (pet.AbilityId, pet.Animator) = ("Pet", pet.GetComponent<SpriteAnimator>());
+            pet.GetComponent<SummonAbility>().NormalSkillAttachment = pet.transform;
+            var summoner = prefab.AddComponent<SummonHandler>();
+            (summoner.ObjectToSummon, summoner.MinMaxRangeOfSummon) = (pet, new Vector2(5, 8));
+            Abilities(new HeroAbility { Id = "Pet", EffectValue = 2 });
+            var bat = Enemy("Bat");
+            Enter();
+            var companion = Object.FindObjectOfType<SummonActor>();
+            Assert.Same(Hero, companion.Owner);
+            Spawn(bat, new Vector2(50, 0));
+
+            Engine.RunSeconds(1.5f);
+            Assert.InRange(Vector2.Distance(companion.transform.position, Hero.transform.position), 0f, 2.5f);
+            Assert.Equal(2, SkillBullets().Count);
+            Engine.RunSeconds(1.2f);
+            Assert.Equal(4, Object.FindObjectsOfType<Bullet>().Length);
+            Assert.Single(Object.FindObjectsOfType<HeroSkill>());
+        }
     }
 }
