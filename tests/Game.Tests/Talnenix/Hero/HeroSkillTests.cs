@@ -247,5 +247,37 @@ namespace Game.Tests.Talnenix.Hero
             Assert.Equal(4, Object.FindObjectsOfType<Bullet>().Length);
             Assert.Single(Object.FindObjectsOfType<HeroSkill>());
         }
+    
+        [Fact]
+        public void Every_second_kill_starts_shiros_wave_whose_hit_strikes_the_enemies_in_its_radius_with_the_heros_attack()
+        {
+            var waveObject = new GameObject("Wave");
+            waveObject.transform.SetParent(prefab.transform, false);
+            var handlerObject = new GameObject("Handler", typeof(Animator));
+            handlerObject.transform.SetParent(waveObject.transform, false);
+            var wave = handlerObject.AddComponent<ShiroWaveAbilityHandler>();
+            (wave.AbilityId, wave.WaveAnimator) = ("Wave", handlerObject.GetComponent<Animator>());
+            Abilities(new HeroAbility { Id = "Wave", TriggerType = AbilityTriggerType.KillCountReached, TriggerConditionValue = 2, EffectValue = 60, Value = 1.5f, Scale = 2 });
+            var bat = Enemy("Bat");
+            bat.healthValue = 100;
+            Enter(_ => wave.MMF_SoundFeedback = new GameObject("Sound").AddComponent<MoreMountains.Feedbacks.MMF_Player>());
+            var victims = new[] { Spawn(bat, new Vector2(10, 0)), Spawn(bat, new Vector2(0, 20)) };
+            var near = Spawn(bat, new Vector2(40, 0));
+            var far = Spawn(bat, new Vector2(100, 0));
+            var animator = Hero.GetComponentInChildren<ShiroWaveAbilityHandler>().WaveAnimator;
+            Assert.Equal(new Vector3(2, 2, 2), Hero.transform.Find("Wave").localScale);
+
+            victims[0].Death(new RequestDeathEnemy(victims[0].Id));
+            Assert.False(animator.GetBool("Apply"));
+            victims[1].Death(new RequestDeathEnemy(victims[1].Id));
+            Assert.True(animator.GetBool("Apply"));
+
+            // The wave animation's event hits: 20 × 1.5 within 60 of the hero.
+            Hero.GetComponentInChildren<ShiroWaveAbilityHandler>().ActiveAbility();
+            Assert.True(EnemyManager.Instance.TryGetEnemy(near.Id, out var hit));
+            Assert.Equal(70f, hit.Health);
+            Assert.True(EnemyManager.Instance.TryGetEnemy(far.Id, out var missed));
+            Assert.Equal(100f, missed.Health);
+        }
     }
 }
