@@ -61,9 +61,8 @@ namespace Game.Tests.Talnenix.Hero
             heroSO.defaultSkills.Add(SkillData<HeroSkill>(HeroSkillType.Archer));
             var bat = Enemy("Bat");
             Enter();
-            Spawn(bat, new Vector2(-150, 0));
-            Spawn(bat, new Vector2(50, 0));
-            Spawn(bat, new Vector2(30, 300));
+            foreach (var position in new[] { new Vector2(-150, 0), new Vector2(30, 40), new Vector2(30, 300) })
+                DungeonManager.Instance.SpawnEnemy(bat.initialGuid, position, 0, false);
 
             Engine.RunSeconds(2);
 
@@ -71,7 +70,7 @@ namespace Game.Tests.Talnenix.Hero
             var bullets = SkillBullets();
             Assert.Equal(3, bullets.Count);
             Assert.All(bullets, b => Assert.Equal(30f, b.BaseDamageAmount));
-            Assert.All(bullets, b => Assert.Equal(1f, b.transform.right.x, 3));
+            Assert.All(bullets, b => Assert.InRange(Vector2.Dot(b.transform.right, new Vector2(0.6f, 0.8f)), 0.999f, 1.001f));
         }
     
         /// <summary>A casting skill whose prefab carries its cast bar.</summary>
@@ -278,6 +277,42 @@ namespace Game.Tests.Talnenix.Hero
             Assert.Equal(70f, hit.Health);
             Assert.True(EnemyManager.Instance.TryGetEnemy(far.Id, out var missed));
             Assert.Equal(100f, missed.Health);
+        }
+    
+        static T Upgrade<T>(int requiredLevel, float value) where T : BaseSkillUpgrade
+        {
+            var upgrade = ScriptableObject.CreateInstance<T>();
+            (upgrade.RequiredUpgradeCount, upgrade.Value) = (requiredLevel, value);
+            return upgrade;
+        }
+
+        [Fact]
+        public void Upgrades_unlocked_by_the_skills_level_raise_its_weight_fan_out_extra_bullets_and_make_them_pierce()
+        {
+            var archer = SkillData<HeroSkill>(HeroSkillType.Archer);
+            archer.spawnOrigins[0] = new BulletSpawnOrigin { position = new Vector2(10, 0), isBulletDirectionWeaponToOrigin = true };
+            var fan = Upgrade<SkillAdditionalProjectileUpgrade>(1, 2);
+            (fan.ModifierId, fan.MaxAngleWhenAdditionalProjectile) = ("fan", 90);
+            var pierce = Upgrade<SkillAdditionalPierceUpgrade>(1, 1);
+            pierce.ModifierId = "pierce";
+            archer.skillUpgrades = new BaseSkillUpgrade[] { fan, Upgrade<SkillAttackPowerWeightUpgrade>(0, 2), pierce, Upgrade<SkillCooldownUpgrade>(5, 0.1f) };
+            heroSO.defaultSkills.Add(archer);
+            var unlocks = ScriptableObject.CreateInstance<global::Welnoria.DataLibrary>();
+            var unlock = ScriptableObject.CreateInstance<SkillUnlockData>();
+            (unlock.HeroSkillType, unlock.Level) = (HeroSkillType.Archer, 1);
+            unlocks.AddInitialDataObject(unlock);
+            HeroSkillLootManager.Instance.unlockSkillDataLibrary = unlocks;
+            var bat = Enemy("Bat");
+            Enter();
+            Spawn(bat, new Vector2(50, 0));
+            Engine.RunSeconds(0.2f);
+
+            // Level 1 unlocks all but the cooldown: 3 bullets fanned over 90°, each of 20 × 2 + 10, piercing once more.
+            var bullets = SkillBullets();
+            Assert.Equal(3, bullets.Count);
+            Assert.All(bullets, b => Assert.Equal((50f, 1), (b.BaseDamageAmount, b.AdditionalPierce)));
+            Assert.Equal(new[] { -45f, 0f, 45f }, bullets.Select(b => Mathf.Round(Mathf.Atan2(b.transform.right.y, b.transform.right.x) * Mathf.Rad2Deg)).OrderBy(a => a));
+            Assert.Equal(1f, bullets[0].FromSkill.SkillStats.Records[TALNENIX.Common.Constant.SkillStat.COOL_TIME_DEF_ID].GetValue());
         }
     }
 }

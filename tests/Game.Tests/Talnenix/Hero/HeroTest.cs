@@ -64,7 +64,7 @@ namespace Game.Tests.Talnenix.Hero
 
         /// <summary>
         /// A skill asset whose prefab holds the skill component T: damage attack × 1 + value, crits from the hero
-        /// only, range 200; each cooldown it shoots one still bullet from the skill at the nearest enemy.
+        /// only, range 200; each cooldown it shoots one bullet (speed 100) from the skill at the nearest enemy.
         /// </summary>
         protected static SkillSO SkillData<T>(HeroSkillType type, int level = 1, float value = 10, float cooldown = 1,
             SkillActionType action = SkillActionType.Normal) where T : HeroSkill
@@ -77,7 +77,7 @@ namespace Game.Tests.Talnenix.Hero
                 so.statsContainer.definitions.Add(Stat<SkillStatDefinition>(id, v));
             (so.skillPositionType, so.skillTargetType, so.shotsCount) = (SkillPositionType.BasedOnTarget, SkillTargetType.NearestTarget, 1);
             so.spawnOrigins = new System.Collections.Generic.List<BulletSpawnOrigin> { new BulletSpawnOrigin() };
-            so.sequences = new[] { new RequestWeaponShotSequence { bulletOriginColletion = new[] { new BulletOriginSet { bullet = BulletData(), originID = 0 } } } };
+            so.sequences = new[] { new RequestWeaponShotSequence { bulletOriginColletion = new[] { new BulletOriginSet { bullet = BulletData(100), originID = 0 } } } };
             so.skillPrefab = Engine.NewPrefab(so.name, typeof(T)).GetComponent<HeroSkill>();
             return so;
         }
