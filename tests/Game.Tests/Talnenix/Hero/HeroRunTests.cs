@@ -103,5 +103,26 @@ namespace Game.Tests.Talnenix.Hero
             Assert.Equal((250, 2, 20f, 120f), (saved.Exp, saved.Level, saved.Health, saved.MaxHealth));
             Assert.Equal(new[] { (HeroSkillType.Archer, 2), (HeroSkillType.Cleric, 1) }, saved.EquippedSkills.Select(s => (s.Type, s.Level)));
         }
+    
+        [Fact]
+        public void When_the_infinity_difficulty_doubles_the_exp_thresholds_double_and_the_hero_keeps_its_progress_in_the_level()
+        {
+            var config = InfinityConfig();
+            config.DifficultyConfig.DifficultyMetaList.Add(new InfinityModeDifficultyMeta { Difficulty = 1, DifficultyRate = 2, Start = 1 });
+            var dungeon = Enter<InfinityDungeonManager>(TALNENIX.Scenes.SceneNavigatorKey.INFINITY_DUNGEON, m => m.Config = config, SkillPopupPrefab());
+            TenPerLevel();
+            // The requirement follows the difficulty: level L needs about 100 × L × rate.
+            Set(Config, "heroXpRequirementByDifficultyCurve", AnimationCurve.Linear(0, 0, 1, 1));
+            dungeon.OnDungeonExp.OnNext(150);
+            Assert.Equal(1, Hero.runtimeExp.currentLevel);
+            Assert.Equal(0.5f, Hero.runtimeExp.Progress, 2);
+
+            Engine.RunSeconds(1.5f);
+            Assert.Equal(2f, dungeon.DifficultyRate);
+            dungeon.OnDungeonExp.OnNext(0);
+            Assert.Equal(1, Hero.runtimeExp.currentLevel);
+            Assert.Equal(0.5f, Hero.runtimeExp.Progress, 2);
+            Assert.InRange(Hero.runtimeExp.currentXP, 299f, 301f);
+        }
     }
 }
