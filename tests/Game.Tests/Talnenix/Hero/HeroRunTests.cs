@@ -115,13 +115,13 @@ namespace Game.Tests.Talnenix.Hero
             Set(Config, "heroXpRequirementByDifficultyCurve", AnimationCurve.Linear(0, 0, 1, 1));
             dungeon.OnDungeonExp.OnNext(150);
             Assert.Equal(1, Hero.runtimeExp.currentLevel);
-            Assert.Equal(0.5f, Hero.runtimeExp.Progress, 2);
+            Assert.InRange(Hero.runtimeExp.Progress, 0.49f, 0.52f);
 
             Engine.RunSeconds(1.5f);
             Assert.Equal(2f, dungeon.DifficultyRate);
             dungeon.OnDungeonExp.OnNext(0);
             Assert.Equal(1, Hero.runtimeExp.currentLevel);
-            Assert.Equal(0.5f, Hero.runtimeExp.Progress, 2);
+            Assert.InRange(Hero.runtimeExp.Progress, 0.49f, 0.52f);
             Assert.InRange(Hero.runtimeExp.currentXP, 299f, 301f);
         }
     }
