@@ -112,12 +112,11 @@ namespace TALNENIX.Model
         }
 
         /// <summary>
-        /// A zero total for Multiply or Divide becomes 1, which avoids division by zero; for
-        /// Multiply this still scales the value by 2.
+        /// A zero total for Divide becomes 1, which avoids division by zero.
         /// </summary>
         public float CalculateModifiedValue(float original, OperatorType operation, float allModifierValue)
         {
-            if (operation == OperatorType.Multiply || operation == OperatorType.Divide)
+            if (operation == OperatorType.Divide)
             {
                 if (allModifierValue == 0)
                 {

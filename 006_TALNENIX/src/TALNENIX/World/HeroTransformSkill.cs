@@ -172,8 +172,7 @@ namespace TALNENIX.World
             _transformLapse = 0; // 기간 시작
 
             skillHandler.HeroStats.SetModifier(HeroStat.MOVEMENT_SPEED_DEF_ID, _originSkillSo.AdditionalMovementKey, OperatorType.Add, _additionalMovement);
-            // Armour is multiplied, not added, by the integer value; 0 would remove the armour
-            // entirely.
+            // Armour is multiplied, not added, by one plus the integer value; 0 leaves it as it is.
             skillHandler.HeroStats.SetModifier(HeroStat.ARMOUR_DEF_ID, _originSkillSo.AdditionalArmourKey, OperatorType.Multiply, _additionalArmour);
 
             if (_originSkillSo is { } originSkillSo)

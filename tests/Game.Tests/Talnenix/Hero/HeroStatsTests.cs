@@ -124,5 +124,25 @@ namespace Game.Tests.Talnenix.Hero
             Assert.Equal(1, ((HeroStatsData)stats.runtimeClone).CurrentLevel);
             Assert.Equal(25f, Value(HeroStat.ATTACK_POWER_DEF_ID));
         }
+    
+        [Fact]
+        public void Stats_add_then_scale_then_multiply_up_to_their_maximum_and_multipliers_that_cancel_change_nothing()
+        {
+            var power = Stat<StatDefinition>("Power", 10);
+            (power.hasMaxValue, power.maxValue) = (true, 40);
+            var stats = new StatsContainer { definitions = { power } }.CreateRuntimeCopy();
+            var record = stats.Records["Power"];
+
+            stats.SetModifier("Power", "ring", OperatorType.Add, 5);
+            stats.SetModifier("Power", "relic", OperatorType.MultiplyAdd, 0.5f);
+            stats.SetModifier("Power", "blessing", OperatorType.Multiply, 0.2f);
+            Assert.Equal(27f, record.GetValue(), 3);
+            stats.SetModifier("Power", "curse", OperatorType.Multiply, -0.2f);
+            Assert.Equal(22.5f, record.GetValue(), 3);
+            stats.RemoveModifier("Power", "relic", OperatorType.MultiplyAdd);
+            Assert.Equal(15f, record.GetValue(), 3);
+            stats.SetModifier("Power", "ring", OperatorType.Add, 100);
+            Assert.Equal(40f, record.GetValue());
+        }
     }
 }
