@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Dradaria.Common.Enum;
@@ -44,10 +45,9 @@ namespace Game.Tests.Talnenix.Ui
             Assert.Same(first, pages.ShowPage(PageType.BattleModeSelectPage));
             first.Close();
             Assert.False(GameManager.Instance.Paused);
-            Engine.RunSeconds(2);
-            Assert.True(File.Exists(SaveFile));
+            Assert.True(Engine.RunUntil(() => File.Exists(SaveFile)));
         }
-    
+
         [Fact]
         public void QueuedPopupsOpenOneByOneOnCloseWithTheNewSkillPopupFirst()
         {
@@ -111,7 +111,7 @@ namespace Game.Tests.Talnenix.Ui
             PopupManager.CloseAllPopup();
             Assert.Equal((1, 1), (yes, no));
         }
-    
+
         [Fact]
         public void ClickingATabSelectsItAndTurnsTheOtherTabsOfItsKindOff()
         {
@@ -203,23 +203,26 @@ namespace Game.Tests.Talnenix.Ui
             Assert.Null(cells[3].navigation.selectOnLeft);
         }
 
+        /// <summary>A UI trigger on the input scene's Submit action (the pad's south button), as a prompt's prefab holds it.</summary>
+        static InputActionTrigger Trigger(InputActionMap map, string name, UnityAction onPerformed, Action<InputActionTrigger> setup)
+        {
+            map.asset.FindAction("Submit").Enable();
+            return Scene<InputActionTrigger>(name, t =>
+            {
+                Set(t, "inputAction", InputActionReference.Create(map.asset.FindAction("Submit")));
+                (t.OnPerformed, t.OnPerformedWithContext) = (new UnityEvent(), new UnityEvent<InputAction.CallbackContext>());
+                t.OnPerformed.AddListener(onPerformed);
+                setup(t);
+            });
+        }
+
         [Fact]
         public void APressedActionFiresItsTriggerOneFrameLaterUnlessTheGameIsPaused()
         {
             var map = InputScene();
             var pad = InputSystem.AddDevice<Gamepad>();
-            var submit = map.asset.FindAction("Submit");
-            submit.Enable();
-            var go = new GameObject("Confirm");
-            go.SetActive(false);
-            var trigger = go.AddComponent<InputActionTrigger>();
-            Set(trigger, "inputAction", InputActionReference.Create(submit));
-            trigger.OnPerformed = new UnityEvent();
-            trigger.OnPerformedWithContext = new UnityEvent<InputAction.CallbackContext>();
-            trigger.IsIgnoredWhenGamePaused = true;
             int performed = 0;
-            trigger.OnPerformed.AddListener(() => performed++);
-            go.SetActive(true);
+            Trigger(map, "Confirm", () => performed++, t => t.IsIgnoredWhenGamePaused = true);
 
             Tap(pad.buttonSouth);
             Assert.Equal(0, performed);
@@ -230,6 +233,24 @@ namespace Game.Tests.Talnenix.Ui
             Tap(pad.buttonSouth);
             Engine.Run(2);
             Assert.Equal(1, performed);
+        }
+
+        [Fact]
+        public void ALaterTriggerOnTheSameActionTakesThePressFromEarlierOnes()
+        {
+            var map = InputScene();
+            var pad = InputSystem.AddDevice<Gamepad>();
+            int page = 0, popup = 0;
+            Trigger(map, "Page confirm", () => page++, t => t.IsIgnoredBySameInputActionInHierarchy = true);
+            var popupTrigger = Trigger(map, "Popup confirm", () => popup++, t => t.IsIgnoredBySameInputActionInHierarchy = true);
+
+            Tap(pad.buttonSouth);
+            Engine.Run(2);
+            Assert.Equal((0, 1), (page, popup));
+            popupTrigger.gameObject.SetActive(false);
+            Tap(pad.buttonSouth);
+            Engine.Run(2);
+            Assert.Equal((1, 1), (page, popup));
         }
 
         [Fact]
@@ -263,7 +284,7 @@ namespace Game.Tests.Talnenix.Ui
             Engine.Run(2);
             Assert.Equal(1, performed);
         }
-    
+
         [Fact]
         public void DevicePromptsFollowTheDeviceInUseAndALaterEnablerHidesEarlierOnes()
         {
@@ -354,7 +375,7 @@ namespace Game.Tests.Talnenix.Ui
             menu.Activate((int)HotBarActivateType.Bottom);
             Assert.Equal((false, true), (top.gameObject.activeSelf, bottom.gameObject.activeSelf));
         }
-    
+
         [Fact]
         public void LabelsShowTheirLocalizedTextsAndFollowLanguageChanges()
         {

@@ -6,10 +6,13 @@ using TALNENIX.Loot;
 using TALNENIX.Manager;
 using TALNENIX.Model;
 using TALNENIX.World;
+using Welnoria.Techtree;
 using MoreMountains.TopDownEngine;
 using ProjectDawn.Navigation.Hybrid;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.Timeline;
+using UnityEngine.Playables;
 using Object = UnityEngine.Object;
 
 namespace Game.Tests.Talnenix.World
@@ -33,11 +36,19 @@ namespace Game.Tests.Talnenix.World
         }
 
         /// <summary>An infinity dungeon that spawns nothing by itself, with its camera on the hero; the config can be filled first.</summary>
-        protected InfinityDungeonManager Arena(Action<InfinityModeConfig> setup = null)
+        protected InfinityDungeonManager Arena(Action<InfinityModeConfig> setup = null, Action<DungeonLevelManager> level = null)
         {
             Configs();
             Boot();
+            // The dungeon's levels need some EXP; the player's level table converts picked-up EXP.
+            var global = Resources.Load<DungeonGlobalConfigSO>("Configs/DungeonGlobalConfig");
+            var linear = new AnimationCurve(new Keyframe(0, 0, 1, 1), new Keyframe(1, 1, 1, 1));
+            Set(Set(global.HeroExpConfig, "maxXP", 10000L), "progressionCurve", linear);
+            Set(global, "heroXpRequirementByDifficultyCurve", linear);
+            Set(global, "playerLevelExpConfig", ScriptableObject.CreateInstance<EXPConfigSO>().With(c => Set(c, "maxLevel", 10)));
             Popups();
+            new GameObject("Loot", typeof(MagneticManager), typeof(LootChestManager), typeof(LootCreateManager));
+            new GameObject("Input", typeof(InputManager));
             camera = new GameObject("Camera") { tag = "MainCamera" }.AddComponent<Camera>();
             camera.orthographicSize = 300;
             var config = ScriptableObject.CreateInstance<InfinityModeConfig>();
@@ -50,16 +61,19 @@ namespace Game.Tests.Talnenix.World
             var dungeon = Scene<InfinityDungeonManager>(m =>
             {
                 m.Config = config;
+                level?.Invoke(Object.FindObjectOfType<DungeonLevelManager>(true));
                 var hero = Object.FindObjectOfType<CharacterManager>(true).heroSet.heroes[0];
                 foreach (var id in new[] { Constant.HeroStat.ATTACK_POWER_DEF_ID, Constant.HeroStat.CRITICAL_RATE_DEF_ID, Constant.HeroStat.CRITICAL_MULTIPLIER_DEF_ID, Constant.HeroStat.ABILITY_HASTE_DEF_ID, Constant.HeroStat.DROP_RATE_BONUS_DEF_ID, Constant.HeroStat.HEALTH_RECOVERY_RATE_BONUS_DEF_ID })
                     hero.stats.definitions.Add(ScriptableObject.CreateInstance<StatDefinition>().With(d => d.id = id));
                 hero.stats.definitions.Last().value.SetValue(1);
                 var prefab = hero.prefab;
-                prefab.CharacterType = Character.CharacterTypes.Player;
+                (prefab.CharacterType, prefab.PlayerID) = (Character.CharacterTypes.Player, "Player1");
                 prefab.tag = "Player";
                 prefab.gameObject.layer = PlayerLayer;
                 prefab.gameObject.AddComponent<HeroAuthoring>();
                 prefab.gameObject.AddComponent<CircleCollider2D>();
+                prefab.gameObject.AddComponent<HeroController>();
+                prefab.gameObject.AddComponent<HeroMovement>();
                 prefab.magneticEnabler = prefab.gameObject.AddComponent<HeroMagneticEnabler>();
                 prefab.magneticEnabler.defaultRange = 100;
                 prefab.magneticEnabler.targetIDs.Add(1);
@@ -81,11 +95,21 @@ namespace Game.Tests.Talnenix.World
             foreach (var type in new[] { LootActorType.LootActor, LootActorType.ExpActor })
                 sizes.Configs[type] = new SerializableDictionary<LootSizeType, int> { [LootSizeType.Size_1] = 1, [LootSizeType.Size_2] = 10 };
             Set(configs, "_lootSizeConfigSetting", sizes);
-            ExpDrop = Engine.NewPrefab("Exp", typeof(PickableEXP), typeof(Magnetic)).GetComponent<PickableEXP>();
+            ExpDrop = Engine.NewPrefab("Exp", typeof(SpriteRenderer), typeof(PickableEXP), typeof(Magnetic)).GetComponent<PickableEXP>();
             ExpDrop.GetComponent<Magnetic>().pickableItem = ExpDrop;
             ExpDrop.GetComponent<Magnetic>().magneticTypeID = 1;
             ExpDrop.GameObjectByLootSizes = new List<PickableStackableDrop.GameObjectByLootSize>();
             Set(configs, "_dungeonExpLootSetting", ScriptableObject.CreateInstance<DungeonExpLootSetting>().With(s => s.ExpLoot = ExpDrop));
+            // The player's progress, which picked-up EXP raises.
+            var exp = ScriptableObject.CreateInstance<EXPConfigSO>();
+            Set(Set(Set(exp, "maxXP", 1000L), "maxLevel", 10), "progressionCurve", new AnimationCurve(new Keyframe(0, 0, 1, 1), new Keyframe(1, 1, 1, 1)));
+            var stats = Set(Set(Set(ScriptableObject.CreateInstance<HeroStatsData>(), "heroType", HeroType.Yuri), "configSO", exp), "levelUpgradeStats", new List<LevelUpgradeStats>());
+            var player = ScriptableObject.CreateInstance<PlayerData>();
+            (player.heroStatsDatas, player.diamond, player.unlockPoints) = (new List<HeroStatsData> { stats }, ScriptableObject.CreateInstance<TechtreeResources>(), ScriptableObject.CreateInstance<TechtreeResources>());
+            library.AddInitialDataObject(stats);
+            library.AddInitialDataObject(player);
+            var players = go.AddComponent<PlayerManager>();
+            Set(Set(Set(players, "data", library), "playerData", player), "_heroMaxLevelAchievements", new List<HeroMaxLevelAchievement>());
             go.SetActive(true);
         }
 
@@ -159,6 +183,42 @@ namespace Game.Tests.Talnenix.World
             brain.States.Add(new MoreMountains.Tools.AIState { StateName = "Chase", Actions = { brain.GetComponent<AIActionMoveTowardsTargetUsingAvoidance>() } });
             actor.enemyBrainPrefab = brain;
             return enemy;
+        }
+
+        protected static TimelineAsset Anim(string name, double duration = 0.5) =>
+            Set(ScriptableObject.CreateInstance<TimelineAsset>(), "m_FixedDuration", duration).With(t => t.name = name);
+
+        /// <summary>A phase over the health range (percent) with an intro and one attack pattern, and maybe an outro.</summary>
+        protected static BossPhase Phase(float from, float to, string pattern, bool outro = false)
+        {
+            var phase = ScriptableObject.CreateInstance<BossPhase>();
+            (phase.health, phase.introAnim) = (new Vector2(from, to), Anim("Intro" + pattern));
+            if (outro) phase.outroAnim = Anim("Outro");
+            var action = ScriptableObject.CreateInstance<BossActionState>().With(a => a.anim = Anim(pattern, 0.3));
+            phase.rangeAttackTable = ScriptableObject.CreateInstance<BossAttackTable>();
+            phase.rangeAttackTable.lootTable = new BossPatternLootTable { weightToDoNothing = 0, ObjectsToLoot = new() { new BossPatternLoot { Loot = new BossPattern { action = action }, Weight = 1 } } };
+            return phase;
+        }
+
+        protected BossData Boss(params BossPhase[] phases) => Boss<BossData>(phases);
+
+        /// <summary>A boss (or mini boss) of the dungeon library: its body (health, director, phases, navigation agent, a model) with the given phases.</summary>
+        protected T Boss<T>(params BossPhase[] phases) where T : BossData
+        {
+            var mini = typeof(T) == typeof(MiniBossData);
+            var data = ScriptableObject.CreateInstance<T>();
+            (data.title, data.type, data.healthValue, data.attackPowerValue) = ("Ogre", mini ? EnemyType.MiniBoss : EnemyType.Boss, 100, 10);
+            var prefab = data.enemyPrefab = Engine.NewPrefab("Ogre", typeof(BaseEnemyPresenter), typeof(BossHealth), typeof(CircleCollider2D), typeof(PlayableDirector), typeof(BossPhaseHandler), typeof(AgentAuthoring), typeof(EnemyAuthoring), typeof(BossAgentMovement));
+            prefab.layer = EnemyLayer;
+            Set(prefab.GetComponent<BaseEnemyPresenter>(), "enemyType", data.type);
+            var handler = Set(prefab.GetComponent<BossPhaseHandler>(), "phases", phases.ToList());
+            handler.director = prefab.GetComponent<PlayableDirector>();
+            var boss = (BossActor)prefab.AddComponent(mini ? typeof(MiniBossActor) : typeof(BossActor));
+            (boss.bossData, boss.phaseHandler) = (data, handler);
+            boss.CharacterModel = Engine.NewPrefab("Model");
+            boss.CharacterModel.transform.SetParent(prefab.transform);
+            dungeonLibrary.AddInitialDataObject(data);
+            return data;
         }
 
         /// <summary>Spawns the enemy at the position as the dungeon does, and runs until it stands there.</summary>

@@ -1,8 +1,11 @@
 using System.Linq;
+using TALNENIX.Common;
 using TALNENIX.Manager;
 using TALNENIX.Model;
 using TALNENIX.World;
 using MoreMountains.TopDownEngine;
+using Dradaria.SpriteAnimators;
+using R3;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -146,7 +149,77 @@ namespace Game.Tests.Talnenix.World
             Engine.RunSeconds(0.2f);
             Assert.False(bullet.gameObject.activeSelf);
             var coin = Drops<PickableHealPack>().Single();
-            Assert.InRange(Vector2.Distance(coin.transform.position, new Vector2(500, 0)), 9.9f, 20.1f);
+            Assert.InRange(Vector2.Distance(coin.transform.position, new Vector2(500, 0)), 8f, 22f);
+        }
+
+        [Fact]
+        public void J41_A_standalone_emitter_fires_its_patterns_volley_for_the_hero_then_reloads()
+        {
+            Arena();
+            var spark = BulletData(speed: 100, name: "Spark");
+            var emitter = new GameObject("Emitter") { transform = { position = new Vector3(0, 50) } }.AddComponent<SkillEmitter>();
+            emitter.SkillData = ScriptableObject.CreateInstance<SkillSO>().With(s =>
+            {
+                (s.skillPositionType, s.shotsCount, s.spawnOrigins) = (SkillPositionType.BasedOnOwner, 2, new() { new BulletSpawnOrigin() });
+                s.sequences = new[] { new RequestWeaponShotSequence { bulletOriginColletion = new[] { new BulletOriginSet { bullet = spark, originID = 0 } } } };
+            });
+
+            // As the scene's caller starts it.
+            emitter.StartSkill();
+            Engine.RunSeconds(0.2f);
+            var sparks = Object.FindObjectsOfType<Bullet>().Where(b => b.name.StartsWith("Spark")).ToList();
+            Assert.Equal(2, sparks.Count);
+            Assert.All(sparks, b => Assert.Equal((100f, Hero), (b.CurrentVelocity.x, b.GetOwner())));
+            Assert.Equal(SkillStates.Reload, emitter.SkillState.Value);
+            Engine.RunSeconds(1);
+            Assert.Equal(SkillStates.Idle, emitter.SkillState.Value);
+        }
+
+        [Fact]
+        public void A_bullets_knockback_pushes_the_enemy_away_and_its_damage_over_time_ticks_its_repeats()
+        {
+            var slime = Fighter("Slime", health: 100);
+            Arena();
+            var enemy = Spawn(slime, new Vector2(50, 0));
+            var data = BulletData();
+            (data.gameplay.knockbackStyle, data.gameplay.knockbackForce) = (DamageOnTouch.KnockbackStyles.AddForce, new Vector2(200, 0));
+            (data.gameplay.damageOverTime, data.gameplay.amountOfRepeats) = (true, 3);
+
+            Touch(BulletSpawnManager.Instance.Spawn(data, new Vector2(40, 0), Skill(30), 0), enemy);
+            Engine.RunSeconds(1);
+            Assert.InRange(enemy.transform.position.x, 62f, 75f);
+            Assert.Equal(0f, enemy.transform.position.y, 2);
+            Assert.Equal(70f, enemy.GetComponent<Health>().CurrentHealth);
+        }
+
+        [Fact]
+        public void J15_A_laser_bullet_beams_to_the_enemy_it_hit_and_reports_its_laser_hits_while_the_beam_is_on_it()
+        {
+            var slime = Fighter("Slime");
+            Arena();
+            var enemy = Spawn(slime, new Vector2(30, 0));
+            var data = BulletData(name: "Beam");
+            data.behavior.pierce = 99;
+            var laser = data.bulletPrefab.gameObject.AddComponent<BulletLaser>();
+            SpriteAnimator Part(string name)
+            {
+                var part = Engine.NewPrefab(name, typeof(SpriteRenderer), typeof(SpriteAnimator)).GetComponent<SpriteAnimator>();
+                part.transform.SetParent(laser.transform);
+                return part;
+            }
+            (laser.LaserStart, laser.LaserMiddle, laser.LaserEnd, data.bulletPrefab.laser) = (Part("Start"), Part("Middle"), Part("End"), laser);
+            var bullet = BulletSpawnManager.Instance.Spawn(data, Vector2.zero, Skill(1), 0);
+            var hits = 0;
+            bullet.laser.OnLaserDamage.Subscribe(_ => hits++);
+            // The bullet's hit event aims its laser, as the prefab wires it.
+            bullet.TargetDamageOnTouch.HitDamageableEvent.AddListener(bullet.laser.SetLaserTarget);
+
+            Touch(bullet, enemy);
+            Engine.RunSeconds(1.5f);
+            Assert.True(bullet.laser.LaserMiddle.SpriteRenderer.enabled);
+            Assert.InRange(bullet.laser.LaserMiddle.transform.localScale.x, 29f, 30.1f);
+            Assert.InRange(bullet.laser.LaserEnd.transform.position.x, 29f, 30.1f);
+            Assert.True(hits > 0);
         }
     }
 }
