@@ -122,7 +122,7 @@ namespace Game.Tests.Talnenix.Hero
                 Object.FindObjectOfType<CharacterManager>(true).heroSet = heroes;
                 setup?.Invoke(m);
             });
-            Engine.RunUntil(() => dungeon.IsPlaying && Hero != null, 60);
+            Xunit.Assert.True(Engine.RunUntil(() => dungeon.IsPlaying && Hero != null, 60));
             Engine.Step();
             return dungeon;
         }
