@@ -61,9 +61,8 @@ namespace Game.Tests.Talnenix.Hero
             heroSO.defaultSkills.Add(SkillData<HeroSkill>(HeroSkillType.Archer));
             var bat = Enemy("Bat");
             Enter();
-            Spawn(bat, new Vector2(-150, 0));
-            Spawn(bat, new Vector2(50, 0));
-            Spawn(bat, new Vector2(30, 300));
+            foreach (var position in new[] { new Vector2(-150, 0), new Vector2(30, 40), new Vector2(30, 300) })
+                DungeonManager.Instance.SpawnEnemy(bat.initialGuid, position, 0, false);
 
             Engine.RunSeconds(2);
 
@@ -71,7 +70,7 @@ namespace Game.Tests.Talnenix.Hero
             var bullets = SkillBullets();
             Assert.Equal(3, bullets.Count);
             Assert.All(bullets, b => Assert.Equal(30f, b.BaseDamageAmount));
-            Assert.All(bullets, b => Assert.Equal(1f, b.transform.right.x, 3));
+            Assert.All(bullets, b => Assert.InRange(Vector2.Dot(b.transform.right, new Vector2(0.6f, 0.8f)), 0.999f, 1.001f));
         }
     
         /// <summary>A casting skill whose prefab carries its cast bar.</summary>
@@ -218,6 +217,102 @@ namespace Game.Tests.Talnenix.Hero
             Assert.Same(bear, skill.skillSo);
             Assert.Equal(10f, armour.FlatDamageReduction);
             Assert.Equal(6f, Hero.GetMovement());
+        }
+    
+        [Fact]
+        public void A_summoned_companion_follows_the_hero_and_each_cooldown_plays_a_copy_of_an_equipped_skill_at_the_nearest_enemy()
+        {
+            // The hero's own skill plays its two sequences once, 0.5 s apart, then rests; the companion's copy plays them
+            // each 2 s.
+            var archer = SkillData<HeroSkill>(HeroSkillType.Archer, cooldown: 100);
+            archer.sequences = new[] { archer.sequences[0], new RequestWeaponShotSequence { activationTime = 0.5f, bulletOriginColletion = archer.sequences[0].bulletOriginColletion } };
+            heroSO.defaultSkills.Add(archer);
+            var pet = Engine.NewPrefab("Pet", typeof(SpriteRenderer), typeof(SpriteAnimator), typeof(SummonActor), typeof(SummonAbility), typeof(SummonMovement)).GetComponent<SummonActor>();
+            (pet.AbilityId, pet.Animator) = ("Pet", pet.GetComponent<SpriteAnimator>());
+            pet.GetComponent<SummonAbility>().NormalSkillAttachment = pet.transform;
+            var summoner = prefab.AddComponent<SummonHandler>();
+            (summoner.ObjectToSummon, summoner.MinMaxRangeOfSummon) = (pet, new Vector2(5, 8));
+            Abilities(new HeroAbility { Id = "Pet", EffectValue = 2 });
+            var bat = Enemy("Bat");
+            Enter();
+            var companion = Object.FindObjectOfType<SummonActor>();
+            Assert.Same(Hero, companion.Owner);
+            Spawn(bat, new Vector2(50, 0));
+
+            Engine.RunSeconds(1.5f);
+            Assert.InRange(Vector2.Distance(companion.transform.position, Hero.transform.position), 0f, 2.5f);
+            Assert.Equal(2, SkillBullets().Count);
+            Engine.RunSeconds(1.2f);
+            Assert.Equal(4, Object.FindObjectsOfType<Bullet>().Length);
+            Assert.Single(Object.FindObjectsOfType<HeroSkill>());
+        }
+    
+        [Fact]
+        public void Every_second_kill_starts_shiros_wave_whose_hit_strikes_the_enemies_in_its_radius_with_the_heros_attack()
+        {
+            var waveObject = new GameObject("Wave");
+            waveObject.transform.SetParent(prefab.transform, false);
+            var handlerObject = new GameObject("Handler", typeof(Animator));
+            handlerObject.transform.SetParent(waveObject.transform, false);
+            var wave = handlerObject.AddComponent<ShiroWaveAbilityHandler>();
+            (wave.AbilityId, wave.WaveAnimator) = ("Wave", handlerObject.GetComponent<Animator>());
+            Abilities(new HeroAbility { Id = "Wave", TriggerType = AbilityTriggerType.KillCountReached, TriggerConditionValue = 2, EffectValue = 60, Value = 1.5f, Scale = 2 });
+            var bat = Enemy("Bat");
+            bat.healthValue = 100;
+            Enter(_ => wave.MMF_SoundFeedback = new GameObject("Sound").AddComponent<MoreMountains.Feedbacks.MMF_Player>());
+            var victims = new[] { Spawn(bat, new Vector2(10, 0)), Spawn(bat, new Vector2(0, 20)) };
+            var near = Spawn(bat, new Vector2(40, 0));
+            var far = Spawn(bat, new Vector2(100, 0));
+            var animator = Hero.GetComponentInChildren<ShiroWaveAbilityHandler>().WaveAnimator;
+            Assert.Equal(new Vector3(2, 2, 2), Hero.transform.Find("Wave").localScale);
+
+            victims[0].Death(new RequestDeathEnemy(victims[0].Id));
+            Assert.False(animator.GetBool("Apply"));
+            victims[1].Death(new RequestDeathEnemy(victims[1].Id));
+            Assert.True(animator.GetBool("Apply"));
+
+            // The wave animation's event hits: 20 × 1.5 within 60 of the hero.
+            Hero.GetComponentInChildren<ShiroWaveAbilityHandler>().ActiveAbility();
+            Assert.True(EnemyManager.Instance.TryGetEnemy(near.Id, out var hit));
+            Assert.Equal(70f, hit.Health);
+            Assert.True(EnemyManager.Instance.TryGetEnemy(far.Id, out var missed));
+            Assert.Equal(100f, missed.Health);
+        }
+    
+        static T Upgrade<T>(int requiredLevel, float value) where T : BaseSkillUpgrade
+        {
+            var upgrade = ScriptableObject.CreateInstance<T>();
+            (upgrade.RequiredUpgradeCount, upgrade.Value) = (requiredLevel, value);
+            return upgrade;
+        }
+
+        [Fact]
+        public void Upgrades_unlocked_by_the_skills_level_raise_its_weight_fan_out_extra_bullets_and_make_them_pierce()
+        {
+            var archer = SkillData<HeroSkill>(HeroSkillType.Archer);
+            archer.spawnOrigins[0] = new BulletSpawnOrigin { position = new Vector2(10, 0), isBulletDirectionWeaponToOrigin = true };
+            var fan = Upgrade<SkillAdditionalProjectileUpgrade>(1, 2);
+            (fan.ModifierId, fan.MaxAngleWhenAdditionalProjectile) = ("fan", 90);
+            var pierce = Upgrade<SkillAdditionalPierceUpgrade>(1, 1);
+            pierce.ModifierId = "pierce";
+            archer.skillUpgrades = new BaseSkillUpgrade[] { fan, Upgrade<SkillAttackPowerWeightUpgrade>(0, 2), pierce, Upgrade<SkillCooldownUpgrade>(5, 0.1f) };
+            heroSO.defaultSkills.Add(archer);
+            var unlocks = ScriptableObject.CreateInstance<global::Welnoria.DataLibrary>();
+            var unlock = ScriptableObject.CreateInstance<SkillUnlockData>();
+            (unlock.HeroSkillType, unlock.Level) = (HeroSkillType.Archer, 1);
+            unlocks.AddInitialDataObject(unlock);
+            HeroSkillLootManager.Instance.unlockSkillDataLibrary = unlocks;
+            var bat = Enemy("Bat");
+            Enter();
+            Spawn(bat, new Vector2(50, 0));
+            Engine.RunSeconds(0.2f);
+
+            // Level 1 unlocks all but the cooldown: 3 bullets fanned over 90°, each of 20 × 2 + 10, piercing once more.
+            var bullets = SkillBullets();
+            Assert.Equal(3, bullets.Count);
+            Assert.All(bullets, b => Assert.Equal((50f, 1), (b.BaseDamageAmount, b.AdditionalPierce)));
+            Assert.Equal(new[] { -45f, 0f, 45f }, bullets.Select(b => Mathf.Round(Mathf.Atan2(b.transform.right.y, b.transform.right.x) * Mathf.Rad2Deg)).OrderBy(a => a));
+            Assert.Equal(1f, bullets[0].FromSkill.SkillStats.Records[TALNENIX.Common.Constant.SkillStat.COOL_TIME_DEF_ID].GetValue());
         }
     }
 }
