@@ -26,7 +26,7 @@ namespace TALNENIX.UI
             
             if (skillItemListView)
             {
-                var dungeonDataList = new AdventureDungeonCache();
+                var dungeonDataList = TALNENIXSaveLoadManager.Instance.LocalStorage.Get(Common.LocalSaveKey.ADVENTURE_DUNGEON_CACHE, new AdventureDungeonCache());
                 var wrapperList = dungeonDataList.HeroState.EquippedSkills.Select(x =>
                 {
                     if (SkillManager.Instance.TryFindSkillSoByTypeAndLevel(x.Type, x.Level, out var skillSO))

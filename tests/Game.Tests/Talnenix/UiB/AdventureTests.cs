@@ -97,6 +97,10 @@ namespace Game.Tests.Talnenix.UiB
             var cache = new AdventureDungeonCache();
             (cache.HeroState.Health, cache.HeroState.MaxHealth) = (30, 40);
             cache.TechTreeResource[gems.guid] = 1250;
+            var archer = Skill(HeroSkillType.Archer, 2);
+            cache.HeroState.EquippedSkills.Add(new AdventureDungeonHeroSkillData { Type = HeroSkillType.Archer, Level = 2 });
+            Scene<SkillManager>(m => m.skillSet = ScriptableObject.CreateInstance<SkillSet>()).skillSet.skills = new[] { archer };
+            SkillManager.Instance.Init();
             save.LocalStorage.Set(LocalSaveKey.ADVENTURE_DUNGEON_CACHE, cache);
             Popups(ConfirmPrefab(), PopupPrefab<AdventureModeRestPopup>(PopupType.AdventureModeRestPopup));
             var (_, view) = DrawnMap();
@@ -112,6 +116,10 @@ namespace Game.Tests.Talnenix.UiB
                 (counter.targetResource, counter.counterText) = (gems, Child<Text>(counter));
                 h.resourceCounterListView.counters.Add(counter);
             });
+            var skillRow = Prefab<SkillItemController>("Skill");
+            (skillRow.view = skillRow.GetComponent<SkillItemView>()).levelText = Child<Text>(skillRow);
+            var skillList = Scene<SkillItemListController>(l => (l.skillItemListView = l.GetComponent<SkillItemListView>()).skillItemPrefab = skillRow);
+            skillList.skillItemListView.container = skillList.transform;
 
             NodeView(view, 1).OnClick();
             ((CommonConfirmPopup)PopupManager.GetPopup(PopupType.CommonConfirmPopup)).ConfirmButton.onClick.Invoke();
@@ -123,6 +131,7 @@ namespace Game.Tests.Talnenix.UiB
             Assert.False(rest.IsOpen);
             Assert.Equal((0.75f.ToString("P0"), 0.8125f), (hud.healthBar.valueText.text, hud.healthBar.foregroundBarMiddle.fillAmount));
             Assert.Equal("1,250", hud.resourceCounterListView.counters[0].counterText.text);
+            Assert.Equal("lv.2", skillList.GetComponentInChildren<SkillItemView>().levelText.text);
         }
 
         [Fact]
