@@ -19,12 +19,6 @@ namespace Game.Tests.Talnenix.UiB
     /// <summary>ui.md 2J: the adventure map and node moves, node popups, run HUD, clear popups, event shop.</summary>
     public class AdventureTests : UiBTest
     {
-        /// <summary>The map scene's holder of the map being walked; the map itself comes from a node table that is no longer in the game.</summary>
-        class MapHolder : AdventureModeMapManager
-        {
-            public static void Set(AdventureModeMap map) => currentMap = map;
-        }
-
         static AdventureModePossibleMapNode NodeKind(AdventureModeMapType type)
         {
             var kind = ScriptableObject.CreateInstance<AdventureModePossibleMapNode>();
@@ -39,7 +33,8 @@ namespace Game.Tests.Talnenix.UiB
             var nodes = kinds.Select((kind, i) => new AdventureModeMapNode { id = i, mapNodeGuid = kind.GUID, position = new Vector2(i * 10, i * 20) }).ToList();
             (nodes[0].isStartingPoint, nodes[0].nextNodes, nodes[1].nextNodes, nodes[2].nextNodes) = (true, new List<int> { 1, 2 }, new List<int> { 3 }, new List<int> { 3 });
             var map = new AdventureModeMap(nodes);
-            MapHolder.Set(map);
+            // The map being walked; it comes from a node table that is no longer in the game.
+            typeof(AdventureModeMapManager).GetProperty(nameof(AdventureModeMapManager.currentMap)).SetValue(null, map);
             Scene<MoreMountains.TopDownEngine.LevelManager>();
             Scene<AdventureModeMapManager>(m => m.mapConfig = ScriptableObject.CreateInstance<AdventureModeMapConfig>());
             var nodeView = Engine.NewPrefab("Node", typeof(RectTransform), typeof(AdventureModeMapNodeView)).GetComponent<AdventureModeMapNodeView>();

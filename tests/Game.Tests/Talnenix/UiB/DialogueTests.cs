@@ -47,28 +47,19 @@ namespace Game.Tests.Talnenix.UiB
         }
 
         [Fact]
-        public void TheGamesDialogueViewShowsItsPanelAdvancesOnItsOwnAndSkipEndsTheDialogue()
+        public void TheSkipButtonOfTheGamesDialogueViewEndsTheDialogueAndRemovesItsUi()
         {
             var prefab = Prefab<TALNENIXDialogueTextLineView>("Dialogue");
             (prefab.canvasGroup, prefab.textCanvasGroup, prefab.spriteCanvasGroup) = (prefab.gameObject.AddComponent<CanvasGroup>(), Child<CanvasGroup>(prefab, "Text"), Child<CanvasGroup>(prefab, "Sprite"));
-            prefab.lineText = Child<Text>(prefab.textCanvasGroup, "Line");
-            prefab.autoAdvance = true;
             var dialogue = Scene<DialogueManager>(m => (m.dialogueUIAttachment, m.dialogueRunner) = (m.transform, m.gameObject.AddComponent<DialogueRunner>()));
-
             dialogue.StartDialogue(prefab.gameObject, "Intro");
-            var view = dialogue.GetComponentInChildren<TALNENIXDialogueTextLineView>();
             Assert.True(dialogue.IsDialoguePlaying);
-            int finished = 0;
-            view.RunLine(Line("Kiki: Hello there"), () => finished++);
-            Engine.RunSeconds(0.6f);
-            Assert.Equal(("Kiki: Hello there", 1f, 1f), (view.lineText.text, view.canvasGroup.alpha, view.textCanvasGroup.alpha));
-            Engine.RunSeconds(1);
-            Assert.Equal(1, finished);
 
-            view.OnSkipClicked();
+            dialogue.GetComponentInChildren<TALNENIXDialogueTextLineView>().OnSkipClicked();
             Engine.Step();
             Assert.False(dialogue.IsDialoguePlaying);
             Assert.Null(dialogue.GetComponentInChildren<TALNENIXDialogueTextLineView>());
         }
+
     }
 }

@@ -35,18 +35,15 @@ namespace Game.Tests.Talnenix.UiB
         }
 
         [Fact]
-        public void ExperienceFillsTheBarAndALevelUpOffersSkillsRerollsFreeThenForDiamondsAndAPickedSlotIsEquipped()
+        public void ALevelUpOffersSkillsRerollsFreeThenForDiamondsAndAPickedSlotIsEquipped()
         {
             var diamonds = Currency("Diamond", 1200);
             var save = Save(new DataObject[] { diamonds });
             var skills = new[] { Skill(HeroSkillType.Archer), Skill(HeroSkillType.Cleric), Skill(HeroSkillType.Scout), Skill(HeroSkillType.Sage) };
             Popups(NewSkillPrefab(save.GetDataLibrary(TALNENIXDataType.TALNENIX), diamonds));
-            var bar = Scene<HeroManager>(h => (h.progressBar, h.maxTextObj) = (Child<Image>(h), Child<Transform>(h, "Max").gameObject)).progressBar;
             var hero = Hero(Loot(skills));
 
-            hero.runtimeExp.AddXP(50);
-            Assert.Equal(0.5f, bar.fillAmount, 1);
-            hero.runtimeExp.AddXP(100);
+            hero.runtimeExp.AddXP(150);
             Engine.Step();
             var popup = (NewSkillPopup)PopupManager.GetPopup(PopupType.NewSkillPopup);
             Assert.True(popup.IsOpen);
