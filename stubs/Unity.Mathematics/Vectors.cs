@@ -15,6 +15,8 @@ namespace Unity.Mathematics
 
         public float2(float x, float y) { this.x = x; this.y = y; }
 
+        public static float2 zero => default;
+
         public static float2 operator +(float2 a, float2 b) => new float2(a.x + b.x, a.y + b.y);
         public static float2 operator -(float2 a, float2 b) => new float2(a.x - b.x, a.y - b.y);
         public static float2 operator -(float2 a) => new float2(-a.x, -a.y);
