@@ -50,7 +50,8 @@ namespace Host
             return bootstrap;
         }
 
-        static void RunRuntimeInitializeMethods(Assembly[] assemblies, bool afterSceneLoad)
+        /// <summary>The [RuntimeInitializeOnLoadMethod] methods of the assemblies, those after the first scene load or those before it.</summary>
+        public static void RunRuntimeInitializeMethods(Assembly[] assemblies, bool afterSceneLoad)
         {
             var methods = assemblies.SelectMany(a => a.GetTypes())
                 .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))

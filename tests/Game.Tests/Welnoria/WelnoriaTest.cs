@@ -13,25 +13,10 @@ namespace Game.Tests.Welnoria
     {
         protected readonly DataLibrary library;
 
-        readonly List<string> exceptions = new List<string>();
-
         protected WelnoriaTest()
         {
-            Application.logMessageReceived += OnLog;
+            FailOnLoggedExceptions();
             library = ScriptableObject.CreateInstance<DataLibrary>();
-        }
-
-        void OnLog(string message, string stackTrace, LogType type)
-        {
-            if (type == LogType.Exception) exceptions.Add(message);
-        }
-
-        /// <summary>An exception the player loop caught and logged fails the test.</summary>
-        public override void Dispose()
-        {
-            base.Dispose();
-            Application.logMessageReceived -= OnLog;
-            Assert.Empty(exceptions);
         }
 
         /// <summary>An initial asset of the library.</summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using TALNENIX.Common;
 using TALNENIX.Manager;
 using TALNENIX.Model;
@@ -23,32 +22,16 @@ namespace Game.Tests.Talnenix.Dungeon
     /// </summary>
     public abstract class DungeonTest : EngineTest
     {
-        readonly List<string> exceptions = new List<string>();
         protected readonly DataLibrary dungeonLibrary;
         protected readonly DataLibrary library;
         protected TALNENIXSaveLoadManager save;
 
         protected DungeonTest()
         {
-            Application.logMessageReceived += OnLog;
-            // What the engine runs at start: the game's SubsystemRegistration methods reset its static events.
-            foreach (var method in typeof(DungeonManager).Assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
-                         .Where(m => m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>()?.loadType == RuntimeInitializeLoadType.SubsystemRegistration))
-                method.Invoke(null, null);
+            FailOnLoggedExceptions();
+            RunGameStartupMethods();
             library = ScriptableObject.CreateInstance<DataLibrary>();
             dungeonLibrary = ScriptableObject.CreateInstance<DataLibrary>();
-        }
-
-        void OnLog(string message, string stackTrace, LogType type)
-        {
-            if (type == LogType.Exception) exceptions.Add(message + "\n" + stackTrace);
-        }
-
-        public override void Dispose()
-        {
-            base.Dispose();
-            Application.logMessageReceived -= OnLog;
-            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
         }
 
         /// <summary>The boot scene: config, save manager with the game and dungeon libraries (filled before), game manager.</summary>

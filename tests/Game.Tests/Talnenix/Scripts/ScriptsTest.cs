@@ -17,21 +17,19 @@ namespace Game.Tests.Talnenix.Scripts
     public abstract class ScriptsTest : EngineTest
     {
         protected readonly List<string> Logs = new List<string>();
-        readonly List<string> exceptions = new List<string>();
 
-        protected ScriptsTest() => Application.logMessageReceived += OnLog;
-
-        void OnLog(string message, string stackTrace, LogType type)
+        protected ScriptsTest()
         {
-            Logs.Add(message);
-            if (type == LogType.Exception) exceptions.Add(message + stackTrace);
+            FailOnLoggedExceptions();
+            Application.logMessageReceived += OnLog;
         }
+
+        void OnLog(string message, string stackTrace, LogType type) => Logs.Add(message);
 
         public override void Dispose()
         {
             base.Dispose();
             Application.logMessageReceived -= OnLog;
-            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
         }
 
         protected static T Make<T>(string name = null) where T : Component => new GameObject(name ?? typeof(T).Name).AddComponent<T>();

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Cysharp.Threading.Tasks;
 using Dradaria.Inputs;
 using TALNENIX.Common;
@@ -28,27 +27,10 @@ namespace Game.Tests.Talnenix.Ui
     /// </summary>
     public abstract partial class UiTest : EngineTest
     {
-        readonly List<string> exceptions = new List<string>();
-
         protected UiTest()
         {
-            Application.logMessageReceived += OnLog;
-            // What the engine runs at start: the game's SubsystemRegistration methods reset its static events.
-            foreach (var method in typeof(PopupManager).Assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
-                         .Where(m => m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>()?.loadType == RuntimeInitializeLoadType.SubsystemRegistration))
-                method.Invoke(null, null);
-        }
-
-        void OnLog(string message, string stackTrace, LogType type)
-        {
-            if (type == LogType.Exception) exceptions.Add(message + "\n" + stackTrace);
-        }
-
-        public override void Dispose()
-        {
-            base.Dispose();
-            Application.logMessageReceived -= OnLog;
-            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
+            FailOnLoggedExceptions();
+            RunGameStartupMethods();
         }
 
         /// <summary>The scene's EventSystem (every scene has one; this one is kept across scene loads).</summary>
@@ -170,10 +152,6 @@ namespace Game.Tests.Talnenix.Ui
             return collection;
         }
 
-        /// <summary>A prefab asset with the component T; parts are built by the caller.</summary>
-        protected static T Prefab<T>(string name = null) where T : Component =>
-            Engine.NewPrefab(name ?? typeof(T).Name, typeof(T)).GetComponent<T>();
-
         /// <summary>A child object with a component set up before it wakes, as a prefab's hierarchy holds it.</summary>
         protected static T Child<T>(Component parent, string name = null, Action<T> setup = null) where T : Component
         {
@@ -239,14 +217,6 @@ namespace Game.Tests.Talnenix.Ui
             container.Database = ScriptableObject.CreateInstance<PageDatabase>();
             Set(container.Database, "pages", new List<BasePage>(prefabs));
             return container;
-        }
-
-        /// <summary>The game's main data library holding the given initial objects; it initialises on the next frame.</summary>
-        protected static DataLibrary Library(params DataObject[] assets)
-        {
-            var library = ScriptableObject.CreateInstance<DataLibrary>();
-            foreach (var asset in assets) library.AddInitialDataObject(asset);
-            return library;
         }
 
         /// <summary>An initial data asset.</summary>

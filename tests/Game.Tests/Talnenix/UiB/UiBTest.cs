@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using MoreMountains.TopDownEngine;
 using TALNENIX.Common;
 using TALNENIX.Manager;
@@ -25,35 +24,11 @@ namespace Game.Tests.Talnenix.UiB
     /// </summary>
     public abstract partial class UiBTest : EngineTest
     {
-        readonly List<string> exceptions = new List<string>();
-
-        /// <summary>The game's [RuntimeInitializeOnLoadMethod(SubsystemRegistration)] methods, which Unity runs as play starts.</summary>
-        static readonly MethodInfo[] subsystemRegistration = typeof(PopupManager).Assembly.GetTypes()
-            .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            .Where(m => m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>()?.loadType == RuntimeInitializeLoadType.SubsystemRegistration)
-            .ToArray();
-
         protected UiBTest()
         {
-            Application.logMessageReceived += OnLog;
-            foreach (var method in subsystemRegistration) method.Invoke(null, null);
+            FailOnLoggedExceptions();
+            RunGameStartupMethods();
         }
-
-        void OnLog(string message, string stackTrace, LogType type)
-        {
-            if (type == LogType.Exception) exceptions.Add(message + "\n" + stackTrace);
-        }
-
-        public override void Dispose()
-        {
-            base.Dispose();
-            Application.logMessageReceived -= OnLog;
-            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
-        }
-
-        /// <summary>A prefab asset with the component T; parts are built by the caller.</summary>
-        protected static T Prefab<T>(string name = null) where T : Component =>
-            Engine.NewPrefab(name ?? typeof(T).Name, typeof(T)).GetComponent<T>();
 
         /// <summary>A child object with a component, as a prefab's or a scene's hierarchy holds it.</summary>
         protected static T Child<T>(Component parent, string name = null) where T : Component
@@ -154,13 +129,6 @@ namespace Game.Tests.Talnenix.UiB
             save.Init();
             Engine.Step();
             return save;
-        }
-
-        protected static DataLibrary Library(params DataObject[] assets)
-        {
-            var library = ScriptableObject.CreateInstance<DataLibrary>();
-            foreach (var asset in assets) library.AddInitialDataObject(asset);
-            return library;
         }
 
         /// <summary>
