@@ -22,27 +22,27 @@ namespace CLDRPlurals
         }
 
         /// <summary>
-        /// v: the number of visible fraction digits. A double keeps no trailing zeros, so with
-        /// <paramref name="trimTrailingZeros"/> set the digits are those of its shortest form.
+        /// v: the number of visible fraction digits. A double keeps no trailing zeros, so the digits
+        /// are those of its shortest form whatever <paramref name="trimTrailingZeros"/> says.
         /// </summary>
         public static int VisibleFractionalDigits(double number, bool trimTrailingZeros)
         {
-            return FractionDigits(number, trimTrailingZeros).Length;
+            return FractionDigits(number).Length;
         }
 
         /// <summary>f: the visible fraction digits as an integer (1.25 gives 25).</summary>
         public static int FractionalValue(double number)
         {
-            string digits = FractionDigits(number, true);
+            string digits = FractionDigits(number);
             return digits.Length == 0 ? 0 : int.Parse(digits, CultureInfo.InvariantCulture);
         }
 
-        static string FractionDigits(double number, bool trimTrailingZeros)
+        /// <summary>The fraction digits of |number| as the "0.#########" format writes them (no trailing zeros).</summary>
+        static string FractionDigits(double number)
         {
             string text = Math.Abs(number).ToString("0.#########", CultureInfo.InvariantCulture);
             int dot = text.IndexOf('.');
-            string digits = dot < 0 ? string.Empty : text.Substring(dot + 1);
-            return trimTrailingZeros ? digits.TrimEnd('0') : digits;
+            return dot < 0 ? string.Empty : text.Substring(dot + 1);
         }
     }
 }
