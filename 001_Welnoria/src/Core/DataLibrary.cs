@@ -129,7 +129,7 @@ namespace Welnoria
 
         public void RemoveAllRuntimeDataObjectsByType(Type _type, bool _includeSubtypes = false)
         {
-            foreach (var dataObject in AllObjects().Where(x => x.isRuntimeInstance && IsOfType(x, _type, _includeSubtypes)).ToList())
+            foreach (var dataObject in GetAllRuntimeDataObjectsByType(_type, _includeSubtypes, false))
                 RemoveDataObjectFromRuntime(dataObject);
         }
 
@@ -142,10 +142,13 @@ namespace Welnoria
         /// <summary>Clones every initial object of a runtime-serialized type that has no runtime object yet.</summary>
         public void ReloadInitialDataRuntime()
         {
-            foreach (var dataObject in AllObjects().Where(x => !x.isRuntimeInstance).ToList())
+            foreach (var list in data.ObjectList.Where(x => x.runtimeSerialization).ToList())
             {
-                if (IsRuntimeSerialization(dataObject.GetType().Name) && GetRuntimeDataObjectByInitialGuid(dataObject.guid) == null)
-                    dataObject.CloneToRuntimeLibrary();
+                foreach (var dataObject in list.dataObjects.Where(x => x != null && !x.isRuntimeInstance).ToList())
+                {
+                    if (GetRuntimeDataObjectByInitialGuid(dataObject.guid) == null)
+                        dataObject.CloneToRuntimeLibrary();
+                }
             }
         }
 
@@ -186,12 +189,12 @@ namespace Welnoria
         /// </summary>
         public List<DataObject> GetAllRuntimeDataObjectsByType(Type _type, bool _includeSubtypes = false, bool sortByKey = true)
         {
-            return Sorted(AllObjects().Where(x => x.isRuntimeInstance && IsOfType(x, _type, _includeSubtypes)), sortByKey);
+            return Sorted(ObjectsOfType(_type, _includeSubtypes).Where(x => x.isRuntimeInstance), sortByKey);
         }
 
         public List<DataObject> GetAllInitialDataObjectsByType(Type _type, bool _includeSubtypes = false, bool sortByKey = true)
         {
-            return Sorted(AllObjects().Where(x => !x.isRuntimeInstance && IsOfType(x, _type, _includeSubtypes)), sortByKey);
+            return Sorted(ObjectsOfType(_type, _includeSubtypes).Where(x => !x.isRuntimeInstance), sortByKey);
         }
 
         static List<DataObject> Sorted(IEnumerable<DataObject> _objects, bool _sortByKey)
@@ -199,9 +202,12 @@ namespace Welnoria
             return _sortByKey ? _objects.OrderBy(x => x.initialGuid, StringComparer.Ordinal).ThenBy(x => x.guid, StringComparer.Ordinal).ToList() : _objects.ToList();
         }
 
-        static bool IsOfType(DataObject _dataObject, Type _type, bool _includeSubtypes)
+        /// <summary>The objects of exactly this type are its own list; its subtypes are in the other lists.</summary>
+        IEnumerable<DataObject> ObjectsOfType(Type _type, bool _includeSubtypes)
         {
-            return _includeSubtypes ? _type.IsInstanceOfType(_dataObject) : _dataObject.GetType() == _type;
+            if (_includeSubtypes)
+                return AllObjects().Where(_type.IsInstanceOfType);
+            return data.GetList(_type, false)?.dataObjects.Where(x => x != null) ?? Enumerable.Empty<DataObject>();
         }
 
         DataObject Find(bool _runtime, Type _type, Func<DataObject, bool> _match)
