@@ -89,8 +89,6 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, SendMessageOptions options) => owner.SendMessage(methodName, options);
 
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => owner.BroadcastMessage(methodName, parameter, options);
-
         internal override void DestroyNow()
         {
             if (this is Transform && owner != null)

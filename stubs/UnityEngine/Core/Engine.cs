@@ -197,11 +197,6 @@ namespace UnityEngine.StandIn
 
             public override SynchronizationContext CreateCopy() => this;
 
-            public void Clear()
-            {
-                lock (gate) queue.Clear();
-            }
-
             /// <summary>Runs what was posted before this call; what those post in turn waits for the next frame.</summary>
             public void Pump()
             {

@@ -254,19 +254,6 @@ namespace UnityEngine
                 Debug.LogError($"SendMessage {methodName} has no receiver!");
         }
 
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var c in GetComponentsInChildren<MonoBehaviour>(true))
-                Lifecycle.InvokeMessage(c, methodName, parameter);
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            for (var t = transform; t != null; t = t.parent)
-                foreach (var c in t.GetComponents<MonoBehaviour>())
-                    Lifecycle.InvokeMessage(c, methodName, value);
-        }
-
         // ---- finding ----
 
         public static GameObject Find(string name)
@@ -289,13 +276,7 @@ namespace UnityEngine
             return ObjectRegistry.GameObjects.FirstOrDefault(go => IsAlive(go) && go.activeInHierarchy && go.name == name);
         }
 
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
         public static GameObject FindGameObjectWithTag(string tag) => ObjectRegistry.GameObjects.FirstOrDefault(go => IsAlive(go) && go.activeInHierarchy && go.tagValue == tag);
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) => ObjectRegistry.GameObjects.Where(go => IsAlive(go) && go.activeInHierarchy && go.tagValue == tag).ToArray();
-
-        public static GameObject CreatePrimitive(PrimitiveType type) => new GameObject(type.ToString());
 
         internal override void DestroyNow()
         {
@@ -312,5 +293,4 @@ namespace UnityEngine
         }
     }
 
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Input (the old input manager): no device is read; the values are what a
-// test or the host sets through the stand-in setters (SetKey, SetMouseButton, mousePosition, ...).
+// test or the host sets through the stand-in setters (SetKey, mousePosition).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -20,52 +20,19 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         static readonly Dictionary<KeyCode, int> downFrame = new Dictionary<KeyCode, int>();
         static readonly Dictionary<KeyCode, int> upFrame = new Dictionary<KeyCode, int>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static readonly List<Touch> touchList = new List<Touch>();
 
         public static Vector3 mousePosition { get; set; }
-
-        public static Vector2 mouseScrollDelta { get; set; }
-
-        public static bool anyKey => held.Count > 0;
-
-        public static bool anyKeyDown
-        {
-            get
-            {
-                foreach (var kv in downFrame)
-                    if (kv.Value == Time.frameCount) return true;
-                return false;
-            }
-        }
-
-        public static bool touchSupported => false;
-
-        public static bool mousePresent => true;
 
         public static int touchCount => touchList.Count;
 
         public static Touch GetTouch(int index) => touchList[index];
 
-        public static Touch[] touches => touchList.ToArray();
-
-        public static bool multiTouchEnabled { get; set; }
-
-        /// <summary>Stand-in only: presses or releases a key (or mouse button) from this frame on.</summary>
+        /// <summary>Stand-in only: presses or releases a key from this frame on.</summary>
         public static void SetKey(KeyCode key, bool down)
         {
             if (down && held.Add(key)) downFrame[key] = Time.frameCount + 1;
             if (!down && held.Remove(key)) upFrame[key] = Time.frameCount + 1;
-        }
-
-        public static void SetMouseButton(int button, bool down) => SetKey(KeyCode.Mouse0 + button, down);
-
-        public static void SetAxis(string axisName, float value) => axes[axisName] = value;
-
-        public static void SetTouches(params Touch[] current)
-        {
-            touchList.Clear();
-            touchList.AddRange(current);
         }
 
         internal static void ResetState()
@@ -73,7 +40,6 @@ namespace UnityEngine
             held.Clear();
             downFrame.Clear();
             upFrame.Clear();
-            axes.Clear();
             touchList.Clear();
             mousePosition = Vector3.zero;
         }
@@ -84,21 +50,6 @@ namespace UnityEngine
 
         public static bool GetKeyUp(KeyCode key) => upFrame.TryGetValue(key, out var f) && f == Time.frameCount;
 
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-
-        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-
-        public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
-
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
-
-        public static bool GetButton(string buttonName) => GetAxis(buttonName) != 0f;
-
-        public static bool GetButtonDown(string buttonName) => false;
-
-        public static bool GetButtonUp(string buttonName) => false;
     }
 
     public enum KeyCode

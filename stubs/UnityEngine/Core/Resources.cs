@@ -42,16 +42,6 @@ namespace UnityEngine
             return request;
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
-
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
-
-        public static Object[] LoadAll(string path, Type type)
-        {
-            string prefix = string.IsNullOrEmpty(path) ? "" : path.TrimEnd('/') + "/";
-            return registered.Where(kv => (kv.Key == path || kv.Key.StartsWith(prefix)) && kv.Value && type.IsInstanceOfType(kv.Value)).Select(kv => kv.Value).ToArray();
-        }
-
         public static T[] FindObjectsOfTypeAll<T>() where T : Object => FindObjectsOfTypeAll(typeof(T)).Cast<T>().ToArray();
 
         public static Object[] FindObjectsOfTypeAll(Type type)

@@ -154,20 +154,7 @@ namespace UnityEngine.SceneManagement
             buildScenes.AddRange(names);
         }
 
-        public static int sceneCount => scenes.Values.Count(s => s.loaded && s.name != "DontDestroyOnLoad");
-
-        public static int sceneCountInBuildSettings => buildScenes.Count;
-
         public static Scene GetActiveScene() => new Scene(activeHandle);
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded) return false;
-            var old = GetActiveScene();
-            activeHandle = scene.handle;
-            activeSceneChanged?.Invoke(old, scene);
-            return true;
-        }
 
         public static Scene GetSceneByName(string name)
         {
@@ -175,15 +162,6 @@ namespace UnityEngine.SceneManagement
                 if (kv.Value.loaded && kv.Value.name == name) return new Scene(kv.Key);
             return default;
         }
-
-        public static Scene GetSceneByBuildIndex(int buildIndex)
-        {
-            foreach (var kv in scenes)
-                if (kv.Value.loaded && kv.Value.buildIndex == buildIndex && kv.Key > 0) return new Scene(kv.Key);
-            return default;
-        }
-
-        public static Scene GetSceneAt(int index) => new Scene(scenes.Where(kv => kv.Key > 0 && kv.Value.loaded).ElementAt(index).Key);
 
         static string NameOf(int buildIndex) => buildIndex >= 0 && buildIndex < buildScenes.Count ? buildScenes[buildIndex] : buildIndex.ToString();
 

@@ -38,15 +38,6 @@ namespace UnityEngine
 
         public int childCount => children.Count;
 
-        public int hierarchyCount => root.CountAll();
-
-        int CountAll()
-        {
-            int n = 1;
-            foreach (var c in children) n += c.CountAll();
-            return n;
-        }
-
         public Transform GetChild(int index) => children[index];
 
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
@@ -128,18 +119,6 @@ namespace UnityEngine
         }
 
         public Transform FindChild(string n) => Find(n);
-
-        public bool IsChildOf(Transform p)
-        {
-            for (var t = this; t != null; t = t.parentValue)
-                if (t == p) return true;
-            return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (var c in children.ToArray()) c.SetParent(null);
-        }
 
         public int GetSiblingIndex() => parentValue != null ? parentValue.children.IndexOf(this) : 0;
 
@@ -321,13 +300,6 @@ namespace UnityEngine
             else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
         }
 
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            var q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-
         public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
 
         public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
@@ -343,9 +315,6 @@ namespace UnityEngine
 
     public sealed partial class RectTransform : Transform
     {
-        public enum Axis { Horizontal, Vertical }
-
-        public enum Edge { Left, Right, Top, Bottom }
 
         Vector2 anchorMinValue = new Vector2(0.5f, 0.5f);
         Vector2 anchorMaxValue = new Vector2(0.5f, 0.5f);
@@ -434,43 +403,6 @@ namespace UnityEngine
                 sizeDeltaValue += offset;
                 anchoredPosition += Vector2.Scale(offset, pivotValue);
             }
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            var parentSize = ParentSize;
-            int i = (int)axis;
-            var s = sizeDeltaValue;
-            s[i] = size - parentSize[i] * (anchorMaxValue[i] - anchorMinValue[i]);
-            sizeDeltaValue = s;
-        }
-
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            int axis = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
-            bool end = edge == Edge.Top || edge == Edge.Right;
-            var min = anchorMinValue; var max = anchorMaxValue;
-            min[axis] = end ? 1f : 0f; max[axis] = min[axis];
-            anchorMinValue = min; anchorMaxValue = max;
-            var s = sizeDeltaValue; s[axis] = size; sizeDeltaValue = s;
-            var a = anchoredPosition;
-            a[axis] = end ? -inset - size * (1f - pivotValue[axis]) : inset + size * pivotValue[axis];
-            anchoredPosition = a;
-        }
-
-        public void GetLocalCorners(Vector3[] fourCornersArray)
-        {
-            var r = rect;
-            fourCornersArray[0] = new Vector3(r.xMin, r.yMin, 0f);
-            fourCornersArray[1] = new Vector3(r.xMin, r.yMax, 0f);
-            fourCornersArray[2] = new Vector3(r.xMax, r.yMax, 0f);
-            fourCornersArray[3] = new Vector3(r.xMax, r.yMin, 0f);
-        }
-
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            GetLocalCorners(fourCornersArray);
-            for (int i = 0; i < 4; i++) fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
         }
 
         public void ForceUpdateRectTransforms() { }

@@ -51,43 +51,6 @@ namespace UnityEngine
         public static Color Lerp(Color a, Color b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
         public static Color LerpUnclamped(Color a, Color b, float t) => new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 
-        public static void RGBToHSV(Color rgbColor, out float H, out float S, out float V)
-        {
-            float max = Math.Max(rgbColor.r, Math.Max(rgbColor.g, rgbColor.b));
-            float min = Math.Min(rgbColor.r, Math.Min(rgbColor.g, rgbColor.b));
-            float delta = max - min;
-            V = max;
-            S = max > 0f ? delta / max : 0f;
-            if (delta <= 0f) { H = 0f; return; }
-            float h;
-            if (max == rgbColor.r) h = (rgbColor.g - rgbColor.b) / delta;
-            else if (max == rgbColor.g) h = 2f + (rgbColor.b - rgbColor.r) / delta;
-            else h = 4f + (rgbColor.r - rgbColor.g) / delta;
-            h /= 6f;
-            if (h < 0f) h += 1f;
-            H = h;
-        }
-
-        public static Color HSVToRGB(float H, float S, float V) => HSVToRGB(H, S, V, true);
-
-        public static Color HSVToRGB(float H, float S, float V, bool hdr)
-        {
-            if (S == 0f) return new Color(V, V, V, 1f);
-            float h = (H - (float)Math.Floor(H)) * 6f;
-            int sector = (int)Math.Floor(h);
-            float f = h - sector;
-            float p = V * (1f - S), q = V * (1f - S * f), t = V * (1f - S * (1f - f));
-            switch (sector)
-            {
-                case 0: return new Color(V, t, p, 1f);
-                case 1: return new Color(q, V, p, 1f);
-                case 2: return new Color(p, V, t, 1f);
-                case 3: return new Color(p, q, V, 1f);
-                case 4: return new Color(t, p, V, 1f);
-                default: return new Color(V, p, q, 1f);
-            }
-        }
-
         public static Color operator +(Color a, Color b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
         public static Color operator -(Color a, Color b) => new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a);
         public static Color operator *(Color a, Color b) => new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
@@ -129,51 +92,11 @@ namespace UnityEngine
 
     public static partial class ColorUtility
     {
-        public static bool TryParseHtmlString(string htmlString, out Color color)
-        {
-            color = new Color(0f, 0f, 0f, 1f);
-            if (string.IsNullOrEmpty(htmlString)) return false;
-            string s = htmlString.Trim();
-            if (!s.StartsWith("#"))
-            {
-                switch (s.ToLowerInvariant())
-                {
-                    case "red": color = Color.red; return true;
-                    case "green": color = Color.green; return true;
-                    case "blue": color = Color.blue; return true;
-                    case "white": color = Color.white; return true;
-                    case "black": color = Color.black; return true;
-                    case "yellow": color = new Color(1f, 1f, 0f, 1f); return true;
-                    case "cyan": color = Color.cyan; return true;
-                    case "magenta": color = Color.magenta; return true;
-                    case "gray": case "grey": color = new Color(0.5f, 0.5f, 0.5f, 1f); return true;
-                    default: return false;
-                }
-            }
-            s = s.Substring(1);
-            if (s.Length == 3 || s.Length == 4)
-            {
-                var expanded = new System.Text.StringBuilder();
-                foreach (char ch in s) expanded.Append(ch).Append(ch);
-                s = expanded.ToString();
-            }
-            if (s.Length != 6 && s.Length != 8) return false;
-            if (!uint.TryParse(s, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out uint value)) return false;
-            if (s.Length == 6) value = (value << 8) | 0xFF;
-            color = new Color32((byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value);
-            return true;
-        }
-
         public static string ToHtmlStringRGB(Color color)
         {
             Color32 c = color;
             return $"{c.r:X2}{c.g:X2}{c.b:X2}";
         }
 
-        public static string ToHtmlStringRGBA(Color color)
-        {
-            Color32 c = color;
-            return $"{c.r:X2}{c.g:X2}{c.b:X2}{c.a:X2}";
-        }
     }
 }

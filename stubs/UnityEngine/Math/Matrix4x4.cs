@@ -51,9 +51,6 @@ namespace UnityEngine
         public static Matrix4x4 zero => default;
 
         public Vector4 GetColumn(int index) => new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]);
-        public Vector4 GetRow(int index) => new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]);
-        public void SetColumn(int index, Vector4 column) { this[0, index] = column.x; this[1, index] = column.y; this[2, index] = column.z; this[3, index] = column.w; }
-        public void SetRow(int index, Vector4 row) { this[index, 0] = row.x; this[index, 1] = row.y; this[index, 2] = row.z; this[index, 3] = row.w; }
 
         public static Matrix4x4 Translate(Vector3 vector)
         {
@@ -103,36 +100,6 @@ namespace UnityEngine
             m.m10 * v.x + m.m11 * v.y + m.m12 * v.z + m.m13 * v.w,
             m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23 * v.w,
             m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
-
-        public Vector3 MultiplyPoint(Vector3 point)
-        {
-            var v = this * new Vector4(point.x, point.y, point.z, 1f);
-            float w = v.w == 0f ? 1f : v.w;
-            return new Vector3(v.x / w, v.y / w, v.z / w);
-        }
-
-        public Vector3 MultiplyPoint3x4(Vector3 point)
-        {
-            var v = this * new Vector4(point.x, point.y, point.z, 1f);
-            return new Vector3(v.x, v.y, v.z);
-        }
-
-        public Vector3 MultiplyVector(Vector3 vector)
-        {
-            var v = this * new Vector4(vector.x, vector.y, vector.z, 0f);
-            return new Vector3(v.x, v.y, v.z);
-        }
-
-        public Matrix4x4 transpose
-        {
-            get
-            {
-                var r = new Matrix4x4();
-                for (int i = 0; i < 4; i++)
-                    for (int j = 0; j < 4; j++) r[i, j] = this[j, i];
-                return r;
-            }
-        }
 
         /// <summary>Gauss-Jordan inverse; a singular matrix gives zero.</summary>
         public Matrix4x4 inverse

@@ -35,14 +35,6 @@ namespace UnityEngine.UI
         public virtual void SetLayoutDirty() { }
         public virtual void SetNativeSize() { }
 
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) => color = useAlpha ? targetColor : new Color(targetColor.r, targetColor.g, targetColor.b, color.a);
-
-        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
-        {
-            var c = color;
-            c.a = alpha;
-            color = c;
-        }
     }
 
     public abstract partial class MaskableGraphic : Graphic

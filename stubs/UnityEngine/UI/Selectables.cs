@@ -192,21 +192,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool AnyTogglesOn() => toggles.Exists(t => t.isOn);
-
-        public IEnumerable<Toggle> ActiveToggles() => toggles.FindAll(t => t.isOn);
-
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            bool old = allowSwitchOff;
-            allowSwitchOff = true;
-            foreach (var t in toggles.ToArray())
-            {
-                if (sendCallback) t.isOn = false;
-                else t.SetIsOnWithoutNotify(false);
-            }
-            allowSwitchOff = old;
-        }
     }
 
     public partial class Slider : Selectable
