@@ -216,6 +216,7 @@ namespace UnityEngine.StandIn
             public string method;
             public float due;
             public float repeat;
+            public bool removed;
         }
 
         static readonly List<Entry> entries = new List<Entry>();
@@ -229,7 +230,13 @@ namespace UnityEngine.StandIn
 
         internal static void Cancel(MonoBehaviour owner, string method)
         {
-            entries.RemoveAll(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
+            entries.RemoveAll(e => e.removed = ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
+        }
+
+        static void Remove(Entry e)
+        {
+            e.removed = true;
+            entries.Remove(e);
         }
 
         internal static bool IsInvoking(MonoBehaviour owner, string method)
@@ -241,15 +248,15 @@ namespace UnityEngine.StandIn
         {
             foreach (var e in entries.ToArray())
             {
-                if (!entries.Contains(e)) continue;
+                if (e.removed) continue;
                 if (!Object.IsAlive(e.owner))
                 {
-                    entries.Remove(e);
+                    Remove(e);
                     continue;
                 }
                 if (Time.time < e.due - 1e-5f) continue;
                 if (e.repeat > 0f) e.due += e.repeat;
-                else entries.Remove(e);
+                else Remove(e);
                 if (e.owner.isActiveAndEnabled || e.repeat <= 0f) Lifecycle.InvokeMessage(e.owner, e.method, null);
             }
         }

@@ -27,7 +27,8 @@ namespace UnityEngine.StandIn
     {
         public const float DefaultDeltaTime = 1f / 60f;
 
-        static readonly Dictionary<LoopStage, List<Action>> hooks = new Dictionary<LoopStage, List<Action>>();
+        // Copied on change, so a frame runs the hooks it started with without copying them itself.
+        static readonly Dictionary<LoopStage, Action[]> hooks = new Dictionary<LoopStage, Action[]>();
         static MainThreadContext context = new MainThreadContext();
         static float fixedAccumulator;
 
@@ -43,13 +44,16 @@ namespace UnityEngine.StandIn
 
         public static void Register(LoopStage stage, Action action)
         {
-            if (!hooks.TryGetValue(stage, out var list)) hooks[stage] = list = new List<Action>();
+            var list = hooks.TryGetValue(stage, out var current) ? new List<Action>(current) : new List<Action>();
             list.Add(action);
+            hooks[stage] = list.ToArray();
         }
 
         public static void Unregister(LoopStage stage, Action action)
         {
-            if (hooks.TryGetValue(stage, out var list)) list.Remove(action);
+            if (!hooks.TryGetValue(stage, out var current)) return;
+            var list = new List<Action>(current);
+            if (list.Remove(action)) hooks[stage] = list.ToArray();
         }
 
         /// <summary>A GameObject standing for a prefab asset: in no scene, never awoken or updated; Instantiate makes live copies of it.</summary>
@@ -171,8 +175,8 @@ namespace UnityEngine.StandIn
 
         static void RunHooks(LoopStage stage)
         {
-            if (!hooks.TryGetValue(stage, out var list) || list.Count == 0) return;
-            foreach (var action in list.ToArray())
+            if (!hooks.TryGetValue(stage, out var list)) return;
+            foreach (var action in list)
             {
                 try { action(); }
                 catch (Exception e) { Debug.LogException(e); }

@@ -168,8 +168,10 @@ namespace UnityEngine.StandIn
         static void RunMessage(string message)
         {
             behaviours.RemoveAll(b => ReferenceEquals(b, null));
-            foreach (var mb in behaviours.ToArray())
+            // Behaviours added during the pass wait for the next one; destroyed ones become null in place.
+            for (int i = 0, count = behaviours.Count; i < count && i < behaviours.Count; i++)
             {
+                var mb = behaviours[i];
                 if (ReferenceEquals(mb, null) || !mb.started || !mb.isActiveAndEnabled) continue;
                 Call(mb, message);
             }

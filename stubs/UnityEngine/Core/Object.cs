@@ -221,11 +221,12 @@ namespace UnityEngine
         {
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
-                foreach (var so in ScriptableObjects.ToArray())
+                foreach (var so in ScriptableObjects)
                     if (Object.IsAlive(so) && type.IsInstanceOfType(so)) yield return so;
                 yield break;
             }
-            foreach (var go in GameObjects.ToArray())
+            // Read without copies: every caller takes what it needs before any script runs.
+            foreach (var go in GameObjects)
             {
                 if (!Object.IsAlive(go) || go.scene.IsAssetScene) continue;
                 if (!includeInactive && !go.activeInHierarchy) continue;
@@ -234,7 +235,7 @@ namespace UnityEngine
                     yield return go;
                     if (type == typeof(GameObject)) continue;
                 }
-                foreach (var c in go.ComponentList.ToArray())
+                foreach (var c in go.ComponentList)
                 {
                     if (!Object.IsAlive(c) || !type.IsInstanceOfType(c)) continue;
                     yield return c;

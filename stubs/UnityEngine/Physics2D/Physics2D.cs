@@ -95,7 +95,7 @@ namespace UnityEngine
         public const int AllLayers = -1;
 
         static IEnumerable<Collider2D> Candidates(int layerMask) =>
-            Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled && ((1 << c.gameObject.layer) & layerMask) != 0);
+            ObjectRegistry.FindAll(typeof(Collider2D), false).Cast<Collider2D>().Where(c => c.enabled && ((1 << c.gameObject.layer) & layerMask) != 0);
 
         public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers) =>
             Candidates(layerMask).Where(c => c.Distance(point) <= 0f).ToArray();
