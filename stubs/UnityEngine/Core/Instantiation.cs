@@ -19,6 +19,7 @@ namespace UnityEngine.StandIn
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Assembly StubAssembly = typeof(Object).Assembly;
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
+        static readonly Dictionary<Type, bool> plainStructs = new Dictionary<Type, bool>();
         static readonly HashSet<Type> engineCore = new HashSet<Type>
         {
             typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform), typeof(RectTransform), typeof(GameObject), typeof(ScriptableObject),
@@ -78,11 +79,7 @@ namespace UnityEngine.StandIn
 
         static Object CloneScriptableObject(ScriptableObject src)
         {
-            var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-            var copy = (ScriptableObject)Activator.CreateInstance(src.GetType(), true);
-            map[src] = copy;
-            CopyFields(src, copy, map);
-            copy.name = src.name + "(Clone)";
+            var copy = (ScriptableObject)CloneAsset(src);
             ObjectRegistry.Add(copy);
             copy.Awaken();
             return copy;
@@ -124,12 +121,13 @@ namespace UnityEngine.StandIn
             return fieldCache[type] = list.ToArray();
         }
 
-        static void CopyFields(object src, object dst, Dictionary<object, object> map)
+        static void CopyFields(object src, object dst, Dictionary<object, object> map, int depth = 0)
         {
+            bool stubOwner = src.GetType().Assembly == StubAssembly;
             foreach (var f in SerializedFields(src.GetType()))
             {
-                if (!CanClone(f.FieldType, f, src.GetType().Assembly == StubAssembly)) continue;
-                f.SetValue(dst, CloneValue(f.GetValue(src), map, 0));
+                if (!CanClone(f.FieldType, f, stubOwner)) continue;
+                f.SetValue(dst, CloneValue(f.GetValue(src), map, depth));
             }
         }
 
@@ -176,10 +174,9 @@ namespace UnityEngine.StandIn
             }
             if (t.IsValueType)
             {
-                var fields = SerializedFields(t);
-                if (fields.All(f => f.FieldType.IsPrimitive || f.FieldType.IsEnum || f.FieldType.IsValueType && !HasReferences(f.FieldType))) return value;
+                if (IsPlainStruct(t)) return value;
                 object boxed = value;
-                foreach (var f in fields) f.SetValue(boxed, CloneValue(f.GetValue(value), map, depth + 1));
+                foreach (var f in SerializedFields(t)) f.SetValue(boxed, CloneValue(f.GetValue(value), map, depth + 1));
                 return boxed;
             }
             if (!IsSerializableClass(t) && t.Assembly != StubAssembly) return value;
@@ -187,9 +184,16 @@ namespace UnityEngine.StandIn
             try { clone = Activator.CreateInstance(t, true); }
             catch (MissingMethodException) { clone = RuntimeHelpers.GetUninitializedObject(t); }
             map[value] = clone;
-            foreach (var f in SerializedFields(t))
-                if (CanClone(f.FieldType, f, t.Assembly == StubAssembly)) f.SetValue(clone, CloneValue(f.GetValue(value), map, depth + 1));
+            CopyFields(value, clone, map, depth + 1);
             return clone;
+        }
+
+        /// <summary>A struct whose serialized fields hold no references is copied as it is (cached per type).</summary>
+        static bool IsPlainStruct(Type t)
+        {
+            if (!plainStructs.TryGetValue(t, out var plain))
+                plainStructs[t] = plain = SerializedFields(t).All(f => f.FieldType.IsPrimitive || f.FieldType.IsEnum || f.FieldType.IsValueType && !HasReferences(f.FieldType));
+            return plain;
         }
 
         static bool HasReferences(Type t) => t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(f => !f.FieldType.IsValueType || !f.FieldType.IsPrimitive && !f.FieldType.IsEnum && HasReferences(f.FieldType));

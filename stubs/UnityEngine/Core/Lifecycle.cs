@@ -36,20 +36,23 @@ namespace UnityEngine.StandIn
             return found;
         }
 
-        static void Call(MonoBehaviour mb, string message)
+        /// <summary>Calls a parameterless message if the object's class has it; what it throws is logged. Gives its result.</summary>
+        internal static object Call(Object target, string message)
         {
-            var m = FindMethod(mb.GetType(), message);
-            if (m == null) return;
-            try
-            {
-                var result = m.Invoke(mb, null);
-                if (result is IEnumerator routine && message == "Start" && mb.gameObject.activeInHierarchy)
-                    Coroutines.Start(mb, routine, null);
-            }
+            var m = FindMethod(target.GetType(), message);
+            if (m == null) return null;
+            try { return m.Invoke(target, null); }
             catch (TargetInvocationException e)
             {
-                Debug.LogException(e.InnerException ?? e, mb);
+                Debug.LogException(e.InnerException ?? e, target);
+                return null;
             }
+        }
+
+        static void Call(MonoBehaviour mb, string message)
+        {
+            if (Call((Object)mb, message) is IEnumerator routine && message == "Start" && mb.gameObject.activeInHierarchy)
+                Coroutines.Start(mb, routine, null);
         }
 
         internal static bool InvokeMessage(MonoBehaviour mb, string name, object value)

@@ -37,27 +37,16 @@ namespace UnityEngine
 
         internal void Awaken()
         {
-            ScriptableObjectMessages.Call(this, "Awake");
-            if (!isDestroyed) ScriptableObjectMessages.Call(this, "OnEnable");
+            Lifecycle.Call(this, "Awake");
+            if (!isDestroyed) Lifecycle.Call(this, "OnEnable");
         }
 
         internal override void DestroyNow()
         {
             if (isDestroyed) return;
-            ScriptableObjectMessages.Call(this, "OnDisable");
-            ScriptableObjectMessages.Call(this, "OnDestroy");
+            Lifecycle.Call(this, "OnDisable");
+            Lifecycle.Call(this, "OnDestroy");
             base.DestroyNow();
-        }
-    }
-
-    internal static class ScriptableObjectMessages
-    {
-        internal static void Call(ScriptableObject so, string message)
-        {
-            var m = Lifecycle.FindMethod(so.GetType(), message);
-            if (m == null) return;
-            try { m.Invoke(so, null); }
-            catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException ?? e, so); }
         }
     }
 }
