@@ -101,8 +101,7 @@ namespace UnityEngine.StandIn
         /// <summary>Runs one frame of <paramref name="deltaTime"/> scaled by Time.timeScale.</summary>
         public static void Step(float deltaTime = DefaultDeltaTime)
         {
-            MainThread = Thread.CurrentThread;
-            SynchronizationContext.SetSynchronizationContext(context);
+            BindToCurrentThread();
             Time.BeginFrame(deltaTime);
             RunHooks(LoopStage.Initialization);
             SceneManager.ProcessPendingLoads();

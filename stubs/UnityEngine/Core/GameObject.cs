@@ -23,14 +23,8 @@ namespace UnityEngine
         public GameObject(string name) : this(name, Type.EmptyTypes) { }
 
         public GameObject(string name, params Type[] components)
+            : this(name, components != null && components.Contains(typeof(RectTransform)), true)
         {
-            this.name = name;
-            sceneValue = SceneManager.SceneForNewObjects;
-            ObjectRegistry.Add(this);
-            bool rect = components != null && components.Contains(typeof(RectTransform));
-            var t = rect ? new RectTransform() : new Transform();
-            t.Attach(this);
-            ComponentList.Add(t);
             if (components != null)
                 foreach (var type in components)
                     if (type != typeof(Transform) && type != typeof(RectTransform)) AddComponent(type);
@@ -288,7 +282,7 @@ namespace UnityEngine
                     Lifecycle.Disable(b);
             foreach (var c in ComponentList.ToArray().Reverse())
                 if (!c.isDestroyed) c.DestroyComponent(false);
-            transform.DetachFromParent();
+            transform.SetParentRaw(null);
             base.DestroyNow();
         }
     }

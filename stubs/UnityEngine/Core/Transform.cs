@@ -51,9 +51,7 @@ namespace UnityEngine
             Quaternion rot = rotation;
             Vector3 scale = lossyScale;
             bool wasActive = gameObject.activeInHierarchy;
-            parentValue?.children.Remove(this);
-            parentValue = p;
-            p?.children.Add(this);
+            SetParentRaw(p);
             if (p != null && p.gameObject.scene != gameObject.scene) gameObject.MoveToScene(p.gameObject.scene);
             if (worldPositionStays)
             {
@@ -76,12 +74,6 @@ namespace UnityEngine
         }
 
         static float Div(float a, float b) => b == 0f ? a : a / b;
-
-        internal void DetachFromParent()
-        {
-            parentValue?.children.Remove(this);
-            parentValue = null;
-        }
 
         /// <summary>Puts <paramref name="replacement"/> in this transform's place (AddComponent&lt;RectTransform&gt;).</summary>
         internal void ReplaceWith(Transform replacement)
@@ -329,7 +321,7 @@ namespace UnityEngine
             {
                 var parentSize = ParentSize;
                 var parentPivot = parent is RectTransform p ? p.pivot : Vector2.zero;
-                var anchor = Vector2.Lerp(anchorMinValue, anchorMaxValue, 0f) + Vector2.Scale(anchorMaxValue - anchorMinValue, pivotValue);
+                var anchor = anchorMinValue + Vector2.Scale(anchorMaxValue - anchorMinValue, pivotValue);
                 return Vector2.Scale(anchor - parentPivot, parentSize);
             }
         }
