@@ -116,7 +116,7 @@ namespace TALNENIX.UI {
                 
 
             if (!MMPersistentSingleton<GameManager>.HasInstance) return;
-            MMPersistentSingleton<GameManager>.Instance.Pause(PauseMethods.PauseMenu);
+            MMPersistentSingleton<GameManager>.Instance.Pause(PauseMethods.PauseMenu, false);
         }
 
         void UnPauseGame()

@@ -154,8 +154,9 @@ namespace TALNENIX.UI
 
         public void OnClickEnhanceButton()
         {
-            // Opening the popup pauses the game, so gameplay stays frozen while the player chooses
-            // (a pause here first would be toggled off again by that open).
+            // The game is paused before the popup opens, so gameplay stays frozen while the player
+            // chooses.
+            GameManager.Instance.Pause(PauseMethods.PauseMenu, true);
             ShowWatchingAdsPopup();
             
             // The button is used once per activation. Hiding it and stopping the countdown keeps
