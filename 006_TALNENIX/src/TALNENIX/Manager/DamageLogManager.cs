@@ -16,6 +16,8 @@ namespace TALNENIX.Manager
 
         private readonly DamageLogContainer _container = new DamageLogContainer();
         private List<DamageLogWrapper> _currentValues = new List<DamageLogWrapper>();
+        // Set by a recorded hit: only new hits change the totals and so the order.
+        private bool _hitsRecorded;
 
         /// <summary>
         /// Per-skill totals, most damage first, as of the last frame.
@@ -35,7 +37,10 @@ namespace TALNENIX.Manager
         private void Update()
         {
             _container.Compute(Time.deltaTime);
+            if (!_hitsRecorded)
+                return;
             _currentValues = _container.GetValues();
+            _hitsRecorded = false;
         }
 
         public void ResetLogging()
@@ -50,6 +55,7 @@ namespace TALNENIX.Manager
                 return;
 
             bool isNewSkill = _container.Register(skill, damageAmount, subCategory);
+            _hitsRecorded = true;
             DamageMeterUIEvent.Trigger(isNewSkill ? DamageMeterUIEventTypes.OnNewSkill : DamageMeterUIEventTypes.OnValueUpdate, skill);
         }
     }
