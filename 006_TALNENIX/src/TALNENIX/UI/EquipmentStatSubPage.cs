@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using TALNENIX.Common;
 using TALNENIX.Model;
 using Welnoria;
@@ -48,8 +47,7 @@ namespace TALNENIX.UI
         {
             selectedType = type;
             var target = type.ToEquipmentTypeTarget();
-            var equipped = equipmentInventory == null ? null : equipmentInventory.GetAllRuntimeDataObjectsByType(typeof(EquipmentData))
-                .OfType<EquipmentData>().FirstOrDefault(x => x.currentEquipped == target);
+            var equipped = equipmentInventory == null ? null : EquipmentData.GetCurrentEquipped(target, equipmentInventory);
             SetSelected(equipped);
         }
 
