@@ -95,6 +95,7 @@ namespace TALNENIX.Manager
         protected bool _waveBossKilled;
         protected bool _waveCustomCleared;
         protected GameObject _cutSceneObject;
+        private PlayableDirector _cutSceneDirector;
         protected DungeonState _stateBeforeRevive;
 
         protected long dungeonStarted;
@@ -342,43 +343,35 @@ namespace TALNENIX.Manager
                 return false;
 
             var tree = FindDungeonTree(dungeonTreeId);
+            var current = tree?.GetStageNode(currentStageId);
+            if (current == null)
+                return false;
+
+            StageNode next = null;
+            foreach (var node in tree.stageNodes)
             {
-                var current = tree?.GetStageNode(currentStageId);
-                if (current == null)
-                    return false;
-
-                StageNode next = null;
-                foreach (var node in tree.stageNodes)
-                {
-                    if (node.StageNumber <= current.StageNumber || (enterableOnly && !node.IsEnterable))
-                        continue;
-                    if (next == null || node.StageNumber < next.StageNumber)
-                        next = node;
-                }
-
-                if (next == null)
-                    return false;
-                stageId = next.stageID;
-                stageSetting = next.stageSetting;
-                return stageSetting != null;
+                if (node.StageNumber <= current.StageNumber || (enterableOnly && !node.IsEnterable))
+                    continue;
+                if (next == null || node.StageNumber < next.StageNumber)
+                    next = node;
             }
+
+            if (next == null)
+                return false;
+            stageId = next.stageID;
+            stageSetting = next.stageSetting;
+            return stageSetting != null;
         }
 
         /// <summary>
-        /// The runtime chapter whose guid or initial guid is the given id.
+        /// The runtime chapter of the given chapter asset (its initial guid), as DungeonTree.CheckCanPlayChapter looks it up.
         /// </summary>
         protected DungeonTree FindDungeonTree(string dungeonTreeId)
         {
             var library = MMPersistentSingleton<TALNENIXSaveLoadManager>.Instance.GetDataLibrary(TALNENIXDataType.TALNENIX);
             if (library == null || string.IsNullOrEmpty(dungeonTreeId))
                 return null;
-
-            foreach (var dataObject in library.GetAllRuntimeDataObjectsByType(typeof(DungeonTree)))
-            {
-                if (dataObject is DungeonTree tree && (tree.guid == dungeonTreeId || tree.initialGuid == dungeonTreeId))
-                    return tree;
-            }
-            return null;
+            return library.GetRuntimeDataObjectByInitialGuid(dungeonTreeId) as DungeonTree;
         }
         #endregion
 
@@ -643,8 +636,7 @@ namespace TALNENIX.Manager
                 case WaveClearConditionType.KILL_BOSS: return _waveBossKilled;
                 case WaveClearConditionType.WAIT: return DungeonTimeLapse.Value - _waveStartTime >= currentWave.waitAmount;
                 case WaveClearConditionType.CUTSCENE:
-                    var director = _cutSceneObject != null ? _cutSceneObject.GetComponentInChildren<PlayableDirector>() : null;
-                    return director == null || director.state != PlayState.Playing;
+                    return _cutSceneDirector == null || _cutSceneDirector.state != PlayState.Playing;
                 default: return _waveCustomCleared;
             }
         }
@@ -664,6 +656,7 @@ namespace TALNENIX.Manager
                 if (_cutSceneObject != null && !currentWave.notDestroyCutSceneObject)
                     Destroy(_cutSceneObject);
                 _cutSceneObject = null;
+                _cutSceneDirector = null;
             }
 
             SelectNextWave();
@@ -685,6 +678,7 @@ namespace TALNENIX.Manager
             var hero = HeroManager.HasInstance ? HeroManager.Instance.Hero : null;
             Vector2 origin = hero != null ? (Vector2)hero.transform.position : Vector2.zero;
             _cutSceneObject = Instantiate(currentWave.cutSceneObjectPrefab, origin + currentWave.cutScenePosition, Quaternion.Euler(currentWave.cutSceneRotation));
+            _cutSceneDirector = _cutSceneObject.GetComponentInChildren<PlayableDirector>();
         }
 
         /// <summary>
