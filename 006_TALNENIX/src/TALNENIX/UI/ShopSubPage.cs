@@ -46,7 +46,7 @@ namespace TALNENIX.UI
 
         private void OnItemClicked(ShopItemData data)
         {
-            if (data != null && data.IsPurchaseAble() && data.Purchase())
+            if (data != null && data.Purchase())
             {
                 Draw();
             }
