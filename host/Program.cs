@@ -3,6 +3,7 @@
 // methods, creates the boot scene's one object (Bootstrap, whose next scene is "Intro") and runs the
 // player loop for a number of frames, printing what the game logs.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -53,12 +54,25 @@ namespace Host
         /// <summary>The [RuntimeInitializeOnLoadMethod] methods of the assemblies, those after the first scene load or those before it.</summary>
         public static void RunRuntimeInitializeMethods(Assembly[] assemblies, bool afterSceneLoad)
         {
-            var methods = assemblies.SelectMany(a => a.GetTypes())
-                .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                .Select(m => (method: m, attribute: m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>()))
-                .Where(x => x.attribute != null && (x.attribute.loadType == RuntimeInitializeLoadType.AfterSceneLoad) == afterSceneLoad)
+            var methods = assemblies.SelectMany(StartupMethods)
+                .Where(x => (x.attribute.loadType == RuntimeInitializeLoadType.AfterSceneLoad) == afterSceneLoad)
                 .OrderBy(x => Order(x.attribute.loadType));
             foreach (var (method, _) in methods) method.Invoke(null, null);
+        }
+
+        static readonly Dictionary<Assembly, (MethodInfo method, RuntimeInitializeOnLoadMethodAttribute attribute)[]> startupMethods =
+            new Dictionary<Assembly, (MethodInfo, RuntimeInitializeOnLoadMethodAttribute)[]>();
+
+        /// <summary>An assembly's attributed methods, found once (the tests start the game many times).</summary>
+        static (MethodInfo method, RuntimeInitializeOnLoadMethodAttribute attribute)[] StartupMethods(Assembly assembly)
+        {
+            if (!startupMethods.TryGetValue(assembly, out var found))
+                startupMethods[assembly] = found = assembly.GetTypes()
+                    .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    .Select(m => (method: m, attribute: m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>()))
+                    .Where(x => x.attribute != null)
+                    .ToArray();
+            return found;
         }
 
         static int Order(RuntimeInitializeLoadType type) => type switch
