@@ -104,6 +104,8 @@ namespace Unity.Entities
         internal abstract void Step();
         internal virtual void StartRunning() { }
 
+        Action step;
+
         public void Update()
         {
             if (!state.ShouldRun())
@@ -112,7 +114,7 @@ namespace Unity.Entities
                 return;
             }
             if (!running) { running = true; state.Run(StartRunning); }
-            state.Run(Step);
+            state.Run(step ??= Step);
         }
     }
 
@@ -163,7 +165,8 @@ namespace Unity.Entities
         protected override void OnUpdate()
         {
             if (!sorted) SortSystems();
-            foreach (var system in members.ToArray()) system.Update();
+            // Systems added during the pass (unsorted until the next one) wait for the next pass.
+            for (int i = 0, count = members.Count; i < count; i++) members[i].Update();
         }
 
         /// <summary>Orders the members: OrderFirst ones, then the rest, each by UpdateBefore/UpdateAfter.</summary>
