@@ -4,7 +4,6 @@
 // stage, as a coroutine would) and GetCancellationTokenOnDestroy.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -46,65 +45,22 @@ namespace Cysharp.Threading.Tasks
         sealed class EnumeratorRunner
         {
             internal readonly UniTaskPromise promise = new UniTaskPromise();
-            readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-            object waitingOn;
-            float waitUntil;
-            int resumeFrame;
+            readonly RoutineStack routine;
 
-            internal EnumeratorRunner(IEnumerator routine) { stack.Push(routine); }
-
-            bool Ready()
-            {
-                switch (waitingOn)
-                {
-                    case null: return true;
-                    case WaitForSeconds wait: return Time.time >= waitUntil - 1e-5f;
-                    case CustomYieldInstruction custom: return !custom.keepWaiting;
-                    case Coroutine co: return co.finished;
-                    case AsyncOperation op: return op.isDone;
-                    default: return Time.frameCount >= resumeFrame;
-                }
-            }
+            internal EnumeratorRunner(IEnumerator routine) { this.routine = new RoutineStack(routine); }
 
             /// <summary>Runs the routine up to its next wait; false once it has ended.</summary>
             internal bool Step()
             {
-                if (!Ready()) return true;
-                waitingOn = null;
-                while (stack.Count > 0)
+                if (!routine.Ready(null)) return true;
+                try
                 {
-                    var top = stack.Peek();
-                    try
-                    {
-                        if (!top.MoveNext())
-                        {
-                            stack.Pop();
-                            continue;
-                        }
-                    }
-                    catch (Exception e)
-                    {
-                        promise.TrySetException(e);
-                        return false;
-                    }
-                    switch (top.Current)
-                    {
-                        case CustomYieldInstruction custom:
-                            if (!custom.keepWaiting) continue;
-                            waitingOn = custom;
-                            return true;
-                        case IEnumerator nested:
-                            stack.Push(nested);
-                            continue;
-                        case WaitForSeconds wait:
-                            waitUntil = Time.time + wait.seconds;
-                            break;
-                        default:
-                            resumeFrame = Time.frameCount + 1;
-                            break;
-                    }
-                    waitingOn = top.Current ?? this;
-                    return true;
+                    if (routine.Advance()) return true;
+                }
+                catch (Exception e)
+                {
+                    promise.TrySetException(e);
+                    return false;
                 }
                 promise.TrySetResult();
                 return false;

@@ -66,12 +66,9 @@ namespace UnityEngine
     public sealed partial class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal readonly RoutineStack routine;
         internal readonly IEnumerator root;
         internal readonly string methodName;
-        internal object waitingOn;
-        internal float waitUntilTime;
-        internal int resumeFrame;
         internal bool finished;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
@@ -79,7 +76,7 @@ namespace UnityEngine
             this.owner = owner;
             root = routine;
             this.methodName = methodName;
-            stack.Push(routine);
+            this.routine = new RoutineStack(routine);
         }
     }
 }
@@ -87,6 +84,83 @@ namespace UnityEngine
 namespace UnityEngine.StandIn
 {
     internal enum CoroutinePhase { FixedUpdate, Update, EndOfFrame }
+
+    /// <summary>
+    /// A routine with the routines it yields nested in it, run from wait to wait: shared by coroutines and by
+    /// UniTask's awaits of an IEnumerator.
+    /// </summary>
+    internal sealed class RoutineStack
+    {
+        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        object waitingOn;
+        float waitUntilTime;
+        int resumeFrame;
+
+        internal RoutineStack(IEnumerator routine) => stack.Push(routine);
+
+        internal bool Contains(IEnumerator routine) => stack.Contains(routine);
+
+        /// <summary>
+        /// Runs until the routine yields something that waits (true) or ends (false); what it throws goes to the
+        /// caller. A coroutine stopped from inside its own step counts as waiting (its owner has ended it).
+        /// </summary>
+        internal bool Advance(Coroutine co = null)
+        {
+            while (stack.Count > 0)
+            {
+                var top = stack.Peek();
+                bool more = top.MoveNext();
+                if (co != null && co.finished) return true;
+                if (!more)
+                {
+                    stack.Pop();
+                    continue;
+                }
+                var yielded = top.Current;
+                switch (yielded)
+                {
+                    case CustomYieldInstruction custom:
+                        if (!custom.keepWaiting) continue;
+                        waitingOn = custom;
+                        return true;
+                    case IEnumerator nested:
+                        stack.Push(nested);
+                        continue;
+                    case WaitForSeconds wait:
+                        waitingOn = wait;
+                        waitUntilTime = Time.time + wait.seconds;
+                        return true;
+                    default:
+                        waitingOn = yielded;
+                        resumeFrame = Time.frameCount + 1;
+                        return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Whether the wait is over in this phase of the frame; without a phase (UniTask), fixed-update and
+        /// end-of-frame waits resume on the next frame like any other yield.
+        /// </summary>
+        internal bool Ready(CoroutinePhase? phase)
+        {
+            if (phase != null)
+            {
+                if (waitingOn is WaitForFixedUpdate) return phase == CoroutinePhase.FixedUpdate;
+                if (waitingOn is WaitForEndOfFrame) return phase == CoroutinePhase.EndOfFrame;
+                if (phase != CoroutinePhase.Update) return false;
+            }
+            switch (waitingOn)
+            {
+                case WaitForSeconds _: return Time.time >= waitUntilTime - 1e-5f;
+                case CustomYieldInstruction custom: return !custom.keepWaiting;
+                case Coroutine other: return other.finished;
+                case AsyncOperation op: return op.isDone;
+                default: return Time.frameCount >= resumeFrame;
+            }
+        }
+    }
 
     internal static class Coroutines
     {
@@ -111,7 +185,7 @@ namespace UnityEngine.StandIn
 
         internal static void Stop(MonoBehaviour owner, IEnumerator routine)
         {
-            foreach (var co in running.Where(c => c.owner == (object)owner && (c.root == routine || c.stack.Contains(routine))).ToArray()) Stop(owner, co);
+            foreach (var co in running.Where(c => c.owner == (object)owner && (c.root == routine || c.routine.Contains(routine))).ToArray()) Stop(owner, co);
         }
 
         internal static void Stop(MonoBehaviour owner, string methodName)
@@ -127,68 +201,21 @@ namespace UnityEngine.StandIn
         /// <summary>Runs the routine until it yields something that waits, or ends.</summary>
         static void Advance(Coroutine co)
         {
-            while (!co.finished)
+            bool waiting;
+            try { waiting = co.routine.Advance(co); }
+            catch (Exception e)
             {
-                if (co.stack.Count == 0)
-                {
-                    Finish(co);
-                    return;
-                }
-                var top = co.stack.Peek();
-                bool more;
-                try { more = top.MoveNext(); }
-                catch (Exception e)
-                {
-                    Debug.LogException(e, co.owner);
-                    Finish(co);
-                    return;
-                }
-                if (co.finished) return;
-                if (!more)
-                {
-                    co.stack.Pop();
-                    continue;
-                }
-                var yielded = top.Current;
-                switch (yielded)
-                {
-                    case CustomYieldInstruction custom:
-                        if (!custom.keepWaiting) continue;
-                        co.waitingOn = custom;
-                        return;
-                    case IEnumerator nested:
-                        co.stack.Push(nested);
-                        continue;
-                    case WaitForSeconds wait:
-                        co.waitingOn = wait;
-                        co.waitUntilTime = Time.time + wait.seconds;
-                        return;
-                    default:
-                        co.waitingOn = yielded;
-                        co.resumeFrame = Time.frameCount + 1;
-                        return;
-                }
+                Debug.LogException(e, co.owner);
+                Finish(co);
+                return;
             }
+            if (!waiting) Finish(co);
         }
 
         static void Finish(Coroutine co)
         {
             co.finished = true;
             running.Remove(co);
-        }
-
-        static bool Ready(Coroutine co, CoroutinePhase phase)
-        {
-            switch (co.waitingOn)
-            {
-                case WaitForFixedUpdate _: return phase == CoroutinePhase.FixedUpdate;
-                case WaitForEndOfFrame _: return phase == CoroutinePhase.EndOfFrame;
-                case WaitForSeconds _: return phase == CoroutinePhase.Update && Time.time >= co.waitUntilTime - 1e-5f;
-                case CustomYieldInstruction custom: return phase == CoroutinePhase.Update && !custom.keepWaiting;
-                case Coroutine other: return phase == CoroutinePhase.Update && other.finished;
-                case AsyncOperation op: return phase == CoroutinePhase.Update && op.isDone;
-                default: return phase == CoroutinePhase.Update && Time.frameCount >= co.resumeFrame;
-            }
         }
 
         internal static void Run(CoroutinePhase phase)
@@ -201,8 +228,7 @@ namespace UnityEngine.StandIn
                     Finish(co);
                     continue;
                 }
-                if (!Ready(co, phase)) continue;
-                co.waitingOn = null;
+                if (!co.routine.Ready(phase)) continue;
                 Advance(co);
             }
         }
