@@ -97,7 +97,6 @@ namespace UnityEngine.Localization.Settings
     {
         static readonly LocalesProvider availableLocales = new LocalesProvider();
         static Locale selectedLocale;
-        static readonly bool resetHooked = HookReset();
 
         public static LocalesProvider AvailableLocales
         {
@@ -130,16 +129,6 @@ namespace UnityEngine.Localization.Settings
                 availableLocales.Locales.Add(english);
             }
             selectedLocale ??= availableLocales.Locales[0];
-        }
-
-        static bool HookReset()
-        {
-            UnityEngine.StandIn.Engine.OnReset += () =>
-            {
-                availableLocales.Locales.Clear();
-                selectedLocale = null;
-            };
-            return true;
         }
     }
 

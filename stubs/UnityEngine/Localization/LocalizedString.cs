@@ -101,7 +101,7 @@ namespace UnityEngine.Localization.Settings
         public string GetLocalizedString(TableReference table, TableEntryReference entry)
         {
             string key = entry.Key ?? entry.KeyId.ToString();
-            return entries.TryGetValue((table.TableCollectionName ?? string.Empty, key), out var s) ? s : key;
+            return TryGetEntry(table.TableCollectionName, key, out var s) ? s : key;
         }
 
         public string GetLocalizedString(TableEntryReference entry) => GetLocalizedString(default(TableReference), entry);
@@ -111,7 +111,12 @@ namespace UnityEngine.Localization.Settings
     {
         static LocalizedStringDatabase stringDatabase;
 
-        static LocalizationSettings() => UnityEngine.StandIn.Engine.OnReset += () => stringDatabase?.Clear();
+        static LocalizationSettings() => UnityEngine.StandIn.Engine.OnReset += () =>
+        {
+            stringDatabase?.Clear();
+            availableLocales.Locales.Clear();
+            selectedLocale = null;
+        };
 
         public static LocalizedStringDatabase StringDatabase => stringDatabase ??= new LocalizedStringDatabase();
     }
