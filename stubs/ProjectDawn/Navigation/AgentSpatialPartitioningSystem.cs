@@ -84,14 +84,14 @@ namespace ProjectDawn.Navigation
             /// <summary>The most agents one query reports.</summary>
             public int QueryCapacity;
 
-            /// <summary>Reports the agents on one of the layers whose cylinder (base at Position, XZ radius, height up Y) touches this one.</summary>
+            /// <summary>Reports the agents on one of the layers in the grid cells this cylinder (base at Position, XZ radius, height up Y) reaches whose height overlaps it; the caller tests the distance.</summary>
             public void QueryCylinder<T>(float3 position, float radius, float height, ref T action, NavigationLayers layers) where T : ISpatialQueryEntity =>
                 QueryCylinder(position, radius, height, QueryCapacity, ref action, layers);
 
             public void QueryCylinder<T>(float3 position, float radius, float height, int capacity, ref T action, NavigationLayers layers) where T : ISpatialQueryEntity =>
                 Query(data.XZ, position.xz, radius, capacity, ref action, layers, position.y, height);
 
-            /// <summary>Reports the agents on one of the layers whose XY circle touches this one.</summary>
+            /// <summary>Reports the agents on one of the layers in the grid cells this XY circle reaches; the caller tests the distance.</summary>
             public void QueryCircle<T>(float3 position, float radius, int capacity, ref T action, NavigationLayers layers) where T : ISpatialQueryEntity =>
                 Query(data.XY, position.xy, radius, capacity, ref action, layers, 0f, -1f);
 
@@ -111,7 +111,7 @@ namespace ProjectDawn.Navigation
                         if (found == capacity) return;
                         var a = data.Agents[i];
                         var p = a.Transform.Position;
-                        if ((a.Layers & layers) == 0 || math.length((height < 0f ? p.xy : p.xz) - centre) > radius + a.Shape.Radius) continue;
+                        if ((a.Layers & layers) == 0) continue;
                         if (height >= 0f && (p.y > y + height || y > p.y + a.Shape.Height)) continue;
                         found++;
                         action.Execute(a.Entity, a.Body, a.Shape, a.Transform);

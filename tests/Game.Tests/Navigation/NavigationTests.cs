@@ -91,8 +91,8 @@ namespace Game.Tests.Navigation
         {
             var avoid = new AgentReciprocalAvoid { Radius = 5f, Layers = NavigationLayers.Default };
             var locomotion = new AgentLocomotion { Speed = 2f };
-            var a = With(With(Mover(new float3(0.01f, -3, 0), new float3(0.01f, 3, 0), 10f), avoid), locomotion);
-            var b = With(With(Mover(new float3(-0.01f, 3, 0), new float3(-0.01f, -3, 0), 10f), avoid), locomotion);
+            var a = With(With(Mover(new float3(-3, 0, 0.01f), new float3(3, 0, 0.01f)), avoid), locomotion);
+            var b = With(With(Mover(new float3(3, 0, -0.01f), new float3(-3, 0, -0.01f)), avoid), locomotion);
             float closest = float.MaxValue;
             for (int i = 0; i < 300; i++)
             {
@@ -100,8 +100,8 @@ namespace Game.Tests.Navigation
                 closest = math.min(closest, math.distance(Em.GetComponentData<LocalTransform>(a).Position, Em.GetComponentData<LocalTransform>(b).Position));
             }
             Assert.True(closest > 0.95f, $"the agents came within {closest}");
-            Assert.True(Em.GetComponentData<LocalTransform>(a).Position.y > 2.5f);
-            Assert.True(Em.GetComponentData<LocalTransform>(b).Position.y < -2.5f);
+            Assert.True(Em.GetComponentData<LocalTransform>(a).Position.x > 2.5f);
+            Assert.True(Em.GetComponentData<LocalTransform>(b).Position.x < -2.5f);
         }
 
         [Fact]

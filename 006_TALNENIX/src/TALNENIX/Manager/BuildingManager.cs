@@ -307,8 +307,8 @@ namespace TALNENIX.Manager
 		}
 
 		/// <summary>
-		/// Marks the building placed, spawns it at its data position and hands the runtime data to
-		/// its actor.
+		/// Marks the building placed and hands the runtime data to the actor that
+		/// ContractTree.ContractNode spawned before raising the contract event.
 		/// </summary>
 		protected virtual bool ProcessNeedContractBuilding(BuildingData runtimeData, BuildingData initialData)
 		{
@@ -316,7 +316,7 @@ namespace TALNENIX.Manager
 
 			if(initialData)
 			{
-				var actor = SpawnBuilding(ref initialData.initialGuid, initialData.position,ref initialData.prefab);
+				var actor = GetBuildingActor(ref initialData.initialGuid);
 				if (actor)
 				{
 					actor.SetBuildingData(runtimeData, true);

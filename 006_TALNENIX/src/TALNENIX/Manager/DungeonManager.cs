@@ -104,7 +104,6 @@ namespace TALNENIX.Manager
         protected StageSetting _stageSetting;
         protected BGMType _currentBGMType = BGMType.Normal;
         protected AudioSource _bgmSource;
-        protected readonly Dictionary<BGMType, AudioClip> _bgmClips = new Dictionary<BGMType, AudioClip>();
         protected readonly Dictionary<BGMType, float> _bgmTimes = new Dictionary<BGMType, float>();
 
         public int KillCount { get; protected set; }
@@ -378,9 +377,6 @@ namespace TALNENIX.Manager
         #region BGM
         protected virtual void InitializeBGMModes()
         {
-            _bgmClips[BGMType.Normal] = BGMClip;
-            _bgmClips[BGMType.Boss] = BossBGMClip;
-            _bgmClips[BGMType.GoldFish] = goldFishBGMClip;
             _bgmTimes.Clear();
             _currentBGMType = BGMType.Normal;
         }
@@ -406,7 +402,8 @@ namespace TALNENIX.Manager
             }
 
             _currentBGMType = type;
-            if (!_bgmClips.TryGetValue(type, out var clip) || clip == null)
+            var clip = type == BGMType.Boss ? BossBGMClip : type == BGMType.GoldFish ? goldFishBGMClip : BGMClip;
+            if (clip == null)
                 return;
 
             float playbackTime = !isFromStart && _bgmTimes.TryGetValue(type, out var time) ? time : 0f;

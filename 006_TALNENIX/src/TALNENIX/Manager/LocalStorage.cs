@@ -15,7 +15,7 @@ namespace TALNENIX.Manager
         public string Version { get; set; }
 
         /// <summary>
-        /// Stamped (UTC) on every Set, so a save can tell whether anything changed since it ran.
+        /// Stamped (UTC) on every Set and Remove, so a save can tell whether anything changed since it ran.
         /// </summary>
         public DateTime LastSetTime { get; set; }
 
@@ -55,6 +55,7 @@ namespace TALNENIX.Manager
         public void Remove(string key)
         {
             Storage.Remove(key);
+            LastSetTime = DateTime.UtcNow;
         }
     }
 }

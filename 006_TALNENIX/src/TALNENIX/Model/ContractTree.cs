@@ -47,10 +47,10 @@ namespace TALNENIX.Model
             {
                 techtreeNode.researched = true;
 
-                ContractEvent.Trigger(ContractEventTypes.OnContract, this, contractNodeID);
-                
                 string buildedBuildingId = BuildingManager.Instance.GetContractBuildingId(contractNodeID);
                 BuildingManager.Instance.SpawnBuilding(new RequestSpawnBuilding() { InitialIdToSpawn = buildedBuildingId});
+                
+                ContractEvent.Trigger(ContractEventTypes.OnContract, this, contractNodeID);
             }
         }
 

@@ -20,6 +20,7 @@ namespace TALNENIX.UI
         private Subject<Unit> _onCancel = new Subject<Unit>();
         private Action _onCancelAction;
         private bool _actionTaken = false;
+        private IDisposable _confirmClick, _cancelClick;
 
         /// <summary>
         /// Empty strings leave the text already in the prefab in place. isOnlyConfirm hides Cancel
@@ -74,9 +75,10 @@ namespace TALNENIX.UI
                 ConfirmButton.gameObject.SetActive(_onConfirm != null);
                 
                 
-                // ThrottleFirst ignores repeated clicks within 1 second. These subscriptions build
-                // up with every SetUp call, since they live until the object is destroyed.
-                ConfirmButton.onClick.AsObservable()
+                // ThrottleFirst ignores repeated clicks within 1 second. Each SetUp replaces the
+                // button's one subscription, so a click reaches only the dialog it was made on.
+                _confirmClick?.Dispose();
+                _confirmClick = ConfirmButton.onClick.AsObservable()
                     .ThrottleFirst(TimeSpan.FromSeconds(1))
                     .Subscribe(_ => _onConfirm.OnNext(Unit.Default))
                     .AddTo(this);
@@ -93,7 +95,8 @@ namespace TALNENIX.UI
                 {
                     CancelButton.gameObject.SetActive(_onCancel != null);
                 
-                    CancelButton.onClick.AsObservable()
+                    _cancelClick?.Dispose();
+                    _cancelClick = CancelButton.onClick.AsObservable()
                         .ThrottleFirst(TimeSpan.FromSeconds(1))
                         .Subscribe(_ => _onCancel.OnNext(Unit.Default))
                         .AddTo(this);

@@ -33,7 +33,7 @@ namespace TALNENIX.UI
 
             if (lastEnterableChapter != null)
             {
-                var enterableNode = lastEnterableChapter.stageNodes.OrderByDescending(x => x.stageID).FirstOrDefault(x => x.IsEnterable);
+                var enterableNode = lastEnterableChapter.stageNodes.OrderByDescending(x => x.StageNumber).FirstOrDefault(x => x.IsEnterable);
                 if (enterableNode == null)
                 {
                     // A playable chapter with no enterable node shows stage 1 of that chapter.

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Feedbacks.TALNENIX.Audio;
 using TALNENIX.Common;
 using TALNENIX.Manager;
 using TALNENIX.Model;
@@ -28,7 +29,7 @@ namespace Game.Tests.Talnenix.Dungeon
             Popups();
             var stageNode = ScriptableObject.CreateInstance<AdventureModePossibleMapNode>();
             stageNode.type = AdventureModeMapType.Normal;
-            stageNode.modeStage = new AdventureModeStage { waves = new List<DungeonWave> { Wave(slime, 1) } };
+            stageNode.modeStage = new AdventureModeStage { waves = new List<DungeonWave> { Wave(slime, 1) }, stageBGM = new AudioClip { name = "Cave", length = 60 } };
             var nodes = new List<AdventureModeMapNode>();
             for (int i = 0; i < 3; i++)
                 nodes.Add(new AdventureModeMapNode { id = i, mapNodeGuid = stageNode.GUID, nextNodes = { i + 1 } });
@@ -44,6 +45,7 @@ namespace Game.Tests.Talnenix.Dungeon
             var dungeon = Scene<AdventureModeDungeonManager>(m =>
             {
                 m.dungeonClearCounter = clears;
+                m.OnDungeonStartFeedback = Feedback(new TALNENIX_SetDungeonBGM { BGMType = BGMType.Normal, IsPlayFromStart = true });
                 Set(m, "heroInventory", ScriptableObject.CreateInstance<DataLibrary>());
             });
             Engine.RunSeconds(1);
@@ -54,6 +56,7 @@ namespace Game.Tests.Talnenix.Dungeon
             Assert.Equal(6, Get(dungeon, "_stageClearReward"));
             Assert.Equal(10 * dungeon.DifficultyRate, Enemies()[0].MaxHealth.Value, 3);
             Assert.EndsWith("Wave</color> 1/1", hud.waveText.text);
+            Assert.Equal(new[] { "Cave" }, Music());
         }
     }
 }

@@ -197,6 +197,10 @@ namespace Game.Tests.Talnenix.Dungeon
         protected static List<BaseEnemyPresenter> Enemies() =>
             EnemyManager.Instance.GetAllEnemies().Select(e => e.EnemyPresenter).ToList();
 
+        /// <summary>The names of the clips playing on the music track.</summary>
+        protected static IEnumerable<string> Music() =>
+            MMSoundManager.Instance.GetSoundsPlaying(MMSoundManager.MMSoundManagerTracks.Music).Select(s => s.Source.clip.name);
+
         /// <summary>Kills every living enemy as a hit would.</summary>
         protected static void KillAll()
         {

@@ -194,8 +194,5 @@ namespace Game.Tests.Talnenix.Dungeon
             drop.Pick(Hero);
             Assert.Equal(10, dungeon.EarnedDict[gold.initialGuid]);
         }
-
-        static IEnumerable<string> Music() =>
-            MMSoundManager.Instance.GetSoundsPlaying(MMSoundManager.MMSoundManagerTracks.Music).Select(s => s.Source.clip.name);
     }
 }

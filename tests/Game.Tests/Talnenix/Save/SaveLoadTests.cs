@@ -121,6 +121,17 @@ namespace Game.Tests.Talnenix.Save
             Wait(Manager.MountAsync());
 
             Assert.Equal(HeroType.Mio, Manager.LocalStorage.Get(key: LocalSaveKey.LAST_SELECTED_HERO_TYPE, defaultValue: HeroType.Yuri));
+
+            // A removal on its own, a while after the last save, is a change that the next save writes.
+            Restart();
+            Load();
+            System.Threading.Thread.Sleep(1100);
+            Manager.LocalStorage.Remove(LocalSaveKey.LAST_SELECTED_HERO_TYPE);
+            Wait(Manager.SaveAsync());
+            Restart();
+            Manager.Init();
+            Wait(Manager.MountAsync());
+            Assert.False(Manager.LocalStorage.Has(LocalSaveKey.LAST_SELECTED_HERO_TYPE));
         }
 
         [Fact]

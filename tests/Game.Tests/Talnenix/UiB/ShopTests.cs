@@ -4,6 +4,7 @@ using TALNENIX.Common;
 using TALNENIX.Manager;
 using TALNENIX.Model;
 using TALNENIX.UI;
+using TALNENIX.World;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Localization;
@@ -108,6 +109,13 @@ namespace Game.Tests.Talnenix.UiB
             confirm.ConfirmButton.onClick.Invoke();
 
             Assert.Equal((20, 5), (Live(gold).value, Live(gem).value));
+            confirm.ConfirmButton.onClick.Invoke();
+            Engine.RunSeconds(1.5f);
+            item.OnClick();
+            confirm.ConfirmButton.onClick.Invoke();
+            // The fail notice that the click opened stays open for the player.
+            Assert.True(confirm.IsOpen);
+            Assert.Equal((20, 5), (Live(gold).value, Live(gem).value));
         }
 
         [Fact]
@@ -117,7 +125,7 @@ namespace Game.Tests.Talnenix.UiB
             var node = new TALNENIXTechTreeNode { techID = "Forge", TechTitle = new LocalizedString(), TechDesc = new LocalizedString() };
             node.researchCosts.Add(new TALNENIXTechTreeResearchCost { techtreeResource = gold, costs = 40 });
             var tree = Asset<ContractTree>("Contracts", t => t.techtreeNodes.Add(node));
-            var forge = Asset<BuildingData>("Forge", b => { b.needContract = true; b.contractTree = tree; b.contractNodeID = "Forge"; b.prefab = Engine.NewPrefab("ForgeBuilding"); });
+            var forge = Asset<BuildingData>("Forge", b => { b.needContract = true; b.contractTree = tree; b.contractNodeID = "Forge"; b.prefab = Engine.NewPrefab("ForgeBuilding", typeof(BuildingActor)); });
             Save(new DataObject[] { gold, tree, forge });
             var result = PopupPrefab<ContractResultPopup>(PopupType.ContractResultPopup);
             var shown = Child<ContractInfo>(result);
@@ -143,6 +151,7 @@ namespace Game.Tests.Talnenix.UiB
             Assert.Equal(60, Live(gold).value);
             Assert.True(Live(tree).IsResearched("Forge") && Live(forge).isBatched);
             Assert.Contains(forge.initialGuid, buildings.BuildingTable.Keys);
+            Assert.Same(Live(forge), Assert.Single(Object.FindObjectsOfType<BuildingActor>()).buildingData);
             Assert.True(PopupManager.GetPopup(PopupType.ContractResultPopup).IsOpen);
             Assert.Equal("Forge", ((ContractResultPopup)PopupManager.GetPopup(PopupType.ContractResultPopup)).Info.NameText.text);
             Assert.True(contract.ContractedCoverOverlay.activeSelf);

@@ -77,14 +77,14 @@ namespace Game.Tests.Talnenix.UiB
         [Fact]
         public void TheModeSelectPageShowsTheFurthestEnterableStoryStage()
         {
-            Save(new DataObject[] { Chapter(1, ("1-1", true), ("1-2", true)), Chapter(2, ("2-1", true), ("2-2", true), ("2-3", false)), Chapter(3, ("3-1", false)) });
+            Save(new DataObject[] { Chapter(1, ("1-1", true), ("1-2", true)), Chapter(2, ("2-9", true), ("2-10", true), ("2-11", false)), Chapter(3, ("3-1", false)) });
             Popups();
             var page = Prefab<BattleModeSelectPage>();
             Set(Child<StoryModeSelectButton>(page), "stageText", Child<Text>(page));
 
             var shown = Pages(page).ShowPage(PageType.BattleModeSelectPage);
 
-            Assert.Equal("Stage 2-2", shown.GetComponentInChildren<Text>().text);
+            Assert.Equal("Stage 2-10", shown.GetComponentInChildren<Text>().text);
         }
     
         [Fact]
