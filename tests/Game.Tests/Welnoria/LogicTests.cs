@@ -1,11 +1,13 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Welnoria;
 using Welnoria.Events;
 using Welnoria.Logic;
 using Welnoria.Stats;
+using Welnoria.Techtree;
 using Xunit;
 
 namespace Game.Tests.Welnoria
@@ -40,6 +42,40 @@ namespace Game.Tests.Welnoria
             Assert.Empty(((StatsValue)attack.runtimeClone).GetAllModifiers());
             Assert.Equal(20, hero.GetCurrentXP());
             Assert.True(slayer.IsUnlocked);
+        }
+
+        [Fact]
+        public void StartResearchPaysTheCostStartsTheResearchAndRunsItsOutput()
+        {
+            var hero = Progression();
+            var wood = Asset<TechtreeResources>("Wood", r => r.SetValue(7));
+            var tree = Asset<Techtree>("Workshop", t => t.techtreeNodes.Add(new Techtree.TechtreeNode
+            {
+                techID = "Saw",
+                unlocked = true,
+                researchTime = 2,
+                researchCosts = { new Techtree.TechtreeNode.ResearchCost { techtreeResource = wood, costs = 5 } },
+            }));
+            var xp = Node<AddXP>(n => { n.progression = hero; n.xpPoints = 15; });
+            var research = Node<StartResearch>(n => { n.techtreeManager = Asset<TechtreeManager>("Manager"); n.techtree = tree; n.nodeID = "Saw"; n.outputs.Add(xp); });
+            var graph = ScriptableObject.CreateInstance<TechtreeGraph>();
+            graph.nodes.AddRange(new NodeData[] { research, xp });
+            StartGame();
+            var runtimeWood = (TechtreeResources)wood.runtimeClone;
+            var saw = ((Techtree)tree.runtimeClone).GetTechNode("Saw");
+
+            graph.ExecuteGraph();
+            Assert.Equal(2, runtimeWood.value);
+            Assert.Equal(15, hero.GetCurrentXP());
+            Engine.RunSeconds(1);
+            // Not enough wood left: the second start is refused and pays nothing.
+            graph.ExecuteGraph();
+            Assert.Equal(2, runtimeWood.value);
+            Assert.False(saw.researched);
+            Engine.RunSeconds(1.1f);
+
+            Assert.True(saw.researched);
+            Assert.False(tree.GetTechNode("Saw").researched);
         }
 
         [Fact]

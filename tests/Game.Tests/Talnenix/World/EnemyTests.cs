@@ -74,6 +74,26 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
+        public void J21_A_slowing_bullet_hands_its_slow_to_the_enemys_movement_for_its_duration()
+        {
+            var bat = Fighter("Bat", speed: 80);
+            var frost = BulletData();
+            var damage = frost.gameplay.damage;
+            (damage.AssociatedDamageType, damage.ApplyMovementMultiplier, damage.MovementMultiplier, damage.MovementMultiplierDuration) =
+                (ScriptableObject.CreateInstance<DamageType>().With(t => t.name = "Slow"), true, 0.25f, 1);
+            Arena();
+            var steering = Spawn(bat, new Vector2(40, 0)).GetComponent<EnemyAuthoring>();
+            Assert.Equal(80f, steering.EntitySteering.Speed);
+
+            Touch(BulletSpawnManager.Instance.Spawn(frost, Vector2.zero, Skill(5), 0), steering);
+            Assert.Equal(20f, steering.EntitySteering.Speed);
+            Engine.RunSeconds(0.8f);
+            Assert.Equal(20f, steering.EntitySteering.Speed);
+            Engine.RunSeconds(0.3f);
+            Assert.Equal(80f, steering.EntitySteering.Speed);
+        }
+
+        [Fact]
         public void J22_An_enemy_touching_the_hero_deals_its_attack_power()
         {
             var slime = Fighter("Slime");
