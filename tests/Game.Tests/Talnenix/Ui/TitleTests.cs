@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using Dradaria.SpriteAnimators;
 using MemoryPack;
 using MoreMountains.Tools;
 using TALNENIX.Common;
@@ -136,6 +137,72 @@ namespace Game.Tests.Talnenix.Ui
             Assert.True(Application.HasQuit);
         }
     
+        /// <summary>A scene's settings tab with its confirm dialog (the save and sound managers come from the boot scene).</summary>
+        static SettingTabHandler SettingsScene()
+        {
+            Popups(ConfirmPrefab());
+            return SettingTab(new GameObject("Menu").transform);
+        }
+
+        static void Answer(bool yes)
+        {
+            var dialog = (CommonConfirmPopup)PopupManager.GetPopup(PopupType.CommonConfirmPopup);
+            (yes ? dialog.ConfirmButton : dialog.CancelButton).onClick.Invoke();
+        }
+
+        [Fact]
+        public void TheSettingsTabLeavesForTheVillageOrTheIntroWithoutTheDungeonCacheAndStaysOnARestartWithoutAStageOrACancelledExit()
+        {
+            Events();
+            Sound();
+            var storage = LoadedSave(Library()).LocalStorage;
+            void Cache() => storage.Set(LocalSaveKey.INFINITY_DUNGEON_CACHE, new InfinityDungeonCache { KillCount = 7 });
+            Cache();
+            var tab = SettingsScene();
+            var scene = SceneManager.GetActiveScene().name;
+
+            // No stage is being played: the restart drops the cache and reloads nothing.
+            tab.OnClickRestart();
+            Answer(true);
+            Engine.Step();
+            Assert.Equal(scene, SceneManager.GetActiveScene().name);
+            Assert.False(storage.Has(LocalSaveKey.INFINITY_DUNGEON_CACHE));
+            tab.OnClickExitGame();
+            Answer(false);
+            Assert.False(Application.HasQuit || PopupManager.IsAnyOpen());
+
+            Cache();
+            tab.OnReturnToVillage();
+            Answer(true);
+            Engine.Step();
+            Assert.Equal(("Village", false), (SceneManager.GetActiveScene().name, storage.Has(LocalSaveKey.INFINITY_DUNGEON_CACHE)));
+
+            Cache();
+            SettingsScene().OnReturnToIntro();
+            Answer(true);
+            Engine.Step();
+            Assert.Equal(("Intro", false), (SceneManager.GetActiveScene().name, storage.Has(LocalSaveKey.INFINITY_DUNGEON_CACHE)));
+        }
+
+        [Fact]
+        public void ResettingTheSaveFromTheSettingsTabDeletesItAndGoesToTheIntro()
+        {
+            Events();
+            Sound();
+            var save = LoadedSave(Library());
+            save.LocalStorage.Set(LocalSaveKey.SELECTED_BGM, 3);
+            save.Save(true);
+            var file = Path.Combine(DataPath, "TALNENIXDatabase", "localstorage.bin");
+            Assert.True(Engine.RunUntil(() => File.Exists(file)));
+
+            SettingsScene().OnClickResetSaveData();
+            Answer(true);
+            Engine.Step();
+            Assert.Equal("Intro", SceneManager.GetActiveScene().name);
+            Assert.True(Engine.RunUntil(() => !File.Exists(file)));
+            Assert.False(save.LocalStorage.Has(LocalSaveKey.SELECTED_BGM) || save.IsLoadSucceeded);
+        }
+
         [Fact]
         public void ThePauseButtonPausesPlayUntilThePopupClosesAndItsExitLeadsBackToTheVillage()
         {
@@ -158,6 +225,50 @@ namespace Game.Tests.Talnenix.Ui
             Engine.Step();
             Assert.Equal("Village", SceneManager.GetActiveScene().name);
             Assert.False(game.Paused || Application.HasQuit);
+        }
+
+        [Fact]
+        public void TheHelpPopupAskedForOpensOnTheNextVillageLoadWithTheCurrentHerosClip()
+        {
+            var clips = ScriptableObject.CreateInstance<SpriteAnimationObject>();
+            foreach (var hero in new[] { "Yuri", "Koro" })
+            {
+                var frame = Sprite.Create(null, default, default);
+                frame.name = hero + " help";
+                clips.SpriteAnimations.Add(new SpriteAnimation { Name = hero, Frames = { frame } });
+            }
+            var help = PopupPrefab<HelpPopup>(PopupType.HelpPopup);
+            Set(help, "imageAnimator", Child<ImageAnimator>(help, "Clip", a => Set(a, "animationObject", clips)));
+            Popups(help);
+            var storage = LoadedSave(Library()).LocalStorage;
+            storage.Set(LocalSaveKey.SHOULD_OPEN_HELP_POPUP, 1);
+            Scene<CharacterManager>("Characters", c => c.heroSet = Heroes(HeroType.Yuri, HeroType.Koro)).SelectHero(HeroType.Koro);
+            Scene<HelpPopupManager>("Help", m => { });
+
+            VillageLevelManager.OnLoaded.OnNext(R3.Unit.Default);
+
+            var shown = (HelpPopup)PopupManager.GetPopup(PopupType.HelpPopup);
+            Assert.True(shown.IsOpen);
+            Assert.Equal("Koro help", shown.GetComponentInChildren<Image>().sprite.name);
+            Assert.Equal(0, storage.Get(LocalSaveKey.SHOULD_OPEN_HELP_POPUP, 1));
+        }
+
+        [Fact]
+        public void TheEndingPopupHoldsFadesOutAndClosesItselfEvenInAPausedGame()
+        {
+            var ending = PopupPrefab<EndingScenePopup>(PopupType.EndingScenePopup);
+            ending.gameObject.AddComponent<CanvasGroup>().alpha = 0.3f;
+            Popups(ending);
+            MoreMountains.TopDownEngine.GameManager.Instance.Pause();
+
+            var shown = PopupManager.OpenPopup(PopupType.EndingScenePopup);
+            var group = shown.GetComponent<CanvasGroup>();
+            Engine.Run(114);
+            Assert.Equal((true, 1f), (shown.IsOpen, group.alpha));
+            Engine.Run(60);
+            Assert.InRange(group.alpha, 0.2f, 0.8f);
+            Engine.Run(70);
+            Assert.Equal((false, 0f), (shown.IsOpen, group.alpha));
         }
 
         [Fact]

@@ -87,13 +87,9 @@ namespace Game.Tests.Talnenix.UiB
             Assert.Equal("Stage 2-10", shown.GetComponentInChildren<Text>().text);
         }
     
-        [Fact]
-        public void TheStageResultShowsTheClearWithItsRecordAndLeadsOnOrBackToTheVillage()
+        /// <summary>The stage result popup prefab: its dungeon info, titles, pages and the clear and fail button rows.</summary>
+        static StageResultPopup ResultPrefab()
         {
-            var chapter = Chapter(1, ("1-1", true), ("1-2", false));
-            var gold = Currency("Gold", 1200);
-            Save(new DataObject[] { chapter }, new DataObject[] { gold, Currency("Gem", 34) });
-            SceneNavigator.Instance.param = new SceneLoadParams(chapter.initialGuid, "1-1", chapter.stageNodes[0].stageSetting);
             var popup = PopupPrefab<StageResultPopup>(PopupType.StageResultPopup);
             popup.DungeonInfo = Child<DungeonInfoHUD>(popup);
             (popup.DungeonInfo.stage, popup.DungeonInfo.clearTime, popup.DungeonInfo.earnedReward) =
@@ -102,7 +98,17 @@ namespace Game.Tests.Talnenix.UiB
                 (Child<Transform>(popup, "Clear").gameObject, Child<Transform>(popup, "Failed").gameObject, Child<Transform>(popup, "Record").gameObject,
                     Child<Transform>(popup, "Result").gameObject, Child<Transform>(popup, "Next").gameObject);
             (popup.ClearButtonLayout, popup.FailedButtonLayout) = (Child<GridLayoutGroup>(popup, "Clear buttons"), Child<GridLayoutGroup>(popup, "Failed buttons"));
-            Popups(popup, ConfirmPrefab());
+            return popup;
+        }
+
+        [Fact]
+        public void TheStageResultShowsTheClearWithItsRecordAndLeadsOnOrBackToTheVillage()
+        {
+            var chapter = Chapter(1, ("1-1", true), ("1-2", false));
+            var gold = Currency("Gold", 1200);
+            Save(new DataObject[] { chapter }, new DataObject[] { gold, Currency("Gem", 34) });
+            SceneNavigator.Instance.param = new SceneLoadParams(chapter.initialGuid, "1-1", chapter.stageNodes[0].stageSetting);
+            Popups(ResultPrefab(), ConfirmPrefab());
             var dungeon = Scene<DungeonManager>();
             Engine.Step();
             dungeon.DungeonClearTimeLapse.Value = 125;
@@ -118,6 +124,34 @@ namespace Game.Tests.Talnenix.UiB
             shown.OnConfirmButton();
             Engine.Step();
             Assert.Equal(SceneNavigatorKey.VILLAGE, SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void AFailedStageOffersARetryThatReloadsTheSameStage()
+        {
+            var chapter = Chapter(1, ("1-1", true), ("1-2", true));
+            Save(new DataObject[] { chapter }, new DataObject[0]);
+            var stage = new SceneLoadParams(chapter.initialGuid, "1-1", chapter.stageNodes[0].stageSetting);
+            SceneNavigator.Instance.param = stage;
+            Popups(ResultPrefab());
+            Scene<DungeonManager>();
+            Engine.Step();
+
+            var shown = (StageResultPopup)PopupManager.OpenPopup(PopupType.StageResultPopup, p => (p as StageResultPopup)?.UpdateResult(false));
+            Assert.Equal(new[] { false, true, false, true }, new[] { shown.ClearTitle, shown.FailedTitle, shown.ClearButtonLayout.gameObject, shown.FailedButtonLayout.gameObject }.Select(g => g.activeSelf));
+
+            // Without a current stage there is nothing to reload.
+            SceneNavigator.Instance.param = new SceneLoadParams();
+            shown.OnRetryButton();
+            Engine.Step();
+            Assert.NotEqual(SceneNavigatorKey.DUNGEON, SceneManager.GetActiveScene().name);
+
+            SceneNavigator.Instance.param = stage;
+            shown.OnRetryButton();
+            Engine.Step();
+            var param = SceneNavigator.Instance.param;
+            Assert.Equal(SceneNavigatorKey.DUNGEON, SceneManager.GetActiveScene().name);
+            Assert.Equal((stage.dungeonTreeId, "1-1", stage.stageSetting), (param.dungeonTreeId, param.stageId, param.stageSetting));
         }
 
         [Fact]
