@@ -17,7 +17,7 @@ namespace Welnoria.Techtree
         public Logic.TechtreeGraph startResearchFailedLogic;
         public Techtree.TechtreeNode ResearchTechInTechtree(Techtree _techtree, string _techNodeID)
         {
-            return ResearchTechInTechtree(null, "", _techNodeID, _techtree);
+            return ResearchTechInTechtree(_techtree.GetType(), _techtree.title, _techNodeID, _techtree);
         }
         public Techtree.TechtreeNode ResearchTechInTechtree(Type _techtreeType, string _techtreeTitle, string _techNodeID)
         {

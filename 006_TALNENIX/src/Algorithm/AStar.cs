@@ -40,7 +40,7 @@ namespace Algorithm
                 foreach (Vertex next in GraphHelper.FindAdjacentVertices(graph, current))
                 {
                     //ゴール地点までのコストを算出
-                    float newCost = costSoFar[current];
+                    float newCost = costSoFar[current] + Vector2.Distance(current.Position, next.Position);
 
                     //まだ訪問してないか、もしくは新しくかかるコストの方が安い場合、次のノードとしてキューに登録
                     //cameFrom辞書で次のノードのために現在のノードを登録する

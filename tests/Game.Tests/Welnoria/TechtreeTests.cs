@@ -77,6 +77,10 @@ namespace Game.Tests.Welnoria
             Assert.True(runtimeTree.GetTechNode("Anvil").unlocked);
             Assert.False(tree.GetTechNode("Anvil").unlocked);
             Assert.Equal(new[] { "start:Forge", "complete:Forge", "unlocked:Anvil" }, heard);
+
+            Assert.Same(runtimeTree.GetTechNode("Anvil"), manager.ResearchTechInTechtree(runtimeTree, "Anvil"));
+            Assert.Equal(2, RuntimeGold.value);
+            Assert.True(runtimeTree.researchInProgress);
         }
 
         [Fact]

@@ -36,6 +36,14 @@ namespace TALNENIX.UI
       RewardInfos.Clear();
 
       InfinityModeConfig config = (DungeonManager.Instance as InfinityDungeonManager).Config;
+
+      foreach (InfinityModePlayRewardData reward in config.PlayRewardConfig.Rewards)
+      {
+        InfinityModeRewardInfo info = Instantiate(RewardInfoPrefab, container);
+        info.gameObject.SetActive(true);
+        info.SetUp(config.DifficultyConfig.DifficultyMetaList.Find(x => x.Difficulty == reward.Difficulty).Start, reward.DropCount);
+        RewardInfos.Add(info);
+      }
     }
 
     public override void Hide()

@@ -161,6 +161,16 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
+        public void T26_AStarTakesTheShorterPathOverTheOneTheHeuristicFavours()
+        {
+            var (s, x, y, z, g) = (new DataStructure.Graph.Vertex(0, 0), new DataStructure.Graph.Vertex(8, 5), new DataStructure.Graph.Vertex(2, -1), new DataStructure.Graph.Vertex(6, -1), new DataStructure.Graph.Vertex(10, 0));
+            var graph = new DataStructure.Graph.Graph();
+            foreach (var (a, b) in new[] { (s, x), (x, g), (s, y), (y, z), (z, g) }) graph.AddNewEdge(new DataStructure.Graph.Edge(a, b));
+
+            Assert.Equal(new[] { y, z, g }, Algorithm.AStar.Search(graph, s, g));
+        }
+
+        [Fact]
         public void T29_StickScrollsTheListWhileHeldAndStopsOnRelease()
         {
             var pad = InputSystem.AddDevice<Gamepad>();

@@ -140,9 +140,18 @@ namespace Game.Tests.Talnenix.UiB
         [Fact]
         public void TheRunResultShowsTimeKillsRewardAndRecordItsPagesSwitchAndConfirmReturnsToTheVillage()
         {
-            var (popup, save) = EndedRun(p => Page<InfinityModeRewardPage>(p).RewardInfoPrefab = Child<InfinityModeRewardInfo>(p));
+            var (popup, save) = EndedRun(p =>
+            {
+                var page = Page<InfinityModeRewardPage>(p);
+                var row = page.RewardInfoPrefab = Child<InfinityModeRewardInfo>(p);
+                (row.TimeText, row.RewardText, page.container) = (Child<TextMeshProUGUI>(row), Child<TextMeshProUGUI>(row), page.transform);
+            });
             var result = popup.GetComponentInChildren<InfinityModeResultPage>(true);
             var reward = popup.GetComponentInChildren<InfinityModeRewardPage>(true);
+            var config = ((InfinityDungeonManager)DungeonManager.Instance).Config;
+            config.DifficultyConfig.DifficultyMetaList.AddRange(new[] { new InfinityModeDifficultyMeta { Difficulty = 2, Start = 60 }, new InfinityModeDifficultyMeta { Difficulty = 3, Start = 180 } });
+            config.PlayRewardConfig.Rewards = new List<InfinityModePlayRewardData> { new InfinityModePlayRewardData { Difficulty = 2, DropCount = 3 }, new InfinityModePlayRewardData { Difficulty = 3, DropCount = 5 } };
+            string[] Rows() => reward.GetComponentsInChildren<InfinityModeRewardInfo>().Select(r => r.TimeText.text + "/" + r.RewardText.text).ToArray();
 
             Assert.True(popup.IsOpen && result.gameObject.activeSelf && !reward.gameObject.activeSelf);
             Assert.Equal(("00:00:02", "00:00:02", "1", "1,500"), (result.TimeText.text, result.BestTimeText.text, result.KillCountText.text, result.RewardText.text));
@@ -150,6 +159,11 @@ namespace Game.Tests.Talnenix.UiB
             popup.OpenPage((int)InfinityModeResultPageType.Reward);
             Assert.True(reward.gameObject.activeSelf && reward.CanvasGroup.interactable);
             Assert.False(result.gameObject.activeSelf);
+            Assert.Equal(new[] { "00:01:00/3", "00:03:00/5" }, Rows());
+            popup.OpenPage((int)InfinityModeResultPageType.Result);
+            popup.OpenPage((int)InfinityModeResultPageType.Reward);
+            Engine.Step();
+            Assert.Equal(new[] { "00:01:00/3", "00:03:00/5" }, Rows());
 
             save.LocalStorage.Set(LocalSaveKey.INFINITY_MODE_SLOT_MACHINE_BUFF_LIST, new List<int> { 0, 1, 2 });
             result.OnConfirmButtonClick();
