@@ -163,9 +163,10 @@ namespace Welnoria.Localization
                 switch (_data.types[i])
                 {
                     case "Localization":
-                        // Values are lowercased so "Text" matches the enum member text; a value
-                        // that fails to parse leaves localizationType at default(text).
-                        System.Enum.TryParse(_data.values[i].ToLower(), out localizationType);
+                        // Values are matched ignoring case, so "Text" gives text and "GameObject"
+                        // gives gameObject; a value that fails to parse leaves localizationType at
+                        // default(text).
+                        System.Enum.TryParse(_data.values[i].ToLower(), true, out localizationType);
                         break;
 
                     case "Language":
