@@ -81,11 +81,12 @@ namespace Welnoria.Stats
             //calculate the needed XP for the next level
             double _neededXP = CalculateXP(_currentLevel + 1);
 
-            // At most one level is gained per call, even if the added XP covers several levels.
-            if (_currentXP >= _neededXP && _currentLevel < maxLevel)
+            // Levels are gained until the accumulated XP no longer reaches the next threshold.
+            while (_currentXP >= _neededXP && _currentLevel < maxLevel)
             {
                 //Set the current progress level
                 _currentLevel += 1;
+                _neededXP = CalculateXP(_currentLevel + 1);
             }
         }
 

@@ -69,6 +69,8 @@ namespace Game.Tests.Welnoria
             Assert.Equal(1, hero.GetCurrentLevel());
             Assert.Equal(110, hero.GetCurrentXP());
             Assert.Equal(0, hero._currentXP);
+            hero.AddXP(200);
+            Assert.Equal(3, hero.GetCurrentLevel());
         }
 
         [Fact]
