@@ -90,7 +90,7 @@ namespace Welnoria.Techtree.Runtime
 
                 GameObject techtreeButton = Instantiate(techtreeNodeButton);
                 Image buttonImage = techtreeButton.GetComponent<Image>();
-                techtreeButton.transform.SetParent(nodeCanvas.transform, true);
+                techtreeButton.transform.SetParent(nodeCanvas.transform, false);
                 // Top-left anchor and pivot make node positions measured from the canvas top-left,
                 // with y growing downward; a node at (100, 50) and offset (10, -10) lands at (110,
                 // -60).
