@@ -239,7 +239,7 @@ namespace Welnoria.Techtree.Runtime
         {
             techtreeNode.OnResearchProgress -= Progress;
             techtreeNode.OnResearchComplete -= ResearchCompleteHandler;
-            techtreeManager.OnTechUnlocked?.RegisterListener(OnTechUnlocked);
+            techtreeManager.OnTechUnlocked?.UnregisterListener(OnTechUnlocked);
         }
 
         public void OnPointerEnter(PointerEventData eventData)
