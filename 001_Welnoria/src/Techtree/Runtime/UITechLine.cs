@@ -34,30 +34,34 @@ namespace Welnoria.Techtree.Runtime
             Vector2 _point1 = Vector3.zero;
             Vector2 _point2 = Vector3.zero;
 
+            float _scale = image.canvas.scaleFactor;
+            Vector2 _size1 = pos1.sizeDelta * _scale;
+            Vector2 _size2 = pos2.sizeDelta * _scale;
+
             switch (lineOrientation)
             {
                 case TechtreeUIBuilder.LineOrientation.centerTop:
                     // The offsets assume a top-left pivot: adding x moves right and subtracting y
                     // moves down within each rect. Note that sizeDelta is in local units, while
-                    // position is in world units.
-                    _point1 = new Vector3(pos1.position.x + (pos1.sizeDelta.x * 0.5f), pos1.position.y);
-                    _point2 = new Vector3(pos2.position.x + (pos2.sizeDelta.x * 0.5f), pos2.position.y - pos2.sizeDelta.y);
+                    // position is in world units, so sizes are scaled by the canvas scale factor.
+                    _point1 = new Vector3(pos1.position.x + (_size1.x * 0.5f), pos1.position.y);
+                    _point2 = new Vector3(pos2.position.x + (_size2.x * 0.5f), pos2.position.y - _size2.y);
                     break;
                 case TechtreeUIBuilder.LineOrientation.centerBottom:
-                    _point1 = new Vector3(pos1.position.x + (pos1.sizeDelta.x * 0.5f), pos1.position.y - pos1.sizeDelta.y);
-                    _point2 = new Vector3(pos2.position.x + (pos2.sizeDelta.x * 0.5f), pos2.position.y);
+                    _point1 = new Vector3(pos1.position.x + (_size1.x * 0.5f), pos1.position.y - _size1.y);
+                    _point2 = new Vector3(pos2.position.x + (_size2.x * 0.5f), pos2.position.y);
                     break;
                 case TechtreeUIBuilder.LineOrientation.centerLeft:
-                    _point1 = new Vector3(pos1.position.x, pos1.position.y - (pos1.sizeDelta.y * 0.5f));
-                    _point2 = new Vector3(pos2.position.x + (pos2.sizeDelta.x), pos2.position.y - (pos2.sizeDelta.y * 0.5f));
+                    _point1 = new Vector3(pos1.position.x, pos1.position.y - (_size1.y * 0.5f));
+                    _point2 = new Vector3(pos2.position.x + (_size2.x), pos2.position.y - (_size2.y * 0.5f));
                     break;
                 case TechtreeUIBuilder.LineOrientation.centerRight:
-                    _point1 = new Vector3(pos1.position.x + (pos1.sizeDelta.x), pos1.position.y - (pos1.sizeDelta.y * 0.5f));
-                    _point2 = new Vector3(pos2.position.x, pos2.position.y - (pos2.sizeDelta.y * 0.5f));
+                    _point1 = new Vector3(pos1.position.x + (_size1.x), pos1.position.y - (_size1.y * 0.5f));
+                    _point2 = new Vector3(pos2.position.x, pos2.position.y - (_size2.y * 0.5f));
                     break;
                 case TechtreeUIBuilder.LineOrientation.centerMiddle:
-                    _point1 = new Vector3(pos1.position.x + (pos1.sizeDelta.x * 0.5f), pos1.position.y - (pos1.sizeDelta.y * 0.5f));
-                    _point2 = new Vector3(pos2.position.x + (pos2.sizeDelta.x * 0.5f), pos2.position.y - (pos2.sizeDelta.y * 0.5f));
+                    _point1 = new Vector3(pos1.position.x + (_size1.x * 0.5f), pos1.position.y - (_size1.y * 0.5f));
+                    _point2 = new Vector3(pos2.position.x + (_size2.x * 0.5f), pos2.position.y - (_size2.y * 0.5f));
                     break;
             }
 
