@@ -63,9 +63,9 @@ namespace Welnoria.Techtree
                     }
                 }
 
-                // Resources are paid before the unlocked and in-progress check below, so a
-                // research that is then refused has still spent them.
-                if (canResearch)
+                // Resources are paid only when the tech is unlocked and no research is in
+                // progress, so a refused research spends nothing.
+                if (canResearch && _techtree.researchInProgress == false && _runtimeTech.unlocked == true)
                 {
                     for (int i = 0; i < _initialTech.researchCosts.Count; i++)
                     {

@@ -95,6 +95,9 @@ namespace Game.Tests.Welnoria
             Assert.Equal(3, RuntimeGold.value);
             Assert.False(((Techtree)tree.runtimeClone).researchInProgress);
             Assert.Equal(new[] { "failed:Forge" }, heard);
+            RuntimeGold.value = 10;
+            Assert.Null(manager.ResearchTechInTechtree(typeof(Techtree), "Tree", "Anvil"));
+            Assert.Equal(10, RuntimeGold.value);
         }
 
         [Fact]
