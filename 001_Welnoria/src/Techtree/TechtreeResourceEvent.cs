@@ -18,6 +18,14 @@ namespace Welnoria.Techtree
         {
             OnEvent = null;
         }
+        public static void Register(Delegate callback)
+        {
+            OnEvent += callback;
+        }
+        public static void Unregister(Delegate callback)
+        {
+            OnEvent -= callback;
+        }
         public static void Trigger(TechtreeResources resource)
         {
             OnEvent?.Invoke(resource);
