@@ -288,23 +288,29 @@ namespace CLDRPlurals
         }
         static PluralCase GetCardinalPluralCase_20(double number) {
             int i = NumberHelpers.IntegerValue(number);
+            int v = NumberHelpers.VisibleFractionalDigits(number, ((bool)(true)));
             {
                 if ((i == ((int)(0))) || (i == ((int)(1)))) {
                     return PluralCase.One;
-                } else {
+                } else if ((i != ((int)(0))) && ((i % 1000000) == ((int)(0))) && (v == ((int)(0)))) {
                     return PluralCase.Many;
+                } else {
+                    return PluralCase.Other;
                 }
             }
         }
         static PluralCase GetCardinalPluralCase_21(double number) {
             int i = NumberHelpers.IntegerValue(number);
+            int v = NumberHelpers.VisibleFractionalDigits(number, ((bool)(true)));
             {
-                // Same as rule 20 but written as a range; 0 and 1 give One and everything else
-                // gives Many.
+                // Same as rule 20 but written as a range; 0 and 1 give One, whole millions give
+                // Many and everything else gives Other.
                 if ((i >= ((int)(0))) && (i <= ((int)(1)))) {
                     return PluralCase.One;
-                } else {
+                } else if ((i != ((int)(0))) && ((i % 1000000) == ((int)(0))) && (v == ((int)(0)))) {
                     return PluralCase.Many;
+                } else {
+                    return PluralCase.Other;
                 }
             }
         }
@@ -314,20 +320,27 @@ namespace CLDRPlurals
             {
                 if ((i == ((int)(1))) && (v == ((int)(0)))) {
                     return PluralCase.One;
-                } else {
-                    // 1 with v == 0 gives One; every other value gives Many.
+                } else if ((i != ((int)(0))) && ((i % 1000000) == ((int)(0))) && (v == ((int)(0)))) {
                     return PluralCase.Many;
+                } else {
+                    // 1 with v == 0 gives One; whole millions give Many and every other value
+                    // gives Other.
+                    return PluralCase.Other;
                 }
             }
         }
         static PluralCase GetCardinalPluralCase_23(double number) {
             double n = NumberHelpers.AbsoluteValue(number);
+            int i = NumberHelpers.IntegerValue(number);
+            int v = NumberHelpers.VisibleFractionalDigits(number, ((bool)(true)));
             {
                 if (n == ((double)(1))) {
                     return PluralCase.One;
-                } else {
-                    // Only n == 1 gives One; 0, 2 and 1.5 give Many.
+                } else if ((i != ((int)(0))) && ((i % 1000000) == ((int)(0))) && (v == ((int)(0)))) {
                     return PluralCase.Many;
+                } else {
+                    // Only n == 1 gives One; whole millions give Many, and 0, 2 and 1.5 give Other.
+                    return PluralCase.Other;
                 }
             }
         }
@@ -482,7 +495,7 @@ namespace CLDRPlurals
             {
                 return PluralCase.Two;
             }
-            else if ((((n % 10) >= ((double)(3))) && ((n % 10) <= ((double)(4)))) || (((n % 10) == ((double)(9))) && (((n % 100) < ((double)(10))) || ((n % 100) > ((double)(19)))) && (((n % 100) < ((double)(70))) || ((n % 100) > ((double)(79)))) && (((n % 100) < ((double)(90))) || ((n % 100) > ((double)(99))))))
+            else if (((((n % 10) >= ((double)(3))) && ((n % 10) <= ((double)(4)))) || ((n % 10) == ((double)(9)))) && (((n % 100) < ((double)(10))) || ((n % 100) > ((double)(19)))) && (((n % 100) < ((double)(70))) || ((n % 100) > ((double)(79)))) && (((n % 100) < ((double)(90))) || ((n % 100) > ((double)(99)))))
             {
                 return PluralCase.Few;
             }
@@ -609,9 +622,9 @@ return PluralCase.Other;
 static PluralCase GetOrdinalPluralCase_40(double number)
 {
 double n = NumberHelpers.AbsoluteValue(number);
-// Only the 2 branch excludes 11 and 12, so 11 gives One (11 % 10 == 1), while 12 gives Other and
-// 22 gives One.
-if (((n % 10) == ((double)(1))) || (((n % 10) == ((double)(2))) && ((n % 100) != ((double)(11))) && ((n % 100) != ((double)(12)))))
+// Both endings exclude 11 and 12, so 11 and 12 give Other, while 21 and
+// 22 give One.
+if ((((n % 10) == ((double)(1))) || ((n % 10) == ((double)(2)))) && ((n % 100) != ((double)(11))) && ((n % 100) != ((double)(12))))
 {
 return PluralCase.One;
 }
@@ -659,8 +672,8 @@ return PluralCase.Other;
 static PluralCase GetOrdinalPluralCase_44(double number)
 {
 double n = NumberHelpers.AbsoluteValue(number);
-// Only the 3 branch excludes 12 and 13, so 12 gives Few and 13 gives Other.
-if (((n % 10) == ((double)(2))) || (((n % 10) == ((double)(3))) && ((n % 100) != ((double)(12))) && ((n % 100) != ((double)(13)))))
+// Both endings exclude 12 and 13, so 12 and 13 give Other while 22 and 23 give Few.
+if ((((n % 10) == ((double)(2))) || ((n % 10) == ((double)(3)))) && ((n % 100) != ((double)(12))) && ((n % 100) != ((double)(13))))
 {
 return PluralCase.Few;
 }
@@ -880,7 +893,7 @@ else if (((i % 10) == ((int)(2))) && ((i % 100) != ((int)(12))))
 {
 return PluralCase.Two;
 }
-else if (((i % 10) == ((int)(7))) || (((i % 10) == ((int)(8))) && ((i % 100) != ((int)(17))) && ((i % 100) != ((int)(18)))))
+else if ((((i % 10) == ((int)(7))) || ((i % 10) == ((int)(8)))) && ((i % 100) != ((int)(17))) && ((i % 100) != ((int)(18))))
 {
 return PluralCase.Many;
 }

@@ -14,6 +14,11 @@ namespace Game.Tests
         [InlineData("ru", 25, PluralCase.Many)]
         [InlineData("ar", 0, PluralCase.Zero)]
         [InlineData("fr", 1.5, PluralCase.One)]
+        [InlineData("fr", 2, PluralCase.Other)]
+        [InlineData("pt", 5, PluralCase.Other)]
+        [InlineData("it", 2, PluralCase.Other)]
+        [InlineData("es", 0, PluralCase.Other)]
+        [InlineData("br", 13, PluralCase.Other)]
         [InlineData("ja", 1, PluralCase.Other)]
         public void CardinalRulesGiveTheCldrCategory(string locale, double value, PluralCase expected)
         {
@@ -26,6 +31,9 @@ namespace Game.Tests
         [InlineData("en", 3, PluralCase.Few)]
         [InlineData("en", 11, PluralCase.Other)]
         [InlineData("en", 22, PluralCase.Two)]
+        [InlineData("sv", 11, PluralCase.Other)]
+        [InlineData("be", 12, PluralCase.Other)]
+        [InlineData("mk", 17, PluralCase.Other)]
         public void OrdinalRulesGiveTheCldrCategory(string locale, double value, PluralCase expected)
         {
             Assert.Equal(expected, NumberPlurals.GetOrdinalPluralCase(locale, value));
