@@ -44,6 +44,13 @@ public EntityQuery animatorControllerQuery;
 			ecbRef = ExceptionReporter.MakeExceptionReporter(ref errorCounterBuffer);
 		}
 	
+		__TypeHandle.__Midalio_AnimatorOverrideAnimations_RO_ComponentLookup.Update(ref state);
+		__TypeHandle.__Midalio_AnimatorControllerLayerComponent_RW_BufferTypeHandle.Update(ref state);
+		__TypeHandle.__Midalio_AnimatorControllerParameterComponent_RW_BufferTypeHandle.Update(ref state);
+		__TypeHandle.__Unity_Entities_Entity_TypeHandle.Update(ref state);
+#if !MIDALIO_WITHOUT_ANIMATION_EVENTS
+		__TypeHandle.__Midalio_AnimatorControllerEventComponent_RW_BufferLookup.Update(ref state);
+#endif
 		var animationParametersJob = new AnimationParametersController
 		{
 			animationToMecanimMapsDb = animationToMecanimMapsDbr,
