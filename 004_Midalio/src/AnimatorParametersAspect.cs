@@ -13,16 +13,16 @@ using UnityEngine;
 namespace Midalio
 {
 
-[StructLayout(LayoutKind.Explicit)]
+[StructLayout(LayoutKind.Sequential)]
 public partial struct AnimatorParametersAspect
 {
 	/// <summary>
-	/// Explicit layout puts the index table at offset 0 and the parameter buffer right after it at
-	/// offset 8; both fields must keep these offsets for the struct layout to stay as declared.
+	/// Sequential layout puts the index table first and the parameter buffer after it, each taking
+	/// the size it needs, which grows when safety checks are enabled.
 	/// </summary>
-	[FieldOffset(0)] public readonly RefRO < AnimatorControllerParameterIndexTableComponent > indexTable;
+	public readonly RefRO < AnimatorControllerParameterIndexTableComponent > indexTable;
 
-	[FieldOffset(8)] public readonly DynamicBuffer < AnimatorControllerParameterComponent > parametersArr;
+	public readonly DynamicBuffer < AnimatorControllerParameterComponent > parametersArr;
 
 
 	/// <summary>
@@ -40,9 +40,9 @@ public partial struct AnimatorParametersAspect
 		// A default aspect has an invalid index table, so every read returns zero or false instead
 		// of throwing.
 		if (!indexTable.IsValid) return default;
-		// The lookup result is used as a buffer index without a check, so an unknown ID gives -1
-		// here, and the indexer below then fails or throws.
+		// An unknown ID gives -1 here, in which case a default value is returned.
 		var paramIndex = indexTable.ValueRO.GetParameterIndexByID(param.nameID);
+		if (paramIndex < 0) return default;
 		// The value union is read as a float whatever type the parameter was stored as.
 		var floatVal = parametersArr[paramIndex].currentVal.floatV;
 		return floatVal;
@@ -52,6 +52,7 @@ public partial struct AnimatorParametersAspect
 	{
 		if (!indexTable.IsValid) return default;
 		var paramIndex = indexTable.ValueRO.GetParameterIndexByID(param.nameID);
+		if (paramIndex < 0) return default;
 		var floatVal = parametersArr[paramIndex].currentVal.intV;
 		return floatVal;
 	}
@@ -60,6 +61,7 @@ public partial struct AnimatorParametersAspect
 	{
 		if (!indexTable.IsValid) return default;
 		var paramIndex = indexTable.ValueRO.GetParameterIndexByID(param.nameID);
+		if (paramIndex < 0) return default;
 		var floatVal = parametersArr[paramIndex].currentVal.boolV;
 		return floatVal;
 	}
@@ -94,6 +96,7 @@ public partial struct AnimatorParametersAspect
 	{
 		if (!indexTable.IsValid) return default;
 		var paramIndex = indexTable.ValueRO.GetParameterIndexByID(param.nameID);
+		if (paramIndex < 0) return default;
 		return parametersArr[paramIndex].currentVal;
 	}
 
@@ -120,6 +123,8 @@ public partial struct AnimatorParametersAspect
 			return;
 
 		var paramIndex = indexTable.ValueRO.GetParameterIndexByID(param.nameID);
+		if (paramIndex < 0)
+			return;
 		// The buffer element is a struct, so it is copied out, changed and written back; changing
 		// the copy alone would not alter the buffer.
 		var pm = parametersArr[paramIndex];

@@ -13,17 +13,17 @@ namespace Midalio
 public partial struct AnimatorParametersAspect
 {
 	/// <summary>
-	/// Fixed offsets: the resolved chunk takes bytes 0 to 47, the query enumerator starts at 48 and
-	/// the type handle at 304.
+	/// Sequential layout: the resolved chunk, the query enumerator and the type handle follow each
+	/// other, each taking the size it needs.
 	/// </summary>
-	[StructLayout(LayoutKind.Explicit)]
+	[StructLayout(LayoutKind.Sequential)]
 	public struct Enumerator
 	{
-		[FieldOffset(0)] public ResolvedChunk _Resolved;
+		public ResolvedChunk _Resolved;
 
-		[FieldOffset(48)] public InternalEntityQueryEnumerator _QueryEnumerator;
+		public InternalEntityQueryEnumerator _QueryEnumerator;
 
-		[FieldOffset(304)] public global::Midalio.AnimatorParametersAspect.TypeHandle _Handle;
+		public global::Midalio.AnimatorParametersAspect.TypeHandle _Handle;
 
 
 		internal Enumerator(EntityQuery query, global::Midalio.AnimatorParametersAspect.TypeHandle Handle)

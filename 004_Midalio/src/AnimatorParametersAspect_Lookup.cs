@@ -12,18 +12,17 @@ namespace Midalio
 {
 	public partial struct AnimatorParametersAspect
 	{
-		[StructLayout(LayoutKind.Explicit)]
+		[StructLayout(LayoutKind.Sequential)]
 		public struct Lookup
 		{
-			[FieldOffset(0)] public global::Unity.Entities.BufferLookup<global::Midalio.AnimatorControllerParameterComponent> AnimatorParametersAspect_parametersArrBAc;
+			public global::Unity.Entities.BufferLookup<global::Midalio.AnimatorControllerParameterComponent> AnimatorParametersAspect_parametersArrBAc;
 
-			[FieldOffset(40)] public global::Unity.Entities.ComponentLookup<global::Midalio.AnimatorControllerParameterIndexTableComponent> AnimatorParametersAspect_indexTableCAc;
+			public global::Unity.Entities.ComponentLookup<global::Midalio.AnimatorControllerParameterIndexTableComponent> AnimatorParametersAspect_indexTableCAc;
 
 
 			public Lookup(ref global::Unity.Entities.SystemState systemState)
 			{
-				// Assigning a fresh struct first zeroes every field, including any padding created
-				// by the explicit layout.
+				// Assigning a fresh struct first zeroes every field, including any padding.
 				this = new Lookup();
 
 				AnimatorParametersAspect_parametersArrBAc = systemState.GetBufferLookup<AnimatorControllerParameterComponent>(isReadOnly: false);

@@ -12,18 +12,17 @@ namespace Midalio
 {
 	public partial struct AnimatorParametersAspect
 	{
-		[StructLayout(LayoutKind.Explicit)]
+		[StructLayout(LayoutKind.Sequential)]
 		public struct ResolvedChunk
 		{
-			[FieldOffset(0)] public global::Unity.Entities.BufferAccessor<global::Midalio.AnimatorControllerParameterComponent> AnimatorParametersAspect_parametersArrBa;
+			public global::Unity.Entities.BufferAccessor<global::Midalio.AnimatorControllerParameterComponent> AnimatorParametersAspect_parametersArrBa;
 
 			/// <summary>
-			/// The index table sits at offset 24, after the 24-byte buffer accessor, and Length
-			/// follows it at offset 40.
+			/// The index table follows the buffer accessor, and Length follows the index table.
 			/// </summary>
-			[FieldOffset(24)] public Unity.Collections.NativeArray<global::Midalio.AnimatorControllerParameterIndexTableComponent> AnimatorParametersAspect_indexTableNaC;
+			public Unity.Collections.NativeArray<global::Midalio.AnimatorControllerParameterIndexTableComponent> AnimatorParametersAspect_indexTableNaC;
 
-			[FieldOffset(40)] public int Length;
+			public int Length;
 
 
 			/// <summary>

@@ -12,12 +12,12 @@ namespace Midalio
 {
 	public partial struct AnimatorParametersAspect
 	{
-		[StructLayout(LayoutKind.Explicit)]
+		[StructLayout(LayoutKind.Sequential)]
 		public struct TypeHandle
 		{
-			[FieldOffset(0)] public global::Unity.Entities.BufferTypeHandle<global::Midalio.AnimatorControllerParameterComponent> AnimatorParametersAspect_parametersArrBAc;
+			public global::Unity.Entities.BufferTypeHandle<global::Midalio.AnimatorControllerParameterComponent> AnimatorParametersAspect_parametersArrBAc;
 
-			[FieldOffset(32)] public global::Unity.Entities.ComponentTypeHandle<global::Midalio.AnimatorControllerParameterIndexTableComponent> AnimatorParametersAspect_indexTableCAc;
+			public global::Unity.Entities.ComponentTypeHandle<global::Midalio.AnimatorControllerParameterIndexTableComponent> AnimatorParametersAspect_indexTableCAc;
 
 
 			public TypeHandle(ref global::Unity.Entities.SystemState systemState)
