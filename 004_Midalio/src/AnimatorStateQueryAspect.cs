@@ -300,7 +300,7 @@ namespace Midalio
             {
                 [CallerCount(0)]
                 [CachedScanResults(RefRangeStart = 0, RefRangeEnd = 0, XrefRangeStart = 2133328, XrefRangeEnd = 2133333, MetadataInitTokenRva = 0L, MetadataInitFlagRva = 0L)]
-                get;
+                get { return null; }
             }
 
             static Enumerator()
