@@ -89,7 +89,9 @@ unsafe public struct StateMachineProcessJob: IJobChunk
 		{
 			if (mask.IsSet(i))
 			{
-				parameters[i][0].boolValue.SetAll(false);
+				var p = parameters[i];
+				p[0].boolValue.SetAll(false);
+				parameters[i] = p;
 			}
 		}
 	} //ResetTriggers()
@@ -166,7 +168,10 @@ unsafe public struct StateMachineProcessJob: IJobChunk
 
 		EmitEvent(ref eventsBuffer, EventType.OnStateEnter, layerData.currentStateInfo.currentAnimationIndex);
 		
-		EmitStateUpdateEvents(ref eventsBuffer, ref layerData, layerData.currentStateInfo.stateIndex);
+		var enteredStateInfo = layerData.currentStateInfo;
+		layerData.currentStateInfo = layerData.previousStateInfo;
+		EmitStateUpdateEvents(ref eventsBuffer, ref layerData, enteredStateInfo.stateIndex);
+		layerData.currentStateInfo = enteredStateInfo;
 	} //EnterTransition()
 	
 //====================================================================================================================
@@ -246,16 +251,16 @@ unsafe public struct StateMachineProcessJob: IJobChunk
 		// The first one whose conditions pass wins, which makes blob order the priority.
 		if (layerData.runtimeTransitionData.transitionStartTimeInTicks == 0)
 		{
-			layerData.runtimeTransitionData.transitionStartTimeInTicks = currentTime;
 			var transitionDuration = 0.0f;
 			ref var transitions = ref stateMachine.outgoingTransitionsBlobArrays[layerData.currentStateInfo.stateIndex];
 			for (var i = 0; i < transitions.Length; ++i)
 			{
 				var t = transitions[i];
 				var tdst = stateMachine.states[t.dstStateIdx];
-				var canTransit = CheckTransitionEnterConditions(ref t, parameters, triggerResetMask);
+				var canTransit = CheckTransitionEnterConditions(ref t, parameters, triggerResetMask) && CheckTransitionEnterExitTimeCondition(ref t, layerData.currentStateInfo.runtimeStateData, totalAnimClipLength);
 				if (canTransit)
 				{
+					layerData.runtimeTransitionData.transitionStartTimeInTicks = currentTime;
 					var a = CalculateTransitionDuration(ref t, totalAnimClipLength);
 					var b = CalculateStateDuration(ref tdst, ref parameters);
 					// Example: a = 10, b = 30 and offset 0.5 give 25 ticks plus EPSILON. EPSILON
@@ -466,7 +471,7 @@ unsafe public struct StateMachineProcessJob: IJobChunk
 					// Clip length is looked up by hash, taking the first database entry for that
 					// key.
 					var bk = animationDatabase.GetFirstValueToolbox(motion.hash);
-					retDuration = bk.Value.duration;
+					retDuration = 1.0f / bk.Value.duration;
 					retDuration *= motion.speed;
 				}
 				else
