@@ -1,5 +1,6 @@
 using Unity.Collections;
 using Unity.Entities;
+using Il2CppInterop.Runtime.Injection;
 
 #region Internal namespace
 namespace Midalio
@@ -10,8 +11,10 @@ public class MidalioDeformationSystemGroup: ComponentSystemGroup
 	{
 	}
 	
-	public MidalioDeformationSystemGroup()
-	{}
+	public MidalioDeformationSystemGroup(): base(ClassInjector.DerivedConstructorPointer<MidalioDeformationSystemGroup>())
+	{
+		ClassInjector.DerivedConstructorBody(this);
+	}
 	
 	/// <summary>
 	/// The IntPtr constructor lets Il2CppInterop wrap an existing native object.
