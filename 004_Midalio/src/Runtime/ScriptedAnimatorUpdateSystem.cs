@@ -272,7 +272,7 @@ public struct ScriptedAnimatorUpdateSystem
             {
                 [CallerCount(0)]
                 [CachedScanResults(RefRangeStart = 0, RefRangeEnd = 0, XrefRangeStart = 2142478, XrefRangeEnd = 2142483, MetadataInitTokenRva = 0L, MetadataInitFlagRva = 0L)]
-                get;
+                get { return null; }
             }
 
             [FieldOffset(0)]
