@@ -126,6 +126,10 @@ namespace Game.Tests.Talnenix.Scripts
             health.DamageDisabled(fire);
             Assert.True(health.IsInvulnerableAgainst(fire));
             Assert.False(health.IsInvulnerableAgainst(poison));
+
+            health.DamageOverTime(10, snake, 0, 0, Vector3.zero, null, 0, 1f, true, poison);
+            Engine.Step();
+            Assert.False(health.IsDamageOverTimeRunning(poison));
         }
 
         [Fact]

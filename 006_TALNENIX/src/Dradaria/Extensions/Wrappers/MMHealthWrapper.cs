@@ -196,7 +196,8 @@ namespace Dradaria.Extensions.Wrappers
                 key);
                 
             // Registered after subscribing. The subscription removes these same entries itself
-            // after its last tick.
+            // when it completes; with no repeats it has already completed, so nothing is registered.
+            if (amountOfRepeats <= 0) return;
             activeDots[key] = newDot;
             activeDotTypes[key] = damageType;
         }
@@ -301,6 +302,10 @@ namespace Dradaria.Extensions.Wrappers
                         activeDots.Remove(key);
                         activeDotTypes.Remove(key);
                     }
+                }, result =>
+                {
+                    activeDots.Remove(key);
+                    activeDotTypes.Remove(key);
                 });
         }
 
