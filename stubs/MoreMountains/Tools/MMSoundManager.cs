@@ -341,7 +341,7 @@ namespace MoreMountains.Tools
             }
         }
 
-        void SetTrackVolume(MMSoundManagerTracks track, float volume)
+        public virtual void SetTrackVolume(MMSoundManagerTracks track, float volume)
         {
             switch (track)
             {

@@ -104,6 +104,11 @@ namespace Game.Tests.Talnenix.Scripts
             Engine.Step();
             Assert.True(keep.mute);
             Assert.False(other.mute);
+
+            Player(new TALNENIX_SoundControlOnTrack { Action = TALNENIXSoundControlAction.Stop, Track = MMSoundManager.MMSoundManagerTracks.Music, Fade = true, FadeDuration = 0.5f }).PlayFeedbacks();
+            Engine.RunSeconds(0.6f);
+            Assert.Empty(sounds.GetSoundsPlaying(MMSoundManager.MMSoundManagerTracks.Music));
+            Assert.Equal(1f, sounds.GetTrackVolume(MMSoundManager.MMSoundManagerTracks.Music));
         }
 
         [Fact]

@@ -264,8 +264,12 @@ namespace Feedbacks.TALNENIX.Audio
                 // Retrieve the current track volume as the fade start point.
                 float currentVolume = manager.GetTrackVolume(Track, false);
                 // Fades the whole track's volume from its current level to zero instead of
-                // handling sounds one by one.
+                // handling sounds one by one, then stops the track and restores its volume.
                 manager.FadeTrack(Track, FadeDuration, currentVolume, 0f, FadeTween);
+                await UniTask.Delay(System.TimeSpan.FromSeconds(FadeDuration));
+                if (manager == null) return;
+                manager.StopTrack(Track);
+                manager.SetTrackVolume(Track, currentVolume);
                 return;
             }
 
@@ -314,8 +318,8 @@ namespace Feedbacks.TALNENIX.Audio
                     // volume.
                     if (Fade)
                     {
-                        // Apply a fade-out only to the specific sound.
-                        MMSoundManager.Instance.FadeSound(sound.Source, FadeDuration, sound.Source.volume, 0f, FadeTween);
+                        // Apply a fade-out only to the specific sound, then free it.
+                        MMSoundManager.Instance.FadeSound(sound.Source, FadeDuration, sound.Source.volume, 0f, FadeTween, true);
                     }
                     else
                     {
