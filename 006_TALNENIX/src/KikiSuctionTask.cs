@@ -22,7 +22,7 @@ public class KikiSuctionTask : TimelineTutorialTask
         // step.
         if (currentProgress >= 2)
         {
-            DoComplete();
+            base.DoComplete();
             return;
         }
         
