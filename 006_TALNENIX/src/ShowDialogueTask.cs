@@ -180,6 +180,7 @@ public class ShowDialogueTask : TutorialTask
 		{
 			_currentIndex = 0;
 			Destroy(_dialogueBox.gameObject);
+			_playing = false;
 			
 			DoComplete();
 			yield break;
