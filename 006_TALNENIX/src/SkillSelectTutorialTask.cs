@@ -78,7 +78,6 @@ public class SkillSelectTutorialTask : TutorialTask
 			return;
 		}
 		
-		_isWarned = true;
 		if (CheckEnemiesAlive() && MMSingleton<HeroManager>.Instance.Hero.MovementState.CurrentState == CharacterStates.MovementStates.Walking && !_isWarned)
 		{
 			ShowWarning();	
