@@ -44,8 +44,8 @@ namespace TALNENIX
 
         public override void ProcessFrame(Playable playable, FrameData info, object playerData)
         {
-            // Without a CharacterManager nothing runs, even for Direct targets.
-            if (!CharacterManager.HasInstance) return;
+            // Without a CharacterManager only Direct targets run.
+            if (targetType != TransformTargetType.Direct && !CharacterManager.HasInstance) return;
 
             var inputCount = playable.GetInputCount();
 
@@ -170,7 +170,7 @@ namespace TALNENIX
                 else
                 {
                     // Fallback to direct scale manipulation if CharacterOrientation2D not found
-                    binding.localScale = new Vector3(binding.localScale.x * (int)targetFaceDirection, binding.localScale.y, binding.localScale.z);
+                    binding.localScale = new Vector3(Mathf.Abs(binding.localScale.x) * (int)targetFaceDirection, binding.localScale.y, binding.localScale.z);
                 }
             }
         }
