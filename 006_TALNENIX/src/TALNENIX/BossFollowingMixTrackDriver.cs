@@ -85,6 +85,9 @@ namespace TALNENIX
         private void ProcessPlayModeFrame(Playable playable)
         {
             int inputCount = playable.GetInputCount();
+            bool anyActive = false;
+            for (int j = 0; j < inputCount; j++)
+                if (playable.GetInputWeight(j) > 0) anyActive = true;
             for (int i = 0; i < inputCount; i++)
             {
                 float inputWeight = playable.GetInputWeight(i);
@@ -104,10 +107,9 @@ namespace TALNENIX
                 }
                 else
                 {
-                    // Runs for every input without weight, so any inactive clip stops the boss's
-                    // movement each frame. With more than one clip on the track, the call order
-                    // decides the final state.
-                    if (targetBinding != null)
+                    // Runs for every input without weight; the boss's movement is stopped only
+                    // while no clip on the track has weight.
+                    if (targetBinding != null && !anyActive)
                         targetBinding.StopMovement();
                     if (targetBinding == null)
                     {
