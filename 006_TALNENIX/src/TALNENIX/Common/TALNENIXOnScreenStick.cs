@@ -112,9 +112,9 @@ namespace TALNENIX.Common
             canvas = GetComponentInParent<Canvas>();
             inputInvoker = GetComponent<ICGSInputInvoker<Vector2>>();
             _touchInputOperator = InputDeviceManager.Instance.GetOperator<TouchInputOperator>();
-            // The background starts hidden; it is shown again only from InitializeStickVisuals
-            // when showOnlyWhenPressed is set.
-            background.gameObject.SetActive(false);
+            // The background starts hidden only when showOnlyWhenPressed is set; it is shown again
+            // from InitializeStickVisuals.
+            background.gameObject.SetActive(!showOnlyWhenPressed);
             
             // 초기 활성화 상태 설정
             UpdateGameObjectActiveState();
@@ -122,7 +122,7 @@ namespace TALNENIX.Common
             // 입력 디바이스 변경 이벤트 구독
             if (_touchInputOperator != null)
             {
-                // These subscriptions are made once in Awake and never removed, unlike the touch
+                // These subscriptions are made once in Awake and removed in OnDestroy, unlike the touch
                 // events that follow OnEnable and OnDisable.
                 _touchInputOperator.OnTouchInputEnabled += UpdateGameObjectActiveState;
                 _touchInputOperator.OnTouchInputDisabled += UpdateGameObjectActiveState;
@@ -159,6 +159,15 @@ namespace TALNENIX.Common
             }
         }
 
+        protected void OnDestroy()
+        {
+            if (_touchInputOperator != null)
+            {
+                _touchInputOperator.OnTouchInputEnabled -= UpdateGameObjectActiveState;
+                _touchInputOperator.OnTouchInputDisabled -= UpdateGameObjectActiveState;
+            }
+        }
+
         // 새로운 터치 이벤트 핸들러들
         private void HandleTouchStarted(int touchId)
         {
@@ -172,9 +181,8 @@ namespace TALNENIX.Common
             // EventSystem을 사용해서 현재 터치가 UI 엘리먼트에 닿아있는지 확인
             if (IsPointerOverOtherObject(touchId))
             {
-                // A touch that starts over other UI clears _isActive, so its later value and end
-                // events are ignored.
-                _isActive = false;
+                // A touch that starts over other UI is not taken up; a drag already in progress
+                // stays active.
                 D.Log("다른 터치 가능한 오브젝트 위에서 터치 시작됨 - TALNENIXOnScreenStick 비활성화");
                 return;
             }
