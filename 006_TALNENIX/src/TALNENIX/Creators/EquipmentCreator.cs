@@ -88,6 +88,11 @@ namespace TALNENIX.Creators
             // Backup original data from LootTable for safety before any deletions
             // This is critical - we need to store the source data before we potentially destroy runtime objects
             EquipmentData originalInitData = toMix.relatedLibraryObject.GetInitialDataObjectByGuid(toMix.initialGuid) as EquipmentData;
+            if (originalInitData == null)
+            {
+                D.Warn("No original init data available - mix aborted before removing any items");
+                return null;
+            }
 
             // Determine the new rarity (improved by one level)
             RarityType newRarity = toMix.rarity + 1;
