@@ -137,7 +137,8 @@ namespace TALNENIX
                 var inputPlayable = (ScriptPlayable<FeedbackBehavior>)playable.GetInput(i);
                 var playerData = inputPlayable.GetBehaviour();
 
-                if (playerData != null && weight > 0 && !playerData.commandExecuted)
+                if (playerData != null && weight > 0 && (!playerData.commandExecuted ||
+                    (playerData.condition == FeedbackBehavior.Condition.Loop && playerData.feedback != null)))
                 {
                     // Set before the switch, so a missing feedback warns once rather than every
                     // frame.
@@ -159,9 +160,8 @@ namespace TALNENIX
                                     playerData.feedback.PlayFeedbacks();
                                 }
 
-                                // Clearing the flag runs this case again next frame, so the
-                                // feedback restarts whenever it stops until the clip loses weight.
-                                playerData.commandExecuted = false;
+                                // Loop clips re-enter this case every frame, so the feedback
+                                // restarts whenever it stops until the clip loses weight.
                                 break;
                         }
                     }
