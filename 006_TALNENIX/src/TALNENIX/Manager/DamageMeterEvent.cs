@@ -49,6 +49,16 @@ namespace TALNENIX.Manager
             OnEvent = null;
         }
 
+        public static void Register(Delegate callback)
+        {
+            OnEvent += callback;
+        }
+
+        public static void Unregister(Delegate callback)
+        {
+            OnEvent -= callback;
+        }
+
         public static void Trigger(DamageMeterUIEventTypes type, HeroSkill skill)
         {
             OnEvent?.Invoke(type, skill);
