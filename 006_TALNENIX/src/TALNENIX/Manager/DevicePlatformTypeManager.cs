@@ -84,7 +84,23 @@ namespace TALNENIX.Manager
 
         private void LoadPlatformPrefab()
         {
-            List<GameObject?> _prefabs = new();
+            // Only the prefab of the platform the game runs on is loaded.
+            List<GameObject?> _prefabs = new()
+            {
+            #if UNITY_PS4
+                _ps4Prefab,
+            #elif UNITY_PS5
+                _ps5Prefab,
+            #elif UNITY_SWITCH
+                _nintendoPrefab,
+            #elif UNITY_IOS
+                _iosPrefab,
+            #elif UNITY_ANDROID
+                _androidPrefab,
+            #else
+                _deviceType == DevicePlatformType.Steam ? _steamPrefab : _localPrefab,
+            #endif
+            };
 
             foreach (var prefab in _prefabs)
             {
