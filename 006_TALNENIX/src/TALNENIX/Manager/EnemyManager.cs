@@ -52,6 +52,7 @@ namespace TALNENIX.Manager
     private Dictionary<string, EnemyState> _enemyTable;
 
     private Queue<RequestSpawnEnemy> _spawnQueue = new();
+    private int _pendingSpawnCount;
     public ReactiveProperty<int> NumOfEnemies => _numOfEnemies;
     public Dictionary<string, EnemyState> EnemyTable => _enemyTable;
     public int RemainEnemyInDungeon => EnemyTable?.Count ?? 0;
@@ -171,6 +172,7 @@ namespace TALNENIX.Manager
           return newEnemy.Id;
         }
 
+        _pendingSpawnCount++;
         StartCoroutine(SpawnEnemyWithDelay(newEnemy, request.Delay));
 
         return newEnemy.Id;
@@ -224,6 +226,7 @@ namespace TALNENIX.Manager
         }
       }
 
+      _pendingSpawnCount--;
       SpawnInternal(newEnemy);
     }
 
@@ -322,7 +325,7 @@ namespace TALNENIX.Manager
       var processCount = 0;
       // Each frame spawns at most _maxQueueProcessCount requests, and stops as soon as the cap is
       // reached. A request whose data cannot be found is dropped.
-      while (_spawnQueue.Count > 0 && _enemyTable.Count < MaxEnemyCount && processCount < _maxQueueProcessCount)
+      while (_spawnQueue.Count > 0 && _enemyTable.Count + _pendingSpawnCount < MaxEnemyCount && processCount < _maxQueueProcessCount)
       {
         var queuedRequest = _spawnQueue.Dequeue();
         SpawnEnemy(queuedRequest);

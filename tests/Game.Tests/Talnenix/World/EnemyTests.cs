@@ -145,6 +145,12 @@ namespace Game.Tests.Talnenix.World
             Enemies()[0].Death(new RequestDeathEnemy(Enemies()[0].Id));
             Engine.RunSeconds(0.15f);
             Assert.Equal((2, 0, 2), EnemyManager.Instance.GetSpawnStatus());
+
+            dungeon.SpawnEnemy(slime.initialGuid, new Vector2(0, 150), 0, false);
+            dungeon.SpawnEnemy(slime.initialGuid, new Vector2(50, 150), 0, false);
+            Enemies()[0].Death(new RequestDeathEnemy(Enemies()[0].Id));
+            Engine.RunSeconds(0.15f);
+            Assert.Equal((2, 1, 2), EnemyManager.Instance.GetSpawnStatus());
         }
 
         [Fact]
