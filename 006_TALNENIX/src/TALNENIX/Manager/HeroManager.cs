@@ -93,7 +93,7 @@ namespace TALNENIX.Manager
 
         protected virtual void OnHeroEvent(HeroEventTypes eventType, HeroActor hero)
         {
-            if (eventType == HeroEventTypes.Reborn)
+            if (eventType == HeroEventTypes.HeroReady)
             {
                 OnHeroReady();
             }
