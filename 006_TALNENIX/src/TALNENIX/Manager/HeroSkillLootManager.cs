@@ -33,9 +33,9 @@ namespace TALNENIX.Manager
         public void Initialization(HeroActor heroActor, List<SkillBaseSO> equippedSkills = null)
         {
             var isTutorial = heroActor.HeroData.type == HeroType.TutorialHero;
-            // If the hero has no loot object, a new one is created here, but it is not stored back
+            // If the hero has no loot object, a new one is created here and stored back
             // on the hero.
-            var skillLoot = heroActor.skillLoot ?? new RuntimeSkillLoot();
+            var skillLoot = heroActor.skillLoot ?? (heroActor.skillLoot = new RuntimeSkillLoot());
             
             skillLoot.SetUp(isTutorial ? TutorialLootSO : NormalLootSO);
             
