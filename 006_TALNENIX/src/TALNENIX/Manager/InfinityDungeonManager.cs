@@ -141,6 +141,7 @@ namespace TALNENIX.Manager
         protected override void DungeonDestoryProcess()
         {
             base.DungeonDestoryProcess();
+            EnemyManager.OnEnemyRemoved -= HandleEnemyRemoved;
             _disposables.Dispose();
         }
 
@@ -218,8 +219,8 @@ namespace TALNENIX.Manager
 
             // boss 生成器
             _bossSpawner = new BossSpawner(Config.Map.BossSpawnerData);
-            // Unsubscribed in HandleEnemyRemoved once the boss dies. This subscription is on a
-            // static event, so the manager stays referenced until that happens.
+            // Unsubscribed in HandleEnemyRemoved once the boss dies, or in DungeonDestoryProcess.
+            // This subscription is on a static event, so the manager stays referenced until then.
             EnemyManager.OnEnemyRemoved += HandleEnemyRemoved;
         }
 
