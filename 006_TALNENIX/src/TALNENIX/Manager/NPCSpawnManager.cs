@@ -117,7 +117,7 @@ namespace TALNENIX.Manager
                     var runtimeNpc = dataObject as NpcData;
                     var initialNpc = dataLibrary.GetInitialDataObjectByGuid(runtimeNpc.initialGuid, runtimeNpc.GetType()) as NpcData;
 
-                    if (initialNpc.needContract && initialNpc.contractNodeID == contractNodeID)
+                    if (initialNpc && initialNpc.needContract && initialNpc.contractNodeID == contractNodeID)
                     {
                         // Sets the runtime flag so the NPC is placed by SpawnBatched on later
                         // loads.
