@@ -244,7 +244,14 @@ namespace TALNENIX.Manager
                         
                     // The delay is real time (ignoreTimeScale true), so it still passes while the
                     // game is paused; isSaving stays set during it.
+                    var loadedPlayerDTO = _playerDTO;
                     await UniTask.Delay(TimeSpan.FromSeconds(1), true); //강제 딜레이
+
+                    if (!_isLoadSucceeded || !ReferenceEquals(_playerDTO, loadedPlayerDTO))
+                    {
+                        D.Warn("Save skipped: Data reloaded or cleared during save");
+                        return;
+                    }
                     
                     _playerDTO = newPlayerDTO;
                     LocalStorage.Set(LocalSaveKey.PLAYER_CACHE, _playerDTO);

@@ -81,9 +81,12 @@ namespace Game.Tests.Talnenix.Save
             Load(newGame: true);
             MMSoundManager.Instance.SetVolumeMusic(0.25f);
             Wait(Manager.SaveAsync());
+            PlayerManager.Instance.AddExp(HeroType.Yuri, 5);
+            var saving = Manager.SaveAsync();
 
             Manager.Clear();
             Until(() => !File.Exists(SaveFile));
+            Wait(saving);
             PlayerManager.Instance.AddExp(HeroType.Yuri, 5);
             Wait(Manager.SaveAsync());
 
