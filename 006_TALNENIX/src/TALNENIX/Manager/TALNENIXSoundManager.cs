@@ -275,9 +275,12 @@ namespace TALNENIX.Manager
 
             // 풀에서 꺼낸 소스가 다른 클립을 재생 중이면 재사용 전에 풀로 돌려보낸다.
             var pooledSource = _pool.GetAvailableAudioSource(PoolCanExpand, transform);
-            if (pooledSource != null && pooledSource.isPlaying && pooledSource.clip != audioClip)
+            if (pooledSource != null)
             {
-                D.Log("Pool 오디오 소스 재사용 전 중지: " + pooledSource.clip?.name + " -> " + audioClip?.name);
+                if (pooledSource.isPlaying && pooledSource.clip != audioClip)
+                {
+                    D.Log("Pool 오디오 소스 재사용 전 중지: " + pooledSource.clip?.name + " -> " + audioClip?.name);
+                }
                 _pool.FreeSound(pooledSource);
             }
 
@@ -528,9 +531,10 @@ namespace TALNENIX.Manager
                         var sound = _sounds[i];
                         var source = sound.Source;
                         // Only non-persistent, non-looping, active sources that have finished
-                        // playing are freed. Inactive sources are already in the pool.
+                        // playing are freed. Inactive sources are already in the pool, and
+                        // paused sources keep their playback position so they are skipped.
                         if (source == null || sound.Persistent || source.loop || source.isPlaying ||
-                            !source.gameObject.activeSelf)
+                            !source.gameObject.activeSelf || source.timeSamples > 0)
                         {
                             continue;
                         }
