@@ -7,8 +7,8 @@ using UnityEngine;
 namespace TALNENIX.Manager{
     public class VFXPoolManager:MMSingleton<VFXPoolManager>{
         /// <summary>
-        /// Fixed capacity: at most 10 sprite effects and 10 particle effects can be active at the
-        /// same time.
+        /// Default capacity: 10 sprite effects and 10 particle effects; the inspector may size the
+        /// pools differently.
         /// </summary>
         const int NumOfVFXAtSameTime = 10;
         
@@ -32,12 +32,12 @@ namespace TALNENIX.Manager{
             mainTransform = transform;
 
             // Every assigned effect starts out available when the singleton initializes.
-            for (int i = 0; i < NumOfVFXAtSameTime; i++)
+            for (int i = 0; i < spriteVFXPool.Length; i++)
             {
                 if (spriteVFXPool[i] == null) continue;
                 spriteVFXPool[i].isAvailableInPool = true;
             }
-            for(int i = 0; i < NumOfVFXAtSameTime; i++) {
+            for(int i = 0; i < particleVFXPool.Length; i++) {
                 if (particleVFXPool[i] == null) continue;
                 particleVFXPool[i].isAvailableInPool = true;
             }
