@@ -120,9 +120,9 @@ namespace TALNENIX.Model
 
     public void SetUnlocked()
     {
-      // This writes this instance's field directly, not through CurrentScore. The event fires even
+      // This writes through CurrentScore, so a runtime clone receives the value. The event fires even
       // when the achievement was already unlocked.
-      this.currentScore = this.MaxScore;
+      this.CurrentScore = this.MaxScore;
       AchievementEvent.Trigger(this);
     }
 
