@@ -26,11 +26,11 @@ namespace TALNENIX.Model
         public AdventureModeMap(List<AdventureModeMapNode> nodes)
         {
             this.nodes = new List<AdventureModeMapNode>(nodes).OrderBy(x => x.id).ToList();
-            nodes.First().isStartingPoint = true;
-            nodes.Last().isLastPoint = true;
+            this.nodes.First().isStartingPoint = true;
+            this.nodes.Last().isLastPoint = true;
             
             this.progressPath = new List<int>();
-            this.progressPath.Add(nodes.First().id);
+            this.progressPath.Add(this.nodes.First().id);
         }
 
         public bool ApplyPositions(List<Vector2> positions)
