@@ -23,14 +23,14 @@ namespace TALNENIX.Model
         /// One list per AdventureModeMapType. A new enum value needs its own list here plus a
         /// branch in both callbacks, or its entries are dropped on the next save.
         /// </summary>
-        private List<WeightedAdventureMapNodeConfig> normalMapNodeConfigs;
-        private List<WeightedAdventureMapNodeConfig> eliteMapNodeConfigs;
-        private List<WeightedAdventureMapNodeConfig> bossMapNodeConfigs;
-        private List<WeightedAdventureMapNodeConfig> restMapNodeConfigs;
-        private List<WeightedAdventureMapNodeConfig> shopMapNodeConfigs;
-        private List<WeightedAdventureMapNodeConfig> relicMapNodeConfigs;
-        private List<WeightedAdventureMapNodeConfig> curseMapNodeConfigs;
-        private List<WeightedAdventureMapNodeConfig> takeResourceMapNodeConfigs;
+        [SerializeField] private List<WeightedAdventureMapNodeConfig> normalMapNodeConfigs;
+        [SerializeField] private List<WeightedAdventureMapNodeConfig> eliteMapNodeConfigs;
+        [SerializeField] private List<WeightedAdventureMapNodeConfig> bossMapNodeConfigs;
+        [SerializeField] private List<WeightedAdventureMapNodeConfig> restMapNodeConfigs;
+        [SerializeField] private List<WeightedAdventureMapNodeConfig> shopMapNodeConfigs;
+        [SerializeField] private List<WeightedAdventureMapNodeConfig> relicMapNodeConfigs;
+        [SerializeField] private List<WeightedAdventureMapNodeConfig> curseMapNodeConfigs;
+        [SerializeField] private List<WeightedAdventureMapNodeConfig> takeResourceMapNodeConfigs;
 
         /// <summary>
         /// Rebuilds the dictionary from the per-type lists after load. A type whose list is null or
