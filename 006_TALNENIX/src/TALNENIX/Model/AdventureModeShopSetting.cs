@@ -46,7 +46,7 @@ namespace TALNENIX.Model
                     if (runtimeWeightedItems[i].isEnable)
                     {
                         randomWeight -= runtimeWeightedItems[i].weight;
-                        if (randomWeight <= 0)
+                        if (randomWeight < 0)
                         {
                             items.Add(runtimeWeightedItems[i].item);
                             if (noDuplicated)
