@@ -310,8 +310,9 @@ namespace TALNENIX.Model {
     }
     
     public BulletReflectData Clone() {
-      // canReflect is not copied, so clones start false.
+      // canReflect is copied, so clones keep the source's setting.
       return new BulletReflectData() {
+        canReflect = this.canReflect,
         reflectChance = this.reflectChance,
         reflectSpread = this.reflectSpread,
       };

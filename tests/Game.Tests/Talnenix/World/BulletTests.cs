@@ -84,6 +84,21 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
+        public void A_reflecting_bullet_turns_a_bullet_of_another_owner_back_and_makes_it_its_owners()
+        {
+            Arena();
+            var shield = BulletData(name: "Shield");
+            (shield.reflect.canReflect, shield.reflect.reflectChance, shield.reflect.reflectSpread) = (true, 1, 0);
+            BulletSpawnManager.Instance.Spawn(shield, new Vector2(0, 100), Skill(1), 0);
+            var shot = BulletSpawnManager.Instance.Spawn(BulletData(speed: 100, name: "Shot"), new Vector2(0, 100));
+            shot.SetDirection(Vector2.down);
+
+            Engine.RunSeconds(0.05f);
+            Assert.Equal(100f, shot.CurrentVelocity.y, 1);
+            Assert.Same(Hero, shot.GetOwner());
+        }
+
+        [Fact]
         public void A_cluster_bullet_breaks_into_its_ring_of_children_at_half_its_damage_when_it_dies()
         {
             Arena();
