@@ -80,13 +80,13 @@ namespace TALNENIX.Model
         }
 
         /// <summary>
-        /// Both operands are int, so this is integer division: the curve only sees whole multiples
-        /// of MaxLevel (e.g. level 35 with MaxLevel 50 evaluates at 0).
+        /// The level is divided by MaxLevel as a float, so the curve sees the fraction of MaxLevel
+        /// (e.g. level 35 with MaxLevel 50 evaluates at 0.7).
         /// </summary>
         public float CalcuatePlayerExp(float dungeonExp, int currentLevel)
         {
             var dungeonLvlUpperBound = PlayerLevelExpConfig.MaxLevel;
-            var dungeonLvl = currentLevel / dungeonLvlUpperBound;
+            var dungeonLvl = (float)currentLevel / dungeonLvlUpperBound;
             var exp = dungeonExp * (playerExpBaseConversionRate / (1 + playerExpConversionRateByLevelCurve.Evaluate(dungeonLvl)));
             D.Log($"CalcuatePlayerExp: {exp} for dungeonExp: {dungeonExp} and conversionRate: {(playerExpBaseConversionRate / (1 + playerExpConversionRateByLevelCurve.Evaluate(dungeonLvl)))} with currentLevel: {currentLevel}");
             return exp;

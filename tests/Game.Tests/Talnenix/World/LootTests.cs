@@ -44,6 +44,19 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
+        public void J32_Picked_up_EXP_counts_for_the_player_at_the_rate_its_level_has_on_the_conversion_curve()
+        {
+            Arena();
+            Set(TALNENIXConfigManager.Instance.DungeonGlobalConfig, "playerExpConversionRateByLevelCurve", new AnimationCurve(new Keyframe(0, 0, 2, 2), new Keyframe(1, 2, 2, 2)));
+            PlayerManager.Instance.GetHeroStatsData(HeroType.Yuri).SetCurrentLevel(5);
+            DropExp(70, new Vector2(60, 0));
+
+            Engine.RunSeconds(2);
+            // Level 5 of 10 is 1 on the curve, which halves the base rate of 0.1: 3.5 points, 3 of them whole.
+            Assert.Equal(3, PlayerManager.Instance.GetHeroStatsData(HeroType.Yuri).CurrentXP);
+        }
+
+        [Fact]
         public void J32_Picked_artifacts_and_equipment_from_the_dungeons_tables_join_both_libraries_and_a_heal_pack_heals()
         {
             var ring = ScriptableObject.CreateInstance<ArtifactData>().With(a => (a.rarity, a.icon) = (RarityType.Rare, Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero)));
