@@ -69,6 +69,10 @@ namespace TALNENIX.Model
                 }
                 else
                 {
+                    if (NumberOfFilledSlots >= Content.Length)
+                    {
+                        ResizeArray (Content.Length + 1);
+                    }
                     AddItemToArray (itemToAdd, quantity);
                     quantity = 0;
                 }
