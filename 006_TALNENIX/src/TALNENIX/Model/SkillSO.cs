@@ -67,10 +67,9 @@ namespace TALNENIX.Model {
             float maxAngle, int bulletCount, float firstRotation, Vector2 firstPosition) {
                 
             spawnOrigins = new();
-            var newAngle = -maxAngle * 0.5f;
-            // A bulletCount of 1 divides by zero here. In float arithmetic the single bullet then
-            // sits at -maxAngle/2 rather than at the centre.
-            var anglePerBullet = maxAngle / (bulletCount - 1);
+            var newAngle = bulletCount > 1 ? -maxAngle * 0.5f : 0f;
+            // A bulletCount of 1 places the single bullet at the centre.
+            var anglePerBullet = bulletCount > 1 ? maxAngle / (bulletCount - 1) : 0f;
 
             for (int i = 0; i < bulletCount; i++) {
                 var bulletAngle = newAngle + (anglePerBullet * i);
