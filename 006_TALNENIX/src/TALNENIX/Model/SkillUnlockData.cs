@@ -157,6 +157,7 @@ namespace TALNENIX.Model
         public bool CanConsumeLevelUpCost()
         {
             var cost = GetLevelUpCost(Level);
+            if (cost == null) { return false; }
             var resourceData = relatedLibraryObject.GetInitialDataObjectByGuid(cost.resource.guid).runtimeClone as TechtreeResources;
             return !(resourceData.value < cost.amount);
         }
