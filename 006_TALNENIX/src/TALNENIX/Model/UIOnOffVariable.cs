@@ -86,7 +86,7 @@ namespace TALNENIX.Model
             bool result = false;
             if (GetInitialDataObject() is UIOnOffVariable initialData)
             {
-                result = result || initialData.IsEnable;
+                result = result || initialData._value;
             }
             result = result || dto.Value;
 
