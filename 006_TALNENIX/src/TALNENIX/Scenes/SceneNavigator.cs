@@ -90,9 +90,9 @@ namespace TALNENIX.Scenes
             TALNENIXSaveLoadManager.Instance.Save(false);
             FreeAllSoundsButPersitent();
             Resources.UnloadUnusedAssets();
-            // This compares the active scene rather than the loaded one, so the callbacks and the
-            // loaded flag wait until the requested scene is active.
-            if (SceneManager.GetActiveScene().name == currentScene)
+            // This compares the loaded scene, so the callbacks and the loaded flag fire once the
+            // requested scene has loaded, whether or not it is active yet.
+            if (scene.name == currentScene)
             {
                 onSceneLoadedEvent?.Invoke();
                 isSceneLoaded = true;
