@@ -9,8 +9,9 @@ using UnityEngine.Timeline;
 namespace TALNENIX
 {
     /// <summary>
-    /// Play runs once per clip, guarded by clipExecuted. Every other action runs again on every
-    /// frame the clip has weight, so Mute, Pause or Stop keep being applied for the whole clip.
+    /// Play, and Stop with fade, run once per clip, guarded by clipExecuted. Every other action runs
+    /// again on every frame the clip has weight, so Mute, Pause or a Stop without fade keep being
+    /// applied for the whole clip.
     /// </summary>
     public class SoundControlMixerBehavior : PlayableBehaviour
     {
@@ -95,7 +96,13 @@ namespace TALNENIX
                     // Stop 동작은 별도 처리
                     if (input.action == SoundControlBehavior.SoundControlAction.Stop)
                     {
+                        if (input.fade && input.clipExecuted)
+                        {
+                            continue;
+                        }
+
                         ProcessStopAction(input);
+                        input.clipExecuted = true;
                         continue;
                     }
 
@@ -111,6 +118,10 @@ namespace TALNENIX
                             ProcessControlAction(input);
                             break;
                     }
+                }
+                else
+                {
+                    input.clipExecuted = false;
                 }
             }
         }
@@ -337,7 +348,7 @@ namespace TALNENIX
         public bool preventReplay; // 동일한 사운드가 이미 재생 중이면 새로 재생하지 않음
 
         /// <summary>
-        /// Reset in the mixer's OnGraphStart. Only Play reads or sets it.
+        /// Reset in the mixer's OnGraphStart and while the clip has no weight. Only Play and Stop read or set it.
         /// </summary>
         [HideInInspector]
         public bool clipExecuted; // 이 clip이 이미 실행되었는지 추적 (Play 중복 방지)
