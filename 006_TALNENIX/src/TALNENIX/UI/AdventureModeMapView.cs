@@ -195,6 +195,9 @@ namespace TALNENIX.UI
             }
 
             // mark available nodes
+            if (_currentMap.progressPath.Count == 0)
+                return;
+
             var currentNodeId = _currentMap.progressPath.Last();
 
             foreach (int nextNodeId in _currentMap.GetNode(currentNodeId).nextNodes)
