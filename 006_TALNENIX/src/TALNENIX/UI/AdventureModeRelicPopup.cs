@@ -95,6 +95,7 @@ namespace TALNENIX.UI
         {
             // Passes the current node with the relic so the item controller can act on the node
             // that opened this popup.
+            _randomRelic = GetRandomRelic();
             relicItemController.Initialization(_randomRelic,_currentNode);
         }
 
