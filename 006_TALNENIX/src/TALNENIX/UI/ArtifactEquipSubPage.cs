@@ -246,6 +246,9 @@ namespace TALNENIX.UI
             {
                 selectedEquipmentInfoDrawer.Draw(equipmentData, RarityType.None, 0);
             }
+
+            SetSelected(null);
+            RefreshInventoryView();
         }
 
         public void OnBackButtonClicked()
