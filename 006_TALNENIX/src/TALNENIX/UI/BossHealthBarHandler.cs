@@ -102,6 +102,12 @@ namespace TALNENIX.UI
             
             _bossActors.Remove(actor);
 
+            if (_bossActors.Count > 0)
+            {
+                OnUpdate(_bossActors[_bossActors.Count - 1]);
+                return;
+            }
+
             if (healthBar != null)
             {
                 healthBar.UpdateBar(0f, 0f, 1f, false);
