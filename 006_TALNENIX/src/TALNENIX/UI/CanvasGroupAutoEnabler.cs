@@ -23,6 +23,7 @@ namespace TALNENIX.UI
             MMPersistentSingleton<Manager.CanvasGroupAutoEnablerManager>.Instance.Add.OnNext(this);
             Manager.CanvasGroupAutoEnablerManager.OnAdd += OnAdd;
             Manager.CanvasGroupAutoEnablerManager.OnRemove += OnRemove;
+            OnRemove();
         }
 
         private void OnDisable()
