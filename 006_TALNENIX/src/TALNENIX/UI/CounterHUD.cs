@@ -31,6 +31,7 @@ namespace TALNENIX.UI
         private GaugeSegment[] gaugeSegments;
 
         private bool _isGoldFishCounter;
+        private bool _started;
 
         // runtime 데이터는 복제본을 사용하며 lazy initialization 패턴을 적용합니다.
         protected CounterVariable RuntimeData
@@ -70,6 +71,7 @@ namespace TALNENIX.UI
         {
             // Ready must run only once the library is initialized, since it reads
             // RuntimeData.Value.
+            _started = true;
             if (dataLibrary.IsInitialized == true)
             {
                 Ready();
@@ -78,6 +80,18 @@ namespace TALNENIX.UI
             {
                 dataLibrary.OnDataInitialized += Ready;
             }
+        }
+
+        private void OnEnable()
+        {
+            // The first enable is handled by Start; later enables restore what OnDisable removed.
+            if (!_started)
+                return;
+
+            if (dataLibrary.IsInitialized == true)
+                Ready();
+            else
+                dataLibrary.OnDataInitialized += Ready;
         }
 
         protected virtual void OnDisable()

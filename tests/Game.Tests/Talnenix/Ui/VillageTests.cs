@@ -196,6 +196,11 @@ namespace Game.Tests.Talnenix.Ui
             ((TechtreeResources)points.runtimeClone).value = 7;
             ((CounterVariable)keys.runtimeClone).Value = 9;
             Assert.Equal(("2,000", "<color=#A5FF4F>7</color> POINT", "3/3", "AAAU"), (diamondHud.diamondText.text, pointView.unlockPointsText.text, keyText.text, States(gauge)));
+
+            keyHud.gameObject.SetActive(false);
+            keyHud.gameObject.SetActive(true);
+            ((CounterVariable)keys.runtimeClone).Value = 1;
+            Assert.Equal(("1/3", "AIIU"), (keyText.text, States(gauge)));
         }
 
         [Fact]
