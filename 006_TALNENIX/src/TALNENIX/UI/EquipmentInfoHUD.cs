@@ -260,6 +260,7 @@ namespace TALNENIX.UI
             var equipmentData = Data as EquipmentData;
             if (equipmentData == null) return;
 
+            if (selectedSlotIndex >= equipmentData.slotCount) return;
             // Reuses the pooled row for the selected slot; if the pool is smaller, this creates a
             // new row instead.
             var artifactStatInfo = GetOrCreateArtifactStatInfo(selectedSlotIndex);
