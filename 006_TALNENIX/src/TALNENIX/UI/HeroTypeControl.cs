@@ -129,7 +129,7 @@ namespace TALNENIX.UI
         /// </summary>
         public void SelectNextHero()
         {
-            var startingIndex = _selectedHeroIndex;
+            var startingIndex = _selectedHeroIndex < 0 ? heroSet.heroes.Length - 1 : _selectedHeroIndex;
 
             // Scans at most one full lap and stops back at the start index, so it ends even when
             // no hero is selectable.
@@ -156,7 +156,7 @@ namespace TALNENIX.UI
         /// </summary>
         public void SelectPreviousHero()
         {
-            var startingIndex = _selectedHeroIndex;
+            var startingIndex = _selectedHeroIndex < 0 ? 0 : _selectedHeroIndex;
 
             do
             {

@@ -162,6 +162,14 @@ namespace Game.Tests.Talnenix.Ui
             characters.heroSet.heroes[2].validToSelect = false;
             VillageLevelManager.OnLoaded.OnNext(R3.Unit.Default);
             Assert.Equal(0f, control.GetComponent<CanvasGroup>().alpha);
+
+            // A tab whose set lacks the current hero and holds none selectable leaves the hero as it is.
+            var others = ScriptableObject.CreateInstance<HeroCollection>();
+            others.heroes = characters.heroSet.heroes[1..];
+            tab.performed += Scene<HeroTypeControl>("Other tab", h => Set(h, "heroSet", others)).OnTabButtonClick;
+            Engine.Step();
+            Tap(pad.buttonNorth);
+            Assert.Equal(HeroType.Yuri, characters.CurrentHero.Type);
         }
     
         static GaugeSegment Segment(string name) => Scene<GaugeSegment>(name, g =>
