@@ -107,9 +107,9 @@ namespace TALNENIX.UI
 
         public override void Close()
         {
-            // Closing is refused while any reel is not Idle. Otherwise buffs would be granted from
-            // a result the reels have not finished showing.
-            if (IsAnyControllerSpinning()) // 스핀 중에는 닫지 않음
+            // Closing is refused while any reel is not Idle or the reels are still starting.
+            // Otherwise buffs would be granted from a result the reels have not finished showing.
+            if (IsAnyControllerSpinning() || startAllControllersCoroutine != null) // 스핀 중에는 닫지 않음
             {
                 return;
             }

@@ -91,9 +91,9 @@ namespace TALNENIX.UI
         /// </summary>
         public override void Close()
         {
-            // Closing is refused while any reel still spins, so rewards are never granted from a
-            // half-finished result.
-            if (IsAnyControllerSpinning())
+            // Closing is refused while any reel still spins or the reels are still starting, so
+            // rewards are never granted from a half-finished result.
+            if (IsAnyControllerSpinning() || startAllControllersCoroutine != null)
                 return;
             StopSpinSound();
             CancelAutoStopCoroutine();

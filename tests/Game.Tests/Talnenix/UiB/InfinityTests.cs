@@ -85,6 +85,8 @@ namespace Game.Tests.Talnenix.UiB
             Assert.True(popup.IsOpen);
 
             popup.SpinButtonPerformed(default);
+            popup.Close();
+            Assert.True(popup.IsOpen);
             RunRealtime(8);
             var first = Saved();
             Assert.Equal(3, first.Count);
