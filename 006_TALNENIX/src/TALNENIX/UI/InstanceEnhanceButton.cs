@@ -78,6 +78,10 @@ namespace TALNENIX.UI
             _timeLimit = timeLimit;
             _timeLapsed = 0f;
             SetButtonEnable(true);
+            if (_coroutine != null)
+            {
+                StopCoroutine(_coroutine);
+            }
             _coroutine = StartCoroutine(DelayDisableButton());
         }
         
