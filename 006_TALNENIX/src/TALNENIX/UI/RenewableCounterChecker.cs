@@ -60,7 +60,7 @@ namespace TALNENIX.UI
 
         public virtual void ToggleActive(bool value)
         {
-            isActive = !value;
+            isActive = value;
         }
 
         protected virtual bool CheckIsWaitingToRefillDone(RenewableCounterVariable renewableCounter)
