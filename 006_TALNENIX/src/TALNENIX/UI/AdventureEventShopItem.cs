@@ -14,7 +14,7 @@ namespace TALNENIX.UI
     /// One shop entry: draws icon, offer and price, and opens confirmation popups from localized
     /// text.
     /// </summary>
-    public class AdventureEventShopItem : MonoBehaviour, ISerializationCallbackReceiver
+    public class AdventureEventShopItem : MonoBehaviour
     {
         public DataLibrary inventoryLibrary;
         public ShopItemData shopItem;
@@ -171,10 +171,10 @@ namespace TALNENIX.UI
         }
 
         /// <summary>
-        /// Runs in the editor on serialization, so the icon and the GameObject name follow the
-        /// assigned shopItem.
+        /// Runs in the editor when values are validated, so the icon and the GameObject name follow
+        /// the assigned shopItem.
         /// </summary>
-        public void OnBeforeSerialize()
+        private void OnValidate()
         {
             if (shopItemIcon && shopItem)
             {
@@ -185,10 +185,6 @@ namespace TALNENIX.UI
             {
                 transform.name = shopItem.name;
             }
-        }
-
-        public void OnAfterDeserialize()
-        {
         }
     }
 }

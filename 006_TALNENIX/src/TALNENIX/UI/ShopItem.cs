@@ -9,7 +9,7 @@ using UnityEngine.UI;
 namespace TALNENIX.UI
 {
     [Serializable]
-    public class ShopItem : MonoBehaviour, ISerializationCallbackReceiver
+    public class ShopItem : MonoBehaviour
     {
         public enum OfferType
         {
@@ -194,10 +194,10 @@ namespace TALNENIX.UI
         
 
         /// <summary>
-        /// Runs in the editor when serializing, so the icon and the object name follow the assigned
-        /// item data without entering play mode.
+        /// Runs in the editor when values are validated, so the icon and the object name follow the
+        /// assigned item data without entering play mode.
         /// </summary>
-        public void OnBeforeSerialize()
+        private void OnValidate()
         {
             if (shopItemIcon && shopItem)
             {
@@ -207,10 +207,6 @@ namespace TALNENIX.UI
             {
                 transform.name = shopItem.name;
             }
-        }
-
-        public void OnAfterDeserialize()
-        {
         }
     }
 }
