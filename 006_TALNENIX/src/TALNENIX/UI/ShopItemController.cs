@@ -247,6 +247,8 @@ namespace TALNENIX.UI
             var allCurses = AdventureModeCurse.GetAllCurses();
             var allCursedCurse = cache.Curses.Select(x => x.type);
             allCurses.RemoveAll(x => allCursedCurse.Contains(x.type));
+            if (!allCurses.Any())
+                return null;
             var selectedCurse = allCurses.GetRandom();
 
             if (selectedCurse.type == CurseType.CurseOfFamine)
