@@ -118,8 +118,10 @@ namespace TALNENIX.UI
                     }
                 }
 
-                // Only turns the badge on and never off, so a reused card keeps a badge from a
-                // previous setup.
+                // Clears the badge first, then turns it on only when the skill currently qualifies.
+                if (newSkillIcon) {
+                    newSkillIcon.SetActive(false);
+                }
                 if (newSkillIcon && MMPersistentSingleton<TALNENIXSaveLoadManager>.Instance.LocalStorage
                     .Get<int>(LocalSaveKey.SKILL_NEW_COUNT, 0) > 0) {
                     if (!_data.Unlocked && _data.CanConsumeUnlockCost()) {
