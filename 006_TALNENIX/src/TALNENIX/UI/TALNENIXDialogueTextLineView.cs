@@ -53,6 +53,7 @@ namespace TALNENIX.UI
                 StartCoroutine(DismissLineInternal(null));
             }
 
+            _isFirstTime = true;
             StartCoroutine(HideDialoguePanelInternal());
         }
 
@@ -170,8 +171,8 @@ namespace TALNENIX.UI
                 }
             }
 
-            // The panel fades in only before the first line of the view's lifetime; this flag is
-            // never set back to true here.
+            // The panel fades in only before the first line of each dialogue; DialogueComplete
+            // sets this flag back to true.
             if (_isFirstTime)
             {
                 yield return StartCoroutine(ShowDialoguePanelInternal());
