@@ -210,11 +210,12 @@ namespace TALNENIX.World
             // Update the current speed
             UpdateMovementSpeed();
 
-            // Start expiration monitoring if not already running
-            if (slowManagerCoroutine == null)
+            // Restart expiration monitoring so it tracks the new end time
+            if (slowManagerCoroutine != null)
             {
-                slowManagerCoroutine = StartCoroutine(SlowManager());
+                StopCoroutine(slowManagerCoroutine);
             }
+            slowManagerCoroutine = StartCoroutine(SlowManager());
         }
 
         /// <summary>
