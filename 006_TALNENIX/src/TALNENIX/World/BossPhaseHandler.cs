@@ -99,9 +99,9 @@ namespace TALNENIX.World
             _currentState = StateType.None;
             if (TryGetBossPhase(request, out var phase))
             {
-                // The intro runs first in each phase, because SwitchBossPhaseIdx clears
-                // _introPlayed when moving to a higher phase.
-                if (!_introPlayed)
+                // The intro runs first in each phase while the boss lives, because
+                // SwitchBossPhaseIdx clears _introPlayed when moving to a higher phase.
+                if (!_introPlayed && request.Health > 0)
                 {
                     Interrupt();
                     _currentState = StateType.Intro;
@@ -119,8 +119,9 @@ namespace TALNENIX.World
                 }
             }
             
-            // An interrupting request stops the current timeline even when the state is Pattern.
-            if (request.CanInterrupt)
+            // An interrupting request stops the current timeline even when the state is Pattern,
+            // unless the outro has started.
+            if (request.CanInterrupt && !_outroPlayed)
             {
                 Interrupt();
             }

@@ -45,6 +45,8 @@ namespace Game.Tests.Talnenix.World
             Assert.Equal("Outro", Playing());
             Assert.Empty(Enemies());
             Assert.True(boss != null);
+            // A positioning clip's interrupt does not cut the outro short.
+            boss.GetComponent<BossActor>().InterruptPattern();
             Engine.RunSeconds(0.6f);
             Assert.True(boss == null);
         }
