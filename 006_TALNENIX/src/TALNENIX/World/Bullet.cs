@@ -76,6 +76,7 @@ namespace TALNENIX.World {
         bool _damageOnTouchBinded;                              // damageOnTouch 바인딩 상태
 
         Collider2D _collider2D;                                 // 2D 충돌체
+        bool _colliderIsTrigger;
         bool _isCached;                                         // 캐시 여부
 
         BulletActionData _currentAction;                        // 현재 수행 중인 Action
@@ -95,6 +96,7 @@ namespace TALNENIX.World {
         
         IDisposable _disposableFixedUpdate;
         IDisposable _disposableClusterRoutine;                  // 자동 클러스터 실행 루틴
+        IDisposable _disposableClusterOnDestroy;
         CancellationTokenSource _cancellationLifeTimeTokenSource;
 
         Collider2D[] _reflectionColliders;                      // 범위를 검색하는 버퍼
@@ -272,7 +274,7 @@ namespace TALNENIX.World {
             }
 
             // Velocity is taken from the facing direction held at this point. The rotation reset
-            // further down only changes the facing direction, not this velocity.
+            // further down sets the velocity again from the new facing direction.
             _currentVelocity = _facingDirection * _speed;
 
             _acceleration = bulletMovement.speedAcceleration;
@@ -306,6 +308,7 @@ namespace TALNENIX.World {
             if (!preserveRotation) {
                 transform.right = Vector3.right;
                 _facingDirection = Quaternion.Euler(0, 0, rotation) * Vector3.right;
+                _currentVelocity = _facingDirection * _speed;
             }
             
             // 모델 회전 초기화
@@ -336,8 +339,9 @@ namespace TALNENIX.World {
                         .AddTo(this);
                 }
                 // A bullet with cluster data also splits once when it is destroyed. Each call to
-                // this method adds one more of these one-shot subscriptions.
-                OnBulletDestroy
+                // this method replaces the earlier one-shot subscription.
+                _disposableClusterOnDestroy?.Dispose();
+                _disposableClusterOnDestroy = OnBulletDestroy
                     .AsObservable()
                     .Take(1)
                     .Subscribe(_ => {
@@ -467,6 +471,7 @@ namespace TALNENIX.World {
             
             if (_collider2D) {
                 _collider2D.enabled = true;
+                _collider2D.isTrigger = _colliderIsTrigger;
             }
             
             ApplyBulletData(bulletData);
@@ -614,6 +619,9 @@ namespace TALNENIX.World {
 
         void GetPhysicsComponents() {
             _collider2D = GetComponent<Collider2D>();
+            if (_collider2D) {
+                _colliderIsTrigger = _collider2D.isTrigger;
+            }
         }
         #endregion
 
@@ -820,6 +828,7 @@ namespace TALNENIX.World {
             }
             
             // 현재 오브젝트 이동
+            _currentVelocity += _facingDirection * (_acceleration * Time.fixedDeltaTime);
             transform.position += _currentVelocity * Time.fixedDeltaTime;
             _facingDirection = _currentVelocity.normalized;
 
