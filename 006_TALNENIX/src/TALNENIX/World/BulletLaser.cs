@@ -129,11 +129,11 @@ namespace TALNENIX.World
             _laserTokenSource = new CancellationTokenSource();
 
             _laserUpdateRoutine?.Dispose();
-            // Updates run only while the component is enabled and the owning bullet and its target
-            // are alive; on disable the stream completes.
+            // Updates run only while the component is enabled and the owning bullet is alive; the
+            // update stops the laser once the target is gone. On disable the stream completes.
             _laserUpdateRoutine = this.UpdateAsObservable()
                 .TakeUntil(this.OnDisableAsObservable())
-                .Where(_ => _ownerBullet != null && _ownerBullet.IsAlive && IsTargetValidToAttack)
+                .Where(_ => _ownerBullet != null && _ownerBullet.IsAlive)
                 .Subscribe(_ =>
                     {
                         UpdateLaser();
