@@ -224,7 +224,7 @@ namespace TALNENIX.World
                 }
                 else
                 {
-                    nextDir = transform.right;
+                    nextDir = spread * transform.right;
                 }
                 
 
