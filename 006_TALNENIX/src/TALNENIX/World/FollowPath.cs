@@ -66,10 +66,7 @@ namespace TALNENIX.World
             D.Log($"FollowPath: Starting from closest point index {closestIndex} (distance: {minDistance})");
 
             // The end is reached when the closest point is the last one
-            if (closestIndex >= PathElements.Count - 1)
-            {
-                _endReached = true;
-            }
+            _endReached = closestIndex >= PathElements.Count - 1;
         }
 
         protected override void ComputePath()
