@@ -267,7 +267,7 @@ namespace TALNENIX.World
             }
 
             goldFish.Value += count;
-            DungeonUseCount -= 1;
+            if (DungeonUseCount > 0) DungeonUseCount -= 1;
         }
         /// <summary>
         /// Returns false and takes nothing when count is below 1 or not enough fish remain.
