@@ -213,9 +213,11 @@ namespace TALNENIX.World
                 new RuntimeStatDefinition(SkillStat.SKILL_CRITICAL_RATE_DEF_ID, StatValueType.Float, false, 0f);
             var criticalRateStatRecord = new StatRecord(skillCriticalRate);
 
-            // Only the hero's critical rate is watched. A change to the skill's own CRITICAL_RATE
-            // is picked up only when the hero value next changes.
+            // Both the hero's critical rate and the skill's own CRITICAL_RATE trigger a recompute.
             heroStats.Records[HeroStat.CRITICAL_RATE_DEF_ID].OnValueChanged
+                .Subscribe(_ => { criticalRateStatRecord.Definition.SetValue(UpdateSkillCriticalRate()); })
+                .AddTo(this);
+            _skillStats.Records[SkillStat.CRITICAL_RATE_DEF_ID].OnValueChanged
                 .Subscribe(_ => { criticalRateStatRecord.Definition.SetValue(UpdateSkillCriticalRate()); })
                 .AddTo(this);
 
@@ -225,9 +227,11 @@ namespace TALNENIX.World
             var criticalMultiplier = new RuntimeStatDefinition(SkillStat.CRITICAL_MULTIPLIER_DEF_ID, StatValueType.Float, false, 0f);
             var criticalMultiplierStatRecord = new StatRecord(criticalMultiplier);
 
-            // As with critical rate, only the hero stat triggers a recompute. The definition ID
+            // As with critical rate, the hero stat and the skill stat both trigger a recompute. The definition ID
             // used here differs from the key the record is stored under.
             heroStats.Records[HeroStat.CRITICAL_MULTIPLIER_DEF_ID].OnValueChanged
+                .Subscribe(_ => { criticalMultiplierStatRecord.Definition.SetValue(UpdateSkillCriticalMultiplier()); }).AddTo(this);
+            _skillStats.Records[SkillStat.CRITICAL_MULTIPLIER_DEF_ID].OnValueChanged
                 .Subscribe(_ => { criticalMultiplierStatRecord.Definition.SetValue(UpdateSkillCriticalMultiplier()); }).AddTo(this);
 
             criticalMultiplierStatRecord.Definition.SetValue(UpdateSkillCriticalMultiplier());
@@ -619,10 +623,10 @@ namespace TALNENIX.World
 
                 float minAngle = -degree * 0.5f;
                 // Extra projectiles fan evenly across MaxAngleWhenAdditionalProjectile, centred on
-                // zero. Example: 360 degrees with 4 bullets gives a step of 120, so the angles are
-                // -180, -60, 60 and 180, and the first and last overlap at a full circle. With a
-                // single bullet the divisor is zero.
-                float step     = degree / (float)(bulletCount - 1);
+                // zero. Example: 90 degrees with 4 bullets gives a step of 30, so the angles are
+                // -45, -15, 15 and 45. A full circle divides by the bullet count so the first and
+                // last do not overlap. With a single bullet the divisor is zero.
+                float step     = degree >= 360f ? degree / bulletCount : degree / (float)(bulletCount - 1);
 
                 for (int i = 0; i < bulletCount; i++)
                 {
