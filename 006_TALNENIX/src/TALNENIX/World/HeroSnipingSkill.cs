@@ -110,7 +110,7 @@ namespace TALNENIX.World
                     continue;
                 }
 
-                if (!target.gameObject.activeInHierarchy)
+                if (!target || !target.gameObject.activeInHierarchy)
                 {
                     numbOfTargetingNeeded++;
                 }
@@ -135,11 +135,11 @@ namespace TALNENIX.World
                 // the first open slot is filled.
                 for (int aimingCounter = 0, i = 0; i < _currentSequence.bulletOriginColletion.Length && aimingCounter < aimingList.Count; ++i)
                 {
-                    // A slot whose transform was destroyed compares equal to null, fails the
-                    // middle test and keeps its destroyed entry; shooting later skips it.
+                    // A slot whose transform was destroyed compares equal to null and is refilled
+                    // like an empty or inactive slot.
                     if (!targetingDict.TryGetValue(i, out var target)
-                        || target != null
-                        && !target.gameObject.activeInHierarchy)
+                        || !target
+                        || !target.gameObject.activeInHierarchy)
                     {
                         targetingDict[i] = aimingList[aimingCounter++];
                     }
