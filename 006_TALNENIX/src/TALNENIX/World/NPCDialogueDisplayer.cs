@@ -80,6 +80,7 @@ namespace TALNENIX.World
 
             if (_playing)
             {
+                StartCoroutine(PlayNextDialogue());
                 return;
             }
 

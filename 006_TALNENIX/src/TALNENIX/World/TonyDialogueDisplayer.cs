@@ -41,6 +41,7 @@ namespace TALNENIX.World
 
             if (_playing)
             {
+                StartCoroutine(PlayDialogue(text, discountValue));
                 return;
             }
 

@@ -123,6 +123,16 @@ namespace Game.Tests.Talnenix.Scripts
 
             Assert.False(npc.IsPlaying);
             Assert.Null(npc.GetComponentInChildren<DialogueBox>());
+
+            // Said again while still talking, both carry on and still go away.
+            npc.Say(lines);
+            tony.Say("Hi");
+            Engine.RunSeconds(1f);
+            npc.Say(lines);
+            tony.Say("Bye");
+            Engine.RunSeconds(8f);
+            Assert.False(npc.IsPlaying || tony.IsPlaying);
+            Assert.Null(npc.GetComponentInChildren<DialogueBox>());
         }
     }
 }
