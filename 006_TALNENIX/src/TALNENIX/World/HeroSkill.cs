@@ -758,13 +758,13 @@ namespace TALNENIX.World
                 }
                 
                 Vector3 bulletFireDirection;
-                // Weapon-to-origin mode fires outward from the weapon through the rotated spawn
-                // point, offset included. A zero-length result falls back to the weapon's facing.
+                // Weapon-to-origin mode fires outward from the offset spawn centre through the
+                // rotated spawn point. A zero-length result falls back to the weapon's facing.
                 if (origin.isBulletDirectionWeaponToOrigin == true)
                 {
                     var dirOrigin = (originPosition - self.position);
                     var dirCurrentSpawnOffset = self.rotation * _currentSpawnOffset;
-                    bulletFireDirection = dirOrigin + dirCurrentSpawnOffset;
+                    bulletFireDirection = dirOrigin - dirCurrentSpawnOffset;
                 }
                 else
                 {

@@ -302,9 +302,8 @@ namespace TALNENIX.World
 
                 if (origin.isBulletDirectionWeaponToOrigin)
                 {
-                    // Aims from the emitter through the spawn point, shifted by the rotated spawn
-                    // offset.
-                    bulletDirection = spawnPos - Self.position +
+                    // Aims from the offset spawn centre through the spawn point.
+                    bulletDirection = spawnPos - Self.position -
                                       Self.rotation * _currentSpawnOffset;
                 }
                 else
