@@ -34,9 +34,9 @@ namespace TALNENIX.World
                     // null-conditional keeps First() from throwing when nothing is in range.
                     return listTarget?.First();
                 case SkillPositionType.BasedOnScreen:
-                    // The viewport filter runs after picking one target, so an in-range enemy off
-                    // screen gives null even if another in-range enemy is visible.
-                    var listTarget2 = TargetingBasedOnTarget(1)?.
+                    // All in-range candidates are fetched in order before the viewport filter, so
+                    // the first visible one is returned even if an earlier one is off screen.
+                    var listTarget2 = TargetingBasedOnTarget(int.MaxValue)?.
                         Where(tr => IsInViewport(tr)).ToList();
                     return listTarget2 != null && listTarget2.Count > 0 ? listTarget2.First() : null;
                 default:
