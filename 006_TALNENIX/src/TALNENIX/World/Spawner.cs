@@ -162,6 +162,10 @@ namespace TALNENIX.World
                         return;
                     }
 
+                    // At the enemy cap nothing is spawned or counted; _timer stays below zero to retry.
+                    if (EnemyManager.Instance.IsMaxEnemyCountReached)
+                        return;
+
                     Spawn(setting);
 
                     if (setting.LifespanType == SpawnerLifespanType.Once)

@@ -51,6 +51,26 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
+        public void J27_A_map_spawner_held_at_the_enemy_cap_keeps_its_waves_until_the_cap_allows_them()
+        {
+            var slime = Fighter("Slime");
+            var performance = Set(ScriptableObject.CreateInstance<DungeonPerformanceConfigSO>(), "enemyMaxSpawnCount", 0);
+            Arena(config =>
+            {
+                Set(TALNENIXConfigManager.Instance.DungeonGlobalConfig, "platformPerformanceConfigs",
+                    new List<DungeonGlobalConfigSO.PlatformPerformanceConfig> { new() { Platform = DungeonPlatformType.Default, PerformanceConfig = performance } });
+                config.Map.Objects.Add(new MapObjectData { Type = MapObjectType.Spawner, X = 300 });
+                config.Map.DifficultyBaseSpawnLootTableSettings.Add(Setting<DifficultyBaseSpawnLootTableSetting>(Table(slime), every: 1, lifespan: 2));
+            });
+            Engine.RunSeconds(1);
+            Assert.Empty(Enemies());
+
+            Set(performance, "enemyMaxSpawnCount", 100);
+            Engine.RunSeconds(3);
+            Assert.Equal(2, Enemies().Count);
+        }
+
+        [Fact]
         public void J27_Core32_The_boss_wave_clears_the_field_and_the_bosss_death_opens_the_chests_draws_the_drops_and_reloads_the_run()
         {
             var slime = Fighter("Slime");
