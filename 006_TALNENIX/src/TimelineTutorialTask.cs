@@ -29,7 +29,8 @@ public class TimelineTutorialTask : ShowCustomUIPanelTask
 	{
 		// For a 5 s timeline, enemies wake at 4.7 s, and characters unfreeze and the task
 		// completes at 5.0 s. These are scaled waits.
-		yield return new WaitForSeconds((float)(_timeline.duration) - .3f);
+		float duration = _timeline ? (float)(_timeline.duration) : 0f;
+		yield return new WaitForSeconds(duration - .3f);
 		
 		ActiveLegion();
 		
