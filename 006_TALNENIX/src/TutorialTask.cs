@@ -88,6 +88,7 @@ public class TutorialShowHighlightTask : TutorialShowPanelTask
         // The page opens before the target lookup, so targets that only exist on that page can be
         // found by path.
         OpenPageProcess();
+        _targetTF = null;
         if (checkTarget)
         {
             // With checkTarget on, an empty or unresolved path makes DoStart fail the task. So
@@ -255,7 +256,7 @@ public class TutorialShowHighlightTask : TutorialShowPanelTask
             // world target the projected canvas position is passed separately, and
             // handLocalPosition is passed unchanged.
             Vector3 localPosition = handLocalPosition;
-            if (handFollowTarget)
+            if (handFollowTarget && _targetTF)
             {
                 if (IsTargetUI) {
                     localPosition = GetFollowTargetUIOffset() + handLocalPosition;
@@ -273,7 +274,7 @@ public class TutorialShowHighlightTask : TutorialShowPanelTask
         if (showText)
         {
             Vector3 localPosition = textLocalPosition;
-            if (textFollowTarget)
+            if (textFollowTarget && _targetTF)
             {
                 if (IsTargetUI) {
                     localPosition = GetFollowTargetUIOffset() + textLocalPosition;
