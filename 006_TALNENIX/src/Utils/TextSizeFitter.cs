@@ -31,7 +31,7 @@ namespace Utils
 
         private void UpdateSizeVertical()
         {
-            if (_text.preferredWidth > TextRect.width && _text.preferredHeight > TextRect.height)
+            if (_text.preferredHeight > TextRect.height)
             {
                 // Example: box height 50, preferred height 100 at base 40 gives rate 0.5 and size
                 // 20. The int cast truncates.
