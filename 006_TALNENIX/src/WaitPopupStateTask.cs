@@ -103,21 +103,23 @@ public class WaitPopupStateTask : TutorialTask
 
     protected virtual IEnumerator WaitTargetPopupOpenRoutine()
     {
-        // With no popup type, a missing popup or one already open, polling is never started from
-        // here.
+        // With no popup type, a missing popup or one already open, polling is started at once.
         if (targetPopupType == PopupType.None)
         {
+            InvokeRepeating("CheckPopupState", minWaitTimeToCheck, 1.0f);
             yield break;
         }
 
         BasePopup popup = PopupManager.GetPopup(targetPopupType);
         if (!popup)
         {
+            InvokeRepeating("CheckPopupState", minWaitTimeToCheck, 1.0f);
             yield break;
         }
 
         if (popup.IsOpen)
         {
+            InvokeRepeating("CheckPopupState", minWaitTimeToCheck, 1.0f);
             yield break;
         }
 

@@ -225,7 +225,10 @@ namespace Game.Tests.Talnenix.Scripts
             var wait = TaskPrefab<WaitPopupStateTask>();
             wait.GetComponent<WaitPopupStateTask>().targetPopupType = PopupType.ShopPopup;
             wait.GetComponent<WaitPopupStateTask>().waitTargetPopupOpenFirst = false;
-            var tutorial = Tutorial<Tutorial>(onOff, talk, wait);
+            var close = TaskPrefab<WaitPopupStateTask>();
+            close.GetComponent<WaitPopupStateTask>().targetPopupType = PopupType.ShopPopup;
+            close.GetComponent<WaitPopupStateTask>().waitStateFor = WaitPopupStateTask.PopupState.Close;
+            var tutorial = Tutorial<Tutorial>(onOff, talk, wait, close);
             Engine.Run(3);
 
             Assert.True(flag.IsEnable);
@@ -240,6 +243,9 @@ namespace Game.Tests.Talnenix.Scripts
             Assert.Equal(2, tutorial.currentTaskIndex);
             PopupManager.OpenPopup(PopupType.ShopPopup);
             Engine.RunSeconds(1.1f);
+            Assert.Equal(3, tutorial.currentTaskIndex);
+            PopupManager.ClosePopup(PopupType.ShopPopup);
+            Engine.RunSeconds(2.1f);
             Assert.True(((TutorialData)tutorial.tutorialData.runtimeClone).isComplete);
         }
 
