@@ -90,6 +90,7 @@ namespace Dradaria.Inputs
             TryUpdateKeyIndicator();
             
             // 장치 변경 이벤트 구독
+            InputDeviceManager.InputDeviceChanged -= OnInputDeviceChanged;
             InputDeviceManager.InputDeviceChanged += OnInputDeviceChanged;
         }
 
@@ -102,7 +103,10 @@ namespace Dradaria.Inputs
             }
             
             // 장치 변경 이벤트 구독 해제
-            InputDeviceManager.InputDeviceChanged -= OnInputDeviceChanged;
+            if (!_isDisabledByDeviceType)
+            {
+                InputDeviceManager.InputDeviceChanged -= OnInputDeviceChanged;
+            }
             
             // 장치 타입에 의한 비활성화가 아닌 경우에만 다른 사유 플래그 설정
             if (!gameObject.activeInHierarchy && !_isDisabledByDeviceType)
@@ -239,9 +243,9 @@ namespace Dradaria.Inputs
             {
                 try
                 {
-                    // Enables the action as a side effect so that action.controls is resolved; if
-                    // that throws, the action-name icon is used.
-                    action.Enable();
+                    // Resolves action.controls without enabling the action; if that throws, the
+                    // action-name icon is used.
+                    _ = action.controls;
                 }
                 catch
                 {

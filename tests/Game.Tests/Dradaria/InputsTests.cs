@@ -180,7 +180,7 @@ namespace Game.Tests.Dradaria
         [Fact]
         public void I6_PromptShowsTheIconOfTheCurrentDeviceAndBinding()
         {
-            InputSystem.AddDevice<Keyboard>();
+            var keyboard = InputSystem.AddDevice<Keyboard>();
             Boot();
             var go = new GameObject("Prompt");
             go.SetActive(false);
@@ -202,6 +202,14 @@ namespace Game.Tests.Dradaria
                 Tap(InputSystem.AddDevice<Gamepad>(pad).buttonSouth);
                 Assert.Equal($"<sprite name=\"{icon}\"> Jump", text.text);
             }
+
+            // With no touch trigger the prompt hides itself on touch, and shows again on the next device.
+            jump.AddBinding("<Touchscreen>/touch0/press");
+            Tap(InputSystem.AddDevice<Touchscreen>().touches[0].press);
+            Assert.False(go.activeSelf);
+            Tap(keyboard["space"]);
+            Assert.True(go.activeSelf);
+            Assert.Equal("<sprite name=\"Keyboard_space_Icon\"> Jump", text.text);
         }
 
         [Fact]
