@@ -71,7 +71,7 @@ namespace ProjectDawn.Navigation
                     Reciprocal = reciprocal
                 };
 
-                Spatial.QueryCylinder(transform.Position, shape.Radius, shape.Height, ref action, avoid.Layers);
+                Spatial.QueryCylinder(transform.Position, avoid.Radius, shape.Height, ref action, avoid.Layers);
 
                 reciprocal.GetDesiredVelocity(DeltaTime, out var velocity);
                 // Force is kept as a fraction of Speed: it was scaled up for the solver and is

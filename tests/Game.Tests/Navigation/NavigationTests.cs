@@ -93,13 +93,16 @@ namespace Game.Tests.Navigation
             var locomotion = new AgentLocomotion { Speed = 2f };
             var a = With(With(Mover(new float3(-3, 0, 0.01f), new float3(3, 0, 0.01f)), avoid), locomotion);
             var b = With(With(Mover(new float3(3, 0, -0.01f), new float3(-3, 0, -0.01f)), avoid), locomotion);
-            float closest = float.MaxValue;
+            float closest = float.MaxValue, steeredOffAt = 0f;
             for (int i = 0; i < 300; i++)
             {
                 Engine.Step();
-                closest = math.min(closest, math.distance(Em.GetComponentData<LocalTransform>(a).Position, Em.GetComponentData<LocalTransform>(b).Position));
+                var distance = math.distance(Em.GetComponentData<LocalTransform>(a).Position, Em.GetComponentData<LocalTransform>(b).Position);
+                closest = math.min(closest, distance);
+                if (steeredOffAt == 0f && Em.GetComponentData<AgentBody>(a).Velocity.y != 0f) steeredOffAt = distance;
             }
             Assert.True(closest > 0.95f, $"the agents came within {closest}");
+            Assert.True(steeredOffAt > 4f, $"a began to steer off only {steeredOffAt} from b"); // b is within a's avoidance radius from the start
             Assert.True(Em.GetComponentData<LocalTransform>(a).Position.x > 2.5f);
             Assert.True(Em.GetComponentData<LocalTransform>(b).Position.x < -2.5f);
         }
