@@ -68,7 +68,7 @@ namespace ProjectDawn.Navigation
                     // length stays 3.
                     if (distanceSpeed > agentSpeed)
                         body.Velocity = math.normalizesafe(pathEnd.position - pathStart.position) * agentSpeed;
-                    else
+                    else if (DeltaTime > 0)
                         body.Velocity = (float3)(pathEnd.position - pathStart.position) / DeltaTime;
                 }
 
