@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Game.Tests.Dradaria
 {
-    /// <summary>007's jobs I1-I7: a scene holding an InputDeviceManager with its PlayerInput and action asset.</summary>
+    /// <summary>Dradaria's input layer: a scene holding an InputDeviceManager with its PlayerInput and action asset.</summary>
     public class InputsTests : EngineTest
     {
         InputActionAsset asset;
@@ -58,7 +58,7 @@ namespace Game.Tests.Dradaria
         }
 
         [Fact]
-        public void I1_DetectsDeviceAndPadBrandFromNamesAndBroadcastsChanges()
+        public void DetectsDeviceAndPadBrandFromNamesAndBroadcastsChanges()
         {
             var keyboard = InputSystem.AddDevice<Keyboard>();
             InputSystem.AddDevice<Gamepad>("XInputControllerWindows");
@@ -81,7 +81,7 @@ namespace Game.Tests.Dradaria
         }
 
         [Fact]
-        public void I2_SwitchPadSwapsFaceButtonsAndXboxPadRestoresThem()
+        public void SwitchPadSwapsFaceButtonsAndXboxPadRestoresThem()
         {
             InputSystem.AddDevice<Gamepad>("Nintendo Switch Pro Controller");
             Boot();
@@ -103,7 +103,7 @@ namespace Game.Tests.Dradaria
         }
 
         [Fact]
-        public void I3_LastActiveEnablerWinsUntilRemoved()
+        public void LastActiveEnablerWinsUntilRemoved()
         {
             Boot();
             int added = 0, removed = 0;
@@ -126,7 +126,7 @@ namespace Game.Tests.Dradaria
         }
 
         [Fact]
-        public void I4_TouchDragBecomesStickValueNormalizedValueAndMagnitude()
+        public void TouchDragBecomesStickValueNormalizedValueAndMagnitude()
         {
             var finger = InputSystem.AddDevice<Touchscreen>().touches[0];
             Boot();
@@ -158,7 +158,7 @@ namespace Game.Tests.Dradaria
         }
 
         [Fact]
-        public void I5_IntroForcesGamepadSchemeOrElseKeyboardAndMouse()
+        public void IntroForcesGamepadSchemeOrElseKeyboardAndMouse()
         {
             var keyboard = InputSystem.AddDevice<Keyboard>();
             var mouse = InputSystem.AddDevice<Mouse>();
@@ -178,7 +178,7 @@ namespace Game.Tests.Dradaria
         }
 
         [Fact]
-        public void I6_PromptShowsTheIconOfTheCurrentDeviceAndBinding()
+        public void PromptShowsTheIconOfTheCurrentDeviceAndBinding()
         {
             var keyboard = InputSystem.AddDevice<Keyboard>();
             Boot();
@@ -213,7 +213,7 @@ namespace Game.Tests.Dradaria
         }
 
         [Fact]
-        public void I7_RelaysTheActionValueOntoTheTargetControl()
+        public void RelaysTheActionValueOntoTheTargetControl()
         {
             var pad = InputSystem.AddDevice<Gamepad>();
             Boot();

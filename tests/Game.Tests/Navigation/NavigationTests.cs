@@ -47,7 +47,7 @@ namespace Game.Tests.Navigation
         }
 
         [Fact]
-        public void N1_NavMeshDataIsRegisteredAndItsInstanceRemovedWhenTheDataGoes()
+        public void NavMeshDataIsRegisteredAndItsInstanceRemovedWhenTheDataGoes()
         {
             var e = Em.CreateEntity();
             Em.AddSharedComponentManaged(e, new NavMeshData { Value = new UnityEngine.AI.NavMeshData() });
@@ -64,7 +64,7 @@ namespace Game.Tests.Navigation
         }
 
         [Fact]
-        public void N2_SeekingPointsTheForceAtTheDestination()
+        public void SeekingPointsTheForceAtTheDestination()
         {
             var e = With(Em.CreateEntity(), LocalTransform.FromPosition(0));
             With(e, new AgentBody { Destination = new float3(3, 0, 4) });
@@ -76,7 +76,7 @@ namespace Game.Tests.Navigation
         }
 
         [Fact]
-        public void N3_OverlappingAgentsArePushedApart()
+        public void OverlappingAgentsArePushedApart()
         {
             var separation = new AgentSeparation { Radius = 0.5f, Weight = 1f, Layers = NavigationLayers.Default };
             var a = With(Agent(0), separation);
@@ -87,7 +87,7 @@ namespace Game.Tests.Navigation
         }
 
         [Fact]
-        public void N4_AgentsOnACollisionCourseSteerOffIt()
+        public void AgentsOnACollisionCourseSteerOffIt()
         {
             var avoid = new AgentReciprocalAvoid { Radius = 5f, Layers = NavigationLayers.Default };
             var locomotion = new AgentLocomotion { Speed = 2f };
@@ -108,7 +108,7 @@ namespace Game.Tests.Navigation
         }
 
         [Fact]
-        public void N5_FlockMembersAreDrawnTogetherAndAligned()
+        public void FlockMembersAreDrawnTogetherAndAligned()
         {
             var leader = With(Em.CreateEntity(), LocalTransform.FromPosition(0));
             var up = With(With(Em.CreateEntity(), LocalTransform.FromPosition(new float3(0, 1, 0))), new AgentBody { Velocity = new float3(1, 0, 0) });
@@ -124,7 +124,7 @@ namespace Game.Tests.Navigation
         }
 
         [Fact]
-        public void N6_LocomotionMovesTheAgentAndStopsItOnArrival()
+        public void LocomotionMovesTheAgentAndStopsItOnArrival()
         {
             var e = Mover(0, new float3(2, 0, 0));
             Engine.Step();
@@ -135,7 +135,7 @@ namespace Game.Tests.Navigation
         }
 
         [Fact]
-        public void N7_AnAgentFallsUnderGravityAndLandsOnAHit()
+        public void AnAgentFallsUnderGravityAndLandsOnAHit()
         {
             Physics.StandInRaycast = c => c.from.y >= 0f && c.from.y - c.distance <= 0f
                 ? new RaycastHit { point = new Vector3(c.from.x, 0f, c.from.z), normal = Vector3.up, colliderInstanceID = 1 }
@@ -148,7 +148,7 @@ namespace Game.Tests.Navigation
         }
 
         [Fact]
-        public void N8_AnAgentIsKeptOnItsNavMeshLocation()
+        public void AnAgentIsKeptOnItsNavMeshLocation()
         {
             var e = Agent(new float3(0.5f, 0.25f, 0));
             With(e, new AgentBody { Velocity = new float3(2, 0, 0) });
@@ -170,7 +170,7 @@ namespace Game.Tests.Navigation
         [UpdateInGroup(typeof(AgentSpatialSystemGroup))] struct SpatialProbe : ISystem { public void OnUpdate(ref SystemState s) => Order.Add("Spatial"); }
 
         [Fact]
-        public void N9_AgentSystemsRunInTheOrderTheirGroupsGive()
+        public void AgentSystemsRunInTheOrderTheirGroupsGive()
         {
             DefaultWorldInitialization.AddSystemsToRootLevelSystemGroups(world, new[]
             {
@@ -183,7 +183,7 @@ namespace Game.Tests.Navigation
         }
 
         [Fact]
-        public void N10_SegmentHelpersFindTheClosestPoints()
+        public void SegmentHelpersFindTheClosestPoints()
         {
             Assert.True(GeometryUtils.SegmentSegmentCPA(out var c0, out var c1, new float3(-1, 0, 0), new float3(1, 0, 0), new float3(0, -1, 1), new float3(0, 1, 1)));
             Assert.Equal(float3.zero, c0);

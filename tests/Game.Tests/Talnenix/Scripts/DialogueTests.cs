@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Game.Tests.Talnenix.Scripts
 {
-    /// <summary>Core job 19: DialogueManager with its Yarn runner and timeline pause; the line views and speech-bubble displayers.</summary>
+    /// <summary>DialogueManager with its Yarn runner and timeline pause; the line views and speech-bubble displayers.</summary>
     public class DialogueTests : ScriptsTest
     {
         static PlayableDirector PlayingCutscene()
@@ -26,7 +26,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void Core19_DialogueDrawsItsUiAndHoldsTheTimelineUntilTheNodeEndsAndLaterDialoguesLeaveItAlone()
+        public void DialogueDrawsItsUiAndHoldsTheTimelineUntilTheNodeEndsAndLaterDialoguesLeaveItAlone()
         {
             var manager = Make<DialogueManager>();
             manager.dialogueRunner = manager.gameObject.AddComponent<DialogueRunner>();

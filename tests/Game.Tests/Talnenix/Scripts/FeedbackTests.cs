@@ -30,7 +30,7 @@ using Xunit;
 
 namespace Game.Tests.Talnenix.Scripts
 {
-    /// <summary>Core job 42, T19 and T20 (with T14): MMF feedbacks played by their player's PlayFeedbacks.</summary>
+    /// <summary>MMF feedbacks played by their player's PlayFeedbacks.</summary>
     public class FeedbackTests : ScriptsTest, MMEventListener<MMCameraEvent>
     {
         readonly List<MMCameraEvent> cameraEvents = new List<MMCameraEvent>();
@@ -45,7 +45,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void Core42_DamageFeedbackHitsOnlyEnemiesInRangeWithAShareOfTheHerosAttackPower()
+        public void DamageFeedbackHitsOnlyEnemiesInRangeWithAShareOfTheHerosAttackPower()
         {
             var enemies = Enemies();
             enemies.AddEnemy(new RequestAddEnemy("slime", "near", EnemyType.Normal, new Vector2(1, 0), 50, 50, 1, 0, 1, 1, 0, false));
@@ -65,7 +65,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void Core42_SpriteAnimatorFeedbackShowsItsClipUntilTheClipCompletes()
+        public void SpriteAnimatorFeedbackShowsItsClipUntilTheClipCompletes()
         {
             var frames = Enumerable.Range(0, 2).Select(_ => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero)).ToList();
             var set = Asset<SpriteAnimationObject>(s => s.SpriteAnimations.Add(new SpriteAnimation { Name = "Slash", Frames = frames, FPS = 10f, SpriteAnimationType = SpriteAnimationType.Once }));
@@ -84,7 +84,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void T19_TrackSoundFeedbacksPlayAfterTheirDelayPauseAllButExceptedSoundsAndMuteATrack()
+        public void TrackSoundFeedbacksPlayAfterTheirDelayPauseAllButExceptedSoundsAndMuteATrack()
         {
             var sounds = Make<TALNENIXSoundManager>();
             var theme = new AudioClip { name = "Theme", length = 10 };
@@ -112,7 +112,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void T14_T20_FeedbackStepsRaiseTheirGameEventsOpenAPopupPlayACutsceneAndLoadAScene()
+        public void FeedbackStepsRaiseTheirGameEventsOpenAPopupPlayACutsceneAndLoadAScene()
         {
             MMEventManager.AddListener<MMCameraEvent>(this);
             var bars = new List<BossHealthBarEventTypes>();
@@ -157,7 +157,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void T20_PooledFxReusesFreeObjectsAndRecyclesTheOldestWhenThePoolIsFull()
+        public void PooledFxReusesFreeObjectsAndRecyclesTheOldestWhenThePoolIsFull()
         {
             var spark = Engine.NewPrefab("Spark");
             var fx = new InstantiateFX { GameObjectToInstantiate = spark, CreateObjectPool = true, ObjectPoolSize = 2 };

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Game.Tests.Talnenix.Scripts
 {
-    /// <summary>I8 and 006's input glue on 007: action triggers, device enablers and the on-screen stick, driven by input events.</summary>
+    /// <summary>The game's input glue on Dradaria's input layer: action triggers, device enablers and the on-screen stick, driven by input events.</summary>
     public class InputTriggerTests : ScriptsTest
     {
         InputAction confirm;
@@ -55,7 +55,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void I8_PressedActionPerformsTheTriggersOfTheCurrentDeviceOnTheNextFrameAndATapOnThePromptDoesToo()
+        public void PressedActionPerformsTheTriggersOfTheCurrentDeviceOnTheNextFrameAndATapOnThePromptDoesToo()
         {
             var keyboard = InputSystem.AddDevice<Keyboard>();
             Boot();

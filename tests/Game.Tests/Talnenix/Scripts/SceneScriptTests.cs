@@ -22,11 +22,11 @@ using Xunit;
 
 namespace Game.Tests.Talnenix.Scripts
 {
-    /// <summary>T2-T5, T15, T16, T18, T27-T29: components a scene holds, reached by their lifecycle, a click or the UnityEvent that calls them.</summary>
+    /// <summary>Components a scene holds, reached by their lifecycle, a click or the UnityEvent that calls them.</summary>
     public class SceneScriptTests : ScriptsTest
     {
         [Fact]
-        public void T2_T29_TextHelpersShowTheVersionAFormattedValueAFittedFontAndWaveMarkersFollowTheirState()
+        public void TextHelpersShowTheVersionAFormattedValueAFittedFontAndWaveMarkersFollowTheirState()
         {
             var version = Make<Text>("Version");
             version.gameObject.AddComponent<VersionInfo>();
@@ -56,7 +56,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void T3_T4_T5_PluginManagerInitializesItsChildPluginsWhichOnlyLogAndSaveTheStage()
+        public void PluginManagerInitializesItsChildPluginsWhichOnlyLogAndSaveTheStage()
         {
             SaveLoad();
             var manager = Make<PluginManager>();
@@ -79,7 +79,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void T15_BossNameAnimationIsMadeOnceAndReusedAndSpineSpriteAndEnemyHandlersPlayOrFreeze()
+        public void BossNameAnimationIsMadeOnceAndReusedAndSpineSpriteAndEnemyHandlersPlayOrFreeze()
         {
             var names = Make<BossNameAnimationHandler>();
             names.attachment = names.transform;
@@ -116,7 +116,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void T16_ReelSpinsUntilStoppedThenEasesOntoTheCellAfterTheResult()
+        public void ReelSpinsUntilStoppedThenEasesOntoTheCellAfterTheResult()
         {
             var go = new GameObject("Reel", typeof(RectTransform));
             ((RectTransform)go.transform).sizeDelta = new Vector2(36, 108);
@@ -144,7 +144,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void T18_ButtonClickAndObjectEnablePlayTheirUiSounds()
+        public void ButtonClickAndObjectEnablePlayTheirUiSounds()
         {
             var sounds = MMSoundManager.Instance;
             var click = new AudioClip { name = "Click", length = 1 };
@@ -166,7 +166,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void T27_ProgressBarsFillTheirImagesAndScaleTheirSprite()
+        public void ProgressBarsFillTheirImagesAndScaleTheirSprite()
         {
             var bar = Make<ProgressBar>();
             Image Part(string name)
@@ -193,7 +193,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void T28_StageCheckerTellsAFirstClearFromTheRuntimeTree()
+        public void StageCheckerTellsAFirstClearFromTheRuntimeTree()
         {
             var library = Asset<DataLibrary>();
             var tree = Asset<DungeonTree>(t =>
@@ -212,7 +212,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void T28_FloorCounterShowsTheClearCountInTheCurrentLanguage()
+        public void FloorCounterShowsTheClearCountInTheCurrentLanguage()
         {
             UnityEngine.Localization.Settings.LocalizationSettings.StringDatabase.SetEntry("UI", "floor", "Floor {0}");
             var presenter = Make<InfinityModeFloorPresenter>();

@@ -17,7 +17,7 @@ using Xunit;
 
 namespace Game.Tests.Talnenix.Scripts
 {
-    /// <summary>Core job 41, T13 and T31: the timeline tracks' mixers and clips, called as a playing director calls them.</summary>
+    /// <summary>The timeline tracks' mixers and clips, called as a playing director calls them.</summary>
     public class TimelineTests : ScriptsTest
     {
         static ExposedReference<T> Ref<T>(T value) where T : Object => new ExposedReference<T> { defaultValue = value };
@@ -243,7 +243,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
     
         [Fact]
-        public void T13_BossAsyncActionRunsTheNamedBossHandlerAndPausesItsClipOnceTheActionSucceeds()
+        public void BossAsyncActionRunsTheNamedBossHandlerAndPausesItsClipOnceTheActionSucceeds()
         {
             var boss = Boss(out var hero);
             hero.position = new Vector3(10, 0, 0);

@@ -19,11 +19,11 @@ using Xunit;
 
 namespace Game.Tests.Talnenix.Scripts
 {
-    /// <summary>T17, T21, T22, T24-T26, T29 and T32: camera control, starter gifts, health and level wrappers, curves, map paths, scroll input and the debug testers.</summary>
+    /// <summary>Camera control, starter gifts, health and level wrappers, curves, map paths, scroll input and the debug testers.</summary>
     public class ToolScriptTests : ScriptsTest
     {
         [Fact]
-        public void T17_CameraMovesToANewTargetBeforeFollowingItAndHoldsStillWhenTheBossSpawns()
+        public void CameraMovesToANewTargetBeforeFollowingItAndHoldsStillWhenTheBossSpawns()
         {
             var main = Make<Camera>("Main Camera");
             main.tag = "MainCamera";
@@ -50,7 +50,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void T17_SkillRangeWidensTheFieldOfViewAndADungeonClearStopsTheZoom()
+        public void SkillRangeWidensTheFieldOfViewAndADungeonClearStopsTheZoom()
         {
             var go = new GameObject("VCam");
             go.SetActive(false);
@@ -83,7 +83,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void T21_StarterGiftIsGivenOnceAndHidesItsButton()
+        public void StarterGiftIsGivenOnceAndHidesItsButton()
         {
             var library = Asset<DataLibrary>();
             var gold = Asset<TechtreeResources>(g => g.title = "Gold");
@@ -106,7 +106,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void T22_DamageOverTimeTicksAtItsIntervalOncePerInstigatorAndTypeInvulnerabilityIsPerType()
+        public void DamageOverTimeTicksAtItsIntervalOncePerInstigatorAndTypeInvulnerabilityIsPerType()
         {
             var health = Make<MMHealthWrapper>();
             health.MaximumHealth = health.InitialHealth = health.CurrentHealth = 100;
@@ -133,7 +133,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void T24_T25_PausingWithoutPlayersIsSafeAndLevelCurvesAndTabsMapAsTheInventoryExpects()
+        public void PausingWithoutPlayersIsSafeAndLevelCurvesAndTabsMapAsTheInventoryExpects()
         {
             var level = Make<LevelManagerWrapper>();
             level.Players = null;
@@ -149,7 +149,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void T26_MapGeneratorTriangulatesItsPointsAndFindsAPathAlongTheEdgesToTheEnd()
+        public void MapGeneratorTriangulatesItsPointsAndFindsAPathAlongTheEdgesToTheEnd()
         {
             var generator = Make<DungeonMapGenerator>();
             generator.vertexList.AddRange(new[] { new Vector2(0, 0), new Vector2(10, 10), new Vector2(10, 0), new Vector2(0, 10), new Vector2(4, 6) });
@@ -165,7 +165,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void T26_AStarTakesTheShorterPathOverTheOneTheHeuristicFavours()
+        public void AStarTakesTheShorterPathOverTheOneTheHeuristicFavours()
         {
             var (s, x, y, z, g) = (new DataStructure.Graph.Vertex(0, 0), new DataStructure.Graph.Vertex(8, 5), new DataStructure.Graph.Vertex(2, -1), new DataStructure.Graph.Vertex(6, -1), new DataStructure.Graph.Vertex(10, 0));
             var graph = new DataStructure.Graph.Graph();
@@ -175,7 +175,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void T29_StickScrollsTheListWhileHeldAndStopsOnRelease()
+        public void StickScrollsTheListWhileHeldAndStopsOnRelease()
         {
             var pad = InputSystem.AddDevice<Gamepad>();
             var asset = Asset<InputActionAsset>();
@@ -210,7 +210,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void T32_BulletTesterTurnsItsAimWhileAnArrowKeyIsHeld()
+        public void BulletTesterTurnsItsAimWhileAnArrowKeyIsHeld()
         {
             var tester = Make<Test.BulletTester>();
             Input.SetKey(KeyCode.RightArrow, true);

@@ -21,7 +21,7 @@ using Xunit;
 
 namespace Game.Tests.Talnenix.Scripts
 {
-    /// <summary>T6-T12 and core job 18: tutorials registered and started by TutorialManager's own loop.</summary>
+    /// <summary>Tutorials registered and started by TutorialManager's own loop.</summary>
     public class TutorialTests : ScriptsTest
     {
         protected DataLibrary library;
@@ -68,7 +68,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void T6_ManagerStartsTheRegisteredTutorialAndItsTasksRunInOrderToCompletion()
+        public void ManagerStartsTheRegisteredTutorialAndItsTasksRunInOrderToCompletion()
         {
             Scene();
             var tutorial = Tutorial<Tutorial>(TaskPrefab<TutorialTask>(), TaskPrefab<TutorialTask>(TutorialCompleteTrigger.Script));
@@ -95,7 +95,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
     
         [Fact]
-        public void T7_ConditionalTutorialsAutoPlayOnlyOnceTheirResourceValueOrUiFlagAllows()
+        public void ConditionalTutorialsAutoPlayOnlyOnceTheirResourceValueOrUiFlagAllows()
         {
             Scene();
             var flag = Asset<UIOnOffVariable>();
@@ -124,7 +124,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void T8_T11_HighlightTaskLocksOtherButtonsPlacesTheOverlayAndForwardsTheClickToItsTarget()
+        public void HighlightTaskLocksOtherButtonsPlacesTheOverlayAndForwardsTheClickToItsTarget()
         {
             Scene();
             var hand = new GameObject("Hand").AddComponent<TutorialHand>();
@@ -181,7 +181,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void T9_DialogueTaskShowsEachLineInABubbleOverTheHeroThenCompletes()
+        public void DialogueTaskShowsEachLineInABubbleOverTheHeroThenCompletes()
         {
             Scene();
             var hero = Hero();
@@ -209,7 +209,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void T10_TasksSetAUiFlagRunAYarnNodeUntilItEndsAndWaitForAPopupToOpen()
+        public void TasksSetAUiFlagRunAYarnNodeUntilItEndsAndWaitForAPopupToOpen()
         {
             Scene();
             var flag = Asset<UIOnOffVariable>();
@@ -250,7 +250,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void T10_T12_CutsceneTriggerPlaysTheTimelineOfTheWaitingTaskWhileCharactersAreFrozen()
+        public void CutsceneTriggerPlaysTheTimelineOfTheWaitingTaskWhileCharactersAreFrozen()
         {
             Scene();
             var player = Make<Character>("Player");
@@ -279,7 +279,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void T12_GenericTriggerReportsItsIdOnlyForTheTargetLayer()
+        public void GenericTriggerReportsItsIdOnlyForTheTargetLayer()
         {
             var ids = new List<int>();
             System.Action<int> record = ids.Add;
@@ -297,7 +297,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void Core18_SkippingTheRunningTutorialSendsThePlayerToTheVillageWithoutCompletingIt()
+        public void SkippingTheRunningTutorialSendsThePlayerToTheVillageWithoutCompletingIt()
         {
             Scene();
             var tutorial = Tutorial<Tutorial>(TaskPrefab<TutorialTask>());
@@ -316,7 +316,7 @@ namespace Game.Tests.Talnenix.Scripts
         }
 
         [Fact]
-        public void T10_Core42_KikiCutscenesPlayInTurnTheSecondStartedByItsFeedbackAndEachRaisesTheProgress()
+        public void KikiCutscenesPlayInTurnTheSecondStartedByItsFeedbackAndEachRaisesTheProgress()
         {
             Scene();
             var progress = Asset<AchievementData>();

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Game.Tests.Talnenix.Ui
 {
-    /// <summary>core.md 2.2 jobs 6-15: scenes, loading screen, localization, configs, sound, achievements, DLC, commerce, leaderboard.</summary>
+    /// <summary>Scenes, loading screen, localization, configs, sound, achievements, DLC, commerce, leaderboard.</summary>
     public class CoreTests : UiTest
     {
         [Fact]

@@ -22,7 +22,7 @@ using Object = UnityEngine.Object;
 
 namespace Game.Tests.Talnenix.Ui
 {
-    /// <summary>ui.md 2A: pages, popups, the confirm dialog, tabs, focus, input triggers, enablers and labels.</summary>
+    /// <summary>Pages, popups, the confirm dialog, tabs, focus, input triggers, enablers and labels.</summary>
     public class FrameworkTests : UiTest
     {
         string SaveFile => Path.Combine(DataPath, "TALNENIXDatabase", "localstorage.bin");

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Game.Tests.Talnenix.Ui
 {
-    /// <summary>ui.md 2C equipment tab and 2D: equipping, artifacts, enhancing, mixing, shredding, item cards.</summary>
+    /// <summary>The equipment tab: equipping, artifacts, enhancing, mixing, shredding, item cards.</summary>
     public class InventoryTests : UiTest
     {
         /// <summary>A village sub-page under the parent, its parts wired as the prefab holds them, hidden until shown.</summary>

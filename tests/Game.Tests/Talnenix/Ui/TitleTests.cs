@@ -22,7 +22,7 @@ using Xunit;
 
 namespace Game.Tests.Talnenix.Ui
 {
-    /// <summary>ui.md 2B: the title screen, new game or continue, settings.</summary>
+    /// <summary>The title screen, new game or continue, settings.</summary>
     public class TitleTests : UiTest
     {
         TutorialData tutorial;

@@ -18,7 +18,7 @@ using Object = UnityEngine.Object;
 
 namespace Game.Tests.Talnenix.Ui
 {
-    /// <summary>ui.md 2C: the village menu and its tabs, hero views, counters, badges and village popups.</summary>
+    /// <summary>The village menu and its tabs, hero views, counters, badges and village popups.</summary>
     public class VillageTests : UiTest
     {
         /// <summary>A tab of the village menu prefab: its handler (hidden) and its tab button.</summary>

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Game.Tests.Talnenix.UiB
 {
-    /// <summary>ui.md 2J: the adventure map and node moves, node popups, run HUD, clear popups, event shop.</summary>
+    /// <summary>The adventure map and node moves, node popups, run HUD, clear popups, event shop.</summary>
     public class AdventureTests : UiBTest
     {
         static AdventureModePossibleMapNode NodeKind(AdventureModeMapType type)

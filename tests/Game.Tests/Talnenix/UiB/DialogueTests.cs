@@ -9,7 +9,7 @@ using Xunit;
 namespace Game.Tests.Talnenix.UiB
 {
     /// <summary>
-    /// ui.md 2K: the dialogue line views. The Yarn stand-in runs a dialogue but has no lines to deliver, so the tests
+    /// The dialogue line views. The Yarn stand-in runs a dialogue but has no lines to deliver, so the tests
     /// hand each view its line as the runner does.
     /// </summary>
     public class DialogueTests : UiBTest

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Game.Tests.Talnenix.UiB
 {
-    /// <summary>core.md 2.2 jobs 25, 39 and 40: skill recipes, the camera registry, the input adapters.</summary>
+    /// <summary>Skill recipes, the camera registry, the input adapters.</summary>
     public class HeroJobTests : UiBTest
     {
         [Fact]

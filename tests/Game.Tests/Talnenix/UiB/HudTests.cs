@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Game.Tests.Talnenix.UiB
 {
-    /// <summary>ui.md 2H: the in-dungeon HUD, driven by the dungeon's events and values.</summary>
+    /// <summary>The in-dungeon HUD, driven by the dungeon's events and values.</summary>
     public class HudTests : UiBTest
     {
         /// <summary>The dungeon scene's manager, playing the stage the scene was loaded with.</summary>

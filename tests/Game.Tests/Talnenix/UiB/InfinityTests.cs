@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Game.Tests.Talnenix.UiB
 {
-    /// <summary>ui.md 2I: the infinity entry page, run buff slot machine, result popup pages and leaderboard.</summary>
+    /// <summary>The infinity entry page, run buff slot machine, result popup pages and leaderboard.</summary>
     public class InfinityTests : UiBTest
     {
         /// <summary>The infinity dungeon scene's manager on an empty map with one difficulty, started with the hero.</summary>

@@ -17,7 +17,7 @@ using Xunit;
 
 namespace Game.Tests.Talnenix.UiB
 {
-    /// <summary>ui.md 2F: the shop page and its cards, the shop item widget, contracts.</summary>
+    /// <summary>The shop page and its cards, the shop item widget, contracts.</summary>
     public class ShopTests : UiBTest
     {
         static ShopItemData Offer(GameShopMenuType menu, TechtreeResources item, int amount, TechtreeResources currency, int cost) =>

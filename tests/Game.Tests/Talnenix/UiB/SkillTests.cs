@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Game.Tests.Talnenix.UiB
 {
-    /// <summary>ui.md 2E and core jobs 24–25: the level-up skill choice, the level-up notice, the skill chart, skill HUDs.</summary>
+    /// <summary>The level-up skill choice, the level-up notice, the skill chart, skill HUDs.</summary>
     public class SkillTests : UiBTest
     {
         static NewSkillPopup NewSkillPrefab(DataLibrary library, TechtreeResources diamonds)

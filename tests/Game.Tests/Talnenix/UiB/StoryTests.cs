@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Game.Tests.Talnenix.UiB
 {
-    /// <summary>ui.md 2G: chapter lobby, mode select, stage result, chapter toast, story slot machine, rewards.</summary>
+    /// <summary>Chapter lobby, mode select, stage result, chapter toast, story slot machine, rewards.</summary>
     public class StoryTests : UiBTest
     {
         static DungeonTree Chapter(int number, params (string id, bool unlocked)[] stages) => Asset<DungeonTree>("Chapter " + number, t =>

@@ -18,7 +18,7 @@ namespace Game.Tests.Talnenix.World
     public class BossTests : ArenaTest
     {
         [Fact]
-        public void J24_J25_A_boss_plays_its_phase_intro_then_its_patterns_changes_phase_at_half_health_and_goes_after_its_outro()
+        public void A_boss_plays_its_phase_intro_then_its_patterns_changes_phase_at_half_health_and_goes_after_its_outro()
         {
             var ogre = Boss(Phase(50, 100, "Slam"), Phase(0, 50, "Rage", outro: true));
             Arena();
@@ -52,7 +52,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void J24_A_boss_following_the_hero_walks_to_it_through_its_navigation_agent()
+        public void A_boss_following_the_hero_walks_to_it_through_its_navigation_agent()
         {
             var ogre = Boss();
             ogre.movementSpeedValue = 50;
@@ -70,7 +70,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void J26_A_bosss_gun_fires_at_its_attack_power_and_its_weak_spot_passes_hits_to_the_boss()
+        public void A_bosss_gun_fires_at_its_attack_power_and_its_weak_spot_passes_hits_to_the_boss()
         {
             var ogre = Boss();
             var gun = Engine.NewPrefab("Gun", typeof(BossWeapon)).GetComponent<BossWeapon>();
@@ -122,7 +122,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void J24_A_mini_boss_shows_its_health_on_its_own_bar_and_hides_it_at_death()
+        public void A_mini_boss_shows_its_health_on_its_own_bar_and_hides_it_at_death()
         {
             var troll = Boss<MiniBossData>();
             var bar = Engine.NewPrefab("Bar", typeof(SpriteRenderer), typeof(global::UI.SpriteProgressBar)).GetComponent<global::UI.SpriteProgressBar>();

@@ -16,7 +16,7 @@ namespace Game.Tests.Talnenix.World
     public class BulletTests : ArenaTest
     {
         [Fact]
-        public void J15_Core28_A_spawned_bullet_flies_its_speed_until_its_lifetime_ends_and_goes_back_to_its_pool()
+        public void A_spawned_bullet_flies_its_speed_until_its_lifetime_ends_and_goes_back_to_its_pool()
         {
             Arena();
             var data = BulletData(speed: 100, lifeTime: 0.5f);
@@ -34,7 +34,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void J16_A_skill_bullet_hits_enemies_for_the_skills_damage_with_its_crit_and_pierces_once()
+        public void A_skill_bullet_hits_enemies_for_the_skills_damage_with_its_crit_and_pierces_once()
         {
             var slime = Fighter("Slime", health: 100);
             Arena();
@@ -54,7 +54,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void J16_A_healing_bullet_gives_the_hero_its_skills_value()
+        public void A_healing_bullet_gives_the_hero_its_skills_value()
         {
             Arena();
             var data = BulletData(name: "Heal");
@@ -132,7 +132,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void J15_A_bullet_rebounds_off_the_screen_edge_as_often_as_it_may()
+        public void A_bullet_rebounds_off_the_screen_edge_as_often_as_it_may()
         {
             Arena();
             var data = BulletData(speed: 300);
@@ -147,7 +147,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void J17_A_bullet_dies_at_the_screen_wall_and_its_hits_may_drop_loot()
+        public void A_bullet_dies_at_the_screen_wall_and_its_hits_may_drop_loot()
         {
             Arena();
             var data = BulletData(speed: 600);
@@ -168,7 +168,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void J41_A_standalone_emitter_fires_its_patterns_volley_for_the_hero_then_reloads()
+        public void A_standalone_emitter_fires_its_patterns_volley_for_the_hero_then_reloads()
         {
             Arena();
             var spark = BulletData(speed: 100, name: "Spark");
@@ -208,7 +208,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void J15_A_laser_bullet_beams_to_the_enemy_it_hit_and_reports_its_laser_hits_while_the_beam_is_on_it()
+        public void A_laser_bullet_beams_to_the_enemy_it_hit_and_reports_its_laser_hits_while_the_beam_is_on_it()
         {
             var slime = Fighter("Slime");
             Arena();

@@ -14,7 +14,7 @@ namespace Game.Tests.Talnenix.World
     public class EnemyTests : ArenaTest
     {
         [Fact]
-        public void J18_J19_An_enemy_takes_the_managers_damage_and_at_death_leaves_the_table_drops_its_loot_and_EXP_and_goes()
+        public void An_enemy_takes_the_managers_damage_and_at_death_leaves_the_table_drops_its_loot_and_EXP_and_goes()
         {
             var slime = Fighter("Slime", health: 30, exp: 8);
             var coin = Engine.NewPrefab("Coin", typeof(PickableHealPack));
@@ -38,7 +38,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void J20_An_enemy_walks_to_the_hero_through_the_navigation_systems_and_stands_while_frozen()
+        public void An_enemy_walks_to_the_hero_through_the_navigation_systems_and_stands_while_frozen()
         {
             var bat = Fighter("Bat", speed: 100);
             Arena();
@@ -59,7 +59,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void J21_Armour_takes_its_value_off_each_typed_hit_and_leaves_no_less_than_nothing()
+        public void Armour_takes_its_value_off_each_typed_hit_and_leaves_no_less_than_nothing()
         {
             var golem = Fighter("Golem", health: 100, armour: 5);
             Arena();
@@ -74,7 +74,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void J21_A_slowing_bullet_hands_its_slow_to_the_enemys_movement_for_its_duration()
+        public void A_slowing_bullet_hands_its_slow_to_the_enemys_movement_for_its_duration()
         {
             var bat = Fighter("Bat", speed: 80);
             var frost = BulletData();
@@ -94,7 +94,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void J22_An_enemy_touching_the_hero_deals_its_attack_power()
+        public void An_enemy_touching_the_hero_deals_its_attack_power()
         {
             var slime = Fighter("Slime");
             var touch = slime.enemyPrefab.AddComponent<EnemyDamageOnTouch>();
@@ -108,7 +108,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void J23_A_burst_enemy_dies_and_fires_its_bullets_at_the_hero()
+        public void A_burst_enemy_dies_and_fires_its_bullets_at_the_hero()
         {
             var bomb = Fighter("Bomb", attack: 7);
             var burster = bomb.enemyPrefab.AddComponent<EnemyBurster>();
@@ -127,7 +127,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void Core27_At_the_enemy_cap_further_spawns_wait_in_the_queue_until_an_enemy_dies()
+        public void At_the_enemy_cap_further_spawns_wait_in_the_queue_until_an_enemy_dies()
         {
             var slime = Fighter("Slime");
             var dungeon = Arena();
@@ -154,7 +154,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void J20_An_enemy_left_off_screen_for_its_threshold_comes_back_at_its_offset_from_the_hero()
+        public void An_enemy_left_off_screen_for_its_threshold_comes_back_at_its_offset_from_the_hero()
         {
             var slime = Fighter("Slime");
             Arena();
@@ -169,7 +169,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void J22_An_enemys_melee_weapon_opens_its_hit_area_when_used_and_hits_at_its_owners_attack_power()
+        public void An_enemys_melee_weapon_opens_its_hit_area_when_used_and_hits_at_its_owners_attack_power()
         {
             var orc = Fighter("Orc", attack: 15);
             var blade = Engine.NewPrefab("Blade", typeof(BoxCollider2D), typeof(FireballMeleeWeapon)).GetComponent<FireballMeleeWeapon>();

@@ -21,7 +21,7 @@ namespace Game.Tests.Talnenix.World
         static void DropExp(float exp, Vector2 at) => new GameObject("Dead") { transform = { position = at } }.AddComponent<ExpLootActor>().SpawnLoot(exp);
 
         [Fact]
-        public void J31_J32_EXP_in_the_heros_magnet_range_flies_to_it_and_counts_for_the_dungeon_and_the_player_while_far_drops_stay_hidden()
+        public void EXP_in_the_heros_magnet_range_flies_to_it_and_counts_for_the_dungeon_and_the_player_while_far_drops_stay_hidden()
         {
             var dungeon = Arena();
             var gained = new List<float>();
@@ -44,7 +44,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void J32_Picked_up_EXP_counts_for_the_player_at_the_rate_its_level_has_on_the_conversion_curve()
+        public void Picked_up_EXP_counts_for_the_player_at_the_rate_its_level_has_on_the_conversion_curve()
         {
             Arena();
             Set(TALNENIXConfigManager.Instance.DungeonGlobalConfig, "playerExpConversionRateByLevelCurve", new AnimationCurve(new Keyframe(0, 0, 2, 2), new Keyframe(1, 2, 2, 2)));
@@ -57,7 +57,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void J32_Picked_artifacts_and_equipment_from_the_dungeons_tables_join_both_libraries_and_a_heal_pack_heals()
+        public void Picked_artifacts_and_equipment_from_the_dungeons_tables_join_both_libraries_and_a_heal_pack_heals()
         {
             var ring = ScriptableObject.CreateInstance<ArtifactData>().With(a => (a.rarity, a.icon) = (RarityType.Rare, Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero)));
             var rings = ScriptableObject.CreateInstance<ArtifactBaseLootTableData>();
@@ -121,7 +121,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void J33_Core29_A_chest_the_hero_comes_near_opens_and_after_its_feedback_drops_its_coins_in_piles_by_size()
+        public void A_chest_the_hero_comes_near_opens_and_after_its_feedback_drops_its_coins_in_piles_by_size()
         {
             Arena();
             var chest = Chest(Coin());
@@ -140,7 +140,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void Core30_A_magnet_pickup_the_hero_draws_in_pulls_every_drop_to_it_and_opens_every_chest()
+        public void A_magnet_pickup_the_hero_draws_in_pulls_every_drop_to_it_and_opens_every_chest()
         {
             Arena();
             var chest = Object.Instantiate(Chest(Coin()), new Vector3(400, 0, 0), Quaternion.identity);
@@ -159,7 +159,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void Core31_A_chosen_item_enhancement_drops_its_item_around_the_hero()
+        public void A_chosen_item_enhancement_drops_its_item_around_the_hero()
         {
             Arena();
             var potion = ScriptableObject.CreateInstance<InstanceEnhanceData>();

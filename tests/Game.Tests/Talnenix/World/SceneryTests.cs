@@ -30,7 +30,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void J34_Core30_An_enemy_spawn_plays_a_pooled_sprite_effect_through_its_frames_and_a_particle_effect_returns_after_its_duration()
+        public void An_enemy_spawn_plays_a_pooled_sprite_effect_through_its_frames_and_a_particle_effect_returns_after_its_duration()
         {
             var slime = Fighter("Slime");
             var pool = Pool();
@@ -62,7 +62,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void J28_The_floor_shows_the_maps_ground_and_scrolls_its_texture_with_the_camera()
+        public void The_floor_shows_the_maps_ground_and_scrolls_its_texture_with_the_camera()
         {
             var ground = Frame();
             var scroller = new GameObject("Floor").AddComponent<DungeonFloorUVScroller>();
@@ -79,7 +79,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void J30_While_enemies_live_the_door_and_the_walk_wait_then_the_door_opens_and_the_hero_is_walked_along_the_path()
+        public void While_enemies_live_the_door_and_the_walk_wait_then_the_door_opens_and_the_hero_is_walked_along_the_path()
         {
             var slime = Fighter("Slime");
             Arena();
@@ -115,7 +115,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void Core21_The_level_bounds_set_at_the_dungeon_start_hold_spawned_enemies_and_the_camera()
+        public void The_level_bounds_set_at_the_dungeon_start_hold_spawned_enemies_and_the_camera()
         {
             var slime = Fighter("Slime");
             var confined = 0;

@@ -30,7 +30,7 @@ namespace Game.Tests.Talnenix.World
         };
 
         [Fact]
-        public void J27_Map_and_global_spawners_spawn_their_waves_at_their_places_until_their_lifespans_end()
+        public void Map_and_global_spawners_spawn_their_waves_at_their_places_until_their_lifespans_end()
         {
             var slime = Fighter("Slime");
             var bat = Fighter("Bat");
@@ -51,7 +51,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void J27_A_map_spawner_held_at_the_enemy_cap_keeps_its_waves_until_the_cap_allows_them()
+        public void A_map_spawner_held_at_the_enemy_cap_keeps_its_waves_until_the_cap_allows_them()
         {
             var slime = Fighter("Slime");
             var performance = Set(ScriptableObject.CreateInstance<DungeonPerformanceConfigSO>(), "enemyMaxSpawnCount", 0);
@@ -71,7 +71,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void J27_Core32_The_boss_wave_clears_the_field_and_the_bosss_death_opens_the_chests_draws_the_drops_and_reloads_the_run()
+        public void The_boss_wave_clears_the_field_and_the_bosss_death_opens_the_chests_draws_the_drops_and_reloads_the_run()
         {
             var slime = Fighter("Slime");
             var ogre = Boss();

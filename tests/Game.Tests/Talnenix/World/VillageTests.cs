@@ -45,7 +45,7 @@ namespace Game.Tests.Talnenix.World
         }
 
         [Fact]
-        public void J35_J36_J37_The_village_places_its_NPC_and_buildings_which_answer_the_hero_and_clicks_and_the_contractor_chats()
+        public void The_village_places_its_NPC_and_buildings_which_answer_the_hero_and_clicks_and_the_contractor_chats()
         {
             var tree = ScriptableObject.CreateInstance<ContractTree>();
             tree.techtreeNodes.Add(new TALNENIXTechTreeNode { techID = "Shed" });
