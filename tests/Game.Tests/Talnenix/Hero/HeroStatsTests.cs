@@ -121,7 +121,7 @@ namespace Game.Tests.Talnenix.Hero
             // 10 XP reach level 1 (the curve gives 100 × 0.1).
             MMPersistentSingleton<PlayerManager>.Instance.AddExp(HeroType.Yuri, 10);
 
-            // The rolled stats wait for the level-up notice: closing it applies them (UiB SkillTests).
+            // The rolled stats wait for the level-up notice: closing it applies them (Screens SkillTests).
             Assert.Equal(1, ((HeroStatsData)stats.runtimeClone).CurrentLevel);
             Assert.Equal(5f, Assert.Single(((HeroStatsData)stats.runtimeClone).GetStatsForLevel(1)).value);
         }

@@ -9,10 +9,10 @@ using UnityEngine.StandIn;
 using Welnoria;
 using Xunit;
 
-namespace Game.Tests.Talnenix.UiB
+namespace Game.Tests.Talnenix.Screens
 {
     /// <summary>Skill recipes, the camera registry, the input adapters.</summary>
-    public class HeroJobTests : UiBTest
+    public class HeroJobTests : ScreenTest
     {
         [Fact]
         public void EquippingARecipesSkillsOffersItsResultWhoseEquipUnlocksItInTheChart()

@@ -14,10 +14,10 @@ using Welnoria;
 using Welnoria.Localization;
 using Xunit;
 
-namespace Game.Tests.Talnenix.UiB
+namespace Game.Tests.Talnenix.Screens
 {
     /// <summary>The adventure map and node moves, node popups, run HUD, clear popups, event shop.</summary>
-    public class AdventureTests : UiBTest
+    public class AdventureTests : ScreenTest
     {
         static AdventureModePossibleMapNode NodeKind(AdventureModeMapType type)
         {

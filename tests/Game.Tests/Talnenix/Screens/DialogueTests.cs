@@ -6,13 +6,13 @@ using UnityEngine.UI;
 using Yarn.Unity;
 using Xunit;
 
-namespace Game.Tests.Talnenix.UiB
+namespace Game.Tests.Talnenix.Screens
 {
     /// <summary>
     /// The dialogue line views. The Yarn stand-in runs a dialogue but has no lines to deliver, so the tests
     /// hand each view its line as the runner does.
     /// </summary>
-    public class DialogueTests : UiBTest
+    public class DialogueTests : ScreenTest
     {
         static LocalizedLine Line(string text) => new LocalizedLine { Text = new MarkupParseResult(text) };
 

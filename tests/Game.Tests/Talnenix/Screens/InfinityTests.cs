@@ -14,10 +14,10 @@ using Welnoria;
 using Welnoria.Techtree;
 using Xunit;
 
-namespace Game.Tests.Talnenix.UiB
+namespace Game.Tests.Talnenix.Screens
 {
     /// <summary>The infinity entry page, run buff slot machine, result popup pages and leaderboard.</summary>
-    public class InfinityTests : UiBTest
+    public class InfinityTests : ScreenTest
     {
         /// <summary>The infinity dungeon scene's manager on an empty map with one difficulty, started with the hero.</summary>
         static InfinityDungeonManager InfinityRun()

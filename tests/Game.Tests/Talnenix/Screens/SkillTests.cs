@@ -14,10 +14,10 @@ using Welnoria.Localization;
 using Welnoria.Techtree;
 using Xunit;
 
-namespace Game.Tests.Talnenix.UiB
+namespace Game.Tests.Talnenix.Screens
 {
     /// <summary>The level-up skill choice, the level-up notice, the skill chart, skill HUDs.</summary>
-    public class SkillTests : UiBTest
+    public class SkillTests : ScreenTest
     {
         static NewSkillPopup NewSkillPrefab(DataLibrary library, TechtreeResources diamonds)
         {

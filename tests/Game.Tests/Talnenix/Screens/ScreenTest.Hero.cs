@@ -9,10 +9,10 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Welnoria;
 
-namespace Game.Tests.Talnenix.UiB
+namespace Game.Tests.Talnenix.Screens
 {
     /// <summary>The hero of a level, as the boot and dungeon scenes and the hero prefab would hold it.</summary>
-    public abstract partial class UiBTest
+    public abstract partial class ScreenTest
     {
         static T Stat<T>(string id, float value) where T : ScriptableObject
         {

@@ -16,15 +16,15 @@ using Welnoria;
 using Welnoria.Techtree;
 using Xunit;
 
-namespace Game.Tests.Talnenix.UiB
+namespace Game.Tests.Talnenix.Screens
 {
     /// <summary>
     /// Tests of the skill, shop, story, dungeon-HUD, infinity, adventure and dialogue screens: a fresh engine with what
     /// the scenes would hold, built on demand. An exception caught by the player loop fails the test.
     /// </summary>
-    public abstract partial class UiBTest : EngineTest
+    public abstract partial class ScreenTest : EngineTest
     {
-        protected UiBTest()
+        protected ScreenTest()
         {
             FailOnLoggedExceptions();
             RunGameStartupMethods();

@@ -13,10 +13,10 @@ using Welnoria;
 using Welnoria.Localization;
 using Xunit;
 
-namespace Game.Tests.Talnenix.UiB
+namespace Game.Tests.Talnenix.Screens
 {
     /// <summary>The in-dungeon HUD, driven by the dungeon's events and values.</summary>
-    public class HudTests : UiBTest
+    public class HudTests : ScreenTest
     {
         /// <summary>The dungeon scene's manager, playing the stage the scene was loaded with.</summary>
         static DungeonManager Dungeon(string stageId = "1-3", int waves = 4)

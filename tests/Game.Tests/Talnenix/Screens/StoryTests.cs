@@ -14,10 +14,10 @@ using Welnoria;
 using Welnoria.Techtree;
 using Xunit;
 
-namespace Game.Tests.Talnenix.UiB
+namespace Game.Tests.Talnenix.Screens
 {
     /// <summary>Chapter lobby, mode select, stage result, chapter toast, story slot machine, rewards.</summary>
-    public class StoryTests : UiBTest
+    public class StoryTests : ScreenTest
     {
         static DungeonTree Chapter(int number, params (string id, bool unlocked)[] stages) => Asset<DungeonTree>("Chapter " + number, t =>
         {

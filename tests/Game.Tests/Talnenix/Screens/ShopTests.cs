@@ -15,10 +15,10 @@ using Welnoria.Techtree;
 using UnityEngine.StandIn;
 using Xunit;
 
-namespace Game.Tests.Talnenix.UiB
+namespace Game.Tests.Talnenix.Screens
 {
     /// <summary>The shop page and its cards, the shop item widget, contracts.</summary>
-    public class ShopTests : UiBTest
+    public class ShopTests : ScreenTest
     {
         static ShopItemData Offer(GameShopMenuType menu, TechtreeResources item, int amount, TechtreeResources currency, int cost) =>
             Asset<ShopItemData>(item.title + " pack", d =>
