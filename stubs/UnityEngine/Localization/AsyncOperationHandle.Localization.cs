@@ -1,7 +1,5 @@
 // Stand-in for Unity's ResourceManagement AsyncOperationHandle<T>, only as LocalizationSettings'
 // InitializationOperation uses it: the operation is always done, and a Completed handler runs at once.
-// (The ResourceManagement folder belongs to another part of the stand-ins; the lead reconciles this
-// declaration with it if both exist.)
 using System;
 
 namespace UnityEngine.ResourceManagement.AsyncOperations
