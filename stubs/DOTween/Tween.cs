@@ -65,8 +65,7 @@ namespace DG.Tweening
                 Startup();
             }
             elapsed = time;
-            float full = FullDuration;
-            bool end = time >= full;
+            bool end = time >= FullDuration;
             float local;
             if (end || duration <= 0f) local = duration;
             else
