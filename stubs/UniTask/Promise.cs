@@ -93,8 +93,7 @@ namespace Cysharp.Threading.Tasks
             {
                 running[stage] = new List<Func<bool>>();
                 waiting[stage] = new List<Func<bool>>();
-                var s = stage;
-                Engine.Register(s, () => Run(s));
+                Engine.Register(stage, () => Run(stage));
             }
             Engine.OnReset += () =>
             {
