@@ -90,49 +90,49 @@ namespace UnityEngine.Playables
     /// <summary>The members Unity offers on every kind of playable.</summary>
     public static partial class PlayableExtensions
     {
-        static PlayableNode N<U>(U playable) where U : struct, IPlayable => playable.Node;
+        static PlayableNode NodeOf<U>(U playable) where U : struct, IPlayable => playable.Node;
 
-        public static PlayableGraph GetGraph<U>(this U playable) where U : struct, IPlayable => new PlayableGraph(N(playable)?.graph);
+        public static PlayableGraph GetGraph<U>(this U playable) where U : struct, IPlayable => new PlayableGraph(NodeOf(playable)?.graph);
 
-        public static int GetInputCount<U>(this U playable) where U : struct, IPlayable => N(playable)?.inputs?.Length ?? 0;
+        public static int GetInputCount<U>(this U playable) where U : struct, IPlayable => NodeOf(playable)?.inputs?.Length ?? 0;
 
         public static Playable GetInput<U>(this U playable, int inputIndex) where U : struct, IPlayable
         {
-            var node = N(playable);
+            var node = NodeOf(playable);
             return node?.inputs != null && inputIndex >= 0 && inputIndex < node.inputs.Length ? node.inputs[inputIndex] : Playable.Null;
         }
 
         public static float GetInputWeight<U>(this U playable, int inputIndex) where U : struct, IPlayable
         {
-            var node = N(playable);
+            var node = NodeOf(playable);
             return node?.weights != null && inputIndex >= 0 && inputIndex < node.weights.Length ? node.weights[inputIndex] : 0f;
         }
 
-        public static double GetTime<U>(this U playable) where U : struct, IPlayable => N(playable)?.Time ?? 0;
+        public static double GetTime<U>(this U playable) where U : struct, IPlayable => NodeOf(playable)?.Time ?? 0;
 
         public static void SetTime<U>(this U playable, double value) where U : struct, IPlayable
         {
-            var node = N(playable);
+            var node = NodeOf(playable);
             if (node != null) node.Time = value;
         }
 
-        public static double GetDuration<U>(this U playable) where U : struct, IPlayable => N(playable)?.Duration ?? 0;
+        public static double GetDuration<U>(this U playable) where U : struct, IPlayable => NodeOf(playable)?.Duration ?? 0;
 
         public static void SetSpeed<U>(this U playable, double value) where U : struct, IPlayable
         {
-            var node = N(playable);
+            var node = NodeOf(playable);
             if (node != null) node.Speed = value;
         }
 
-        public static PlayState GetPlayState<U>(this U playable) where U : struct, IPlayable => N(playable)?.state ?? PlayState.Paused;
+        public static PlayState GetPlayState<U>(this U playable) where U : struct, IPlayable => NodeOf(playable)?.state ?? PlayState.Paused;
 
         public static void Pause<U>(this U playable) where U : struct, IPlayable
         {
-            var node = N(playable);
+            var node = NodeOf(playable);
             if (node != null) node.state = PlayState.Paused;
         }
 
-        public static bool IsDone<U>(this U playable) where U : struct, IPlayable => N(playable)?.IsDone ?? false;
+        public static bool IsDone<U>(this U playable) where U : struct, IPlayable => NodeOf(playable)?.IsDone ?? false;
     }
 
     internal sealed partial class PlayableGraphData
