@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests.Navigation
 {
-    /// <summary>008's jobs, each run through the default world as the player loop updates it.</summary>
+    /// <summary>ProjectDawn's agent navigation: each system run through the default world as the player loop updates it.</summary>
     public class NavigationTests : EngineTest
     {
         readonly World world;
