@@ -12,7 +12,7 @@ using Xunit;
 namespace Game.Tests.Talnenix.Screens
 {
     /// <summary>Skill recipes, the camera registry, the input adapters.</summary>
-    public class HeroJobTests : ScreenTest
+    public class SkillRecipeCameraAndInputTests : ScreenTest
     {
         [Fact]
         public void EquippingARecipesSkillsOffersItsResultWhoseEquipUnlocksItInTheChart()
