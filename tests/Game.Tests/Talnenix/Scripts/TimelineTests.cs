@@ -187,21 +187,21 @@ namespace Game.Tests.Talnenix.Scripts
             var door = new GameObject("Door");
             var light = new GameObject("Light");
             door.SetActive(false);
-            var mover = Make<BulletTesterless>();
+            var component = Make<PlainBehaviour>();
             var timeline = new Timeline(Asset<GameObjectActivationTrack>(), null,
                 Clip(Asset<GameObjectActivationClip>(c => { c.targetObject = Ref(door); c.condition = GameObjectActivationBehavior.Condition.Activate; }), 0, 1),
                 Clip(Asset<GameObjectActivationClip>(c => { c.targetObject = Ref(light); c.condition = GameObjectActivationBehavior.Condition.Toggle; }), 0, 1),
-                Clip(Asset<GameObjectActivationClip>(c => { c.targetComponent = Ref<MonoBehaviour>(mover); c.condition = GameObjectActivationBehavior.Condition.DisableComponent; }), 0, 1));
+                Clip(Asset<GameObjectActivationClip>(c => { c.targetComponent = Ref<MonoBehaviour>(component); c.condition = GameObjectActivationBehavior.Condition.DisableComponent; }), 0, 1));
 
             timeline.At(0.2);
             timeline.At(0.4);
 
             Assert.True(door.activeSelf);
             Assert.False(light.activeSelf);
-            Assert.False(mover.enabled);
+            Assert.False(component.enabled);
         }
 
-        sealed class BulletTesterless : MonoBehaviour { }
+        sealed class PlainBehaviour : MonoBehaviour { }
 
         [Fact]
         public void PauseHeroClipFreezesTheEnemiesAndAutoResumeWakesThemAtTheClipEnd()
