@@ -219,7 +219,7 @@ namespace Game.Tests.Talnenix.Ui
             var price = Price((LocalizeStringEvent)Get(enhance, "enhancePriceStringEvent"));
             var toMaxPrice = Price((LocalizeStringEvent)Get(enhance, "enhanceMaxPriceStringEvent"));
             string Level(string drawer) => ((InventoryBaseItemInfoHUD)Get(enhance, drawer)).Data == null ? null : ((InventoryBaseItemInfo)Get(Get(enhance, drawer), "info")).LevelText.text;
-            var blade1 = (EquipmentData)blade.runtimeClone;
+            var runtimeBlade = (EquipmentData)blade.runtimeClone;
             Engine.Run(3);
 
             Assert.Equal("Weapon", ((TMPro.TMP_Text)Get(page, "titleText")).text);
@@ -230,15 +230,15 @@ namespace Game.Tests.Talnenix.Ui
             enhance.OnEnhanceButtonClicked();
             var popup = (EquipmentEnhanceResultPopup)PopupManager.GetPopup(PopupType.EquipmentEnhanceResultPopup);
             Assert.True(popup.IsOpen);
-            Assert.Equal((2, 15, "Lv. 2"), (blade1.level, ((TechtreeResources)gold.runtimeClone).value, popup.Info.LevelText.text));
+            Assert.Equal((2, 15, "Lv. 2"), (runtimeBlade.level, ((TechtreeResources)gold.runtimeClone).value, popup.Info.LevelText.text));
             Assert.Equal(("Lv. 2", "Lv. 3"), (Level("selectedEquipmentInfoDrawer"), Level("enhancedEquipmentInfoDrawer")));
 
             enhance.OnEnhanceToMaxButtonClicked();
-            Assert.Equal(2, blade1.level);
+            Assert.Equal(2, runtimeBlade.level);
             ((TechtreeResources)gold.runtimeClone).value = 100;
             enhance.OnEnhanceToMaxButtonClicked();
             Engine.Run(3);
-            Assert.Equal((5, 70), (blade1.level, ((TechtreeResources)gold.runtimeClone).value));
+            Assert.Equal((5, 70), (runtimeBlade.level, ((TechtreeResources)gold.runtimeClone).value));
             Assert.Null(Level("selectedEquipmentInfoDrawer"));
         }
     
