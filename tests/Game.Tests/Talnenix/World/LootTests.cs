@@ -83,8 +83,8 @@ namespace Game.Tests.Talnenix.World
 
             // As the magnet hands each drop to the hero.
             Assert.True(relic.Pick(Hero) && gear.Pick(Hero) && heal.Pick(Hero));
-            var hero = save.GetDataLibrary(TALNENIXDataType.Hero);
-            foreach (var lib in new[] { library, hero })
+            var heroLibrary = save.GetDataLibrary(TALNENIXDataType.Hero);
+            foreach (var lib in new[] { library, heroLibrary })
             {
                 Assert.Equal(ring.initialGuid, lib.GetAllRuntimeDataObjectsByType(typeof(ArtifactData)).Single().initialGuid);
                 var item = (EquipmentData)lib.GetAllRuntimeDataObjectsByType(typeof(EquipmentData)).Single();
