@@ -139,8 +139,8 @@ namespace Game.Tests.Talnenix.Ui
             Set(exp, "maxXP", 900L);
             Set(exp, "progressionCurve", AnimationCurve.Linear(0, 0, 1, 1));
             PlayerManager.Instance.PlayerData.heroStatsDatas = new List<HeroStatsData> { Levelled(HeroType.Yuri, 2, exp), Levelled(HeroType.Mio, 9, exp) };
-            var level = Scene<UserInfoHUD>("User", u => Set(u, "heroLevelHUD", Child<HeroLevelHUD>(u, "Level", l => (l.levelText, l.maxTextObj) = (l.gameObject.AddComponent<TMPro.TextMeshProUGUI>(), new GameObject("MAX")))));
-            var levelHud = (HeroLevelHUD)Get(level, "heroLevelHUD");
+            var userInfo = Scene<UserInfoHUD>("User", u => Set(u, "heroLevelHUD", Child<HeroLevelHUD>(u, "Level", l => (l.levelText, l.maxTextObj) = (l.gameObject.AddComponent<TMPro.TextMeshProUGUI>(), new GameObject("MAX")))));
+            var levelHud = (HeroLevelHUD)Get(userInfo, "heroLevelHUD");
             Engine.Run(2);
             Assert.True(rope.LeoRopeImage.enabled);
             Assert.Equal("100", health.text.text);
