@@ -33,7 +33,7 @@ namespace Game.Tests.Talnenix.Screens
             var nodes = kinds.Select((kind, i) => new AdventureModeMapNode { id = i, mapNodeGuid = kind.GUID, position = new Vector2(i * 10, i * 20) }).ToList();
             (nodes[0].isStartingPoint, nodes[0].nextNodes, nodes[1].nextNodes, nodes[2].nextNodes) = (true, new List<int> { 1, 2 }, new List<int> { 3 }, new List<int> { 3 });
             var map = new AdventureModeMap(nodes);
-            // The map being walked; it comes from a node table that is no longer in the game.
+            // The map being walked, set directly: the game's own map start (GenerateNewMapForStart) makes none.
             typeof(AdventureModeMapManager).GetProperty(nameof(AdventureModeMapManager.currentMap)).SetValue(null, map);
             Scene<MoreMountains.TopDownEngine.LevelManager>();
             Scene<AdventureModeMapManager>(m => m.mapConfig = ScriptableObject.CreateInstance<AdventureModeMapConfig>());
