@@ -25,10 +25,10 @@ namespace Welnoria.Logic
             }
             // Each call appends a new entry, so initializing the node twice makes one exit fire
             // the output twice.
-            AddEventTrigger(OnPointerEnter, EventTriggerType.PointerExit);
+            AddEventTrigger(OnPointerExit, EventTriggerType.PointerExit);
         }
 
-        void OnPointerEnter()
+        void OnPointerExit()
         {
             ExecuteNextNode(index: 0);
         }
