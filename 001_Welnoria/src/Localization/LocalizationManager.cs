@@ -116,14 +116,12 @@ namespace Welnoria.Localization
         /// </summary>
         public string GetLocalizedText(string _key, params Dictionary<string, object>[] _params)
         {
-            string localizedString = ReturnString(_key, null, _params);
-            return localizedString;
+            return ReturnString(_key, null, _params);
         }
 
         public string GetLocalizedText(string _key, System.Type _type, params Dictionary<string, object>[] _params)
         {
-            string localizedString = ReturnString(_key, _type, _params);
-            return localizedString;
+            return ReturnString(_key, _type, _params);
         }
 
         private string ReturnString(string _key, Type _type, params Dictionary<string, object>[] _params)
