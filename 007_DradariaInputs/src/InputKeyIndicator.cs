@@ -165,9 +165,7 @@ namespace Dradaria.Inputs
             {
                 // Without a localized string, the current text is reused with its sprite tags
                 // removed. This stops icons from stacking on each refresh.
-                string localized = localizeStringEvent.StringReference.GetLocalizedString();
-                
-                return localized;
+                return localizeStringEvent.StringReference.GetLocalizedString();
             }
             
             // 로컬라이징이 없거나 유효하지 않은 경우 sprite 태그를 제거한 텍스트 사용
