@@ -326,7 +326,7 @@ namespace Dradaria.Inputs
         // 등록된 Enabler 목록. 관리가 단순해지고 우선순위 조회가 용이함.
         private readonly List<IInputDeviceEnabler> _enablers = new List<IInputDeviceEnabler>();
         /// <summary>
-        /// Stored, never read within the shown code.
+        /// Stored, never read.
         /// </summary>
         private PlayerInput _input;
 
