@@ -133,12 +133,12 @@ namespace TALNENIX.Model {
                             addtionalPattern.additionalRebound = addValue;
                     }
                     if (upgrade is BulletScaleUpgrade) {
-                        float scale = (float)upgrade.Value;
+                        float scale = upgrade.Value;
                         if (scale > addtionalPattern.bulletScale)
                             addtionalPattern.bulletScale = scale;
                     }
                     if (upgrade is BulletClusterScaleUpgrade) {
-                        float scale = (float)upgrade.Value;
+                        float scale = upgrade.Value;
                         if (scale > addtionalPattern.bulletClusterScale)
                             addtionalPattern.bulletClusterScale = scale;
                     }
