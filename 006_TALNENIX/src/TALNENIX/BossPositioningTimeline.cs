@@ -136,9 +136,7 @@ namespace TALNENIX
                 }
             }
 
-            ScriptPlayable<BossPositioningMixerBehavior> playable =
-                ScriptPlayable<BossPositioningMixerBehavior>.Create(graph, inputCount);
-            return playable;
+            return ScriptPlayable<BossPositioningMixerBehavior>.Create(graph, inputCount);
         }
     }
 }

@@ -7,8 +7,7 @@ namespace TALNENIX
         /// </summary>
         public static float Remap(float x, float A, float B, float C, float D)
         {
-            var remappedValue = C + (x - A) / (B - A) * (D - C);
-            return remappedValue;
+            return C + (x - A) / (B - A) * (D - C);
         }
     }
 }

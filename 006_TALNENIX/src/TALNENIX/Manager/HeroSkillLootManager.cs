@@ -358,8 +358,7 @@ namespace TALNENIX.Manager
         
         private List<SkillBaseSO> LoadUnlockedSkill()
         {
-            List<SkillBaseSO> unlockedSkills = new List<SkillBaseSO>();
-            return unlockedSkills;
+            return new List<SkillBaseSO>();
         }
 
         /// <summary>

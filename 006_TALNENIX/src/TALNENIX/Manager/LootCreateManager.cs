@@ -181,9 +181,7 @@ namespace TALNENIX.Manager
                 return null;
             }
             
-            var requests = CreateLootRequests(LootActorType.ExpActor, expDrop.gameObject, expAmount, position);
-
-            return requests;
+            return CreateLootRequests(LootActorType.ExpActor, expDrop.gameObject, expAmount, position);
         }
         
         /// <summary>

@@ -164,9 +164,7 @@ namespace TALNENIX.Model
         public StatMeta GetBaseStat(RarityType rarity)
         {
             EquipmentData initialObject = GetInitialDataObject() as EquipmentData;
-            var stat = initialObject.baseStatMetas[(int)rarity - 1];
-
-            return stat;
+            return initialObject.baseStatMetas[(int)rarity - 1];
         }
 
         /// <summary>
