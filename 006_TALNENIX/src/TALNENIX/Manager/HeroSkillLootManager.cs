@@ -95,10 +95,10 @@ namespace TALNENIX.Manager
                     return candidates.Take(num).ToList();
                 }
                 
-                var equippedSkillTypes2 = equippedSkillSOs.Select(s => s.type).ToHashSet();
+                var equippedSkillTypes = equippedSkillSOs.Select(s => s.type).ToHashSet();
                 skillLoots = skillLoot.WeightedSkillLoots
                     .Where(x => x.IsEnable)
-                    .Where(x => equippedSkillTypes2.Contains(x.Skill.type) && 
+                    .Where(x => equippedSkillTypes.Contains(x.Skill.type) && 
                                 !equippedSkillSOs.Contains(x.Skill));
             }
             else
