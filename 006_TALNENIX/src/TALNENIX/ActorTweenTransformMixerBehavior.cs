@@ -75,13 +75,13 @@ namespace TALNENIX
 
                 for (int i = 0; i < inputCount; i++)
                 {
-                    var playable2 = (ScriptPlayable<ActorTweenTransformBehavior>)playable.GetInput(i);
-                    playables.Add(playable2);
+                    var inputPlayable = (ScriptPlayable<ActorTweenTransformBehavior>)playable.GetInput(i);
+                    playables.Add(inputPlayable);
                 }
             
-                foreach (var playable2 in playables)
+                foreach (var inputPlayable in playables)
                 {
-                    playable2.GetBehaviour().Initialize(target);
+                    inputPlayable.GetBehaviour().Initialize(target);
                 }
             }
 
@@ -96,12 +96,12 @@ namespace TALNENIX
             // Find the input that affects the result to any extent and get its time.
             for (var i = 0; i < inputCount; i++)
             {
-                var playable2 = (ScriptPlayable<ActorTweenTransformBehavior>)playable.GetInput(i);
-                var behaviour = playable2.GetBehaviour();
+                var inputPlayable = (ScriptPlayable<ActorTweenTransformBehavior>)playable.GetInput(i);
+                var behaviour = inputPlayable.GetBehaviour();
 
                 var weight = playable.GetInputWeight(i);
                 // With a zero duration this gives infinity or NaN.
-                var progress = (float)(playable2.GetTime() / playable2.GetDuration());
+                var progress = (float)(inputPlayable.GetTime() / inputPlayable.GetDuration());
 
                 if (weight == 0f)
                 {
@@ -109,7 +109,7 @@ namespace TALNENIX
                     // In the state of weight 0, the calculation is not performed normally, so it is skipped with continue and there is a possibility of being overwritten with the next.
                     // If the next weight is 0, it will be 0 at the end, so the blend will fail.
                     // So, if it is paused after having progressed, we keep it once.
-                    if (playable2.GetPlayState() == PlayState.Paused && progress > 0f)
+                    if (inputPlayable.GetPlayState() == PlayState.Paused && progress > 0f)
                     {
                         latestBehaviour = behaviour;
                     }
