@@ -245,8 +245,7 @@ namespace TALNENIX.UI
                         var rarityComp = b.rarity.CompareTo(a.rarity);
                         if (rarityComp == 0)
                         {
-                            var levelComp = b.level.CompareTo(a.level);
-                            return levelComp;
+                            return b.level.CompareTo(a.level);
                         }
                         return rarityComp;
                     });

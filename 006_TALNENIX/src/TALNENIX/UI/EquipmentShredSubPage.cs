@@ -284,8 +284,7 @@ namespace TALNENIX.UI
                         var rarityComp = br.CompareTo(ar);
                         if (rarityComp == 0)
                         {
-                            var levelComp = bl.CompareTo(al);
-                            return levelComp;
+                            return bl.CompareTo(al);
                         }
                         return rarityComp;
                     });

@@ -158,8 +158,7 @@ namespace TALNENIX.World
             // Cooldown is scaled by 100/(100+haste), rounded to 4 places. Example: base 10 with
             // haste 25 gives 10 * 0.8 = 8; haste 100 gives 10 * 0.5 = 5. Haste equal to -100
             // divides by zero.
-            var coolTime = _skillStats.Records[SkillStat.COOLDOWN_DEF_ID].GetValue() * (float)Math.Round(100 / (100 + hasteNumber), 4);
-            return coolTime;
+            return _skillStats.Records[SkillStat.COOLDOWN_DEF_ID].GetValue() * (float)Math.Round(100 / (100 + hasteNumber), 4);
         }
 
         private float UpdateDropRateBonus()

@@ -40,8 +40,7 @@ namespace TALNENIX.World
                         Where(tr => IsInViewport(tr)).ToList();
                     return listTarget2 != null && listTarget2.Count > 0 ? listTarget2.First() : null;
                 default:
-                    var listTarget3 = TargetingBasedOnTarget(1);
-                    return listTarget3?.First();
+                    return TargetingBasedOnTarget(1)?.First();
             }
         }
 
