@@ -346,7 +346,7 @@ namespace TALNENIX.UI
                                 break;
                             case ArtifactData artifactA:
                                 aRarity = (int)artifactA.rarity;
-                                aLevel = (int)artifactA.level;
+                                aLevel = artifactA.level;
                                 break;
                         }
 
@@ -358,7 +358,7 @@ namespace TALNENIX.UI
                                 break;
                             case ArtifactData artifactB:
                                 bRarity = (int)artifactB.rarity;
-                                bLevel = (int)artifactB.level;
+                                bLevel = artifactB.level;
                                 break;
                         }
 

@@ -350,7 +350,7 @@ namespace TALNENIX.World
             }
 
             // EnemySpawnPosition is an offset from the boss, not a world position.
-            var desPosition = (Vector2)transform.position + (Vector2)request.EnemySpawnPosition;
+            var desPosition = (Vector2)transform.position + request.EnemySpawnPosition;
             var requestSpawn = new RequestSpawnEnemy(enemyGuid, desPosition, 0f, true);
             var enemyId = MMSingleton<EnemyManager>.Instance.SpawnEnemy(requestSpawn);
             // Minion health is a share of the boss's maximum: a ratio of 0.1 with a 5000 maximum

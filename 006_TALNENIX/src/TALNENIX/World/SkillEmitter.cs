@@ -336,8 +336,8 @@ namespace TALNENIX.World
             // Example: emitter at the origin, rotation 0, no offset, origin (1,0) with rotation 90
             // gives a spawn point of (0,1).
             return Self.position +
-                   (Vector3)(Self.rotation *
-                             (_currentSpawnOffset + Quaternion.Euler(0, 0, rotation) * origin));
+                   (Self.rotation *
+                    (_currentSpawnOffset + Quaternion.Euler(0, 0, rotation) * origin));
         }
 
         private void LookAt(Transform target, float ratio = 1)
