@@ -33,13 +33,13 @@ namespace TALNENIX.UI
     public void Activate(int activateType)
     {
       // HotBarActivateType.Both (2) has no matching HotBarType, so it is sent as Top and Bottom.
-      if (activateType == (int)HotBarActivateType.Both) { Activate(0); Activate(1); return; }
+      if (activateType == (int)HotBarActivateType.Both) { Activate((int)HotBarActivateType.Top); Activate((int)HotBarActivateType.Bottom); return; }
       HotBar.ActiveEvent?.Invoke((HotBarType)activateType);
     }
 
     public void Deactivate(int activateType)
     {
-      if (activateType == (int)HotBarActivateType.Both) { Deactivate(0); Deactivate(1); return; }
+      if (activateType == (int)HotBarActivateType.Both) { Deactivate((int)HotBarActivateType.Top); Deactivate((int)HotBarActivateType.Bottom); return; }
       HotBar.DeactiveEvent?.Invoke((HotBarType)activateType);
     }
   }
