@@ -36,9 +36,9 @@ namespace TALNENIX.World
                 case SkillPositionType.BasedOnScreen:
                     // All in-range candidates are fetched in order before the viewport filter, so
                     // the first visible one is returned even if an earlier one is off screen.
-                    var listTarget2 = TargetingBasedOnTarget(int.MaxValue)?.
+                    var visibleTargets = TargetingBasedOnTarget(int.MaxValue)?.
                         Where(tr => IsInViewport(tr)).ToList();
-                    return listTarget2 != null && listTarget2.Count > 0 ? listTarget2.First() : null;
+                    return visibleTargets != null && visibleTargets.Count > 0 ? visibleTargets.First() : null;
                 default:
                     return TargetingBasedOnTarget(1)?.First();
             }
