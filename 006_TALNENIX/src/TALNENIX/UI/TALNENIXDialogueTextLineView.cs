@@ -137,7 +137,7 @@ namespace TALNENIX.UI
 
         protected virtual IEnumerator RunLineInternal(LocalizedLine dialogueLine, Action onDialogueLineFinished)
         {
-            IEnumerator MyCoroutine()
+            IEnumerator PresentLine()
             {
                 lineText.gameObject.SetActive(value: true);
                 if (continueButton != null)
@@ -180,7 +180,7 @@ namespace TALNENIX.UI
             }
 
             _currentLine = dialogueLine;
-            yield return StartCoroutine(MyCoroutine());
+            yield return StartCoroutine(PresentLine());
             // Marks the fade token finished so a later advance is not spent interrupting a fade
             // that already ended.
             _currentStopToken.Complete();
