@@ -20,13 +20,13 @@ namespace TALNENIX.UI
 
     private IEnumerator Waiting()
     {
-      string[] comma = new string[] { ".", "..", "..."};
+      string[] dots = new string[] { ".", "..", "..."};
       int i = 0;
       while (true)
       {
         // Cycles ".", "..", "..." every half second of real time, so it keeps running while the
         // game is paused.
-        desc.text = $"{msg}{comma[i++ % comma.Length]}";
+        desc.text = $"{msg}{dots[i++ % dots.Length]}";
         yield return new WaitForSecondsRealtime(0.5f);
       }
     }
