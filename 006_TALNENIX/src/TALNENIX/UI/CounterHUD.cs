@@ -72,26 +72,26 @@ namespace TALNENIX.UI
             // Ready must run only once the library is initialized, since it reads
             // RuntimeData.Value.
             _started = true;
-            if (dataLibrary.IsInitialized == true)
-            {
-                Ready();
-            }
-            else
-            {
-                dataLibrary.OnDataInitialized += Ready;
-            }
+            ReadyOnceInitialized();
         }
 
         private void OnEnable()
         {
             // The first enable is handled by Start; later enables restore what OnDisable removed.
-            if (!_started)
-                return;
+            if (_started)
+                ReadyOnceInitialized();
+        }
 
+        private void ReadyOnceInitialized()
+        {
             if (dataLibrary.IsInitialized == true)
+            {
                 Ready();
+            }
             else
+            {
                 dataLibrary.OnDataInitialized += Ready;
+            }
         }
 
         protected virtual void OnDisable()
