@@ -39,12 +39,6 @@ namespace TALNENIX.World
         {
             StopAllCoroutines();
 
-            if (_playing)
-            {
-                StartCoroutine(PlayDialogue(text, discountValue));
-                return;
-            }
-
             if (!_playing)
             {
                 _dialogueBox = Instantiate(DialogueBoxPrefab, transform);
