@@ -36,12 +36,18 @@ namespace Welnoria.Localization
         Label lblLocalizedTitle;
 
         /// <summary>
-        /// Returns the string of the first entry whatever the current language is; subclasses may
-        /// override this to pick by language.
+        /// Returns the string of the manager's current language, else that of the first entry, else
+        /// an empty string.
         /// </summary>
         public virtual string GetLocalizedText()
         {
-            return localizedData[0].localizedString;
+            GetManager();
+            for (int i = 0; i < localizedData.Count; i++)
+            {
+                if (manager != null && localizedData[i].language == manager.currentLanguage)
+                    return localizedData[i].localizedString;
+            }
+            return localizedData.Count > 0 ? localizedData[0].localizedString : "";
         }
 
         /// <summary>
@@ -204,12 +210,12 @@ namespace Welnoria.Localization
         }
 
         /// <summary>
-        /// Looks up the manager once and caches it; it assumes the library holds a
-        /// LocalizationManager.
+        /// Looks up the manager once and caches it; the asset getters assume the library holds a
+        /// LocalizationManager, while the text falls back to the first entry without one.
         /// </summary>
         protected void GetManager()
         {
-            if (manager == null)
+            if (manager == null && relatedLibraryObject != null)
             {
                 manager = relatedLibraryObject.GetInitialFirstDataObjectByType(typeof(LocalizationManager)) as LocalizationManager;
             }

@@ -58,9 +58,9 @@ namespace Welnoria.Localization
             if (!found)
             {
                 Debug.LogWarning("Localization - Failed to set language: " + _language + " - Language does not exist");
-                // If the default language is not in the list, this calls SetLanguage, which calls
-                // back here, with no end, ending in stack overflow.
-                SetFallbackLanguage();
+                // A default language missing from the list is not tried again.
+                if (_language != _defaultLanguage)
+                    SetFallbackLanguage();
             }
             else
             {
@@ -127,11 +127,11 @@ namespace Welnoria.Localization
         private string ReturnString(string _key, Type _type, params Dictionary<string, object>[] _params)
         {
             Localization resultData = FindLocalizationData(_key, _type);
-            // This only logs; a missing entry still leads to a NullReferenceException on the next
-            // line.
+            // A missing entry gives the key itself.
             if (resultData == null)
             {
                 Debug.Log("Nothing found");
+                return _key;
             }
             var formatter = new Utils.LocalizationStringFormatter(resultData.GetLocalizedText());
             for (int i = 0; i < _params.Length; i++)

@@ -51,6 +51,9 @@ namespace Game.Tests.Welnoria
             Assert.Same(greeting.localizedData[0].localizedSprite, greeting.GetLocalizedSprite());
             manager.SetLanguage("French");
             Assert.Same(greeting.localizedData[1].localizedSprite, manager.GetLocalizedSprite("Greeting", typeof(Localization)));
+            Assert.Equal("Bonjour Ada", manager.GetLocalizedText("Greeting", new Dictionary<string, object> { ["{0}"] = "Ada" }));
+            Assert.Equal("Nope", manager.GetLocalizedText("Nope"));
+            Assert.Equal("", Asset<Localization>("Empty").GetLocalizedText());
         }
 
         [Fact]
@@ -64,6 +67,9 @@ namespace Game.Tests.Welnoria
 
             Assert.Equal("English", manager.currentLanguage);
             Assert.Equal(new[] { "French", "German", "English" }, changes);
+            Set(manager, "_defaultLanguage", "Latin");
+            Assert.False(manager.SetLanguage("Klingon"));
+            Assert.Equal("English", manager.currentLanguage);
         }
 
         [Fact]
