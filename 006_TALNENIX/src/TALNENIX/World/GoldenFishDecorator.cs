@@ -13,7 +13,7 @@ namespace TALNENIX.World
 
         /// <summary>
         /// Adds 0.1 to each of health, armour, attack power and ability haste multipliers, all
-        /// under the GoldenFish key, including when the relic type is GoldenKey.
+        /// under the GoldenFish key.
         /// </summary>
         public override void Active()
         {

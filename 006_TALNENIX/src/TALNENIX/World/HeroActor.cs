@@ -843,9 +843,10 @@ namespace TALNENIX.World
                         data.Type, data.Level, out var skillSo))
                 {
                     D.Log($"cached skillSo: {skillSo.name}");
-                    // Unlike the adventure path, this adds default skills too and does not
-                    // null-check skillHandler.
-                    skillHandler.AddSkill(skillSo);
+                    // As in the adventure path, default skills are skipped because
+                    // EquipDefaultSkills has already added them. skillHandler is not null-checked.
+                    if (!skillSo.isDefaultSkill)
+                        skillHandler.AddSkill(skillSo);
                 }
             }
 
@@ -1199,7 +1200,8 @@ namespace TALNENIX.World
         /// </summary>
         private void OnContractEvent(ContractEventTypes contractEventType, ContractTree tree, string contractNodeID)
         {
-            runtimeNpcCollection.Clear();
+            foreach (var npc in runtimeNpcCollection.ToList())
+                runtimeNpcCollection.Remove(npc);
             LoadRuntimeNpc();
         }
 

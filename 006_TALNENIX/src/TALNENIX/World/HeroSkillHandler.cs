@@ -364,10 +364,8 @@ namespace TALNENIX.World
         {
             if (equippedSkills != null)
             {
-                // Each RemoveSkill shrinks the list while i grows, so about half the entries are
-                // skipped. Clear then drops the rest from the list without destroying their
-                // objects.
-                for (int i = 0; i < equippedSkills.Count; i++)
+                // Walks from the end, as each RemoveSkill destroys a skill and shrinks the list.
+                for (int i = equippedSkills.Count - 1; i >= 0; i--)
                 {
                     RemoveSkill(equippedSkills[i].skillSo.type);
                 }
@@ -420,8 +418,8 @@ namespace TALNENIX.World
         }
         
         /// <summary>
-        /// A cast beginning enters Start and a cast ending enters End. With no change it enters
-        /// Loop every frame.
+        /// A cast beginning enters Start and a cast ending enters End. Loop follows once Start has
+        /// played through; End holds until the next cast.
         /// </summary>
         void UpdateCastingState()
         {
@@ -440,7 +438,7 @@ namespace TALNENIX.World
                 
                 _isCasting = isCurrentlyCasting;
             }
-            else
+            else if (_castingState.CurrentState == CastingState.Start && _animationProgress > _normalizedCastingStartDuration)
             {
                 _castingState.ChangeState(CastingState.Loop);
             }

@@ -37,10 +37,8 @@ namespace TALNENIX.World
                 case RelicType.SilverKey:
                     _decorator = new SilverKeyDecorator(this);
                     break;
-                // GoldenKey uses the golden fish decorator, so it grants the same four stat
-                // bonuses as GoldenFish.
                 case RelicType.GoldenKey:
-                    _decorator = new GoldenFishDecorator(this);
+                    _decorator = new GoldenKeyDecorator(this);
                     break;
                 case RelicType.RabbitMask:
                     _decorator = new RabbitMaskDecorators(this);

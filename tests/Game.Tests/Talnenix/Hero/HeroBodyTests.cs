@@ -111,6 +111,9 @@ namespace Game.Tests.Talnenix.Hero
             var relic = ScriptableObject.CreateInstance<TALNENIX.Model.AdventureModeRelic>();
             relic.type = TALNENIX.Common.RelicType.Diamond;
             relic.AddRelicToHero(0);
+            var key = ScriptableObject.CreateInstance<TALNENIX.Model.AdventureModeRelic>();
+            key.type = TALNENIX.Common.RelicType.GoldenKey;
+            key.AddRelicToHero(0);
             foreach (var type in new[] { TALNENIX.Common.CurseType.CurseOfDeath, TALNENIX.Common.CurseType.CurseOfPlague, TALNENIX.Common.CurseType.CurseOfSilence, TALNENIX.Common.CurseType.CurseOfRust })
             {
                 var curse = ScriptableObject.CreateInstance<TALNENIX.Model.AdventureModeCurse>();
@@ -122,7 +125,7 @@ namespace Game.Tests.Talnenix.Hero
             Hero.gameObject.SetActive(true);
             Engine.RunSeconds(2);
 
-            // Armour 10 + 10 × (0.1 diamond + 0.5 steel shine); hits doubled by death; no healing under plague.
+            // Armour 10 + 10 × (0.1 diamond + 0.5 steel shine), the golden key adding none; hits doubled by death; no healing under plague.
             Assert.Equal(16f, Hero.GetComponent<DamageResistance>().FlatDamageReduction);
             Hero.CharacterHealth.Damage(30, null, 0, 0, Vector3.zero);
             Assert.Equal(72f, Hero.CharacterHealth.CurrentHealth);

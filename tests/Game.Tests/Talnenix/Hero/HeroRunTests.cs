@@ -82,13 +82,18 @@ namespace Game.Tests.Talnenix.Hero
             var archer = SkillData<TALNENIX.World.HeroSkill>(HeroSkillType.Archer);
             var archer2 = SkillData<TALNENIX.World.HeroSkill>(HeroSkillType.Archer, 2);
             var cleric = SkillData<TALNENIX.World.HeroSkill>(HeroSkillType.Cleric);
-            heroSO.defaultSkills.Add(archer);
+            var occultist = SkillData<TALNENIX.World.HeroSkill>(HeroSkillType.Occultist);
+            occultist.isDefaultSkill = true;
+            heroSO.defaultSkills.AddRange(new[] { archer, occultist });
             var skills = ScriptableObject.CreateInstance<SkillSet>();
-            skills.skills = new SkillBaseSO[] { archer, archer2, cleric };
+            skills.skills = new SkillBaseSO[] { archer, archer2, cleric, occultist };
             Manager<SkillManager>(m => m.skillSet = skills);
             var cached = new InfinityDungeonHeroState { Exp = 250, Level = 2, Health = 40, MaxHealth = 120 };
             cached.EquippedSkills.Add(new InfinityDungeonHeroSkillData(HeroSkillType.Archer, 2));
+            cached.EquippedSkills.Add(new InfinityDungeonHeroSkillData(HeroSkillType.Occultist, 1));
             cached.EquippedSkills.Add(new InfinityDungeonHeroSkillData(HeroSkillType.Cleric, 1));
+            var added = new List<SkillBaseSO>();
+            HeroSkillEvent.Register((type, skill) => { if (type == HeroSkillEventTypes.OnSkillAdded) added.Add(skill); });
             Enter<InfinityDungeonManager>(TALNENIX.Scenes.SceneNavigatorKey.INFINITY_DUNGEON, m =>
             {
                 m.Config = InfinityConfig();
@@ -97,11 +102,13 @@ namespace Game.Tests.Talnenix.Hero
 
             Assert.Equal((120f, 40f), (Hero.CharacterHealth.MaximumHealth, Hero.CharacterHealth.CurrentHealth));
             Assert.Equal((250f, 2), (Hero.runtimeExp.currentXP, Hero.runtimeExp.currentLevel));
-            Assert.Equal(new SkillBaseSO[] { archer2, cleric }, Hero.skillHandler.equippedSkills.Select(s => s.skillSo));
+            // The cached default skill is not put on again over the one the defaults put on.
+            Assert.Equal(new SkillBaseSO[] { archer2, occultist, cleric }, Hero.skillHandler.equippedSkills.Select(s => s.skillSo));
+            Assert.Equal(added.Count(s => s == archer), added.Count(s => s == occultist));
             Hero.CharacterHealth.Damage(30, null, 0, 0, Vector3.zero);
             var saved = Hero.CreateInfinityHeroState();
             Assert.Equal((250, 2, 20f, 120f), (saved.Exp, saved.Level, saved.Health, saved.MaxHealth));
-            Assert.Equal(new[] { (HeroSkillType.Archer, 2), (HeroSkillType.Cleric, 1) }, saved.EquippedSkills.Select(s => (s.Type, s.Level)));
+            Assert.Equal(new[] { (HeroSkillType.Archer, 2), (HeroSkillType.Occultist, 1), (HeroSkillType.Cleric, 1) }, saved.EquippedSkills.Select(s => (s.Type, s.Level)));
         }
     
         [Fact]

@@ -50,6 +50,16 @@ namespace Game.Tests.Talnenix.Hero
             Engine.Step();
             Assert.Same(starcaller, handler.equippedSkills.Single().skillSo);
             Assert.Equal(new[] { "Cleric_lv1", "Archer_lv2", "Starcaller_lv1" }, updates);
+
+            // Dying takes off and destroys every skill, while the body stays for its death.
+            HeroSkillLootManager.Instance.EquipSkill(Hero, archer2);
+            Engine.Step();
+            Assert.Equal(2, handler.equippedSkills.Count);
+            Hero.CharacterHealth.DelayBeforeDestruction = 1f;
+            Hero.CharacterHealth.Kill();
+            Engine.Step();
+            Assert.Empty(handler.equippedSkills);
+            Assert.Empty(Object.FindObjectsOfType<HeroSkill>());
         }
     
         /// <summary>The live bullets the hero's skills have shot.</summary>
@@ -119,13 +129,17 @@ namespace Game.Tests.Talnenix.Hero
 
             // The clip's offsets normalised by its 4 s: start 0, loop 0.52 s, end 2 s. The first cast has begun.
             Assert.True(animator.GetBool("Casting"));
-            Assert.Equal(0.13f, animator.GetFloat("CastingLoopOffset"), 3);
+            Assert.Equal(0f, animator.GetFloat("CastingLoopOffset"));
             Assert.True(Engine.RunUntil(() => !animator.GetBool("Casting"), 120));
             Assert.Equal(0.5f, animator.GetFloat("CastingLoopOffset"));
-            // The next cast.
+            Engine.Step();
+            Assert.Equal(0.5f, animator.GetFloat("CastingLoopOffset"));
+            // The next cast: its start plays for 0.52 s before the loop.
             Assert.True(Engine.RunUntil(() => animator.GetBool("Casting"), 60));
             Assert.Equal(0f, animator.GetFloat("CastingLoopOffset"));
-            Engine.Step();
+            Engine.RunSeconds(0.4f);
+            Assert.Equal(0f, animator.GetFloat("CastingLoopOffset"));
+            Assert.True(Engine.RunUntil(() => animator.GetFloat("CastingLoopOffset") > 0.1f, 30));
             Assert.Equal(0.13f, animator.GetFloat("CastingLoopOffset"), 3);
             Assert.Equal(Time.deltaTime / 4, animator.GetFloat("CastingLoopProgress"), 4);
         }

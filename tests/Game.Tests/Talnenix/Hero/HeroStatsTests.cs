@@ -94,6 +94,9 @@ namespace Game.Tests.Talnenix.Hero
             ((NpcData)npc.runtimeClone).isBatched = true;
             ContractEvent.Trigger(ContractEventTypes.OnContract, null, "smith");
             Assert.Equal(15f, armour.FlatDamageReduction);
+            ((NpcData)npc.runtimeClone).isBatched = false;
+            ContractEvent.Trigger(ContractEventTypes.OnContract, null, "smith");
+            Assert.Equal(10f, armour.FlatDamageReduction);
         }
     
         [Fact]
