@@ -37,10 +37,8 @@ namespace TALNENIX.UI
             }
             if (earnedReward != null)
             {
-                // Sums every techtree resource's current runtime value, which is the total amount
-                // held rather than only what this run earned.
-                int[] resourceAmounts = MMPersistentSingleton<TALNENIXSaveLoadManager>.Instance.GetDataLibrary(TALNENIXDataType.Hero)
-                    .GetAllRuntimeDataObjectsByType(typeof(TechtreeResources)).Select(x => (x as TechtreeResources).value).ToArray();
+                // Sums the resources picked up in this run, not the amounts held.
+                int[] resourceAmounts = DungeonManager.Instance.EarnedDict.Values.ToArray();
 
                 earnedReward.text = string.Format("{0:#,0}", resourceAmounts.Sum());
             }

@@ -53,9 +53,8 @@ namespace TALNENIX.UI
       bool isNewRecord = storage.Get(LocalSaveKey.INFINITY_MODE_IS_NEW_RECORD, false);
       _bestTime = storage.Get(LocalSaveKey.INFINITY_MODE_BEST_TIME, 0f);
       int killCount = manager.KillCount;
-      // The reward is the sum of every runtime resource value in the hero data library, not only
-      // what this run earned.
-      int[] resources = TALNENIXSaveLoadManager.Instance.GetDataLibrary(TALNENIXDataType.Hero).GetAllRuntimeDataObjectsByType(typeof(TechtreeResources), false).Select(x => (x as TechtreeResources).value).ToArray();
+      // The reward is the sum of the resources picked up in this run.
+      int[] resources = manager.EarnedDict.Values.ToArray();
 
       int reward = resources.Sum();
       SetUpResult(playTime, killCount, reward, isNewRecord);

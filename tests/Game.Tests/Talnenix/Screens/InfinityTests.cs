@@ -120,7 +120,8 @@ namespace Game.Tests.Talnenix.Screens
         /// <summary>A run of about two seconds with one kill that the hero's death ends, its result popup holding the given pages.</summary>
         static (InfinityModeResultPopup popup, TALNENIXSaveLoadManager save) EndedRun(System.Action<InfinityModeResultPopup> pages)
         {
-            var save = Save(new DataObject[0], new DataObject[] { Currency("Gold", 1500) }, new DataObject[0]);
+            var gold = Currency("Gold", 1500);
+            var save = Save(new DataObject[0], new DataObject[] { gold }, new DataObject[0]);
             var popup = PopupPrefab<InfinityModeResultPopup>(PopupType.InfinityModeResultPopup);
             var result = Page<InfinityModeResultPage>(popup);
             (result.TimeText, result.BestTimeText, result.RewardText, result.KillCountText) =
@@ -134,6 +135,7 @@ namespace Game.Tests.Talnenix.Screens
             InfinityRun();
             Engine.RunSeconds(2);
             DungeonEnemyStatusEvent.Trigger(DungeonEnemyStatusTypes.EnemyKilled, EventOriginType.NormalEnemy);
+            TALNENIX.World.PickableResource.OnPicked(gold, 25);
             hero.CharacterHealth.Damage(1000, null, 0, 0, Vector3.zero);
             RunRealtime(0.5f);
             return ((InfinityModeResultPopup)PopupManager.GetPopup(PopupType.InfinityModeResultPopup), save);
@@ -156,7 +158,8 @@ namespace Game.Tests.Talnenix.Screens
             string[] Rows() => reward.GetComponentsInChildren<InfinityModeRewardInfo>().Select(r => r.TimeText.text + "/" + r.RewardText.text).ToArray();
 
             Assert.True(popup.IsOpen && result.gameObject.activeSelf && !reward.gameObject.activeSelf);
-            Assert.Equal(("00:00:02", "00:00:02", "1", "1,500"), (result.TimeText.text, result.BestTimeText.text, result.KillCountText.text, result.RewardText.text));
+            // The reward is the 25 picked up in the run, not the 1,500 held.
+            Assert.Equal(("00:00:02", "00:00:02", "1", "25"), (result.TimeText.text, result.BestTimeText.text, result.KillCountText.text, result.RewardText.text));
             Assert.True(result.IsNewRecordGO.activeSelf);
             popup.OpenPage((int)InfinityModeResultPageType.Reward);
             Assert.True(reward.gameObject.activeSelf && reward.CanvasGroup.interactable);

@@ -112,12 +112,15 @@ namespace Game.Tests.Talnenix.Screens
             var dungeon = Scene<DungeonManager>();
             Engine.Step();
             dungeon.DungeonClearTimeLapse.Value = 125;
+            TALNENIX.World.PickableResource.OnPicked(gold, 1000);
+            TALNENIX.World.PickableResource.OnPicked(gold, 500);
 
             var shown = (StageResultPopup)PopupManager.OpenPopup(PopupType.StageResultPopup, p => (p as StageResultPopup)?.UpdateResult(true));
 
             Assert.True(MoreMountains.TopDownEngine.GameManager.Instance.Paused);
             Assert.Equal(new[] { true, false, true, true, false }, new[] { shown.ClearTitle, shown.FailedTitle, shown.NextStageButton, shown.ClearButtonLayout.gameObject, shown.FailedButtonLayout.gameObject }.Select(g => g.activeSelf));
-            Assert.Equal(("STAGE 1-1", "02:05", "1,234"), (shown.DungeonInfo.stage.text, shown.DungeonInfo.clearTime.text, shown.DungeonInfo.earnedReward.text));
+            // The reward is what the run picked up, not the 1,234 already held.
+            Assert.Equal(("STAGE 1-1", "02:05", "1,500"), (shown.DungeonInfo.stage.text, shown.DungeonInfo.clearTime.text, shown.DungeonInfo.earnedReward.text));
             shown.OnContinueButton();
             var notice = (CommonConfirmPopup)PopupManager.GetPopup(PopupType.CommonConfirmPopup);
             Assert.True(notice.IsOpen && !notice.CancelButton.gameObject.activeSelf);
