@@ -88,6 +88,7 @@ namespace TALNENIX.UI
 
         private ReactiveProperty<bool> hasPendingChanges = new ReactiveProperty<bool>(false);
         private IDisposable hasPendingChangesSubscription;
+        private bool hasPendingDisplayChanges;
 
         protected override void Awake()
         {
@@ -128,12 +129,13 @@ namespace TALNENIX.UI
         {
             base.OnDisable();
 
-            // Display settings are applied on close only if something changed, so opening and
-            // closing the tab never resizes the window.
-            if (hasPendingChanges != null && hasPendingChanges.Value)
+            // Display settings are applied on close only if the resolution or screen mode changed,
+            // so opening the tab, or changing only volume or language, never resizes the window.
+            if (hasPendingDisplayChanges)
             {
                 ApplyDisplaySettings();
             }
+            hasPendingDisplayChanges = false;
 
             // The reset goes after the apply so the subscription still sees the last state; the
             // subscription is disposed right after, and OnEnable makes a new one.
@@ -192,8 +194,10 @@ namespace TALNENIX.UI
             {
                 resolutionIdx = resolutionOptions.Count - 1; // 마지막 인덱스로 순환
             }
+            SetResolutionText(GetResolutionName(resolutionIdx));
 
             // 변경사항 저장 시스템에 위임
+            hasPendingDisplayChanges = true;
             hasPendingChanges.Value = true;
         }
 
@@ -210,8 +214,10 @@ namespace TALNENIX.UI
             {
                 resolutionIdx = 0; // 첫 번째 인덱스로 순환
             }
+            SetResolutionText(GetResolutionName(resolutionIdx));
 
             // 변경사항 저장 시스템에 위임
+            hasPendingDisplayChanges = true;
             hasPendingChanges.Value = true;
         }
 
@@ -250,6 +256,7 @@ namespace TALNENIX.UI
             SetFullScreenModeText(fullscreenMode);
 
             // 변경사항 저장 시스템에 위임
+            hasPendingDisplayChanges = true;
             hasPendingChanges.Value = true;
         }
 

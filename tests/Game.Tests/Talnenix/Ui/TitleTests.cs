@@ -129,8 +129,13 @@ namespace Game.Tests.Talnenix.Ui
             page.Close();
             Assert.Equal(FullScreenMode.Windowed, Screen.fullScreenMode);
             Screen.fullScreenMode = FullScreenMode.FullScreenWindow;
+            // A language change alone leaves the borderless window as it is.
+            intro.SettingButton.onClick.Invoke();
+            tab.OnLanguageClickRight();
+            page.Close();
+            Assert.Equal(FullScreenMode.FullScreenWindow, Screen.fullScreenMode);
             var storage = TALNENIXSaveLoadManager.Instance.LocalStorage;
-            Assert.Equal("ko", storage.Get(LocalSaveKey.SELECTED_LANG, ""));
+            Assert.Equal("en", storage.Get(LocalSaveKey.SELECTED_LANG, ""));
             Assert.Equal(0.99f, Newtonsoft.Json.JsonConvert.DeserializeObject<MMSoundManagerSettings>(storage.Get(LocalSaveKey.SOUND_MANAGER_SETTINGS, "")).MusicVolume, 3);
 
             intro.QuitButton.onClick.Invoke();
