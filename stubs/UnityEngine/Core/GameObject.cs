@@ -239,8 +239,10 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 
+        /// <summary>As in Unity, an inactive object gets no message.</summary>
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
+            if (!activeInHierarchy) return;
             bool received = false;
             foreach (var c in ComponentList.OfType<MonoBehaviour>().ToArray())
                 received |= Lifecycle.InvokeMessage(c, methodName, value);

@@ -81,11 +81,11 @@ namespace TALNENIX.UI {
             }
 
             _currentlyOpen = false;
-            // The object is deactivated before OnHide and OnHidden are sent. SendMessage still
-            // reaches components on an inactive object.
-            this.gameObject.SetActive(false);
+            // OnHide and OnHidden are sent before the object is deactivated, as SendMessage does
+            // not reach an inactive object.
             this.Invoke("OnHide");
             this.Invoke("OnHidden");
+            this.gameObject.SetActive(false);
             OnCloseEvent.OnNext(default);
             D.Log($"{this.gameObject.name} is Closed");
             PopupCloseEvent.Trigger(this);

@@ -48,13 +48,24 @@ namespace Game.Tests.Talnenix.Ui
             Assert.True(Engine.RunUntil(() => File.Exists(SaveFile)));
         }
 
+        /// <summary>A part of a popup that hears the popup's show and hide messages.</summary>
+        sealed class ShowHideListener : MonoBehaviour
+        {
+            public readonly List<string> heard = new List<string>();
+            void OnShow() => heard.Add("show");
+            void OnHide() => heard.Add("hide");
+            void OnHidden() => heard.Add("hidden");
+        }
+
         [Fact]
         public void QueuedPopupsOpenOneByOneOnCloseWithTheNewSkillPopupFirst()
         {
             var opened = new List<PopupType>();
             PopupOpenEvent.Delegate record = p => opened.Add(p.Type);
             PopupOpenEvent.Register(record);
-            Popups(PopupPrefab<BasePopup>(PopupType.RewardPopup), PopupPrefab<BasePopup>(PopupType.NewSkillPopup),
+            var reward = PopupPrefab<BasePopup>(PopupType.RewardPopup);
+            reward.gameObject.AddComponent<ShowHideListener>();
+            Popups(reward, PopupPrefab<BasePopup>(PopupType.NewSkillPopup),
                 PopupPrefab<BasePopup>(PopupType.LevelUpNoticePopup), PopupPrefab<BasePopup>(PopupType.NpcInfoPopup, overlay: true));
 
             PopupManager.QueuingPopup(PopupType.RewardPopup);
@@ -66,6 +77,7 @@ namespace Game.Tests.Talnenix.Ui
 
             PopupManager.ClosePopup(PopupType.NpcInfoPopup);
             PopupManager.ClosePopup(PopupType.RewardPopup);
+            Assert.Equal(new[] { "show", "hide", "hidden" }, PopupManager.GetPopup(PopupType.RewardPopup).GetComponent<ShowHideListener>().heard);
             Assert.Equal("Set up", PopupManager.GetPopup(PopupType.NewSkillPopup).name);
             PopupManager.ClosePopup(PopupType.NewSkillPopup);
             PopupManager.ClosePopup(PopupType.LevelUpNoticePopup);
