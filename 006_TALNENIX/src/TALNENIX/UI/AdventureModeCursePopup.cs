@@ -54,9 +54,9 @@ namespace TALNENIX.UI
         
         protected virtual AdventureModeCurse GetRandomCurse()
         {
-            // Leaves out curse types already in the dungeon cache. Returns null once every curse
-            // has been taken.
-            var cache = new AdventureDungeonCache();
+            // Leaves out curse types already in the saved dungeon cache. Returns null once every
+            // curse has been taken.
+            var cache = TALNENIXSaveLoadManager.Instance.LocalStorage.Get(Common.LocalSaveKey.ADVENTURE_DUNGEON_CACHE, new AdventureDungeonCache());
             var curses = AdventureModeCurse.GetAllCurses();
             var allCursedCurse = cache.Curses.Select(x => x.type);
             curses.RemoveAll(x => allCursedCurse.Contains(x.type));

@@ -54,11 +54,12 @@ namespace TALNENIX.UI
         }
 
         /// <summary>
-        /// Only sets the flag; the view is not redrawn until UpdateView runs again.
+        /// Sets the flag and redraws the view with the chosen side.
         /// </summary>
         public void ChangeIsCurse(bool iscurse)
         {
             _isCurse = iscurse;
+            UpdateView();
         }
 
         /// <summary>

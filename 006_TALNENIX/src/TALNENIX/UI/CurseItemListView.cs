@@ -27,8 +27,8 @@ namespace TALNENIX.UI
                 DrawCurseItem(curse);
             }
 
-            // When isCurse is false, every row is switched to shine after it has been drawn. Rows
-            // already drew their curse side, so the visuals change only on the next redraw.
+            // When isCurse is false, every row is switched to shine after it has been drawn, and
+            // redraws its shine side.
             if (!isCurse)
             {
                 foreach (var curse in _curseItems)

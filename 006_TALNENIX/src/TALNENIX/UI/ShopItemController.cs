@@ -243,7 +243,7 @@ namespace TALNENIX.UI
         /// </summary>
         private AdventureModeCurse GetRandomCurse()
         {
-            var cache = new AdventureDungeonCache();
+            var cache = TALNENIXSaveLoadManager.Instance.LocalStorage.Get(LocalSaveKey.ADVENTURE_DUNGEON_CACHE, new AdventureDungeonCache());
             var allCurses = AdventureModeCurse.GetAllCurses();
             var allCursedCurse = cache.Curses.Select(x => x.type);
             allCurses.RemoveAll(x => allCursedCurse.Contains(x.type));
