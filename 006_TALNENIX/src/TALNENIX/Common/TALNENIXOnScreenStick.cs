@@ -100,6 +100,7 @@ namespace TALNENIX.Common
         private bool _isActive;
         private Vector2 _startPosition; // 터치 시작 위치
         private bool _hasPassedThreshold; // 이동 임계값을 넘었는지 여부
+        private Vector2 _backgroundFollow; // Dynamic 모드에서 배경이 따라간 거리
         private TouchInputOperator _touchInputOperator;
         private Canvas canvas;
         
@@ -322,11 +323,13 @@ namespace TALNENIX.Common
             handle.anchoredPosition = newNormalizedValue * movementRange;
             
             // Dynamic 모드에서 핸들이 배경 경계를 넘어섰을 때 배경 이동
-            if (stickType == ScreenStickType.Dynamic && newMagnitude > 1f)
+            // The background is kept as far past its place as the touch is past the range, from the
+            // unclamped delta, so it follows the finger out and back.
+            if (stickType == ScreenStickType.Dynamic)
             {
-                Vector2 direction = newNormalizedValue.normalized;
-                Vector2 excess = movementRange * (newMagnitude - 1f) * direction;
-                background.anchoredPosition += excess;
+                Vector2 excess = delta - movement;
+                background.anchoredPosition += excess - _backgroundFollow;
+                _backgroundFollow = excess;
             }
         }
         

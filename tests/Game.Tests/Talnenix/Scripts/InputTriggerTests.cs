@@ -134,7 +134,9 @@ namespace Game.Tests.Talnenix.Scripts
             Set(stick, "background", new GameObject("Background", typeof(RectTransform)).transform);
             Set(stick, "handle", new GameObject("Handle", typeof(RectTransform)).transform);
             Set(stick, "dragThreshold", 0f);
+            Set(stick, "stickType", TALNENIXOnScreenStick.ScreenStickType.Dynamic);
             go.SetActive(true);
+            var background = GameObject.Find("Background").GetComponent<RectTransform>();
 
             InputState.Change(finger.position, new Vector2(100f, 100f));
             InputState.Change(finger.press, 1f);
@@ -142,15 +144,22 @@ namespace Game.Tests.Talnenix.Scripts
             InputState.Change(finger.position, new Vector2(130f, 140f));
             Engine.Step();
             Assert.Equal(new Vector2(0.6f, 0.8f), input.PrimaryMovement);
+            var placed = background.anchoredPosition;
             InputState.Change(finger.position, new Vector2(200f, 100f));
             Engine.Step();
             Assert.Equal(new Vector2(1f, 0f), input.PrimaryMovement);
             Assert.Equal(new Vector2(50f, 0f), GameObject.Find("Handle").GetComponent<RectTransform>().anchoredPosition);
+            // A dynamic stick's background follows the finger as far as it goes past the range.
+            Assert.Equal(placed + new Vector2(50f, 0f), background.anchoredPosition);
+            InputState.Change(finger.position, new Vector2(210f, 100f));
+            Engine.Step();
+            Assert.Equal(placed + new Vector2(60f, 0f), background.anchoredPosition);
 
             InputState.Change(finger.press, 0f);
             Engine.Step();
             Assert.Equal(Vector2.zero, input.PrimaryMovement);
             Assert.Equal(0f, stick.Magnitude);
+            Assert.Equal(placed, background.anchoredPosition);
         }
     }
 }
