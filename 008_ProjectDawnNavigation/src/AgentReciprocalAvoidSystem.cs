@@ -38,9 +38,8 @@ namespace ProjectDawn.Navigation
                     if (Entity == entity)
                         return;
                     
-                    // Avoidance works in the xy plane only, so z positions and velocities are
-                    // ignored.
-                    Reciprocal.InsertObstacle(transform.Position.xy, body.Velocity.xy, shape.Radius);
+                    // Cylinders avoid each other on the ground plane (x, z); height is ignored.
+                    Reciprocal.InsertObstacle(transform.Position.xz, body.Velocity.xz, shape.Radius);
                 }
             }
             
@@ -56,9 +55,9 @@ namespace ProjectDawn.Navigation
                 var desiredVelocity = body.Force;
 
                 var reciprocal = new OptimalReciprocalCollisionAvoidance(
-                    transform.Position.xy,
-                    body.Velocity.xy,
-                    desiredVelocity.xy*locomotion.Speed,
+                    transform.Position.xz,
+                    body.Velocity.xz,
+                    desiredVelocity.xz*locomotion.Speed,
                     50,
                     locomotion.Speed,
                     avoid.Radius,
@@ -75,9 +74,9 @@ namespace ProjectDawn.Navigation
 
                 reciprocal.GetDesiredVelocity(DeltaTime, out var velocity);
                 // Force is kept as a fraction of Speed: it was scaled up for the solver and is
-                // scaled back here. With Speed 4 and Force (0.5, 0), the preferred velocity is (2,
-                // 0); a solved velocity of (1.5, 0.5) becomes Force (0.375, 0.125).
-                body.Force = new float3(velocity, 0) / locomotion.Speed;
+                // scaled back here. With Speed 4 and Force (0.5, 0, 0), the preferred velocity is
+                // (2, 0); a solved velocity of (1.5, 0.5) becomes Force (0.375, 0, 0.125).
+                body.Force = new float3(velocity.x, 0, velocity.y) / locomotion.Speed;
 
                 // Dispose only after the solved velocity has been read, once per agent that got
                 // past the early returns.

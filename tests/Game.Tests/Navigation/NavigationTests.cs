@@ -99,7 +99,9 @@ namespace Game.Tests.Navigation
                 Engine.Step();
                 var distance = math.distance(Em.GetComponentData<LocalTransform>(a).Position, Em.GetComponentData<LocalTransform>(b).Position);
                 closest = math.min(closest, distance);
-                if (steeredOffAt == 0f && Em.GetComponentData<AgentBody>(a).Velocity.y != 0f) steeredOffAt = distance;
+                var velocity = Em.GetComponentData<AgentBody>(a).Velocity;
+                Assert.Equal(0f, velocity.y);
+                if (steeredOffAt == 0f && velocity.z != 0f) steeredOffAt = distance;
             }
             Assert.True(closest > 0.95f, $"the agents came within {closest}");
             Assert.True(steeredOffAt > 4f, $"a began to steer off only {steeredOffAt} from b"); // b is within a's avoidance radius from the start
