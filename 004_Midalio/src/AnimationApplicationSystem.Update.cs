@@ -66,12 +66,13 @@ public partial struct AnimationApplicationSystem: ISystem
 
 		void Execute(Entity ie, ref AnimatorEntityRefComponent aec, ref Translation t, ref Rotation r)
 		{
-			// Entities whose AnimatorEntityRefComponent is disabled are visited too. Entities
+			// Entities whose AnimatorEntityRefComponent is disabled are visited too. A bone reads
+			// its pose at its rig index past its animator's data offset; bones whose animator is
 			// missing from the map keep their previous Translation and Rotation.
-			bool animationAvailable = entityToDataOffsetMap.TryGetValue(ie, out var animatedPoseDataProps);
+			bool animationAvailable = entityToDataOffsetMap.TryGetValue(aec.animatorEntity, out var animatedPoseDataProps);
 			if (!animationAvailable)
 				return;
-			var dataOffset = animatedPoseDataProps.dataOffset;
+			var dataOffset = animatedPoseDataProps.dataOffset + aec.boneIndexInAnimationRig;
 			var brt = boneTransforms[dataOffset];
 			
 			t.Value = brt.localPosition;
