@@ -122,8 +122,8 @@ namespace TALNENIX.World
         public void OnBossDeath(Vector2 bossPosition)
         {
             _bossSpawned = false;
-            // A Once spawner stops for good after the first boss death, and no kill loot is
-            // spawned for it.
+            SpawnLoots(_bossKillLoots, bossPosition);
+            // A Once spawner stops for good after the first boss death; its kill loot still drops.
             if (_setting.LifespanType == SpawnerLifespanType.Once)
                 return;
                 
@@ -131,7 +131,6 @@ namespace TALNENIX.World
             _timer = _setting.SpawnPerSeconds;
             // The timer restarts from SpawnPerSeconds, so the next boss comes that many seconds
             // after this death.
-            SpawnLoots(_bossKillLoots, bossPosition);
         }
 
         private void SpawnLoots(List<LootItemData> lootItems, Vector2 bossPosition)

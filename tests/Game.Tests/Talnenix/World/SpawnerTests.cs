@@ -85,7 +85,7 @@ namespace Game.Tests.Talnenix.World
                 config.Map.GlobalSpawnLootTableSettings.Add(Setting<GlobalBaseSpawnLootTableSetting>(Table(slime), every: 5, lifespan: 1));
                 config.Map.Objects.Add(new MapObjectData { X = 50 });
                 config.Map.BossSpawnerData.SpawnSetting = Setting<BossSpawnLootTableSetting>(Table(ogre), every: 2, lifespan: 1);
-                (config.Map.BossSpawnerData.SpawnSetting.SpawnOffset, config.Map.BossSpawnerData.SpawnSetting.LifespanType) = (new Vector2(0, 100), SpawnerLifespanType.Forever);
+                (config.Map.BossSpawnerData.SpawnSetting.SpawnOffset, config.Map.BossSpawnerData.SpawnSetting.LifespanType) = (new Vector2(0, 100), SpawnerLifespanType.Once);
                 config.Map.BossSpawnerData.BossKillLoots = new List<LootItemData> { new LootItemData { GameObjectToLoot = coin } };
             });
             Engine.RunSeconds(1.9f);
