@@ -11,5 +11,13 @@ public struct AnimationEventComponent: IComponentData
 	public float floatParam;
 	public int intParam;
 	public uint stringParamHash;
+
+	public AnimationEventComponent(ref AnimationEventBlob aeb)
+	{
+		nameHash = aeb.nameHash;
+		floatParam = aeb.floatParam;
+		intParam = aeb.intParam;
+		stringParamHash = aeb.stringParamHash;
+	}
 }
 }
